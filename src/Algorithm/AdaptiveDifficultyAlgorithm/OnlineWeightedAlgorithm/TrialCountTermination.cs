@@ -1,0 +1,64 @@
+using System;
+using LightJson;
+using BGC.PropertyEditor;
+using BGC.Parameters;
+using Unity.Entities;
+
+
+namespace Algorithm.AdaptiveDifficultyAlgorithm.OnlineWeightedAlgorithm
+{
+    /// <summary>
+    /// Ends a run when trials reach Value; reversals play no part. The editor defaults to 40.
+    /// </summary>
+    [PropertyChoiceTitle("Trial Count")]
+    [IntFieldDisplay("Value", "Trial Count", 40, 1, int.MaxValue, "trials")]
+    public class TrialCountTermination : SimpleValueStore<int>, ITerminationRule
+    {
+
+        bool ITerminationRule.IsDone(int trials, int reversals)
+        {
+            return trials >= Value;
+        }
+
+        /// <summary>
+        /// An override of 0 leaves the configured count. Any other number, negative included, is
+        /// stored as given.
+        /// </summary>
+        public void SetTrialCountOverride(int trialCount)
+        {
+            Value = (trialCount == 0) ? Value : trialCount;
+        }
+
+        JsonValue ITerminationRule.SerializeState()
+        {
+            return new JsonObject
+            {
+                ["type"] = "TrialCountTermination",
+                ["version"] = 1,
+                ["value"] = Value,
+            };
+        }
+
+        /// <summary>
+        /// Type and version are validated before Value is set. A missing or non-integer "value"
+        /// keeps the existing count.
+        /// </summary>
+        void ITerminationRule.DeserializeState(JsonValue json)
+        {
+            var jsonObject = json.AsJsonObject;
+
+            if (jsonObject == null)
+                throw new Exception("Expected JsonObject");
+
+            if(jsonObject["type"] != "TrialCountTermination")
+                throw new Exception("This json is not for TrialCountTermination");
+
+            if(jsonObject["version"] != 1)
+                throw new Exception($"TrialCountTermination unknown version: {(string)json["version"]}");
+
+            Value = jsonObject.ContainsKey("value") && json["value"].IsInteger
+                ? json["value"].AsInteger
+                : Value;
+        }
+    }
+}

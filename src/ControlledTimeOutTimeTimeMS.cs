@@ -1,0 +1,20 @@
+using BGC.Parameters;
+
+/// <summary>
+/// Timeout in milliseconds from a controlled parameter. It defaults to a 1000 ms base, with Min 0
+/// and Max 2000 ms.
+/// </summary>
+[DoubleFieldDisplay("BaseValue", "Base Value", 1000, 0, double.MaxValue, "ms")]
+[DoubleFieldDisplay("ConvergenceValue", "Convergence Value", 0, 0, double.MaxValue, "ms")]
+[DoubleFieldDisplay("Min", "Minimum Value", 0, 0, double.MaxValue, "ms")]
+[DoubleFieldDisplay("Max", "Maximum Value", 2000, 0, double.MaxValue, "ms")]
+[DoubleFieldDisplay("BaseMajorFactor", "Base Major Factor", 2, 1, 200, "")]
+[DoubleFieldDisplay("StepsToMajorFactor", "Steps To Major Factor", 10, 1, 200, "")]
+[DoubleFieldDisplay("BaseStepSize", "Base Step Size", 100, 0, double.MaxValue, "ms")]
+public class ControlledTimeOutTimeTimeMS : ControlledSimpleDoubleProperty, ITimeOutTimeMS
+{
+	double ITimeOutTimeMS.GetTimeOutTime()
+	{
+		return GetValue();
+	}
+}

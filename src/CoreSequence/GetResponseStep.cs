@@ -1,0 +1,156 @@
+using System.Threading;
+using BGC.Utility;
+using Cysharp.Threading.Tasks;
+using TaskPattern;
+
+namespace CoreSequence
+{
+    /// <summary>
+    /// A step that waits for a certain response to be received, or timeout.
+    /// </summary>
+    public class GetResponseStep<T> : BaseSequenceStep, ITaskAbortRequestSource
+    {
+        private string key;
+        private int timeOutDurationMS;
+        private bool shouldAutoComplete;
+        private T autoCompleteResponseValue;
+        private bool blockResponses;
+        
+        /// <summary>
+        /// A new envelope is made on each run; it is null before the first run and after Reset.
+        /// </summary>
+        private SequenceResponseEnvelope<T> responseEnvelope;
+        
+        /// <summary>
+        /// Default whenever the step timed out or has not run, even if a value was stored.
+        /// </summary>
+        public T ResponseValue
+        {
+            get
+            {
+                if (TimedOut || responseEnvelope == null)
+                {
+                    return default;
+                }
+                return responseEnvelope.ResponseValue;           
+            }
+        }
+        public bool TimedOut { get; private set; }
+
+        public AbortRequest AbortRequest { get; private set; }
+
+        /// <param name="key">The key for finding the response.</param>
+        /// <param name="timeOutMS">The time to timeout in ms, or &lt;=0 to not to timeout.</param>
+        /// <param name="autoCompleteOnTimeOut">If true, then on timeout, the step will auto-complete with the specified autoCompleteResponse instead of timing out.</param>
+        /// <param name="autoCompleteResponse">The auto complete response value.</param>
+        public GetResponseStep(string key = "", int timeOutMS = -1, bool autoCompleteOnTimeOut = false, T autoCompleteResponse = default, bool blockResponses = false)
+        {
+            this.key = key;
+            this.timeOutDurationMS = timeOutMS;
+            this.shouldAutoComplete = autoCompleteOnTimeOut;
+            this.autoCompleteResponseValue = autoCompleteResponse;
+            this.blockResponses = blockResponses;
+        }
+ 
+        public override async UniTask RunAsync(CancellationToken ct)
+        {
+            responseEnvelope = new SequenceResponseEnvelope<T>(blockResponses);
+            responseEnvelope.SetStarted();
+            
+            tools.EventDispatcher.OnSequenceResponseNeeded(key, responseEnvelope);
+            // The timeout counts from StepStartTime, which the runner sets; while it is -1 the
+            // step never times out.
+            UpdateTimedOut();
+            while (!TimedOut && !responseEnvelope.HasResponded)
+            {
+                // Polls once per frame. A handler that responds inside the dispatch above ends the
+                // wait without a yield.
+                await UniTask.Yield(ct);
+                ct.ThrowIfCancellationRequested();
+                UpdateTimedOut();
+            }
+
+            // Response might be faked as timeout by developers. In this case, set the timedout flag
+            if (responseEnvelope.HasResponded && responseEnvelope.ManuallyRespondedAsTimeOut)
+            {
+                TimedOut = true;
+            }
+
+            // Auto-complete only replaces a real timeout; a manual timeout has HasResponded set,
+            // so it stays a timeout.
+            if (TimedOut && shouldAutoComplete && !responseEnvelope.HasResponded)
+            {
+                TimedOut = false;
+                responseEnvelope.Respond(autoCompleteResponseValue);
+            }
+
+            // Copied from the envelope so SimpleSequence can act on an abort raised by the
+            // responder.
+            this.AbortRequest = responseEnvelope.AbortRequest;
+        }
+
+        private void UpdateTimedOut()
+        {
+            // Once true, it stays true until Reset or OverrideResult.
+            if (TimedOut)
+            {
+                return;
+            }
+            // Needs a positive timeout and a started step; the elapsed Epoch.Time is compared
+            // directly with timeOutDurationMS.
+            TimedOut = timeOutDurationMS > 0 && this.StepStartTime > 0 && Epoch.Time - StepStartTime > timeOutDurationMS;
+        }
+
+        /// <summary>
+        /// Overrides the result of this response step, no matter what it was loaded during the RunAsync process.
+        /// </summary>
+        public void OverrideResult(bool timedOut, T val = default)
+        {
+            // Writes with forceOverwrite, bypassing blockResponses and any earlier response. A
+            // timeout stores default with a -1 response time. Before the first run only TimedOut
+            // changes.
+            TimedOut = timedOut;
+            responseEnvelope?.RespondWithResponseAndStartTime(timedOut ? default : val, 
+                timedOut ? -1 : Epoch.Time, 
+                -1, 
+                responseEnvelope.StartTime, 
+                -1, 
+                forceOverwrite: true);
+        }
+        
+        public ResponseStepResult<T> GetResult()
+        {
+            // Before the first run the value is default and every time is -1.
+            if (responseEnvelope == null)
+            {
+                return new ResponseStepResult<T>()
+                {
+                    Value = default,
+                    TimedOut = false,
+                    StartTime = -1,
+                    StartTimeHardware = -1,
+                    ResponseTime = -1,
+                    ResponseTimeHardware = -1
+                };
+            }
+            return new ResponseStepResult<T>()
+            {
+                Value = TimedOut ? default : ResponseValue,
+                TimedOut = TimedOut,
+                StartTime = responseEnvelope.StartTime,
+                StartTimeHardware = responseEnvelope.StartTimeHardware,
+                ResponseTime = responseEnvelope.ResponseTime,
+                ResponseTimeHardware = responseEnvelope.ResponseTimeHardware
+            };
+        }
+
+        public override void Reset()
+        {
+            base.Reset();
+            responseEnvelope = null;
+            TimedOut = false;
+            // Cleared so the last run's abort request is not reported again.
+            AbortRequest = new AbortRequest();
+        }
+    }
+}

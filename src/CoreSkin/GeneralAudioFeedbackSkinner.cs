@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+using CoreStyle;
+
+namespace CoreSkin
+{
+    public class GeneralAudioFeedbackSkinner : BaseSkinner
+    {
+        public override void ApplySkin(ISkinnable skinnable)
+        {
+            base.ApplySkin(skinnable);
+
+            var player = (skinnable as SkinnableAudioFeedback)?.Player;
+
+            // Clips are looked up under the selector with a prefix. For example, selector "quiz"
+            // reads "positive-quiz" and "negative-quiz".
+            player.positiveFeedbackAudio = GetStyle("positive-" + skinnable.Selector).audioclip;
+            player.negativeFeedbackAudio = GetStyle("negative-" + skinnable.Selector).audioclip;
+        }
+
+        private FeedbackStyle GetStyle(string key)
+        {
+            return skin?.GetFeedbackStyle(key) as FeedbackStyle;
+        }
+    }
+}

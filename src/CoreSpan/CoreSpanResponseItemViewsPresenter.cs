@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace CoreSpan
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class CoreSpanResponseItemViewsPresenter
+    {
+
+    }
+}

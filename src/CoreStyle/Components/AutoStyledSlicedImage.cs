@@ -1,0 +1,15 @@
+using CoreSkin;
+using UnityEngine;
+
+namespace CoreStyle.Components {
+    /// <summary>
+    /// Applies its sliced image style in Awake when a "skin" SkinManager exists for its context.
+    /// </summary>
+    public class AutoStyledSlicedImage : CoreStyledSlicedImage {
+        void Awake() {
+            if (GlobalServiceProvider.TryGetResourceFromContext<SkinManager>(
+                    GlobalServiceProvider.GetContextId(this), "skin", out var skinMgr))
+                ApplyStyle(skinMgr.Skin.styleSet);
+        }
+    }
+}

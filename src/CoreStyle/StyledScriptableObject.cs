@@ -1,0 +1,9 @@
+namespace CoreStyle
+{
+    /// <summary>
+    /// Declares no members and does not derive from ScriptableObject.
+    /// </summary>
+    public class StyledScriptableObject
+    {
+	}
+}

@@ -1,0 +1,10 @@
+using MuriMulti;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CoreTP
+{
+    public class CoreIntroView
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CoreTP
+{
+    public class CoreIntroViewConfig
+    {
+    }
+}

@@ -1,0 +1,117 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+using CoreStyle;
+
+
+namespace CoreTutorial
+{
+
+    /// <summary>
+    /// Proxy that makes the target RectTransform copy this object's anchored position, size and
+    /// rotation, either tweened over duration or set at once. Both this transform and the target
+    /// must be RectTransforms.
+    /// </summary>
+    public class Simple2DTo : StyledContainer, IStyledProxy, ITutorialComponent
+    {
+        public float duration = 0.33f;
+        public Ease ease = Ease.OutQuad;
+        public float delay = 0f;
+        
+        public AnimationCurve curve; // not implemented
+
+        private bool _isDelaying;
+        protected TutorialRoot _root;
+    
+        [field: SerializeField]
+        public Transform target { get; set; }
+        
+        [field: SerializeField]
+        public string targetPath { get; set; }
+            
+        public override string GetComponentType() => "Simple2DTo";
+
+        public void PrepareForPlay(StyledRoot root)
+        {
+            _root = (TutorialRoot)root;
+            target = _root?.GetProxyTarget(targetPath);
+        }
+
+        public void Play()
+        {
+            // The target may not exist yet at PrepareForPlay, so the lookup by targetPath is
+            // retried here.
+            if (target == null) target = _root?.GetProxyTarget(targetPath);
+            StartTween();
+        }
+
+        public void StartTween()
+        {
+            if (target == null) return;
+            if (delay > 0) StartCoroutine(StartAfterDelay());
+            else DoTween();
+        }
+
+        protected virtual void DoTween()
+        {
+            if (target == null) return;
+            var rt1 = transform as RectTransform; // must use rt for the parent, or the script will fail
+            var rt2 = target as RectTransform; // But it doesn't matter for the target
+
+            // A duration of zero or less sets the values immediately with no tween.
+            if (duration > 0)
+            {
+                // Add position to tween
+                rt2.DOAnchorPos(rt1.anchoredPosition, duration).SetDelay(delay).SetEase(ease);
+                rt2.DOSizeDelta(rt1.sizeDelta, duration).SetDelay(delay).SetEase(ease);
+                rt2.DOLocalRotate(rt1.localEulerAngles, duration).SetDelay(delay).SetEase(ease);
+            }
+            else
+            {
+                rt2.anchoredPosition = rt1.anchoredPosition;
+                rt2.sizeDelta = rt1.sizeDelta;
+                rt2.localEulerAngles = rt1.localEulerAngles;
+            }
+        }
+    
+        protected virtual IEnumerator StartAfterDelay()
+        {
+            // A second StartTween while waiting is dropped, not queued.
+            if (_isDelaying) yield break;
+            _isDelaying = true;
+            yield return new WaitForSeconds(delay);
+            _isDelaying = false;
+            DoTween();
+        }
+
+        /// <summary>
+        /// Edit-mode preview; unlike DoTween it also copies scale, anchors and pivot.
+        /// </summary>
+        public void EditorUpdate()
+        {
+            if (target == null) return;
+            var rt1 = transform as RectTransform; // must use rt for the parent, or the script will fail
+            var rt2 = target as RectTransform; // But it doesn't matter for the target
+            rt2.anchoredPosition = rt1.anchoredPosition;
+            rt2.localScale = rt1.localScale;
+            rt2.sizeDelta = rt1.sizeDelta;
+            rt2.anchorMin = rt1.anchorMin;
+            rt2.anchorMax = rt1.anchorMax;
+            rt2.pivot = rt1.pivot;
+            rt2.localEulerAngles = rt1.localEulerAngles;
+        }
+        
+        // ReSharper disable once UnusedMember.Global - unity reflection
+        public void EditorShowTo() { } 
+
+        protected virtual void OnDrawGizmosSelected()
+        {
+            // Only previews outside play mode, so the editor never overwrites a target that tweens
+            // are moving.
+            if (Application.isPlaying) return;
+            if (target == null) return;
+            EditorUpdate();
+        }
+    }
+}

@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using Algorithm.AlgorithmTimeConstraints;
+using EFTaskData;
+using TaskPattern;
+using UnityEngine;
+using Algorithm.ItemSelector;
+using JALVOTIA;
+
+namespace DalbeVia{
+    /// <summary>
+    /// Builds every keyed dataset once, from one loaded trial file, when configured.
+    /// </summary>
+    public class DalbeViaDataSource : ITaskDataSource {
+        private DalbeViaDataSourceConfig _config;
+        private Dictionary<string, DalbeViaDataset> _datasets;
+
+        public void Configure(ITaskDataSourceConfig config){
+            this._config = config as DalbeViaDataSourceConfig;
+            this.CreateDataSets ();
+        }
+
+        private void CreateDataSets () {
+            // One loader serves every dataset. The JSON text is chosen by datasetId and
+            // trialJsonFile.
+            JALVOTIA.DatasetConfigLoader loader = new DalbeViaDatasetConfigLoader().Load(
+                null, 
+                this._config.datasetSourceAssetSet.GetJsonText(
+                    this._config.datasetId, 
+                    this._config.trialJsonFile
+                ) 
+            );
+
+            this._datasets = new Dictionary<string, DalbeViaDataset>();
+            // These keys must match the DatasetWithKey calls in the builders.
+            this._datasets.Add("default", this.StandardDataset(this._config.fixedTrials, loader));
+            this._datasets.Add("practice", this.PracticeDataset(this._config.fixedPracticeTrials, loader));
+            // Remedial and practice are separate objects built from the same fixed practice
+            // indices.
+            this._datasets.Add("remedial", this.PracticeDataset(this._config.fixedPracticeTrials, loader));
+            // The tutorial dataset has no trials.
+            this._datasets.Add("tutorial", this.TutorialDataset());
+
+            this.ApplyTiming(this._datasets["default"]);
+            this.ApplyTiming(this._datasets["practice"]);
+            this.ApplyTiming(this._datasets["remedial"]);
+        }
+
+        private DalbeViaDataset StandardDataset(string fixedTrials, JALVOTIA.DatasetConfigLoader loader) {
+            DalbeViaDataset dataset = new DalbeViaDataset();
+            dataset.SetAlgorithm(this._config.SelectorAlgorithm);
+            dataset.SetTimeConstraints(this._config.TimeConstraint);
+            dataset.SetTrialCountConstraints(this._config.UseTrialCount, this._config.TrialCount);
+            // The cast throws if the loader is not a DalbeViaDatasetConfigLoader.
+            dataset.CreateTrials(fixedTrials, (DalbeViaDatasetConfigLoader)loader);
+            dataset.CreateEvaluator();
+            dataset.Init();
+
+            return dataset;
+        }
+
+        /// <summary>
+        /// Practice datasets get no selector, time or trial-count constraints.
+        /// </summary>
+        private DalbeViaDataset PracticeDataset(string fixedTrials, JALVOTIA.DatasetConfigLoader loader) {
+            DalbeViaDataset dataset = new DalbeViaDataset();
+            dataset.CreateTrials(this._config.fixedPracticeTrials, (DalbeViaDatasetConfigLoader) loader);
+            dataset.CreateEvaluator();
+            dataset.Init();
+
+            return dataset;
+        }
+
+        private DalbeViaDataset TutorialDataset() {
+            DalbeViaDataset dataset = new DalbeViaDataset();
+            dataset.CreateZeroTrials();
+            dataset.CreateEvaluator();
+            dataset.Init();
+
+            return dataset;
+        }
+
+        private void ApplyTiming(DalbeViaDataset dataset) {
+            foreach(DalbeViaDatasetItem trial in dataset.Trials) {
+            }
+        }
+
+        /// <summary>
+        /// An unknown key logs an error and returns null; the practice builder then fails when it
+        /// reads Trials.
+        /// </summary>
+        public virtual DalbeViaDataset DatasetWithKey(string key){
+            if (!this._datasets.ContainsKey(key)) {
+                Debug.LogError("[DalbeViaDataSource] DatasetWithKey - ERROR: invalid key: " + key + "\n");
+                return null;
+            }
+
+            return this._datasets[key];
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using JALVOTIA;
+using JALVOTIA.Core;
+using TaskPattern;
+
+namespace DalbeVia
+{
+    /// <summary>
+    /// Same as practice, with its own task type and the "remedial" dataset. That dataset is built
+    /// from the same fixedPracticeTrials as practice.
+    /// </summary>
+    public class DalbeViaRemedialTaskBuilder : DalbeViaPracticeTaskBuilder
+    {
+        protected override GeneralTask UseTask()
+        {
+            return new DalbeViaRemedialTask();
+        }
+
+        protected override DalbeViaDataset UseDataset(DalbeViaDataSource dataSource)
+        {
+            return dataSource.DatasetWithKey("remedial");
+        }
+
+        protected override CoreTP.ICoreTaskTros UseCoreTaskTros()
+        {
+            return new JALVOTIA.JalvotiaTutorialTros();
+        }
+
+        protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig()
+        {
+            JalvotiaTutorialsTrosConfig config = new JalvotiaTutorialsTrosConfig();
+            // Tutorial key "remedial".
+            config.tutorialKeys = new string[] { "remedial" };
+
+            return config;
+        }
+    }
+}

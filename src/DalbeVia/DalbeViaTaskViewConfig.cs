@@ -1,0 +1,12 @@
+using UnityEngine;
+using JALVOTIA.Core;
+
+namespace DalbeVia
+{
+    /// <summary>
+    /// Has no members, but gives DalbeVia its own view config type.
+    /// </summary>
+    public class DalbeViaTaskViewConfig : CoreTaskViewconfig
+    {
+    }
+}

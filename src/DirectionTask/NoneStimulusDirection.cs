@@ -1,0 +1,20 @@
+using DirectionTaskDataset.Input;
+using Stimuli;
+using BGC.Parameters;
+
+namespace DirectionTask
+{
+    /// <summary>
+    /// Always yields None, which the dataset treats as a non-target.
+    /// </summary>
+    [PropertyChoiceTitle("None", "")]
+    public class NoneStimulusDirection : StimulusPropertyGroup, IStimulusDirection
+    {
+        public Input.DirectionMode DirectionMode => Input.DirectionMode.None;
+        
+        public StimulusDirection GetDirection()
+        {
+            return StimulusDirection.None;
+        }
+    }
+}

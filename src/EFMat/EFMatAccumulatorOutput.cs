@@ -1,0 +1,14 @@
+using TaskPattern;
+
+namespace EFMat
+{
+
+/// <summary>
+/// Has no members. It is the type returned by EFMatAccumulator.Output(), and subclasses add result
+/// fields to it.
+/// </summary>
+public class EFMatAccumulatorOutput: ITaskAccumulatorOutput
+{
+
+}
+}

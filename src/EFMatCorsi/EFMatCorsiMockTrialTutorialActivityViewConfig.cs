@@ -1,0 +1,13 @@
+using EFMat;
+
+namespace EFMatCorsi
+{
+
+   public class EFMatCorsiMockTrialTutorialActivityViewConfig : MockTrialActivityViewConfig 
+    {
+        /// <summary>
+        /// When false, the tutorial holds back the sequence whose id is "simple".
+        /// </summary>
+        public bool isComplex;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace EFMatCorsi
+{
+    /// <summary>
+    /// Wrapper returned by EFMatCorsiStimulusSet.GetSprite.
+    /// </summary>
+    public class EFMatCorsiStimulusSetItemSprite: IEFMatCorsiStimulusSetItem
+    {
+        public Sprite sprite; 
+    }
+}

@@ -1,0 +1,13 @@
+using TaskPattern;
+
+namespace EFMatCorsi
+{
+
+    /// <summary>
+    /// Has no members of its own. All behaviour comes from GeneralTaskTrial.
+    /// </summary>
+    public class EFMatCorsiTaskTrial : GeneralTaskTrial
+    {
+    }
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using EFMatCongruency;
+
+namespace EFMatFlanker
+{
+    public class EFMatFlankerItemConfiguratorArrows : EFMatFlankerItemConfigurator
+    {
+
+    }
+}

@@ -1,0 +1,46 @@
+using EFMatCongruency;
+using TaskPattern;
+
+namespace EFMatRuleSwitch
+{
+
+    /// <summary>
+    /// Color assessment run with no intro. All four intro hooks return null, so no intro activity,
+    /// config, view or elements are supplied.
+    /// </summary>
+    public class EFMatRuleSwitchColorAssessmentTaskOnlyTaskBuilder : EFMatRuleSwitchAssessmentTaskBuilder
+    {
+
+        protected override EFMatCongruencyDataset UseDataset(EFMatCongruencyDataSource dataSource)
+        {
+            // This key must match a dataset key in the data source.
+            return dataSource.DatasetWithKey("color_assessment");
+        }
+
+        #region Task Intro
+
+        protected override ITaskActivity UseTaskIntro()
+        {
+            return null;
+        }
+
+        protected override ITaskActivityConfig UseTaskIntroConfig()
+        {
+            return null;
+        }
+
+        protected override ITaskView UseTaskIntroView()
+        {
+            return null;
+        }
+
+        protected override ITaskViewElements UseTaskIntroViewElements()
+        {
+            return null;
+        }
+
+        #endregion
+
+    }
+
+}

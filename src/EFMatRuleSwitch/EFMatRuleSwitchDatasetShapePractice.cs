@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using UnityEngine;
+using EFMatCongruency;
+using TaskPattern;
+
+namespace EFMatRuleSwitch
+{
+    public class EFMatRuleSwitchDatasetShapePractice : EFMatRuleSwitchDataset
+    {
+        public override EFMatRuleSwitchDataset CreateTrials(double preTaskTime) {
+            // Trials is recreated on each call, so calling it again rebuilds the list rather than
+            // appending to it.
+            DatasetId = "shape_practice";
+			PreTaskTime = preTaskTime;
+			Trials = new List<EFMatCongruencyDatasetItem>();
+			Trials.AddRange(GenerateSequence());
+            Count = Trials.Count;
+			return this;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using TaskPattern;
+
+namespace EFMatRuleSwitch
+{
+    /// <summary>
+    /// Carries no settings.
+    /// </summary>
+    public class EFMatRuleSwitchTaskViewConfig : ITaskViewConfig
+    {
+    }
+}

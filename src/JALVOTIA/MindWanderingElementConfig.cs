@@ -1,0 +1,15 @@
+using LightJson;
+using JALVOTIA.Core;
+
+namespace JALVOTIA
+{
+	public class MindWanderingElementConfig: CoreTrialElementConfig
+	{
+		/// <summary>
+		/// This must hold responses, prompt, secondsBeforePresentation and
+		/// secondsAfterPresentation.
+		/// </summary>
+		public JsonObject jsonConfig;
+		public JALVOTIA.Core.NewGeneralTaskResponseKeyboardInputConfig keyboardInputConfig;
+	}
+}

@@ -1,0 +1,5 @@
+using KBGeneralTask.DataSource;
+
+namespace KnowledgeBuilder
+{
+}

@@ -1,0 +1,3 @@
+using KBGeneralTask.DataSource;
+namespace KnowledgeBuilder{
+}

@@ -1,0 +1,16 @@
+using Algorithm.ItemSelector;
+using Algorithm.TrialRules;
+using JALVOTIA;
+using JALVOTIA.Core;
+
+namespace LanneVo
+{
+	//! WARNING: You must rename these class names to fit within your namespace
+	public class LanneVoTaskTrial: SquaredTaskTrial
+	{
+		/// <summary>
+		/// Set in NextTrial to the task's KeyboardConfig before each trial runs.
+		/// </summary>
+		public NewGeneralTaskResponseKeyboardInputConfig keyboardInputConfig;
+	}
+}

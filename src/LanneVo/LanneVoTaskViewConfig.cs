@@ -1,0 +1,10 @@
+using TaskPattern;
+
+namespace LanneVo
+{
+	//! WARNING: You must rename these class names to fit within your namespace
+	public class LanneVoTaskViewConfig: ITaskViewConfig
+	{
+		public bool includeProgess;
+	}
+}

@@ -1,0 +1,9 @@
+using JALVOTIA;
+
+namespace LanneVo
+{
+	//! WARNING: You must rename these class names to fit within your namespace
+	public class LanneVoTaskViewElements: SquaredTaskViewElements
+	{
+	}
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using BGC.Audio;
+using NewMuri;
+using NewMuri.Core;
+using UnityEngine;
+
+namespace MNRead
+{
+    /// <summary>
+    /// Scene references set in the Inspector. The bootstrapper locates an instance by type.
+    /// </summary>
+    public class MNReadNewTaskControllerViewElements : CoreTaskControllerViewElements
+    {
+        public Transform container;
+        public List<MNReadStimulusSet> stimulusSets;
+        public DatasetSourceAssetSet datasetSourceAssetSet;
+    }
+}

@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using RALNOFEN.Kyleks;
+using TaskPattern;
+using UnityEngine;
+using UnityEngine.Serialization;
+using Text = System.Text.RegularExpressions.Regex;
+using TMPro;
+
+namespace MNRead
+{
+    public interface IMNReadStimulusSetItem {}
+
+    public class MNReadStimulusSetItemGameObject : IMNReadStimulusSetItem
+    {
+        public GameObject gameObject;
+    }
+
+    public class MNReadStimulusSetItemSprite : IMNReadStimulusSetItem
+    {
+        public Sprite sprite;
+    }
+
+    [CreateAssetMenu(fileName = "MNRead", menuName = "Assessment Assets/MNRead/MNRead Stimulus Set", order = 1)]
+    public class MNReadStimulusSet : ScriptableObject
+    {
+        /// <summary>
+        /// A sentence stored as words, each tagged with its line number and its position in that
+        /// line.
+        /// </summary>
+        public class MNReadSentence : IMNReadStimulusSetItem {
+            
+			public class MNReadWord
+			{
+                public string wordString;
+                public int line;
+                public float positionInLine;
+
+                public MNReadWord(string wordString, float positionInLine, int line)
+                {
+                    this.wordString = wordString;
+                    this.line = line;
+                    this.positionInLine = positionInLine;
+                }
+            }
+            
+            public TMP_FontAsset font;
+            public float width;
+            public MNReadWord[] words;
+
+            public string SentenceString
+            {
+                get
+                {
+                    string sentenceString = "";
+                    int lastline = 0;
+                    foreach (var word in words)
+                    {
+						// A line number that stays the same or falls adds no break.
+						if (word.line > lastline) {
+							sentenceString += "\n";
+						}
+                        lastline = word.line;
+                        sentenceString += (word.wordString + " ");						
+                    }
+
+                    return sentenceString.Trim();
+                }
+            }
+        }
+        
+        public string key;
+        public TextAsset stimulusFile;
+
+    	[KDictionary.Split(25, 75)]
+        public KDictionary<string, TMP_FontAsset> fontDictionary;
+        [HideInInspector]
+        public MNReadSentence[] sentences;
+        /// <summary>
+        /// Replaces sentences with one entry per "\n"-separated line of rawText, blank lines
+        /// included, and returns this same asset.
+        /// </summary>
+        public MNReadStimulusSet ParseSet(string rawText)
+        {
+            List<MNReadSentence> sentences = new List<MNReadSentence>();
+            foreach (string line in rawText.Split("\n"))
+            {
+                sentences.Add(ParseSentence(line));
+            }
+
+            this.sentences = sentences.ToArray();
+            Debug.Log("Total Sentences: " + sentences.Count);
+            return this;
+        }
+
+        private MNReadSentence ParseSentence(string rawDataLine)
+        {
+            // Reads only the first brace group, two key=value pairs such as {font=X,
+            // sentenceWidth=12.5}. With no match the groups are empty strings and nothing is set.
+            string pattern = @"{(.*?)=(.*?), (.*?)=(.*?)}";
+            // Each word looks like ['dog', 0.25, 1]: text, position in line, line. The numbers are
+            // parsed with the current culture's number format.
+            var fixedPattern = @"\['(.*?)', (.*?), (.*?)\]";
+            var toReturn = new MNReadSentence();
+            
+            Match match = Text.Match(rawDataLine, pattern);
+
+            // Steps by two. Each odd group is a key and the group after it is its value.
+            for (int i = 1; i < match.Groups.Count; i += 2)
+            {
+                switch (match.Groups[i].Value)
+                {
+                    case "font":
+                        // When fontDictionary is null the font stays null, and the response view
+                        // then keeps its current font.
+                        if (fontDictionary != null)
+                            toReturn.font = fontDictionary[match.Groups[i + 1].Value];
+                            break;
+                    case "sentenceWidth":
+                        toReturn.width = float.Parse(match.Groups[i + 1].Value);
+                        break;
+                }
+            }
+            
+            MatchCollection matches = Text.Matches(rawDataLine, fixedPattern);
+            var words = new List<MNReadSentence.MNReadWord>();
+            foreach (Match m in matches)
+            {
+                words.Add(new MNReadSentence.MNReadWord(m.Groups[1].Value,System.Convert.ToSingle(m.Groups[2].Value),int.Parse(m.Groups[3].Value)));
+            }
+
+            toReturn.words = words.ToArray();
+            
+            return toReturn;
+        }
+    }
+}

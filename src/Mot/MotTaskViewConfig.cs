@@ -1,0 +1,10 @@
+using TaskPattern;
+
+namespace Mot{
+    /// <summary>
+    /// View options; only includeProgess is held.
+    /// </summary>
+    public class MotTaskViewConfig: ITaskViewConfig{
+        public bool includeProgess;
+    }
+}

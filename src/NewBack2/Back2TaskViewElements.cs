@@ -1,0 +1,13 @@
+using NewMuri.Core;
+using UnityEngine;
+
+namespace NewBack2
+{
+    /// <summary>
+    /// Shown on present and hidden on dismiss.
+    /// </summary>
+    public class Back2TaskViewElements : CoreTaskViewElements
+    {
+        public Transform container;
+    }
+}

@@ -1,0 +1,11 @@
+using NewMuri.Core;
+using UnityEngine;
+
+namespace NewDmccAxCpt {
+public class DmccAxCptTaskViewElements : CoreTaskViewElements {
+		/// <summary>
+		/// DmccAxCptTaskView activates this on present and deactivates it on dismiss.
+		/// </summary>
+		public Transform container;
+	}
+}

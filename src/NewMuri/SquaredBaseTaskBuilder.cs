@@ -1,0 +1,13 @@
+using NewMuri.Core;
+using NewMuri.Core.Services.Api;
+using TaskPattern;
+
+namespace NewMuri
+{
+    /// <summary>
+    /// Adds no members to CoreTaskBuilder.
+    /// </summary>
+    public class SquaredBaseTaskBuilder : CoreTaskBuilder
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using NewMuri.Core;
+
+namespace NewMuriMulti {
+  /// <summary>
+  /// The container that MuriMultiTaskView shows on present and hides on dismiss.
+  /// </summary>
+  public class MuriMultiTaskViewElements: CoreTaskViewElements {
+    public Transform container;
+  }
+}

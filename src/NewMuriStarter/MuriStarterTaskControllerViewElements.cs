@@ -1,0 +1,12 @@
+using Common.Language;
+using CoreTP;
+using NewMuri.Core;
+using TaskPattern;
+using UnityEngine;
+
+namespace NewMuriStarter {
+/// <summary>
+/// Adds nothing; it gives the starter task its own view-elements type.
+/// </summary>
+public class MuriStarterTaskControllerViewElements : CoreTaskControllerViewElements {}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using NewMuri;
+using UnityEngine.Serialization;
+using NewMuri.Core;
+
+namespace NewVelveTor
+{
+	/// <summary>
+	/// Scene references for the cross and check-mark images.
+	/// </summary>
+	public class VelveTorFeedbackElements : CoreStimulusViewElements
+	{
+		public Image x;
+		public Image check;
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using Stimuli;
+using BGC.Scripting;
+
+namespace NumericalStroop
+{
+    /// <summary>
+    /// The controller shown reads viewElements to reach the engine.
+    /// </summary>
+    public class NumericalStroopControllerConfig
+    {
+        public NumericalStroopControllerViewElements viewElements;
+        public NumericalStroopTaskStageInfo baseStageInfo;
+        public GlobalRuntimeContext scriptContext;
+        public bool studyMode;
+    }
+}

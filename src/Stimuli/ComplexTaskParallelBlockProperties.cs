@@ -1,0 +1,11 @@
+namespace Stimuli {
+	using BGC.Parameters;
+
+	/// <summary>
+	/// Adds no properties; it exists only to offer the complex-task choice for parallel blocks.
+	/// </summary>
+	[PropertyGroupTitle("Complex Task", "")]
+	[PropertyChoiceTitle("Complex Task", "", ChoiceRenderingModifier.None)]
+	public class ComplexTaskParallelBlockProperties : CommonPropertyGroup, IParallelBlockPropertyGroup {
+	}
+}

@@ -1,0 +1,33 @@
+using BGC.Parameters;
+
+//Generic battery stage
+namespace Stimuli
+{
+    [PropertyChoiceTitle("Pipes", "Pipes")]
+    [PropertyChoiceInfo("Spatial release pipes game.")]
+    [StringFieldDisplay("StageLabel", "Stage Label", initialValue: "Pipes")]
+    public class PipesStageInfo : GeneralBatteryStageInfo
+    {
+        public override string DisplayText => StageLabel;
+
+        public override string DisplayName => StageLabel;
+
+        /// <summary>
+        /// There are no settings beyond the label, so any values are accepted and the base class
+        /// check is not called.
+        /// </summary>
+        public override bool CurrentValuesValid()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Declares and requires no script variables.
+        /// </summary>
+        public override void UpdateStateVarRectifier(InputRectificationContainer rectifier)
+        {
+        }
+
+        public override string DisplayStageTypeText => "Pipes";
+    }
+}

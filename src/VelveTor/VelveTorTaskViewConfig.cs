@@ -1,0 +1,10 @@
+using BGC.UI;
+using TaskPattern;
+
+namespace VelveTor
+{
+    public class VelveTorTaskViewConfig : ITaskViewConfig
+    {
+        public bool includeProgess = false;
+    }
+}

@@ -1,0 +1,8 @@
+using JALVOTIA;
+
+namespace VelveTor
+{
+	public class VelveTorTaskViewElements : SquaredTaskViewElements
+    {
+    }
+}

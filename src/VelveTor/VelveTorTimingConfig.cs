@@ -1,0 +1,8 @@
+using TaskPattern;
+namespace VelveTor
+{
+    public class VelveTorTimingConfig : GeneralTaskTimingConfig
+    {
+        public float itiDuration;
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class WidgetPool : Singleton<WidgetPool>
+{
+    /// <summary>
+    /// Parent transform taken from the WidgetPool singleton instance on every access.
+    /// </summary>
+    public static Transform pool
+    {
+        get
+        {
+            return Singleton<WidgetPool>.instance.transform;
+        }
+    }
+
+}
