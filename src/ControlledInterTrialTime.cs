@@ -1,4 +1,4 @@
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 /// <summary>
 /// Inter-trial time in milliseconds from a controlled parameter, read on each call. By default Min

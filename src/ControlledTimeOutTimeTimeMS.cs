@@ -1,4 +1,4 @@
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 /// <summary>
 /// Timeout in milliseconds from a controlled parameter. It defaults to a 1000 ms base, with Min 0

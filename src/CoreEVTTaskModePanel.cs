@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CoreEVTTaskModePanel : NewMuri.MuriTaskModePanel
 {
-    protected override NewMuri.Core.ICoreTaskController CreateController()
+    protected override JALVOTIA.Core.ICoreTaskController CreateController()
     {
         return new CoreEVT.CoreEVTTaskController();
     }
@@ -17,7 +17,7 @@ public class CoreEVTTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected CoreEVTTaskStageInfo StageInfo => baseStageInfo as CoreEVTTaskStageInfo;
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
     {
         // The hub path returns null for this task, so a hub-managed run gets a null config from
         // here.
@@ -49,7 +49,7 @@ public class CoreEVTTaskModePanel : NewMuri.MuriTaskModePanel
             useFeedbackContinueButton = StageInfo.UseFeedbackContinueButton,
             enabledResponseButtonOpacity = StageInfo.EnabledResponseButtonOpacity,
             disabledResponseButtonOpacity = StageInfo.DisabledResponseButtonOpacity,
-            KeyboardConfig = new NewMuri.Core.GeneralTaskResponseKeyboardInputConfig
+            KeyboardConfig = new JALVOTIA.Core.GeneralTaskResponseKeyboardInputConfig
             {
                 keyboardInputsEnabled = StageInfo.UsingKeyboardInputs,
                 keyListString = "",
@@ -73,7 +73,7 @@ public class CoreEVTTaskModePanel : NewMuri.MuriTaskModePanel
         };
     }
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
     {
         return null;
     }
@@ -83,7 +83,7 @@ public class CoreEVTTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
-        _loggingMeta = new NewMuri.Core.PartLoggingMeta()
+        _loggingMeta = new JALVOTIA.Core.PartLoggingMeta()
         {
             serializedBatteryStageInfo = baseStageInfo.Serialize(),
             serializedScriptingContext = scriptContext.Serialize()

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CoreGiltTaskModePanel : NewMuri.MuriTaskModePanel
 {
-    protected override NewMuri.Core.ICoreTaskController CreateController()
+    protected override JALVOTIA.Core.ICoreTaskController CreateController()
     {
         return new CoreGilt.CoreGiltTaskController();
     }
@@ -16,7 +16,7 @@ public class CoreGiltTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected CoreGiltTaskStageInfo StageInfo => baseStageInfo as CoreGiltTaskStageInfo;
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
     {
         // CreateHubManagedTaskConfig returns null here, so a hub-managed run receives a null
         // config.
@@ -49,7 +49,7 @@ public class CoreGiltTaskModePanel : NewMuri.MuriTaskModePanel
             useFeedbackContinueButton = StageInfo.UseFeedbackContinueButton,
             enabledResponseButtonOpacity = StageInfo.EnabledResponseButtonOpacity,
             disabledResponseButtonOpacity = StageInfo.DisabledResponseButtonOpacity,
-            KeyboardConfig = new NewMuri.Core.GeneralTaskResponseKeyboardInputConfig
+            KeyboardConfig = new JALVOTIA.Core.GeneralTaskResponseKeyboardInputConfig
             {
                 keyboardInputsEnabled = StageInfo.UsingKeyboardInputs,
                 keyListString = "",
@@ -74,7 +74,7 @@ public class CoreGiltTaskModePanel : NewMuri.MuriTaskModePanel
         };
     }
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
     {
         return null;
     }
@@ -84,7 +84,7 @@ public class CoreGiltTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
-        _loggingMeta = new NewMuri.Core.PartLoggingMeta()
+        _loggingMeta = new JALVOTIA.Core.PartLoggingMeta()
         {
             serializedBatteryStageInfo = baseStageInfo.Serialize(),
             serializedScriptingContext = scriptContext.Serialize()

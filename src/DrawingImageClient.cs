@@ -1,5 +1,5 @@
-using BGC.Drawing;
-using BGC.Mathematics;
+using RALNOFEN.Drawing;
+using RALNOFEN.Mathematics;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 /// <summary>
 /// Constant inter-trial time in milliseconds, returned as is.

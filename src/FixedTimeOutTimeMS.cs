@@ -1,4 +1,4 @@
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 /// <summary>
 /// Constant timeout in milliseconds, 10 seconds by default.

@@ -85,7 +85,7 @@ public class ForagingTaskBootstrapper : GeneralTaskBootstrapper
 
 	protected override void CheckAlgorithmStatus()
 	{
-		((BGC.Parameters.IControlSource)this.stageInfo.Algorithm).RegisterControlledParameters(new List<BGC.Parameters.ControlledParameterTemplate>());
+		((RALNOFEN.Parameters.IControlSource)this.stageInfo.Algorithm).RegisterControlledParameters(new List<RALNOFEN.Parameters.ControlledParameterTemplate>());
 	}
 
 	protected override void BeforeCreateControllerWithCallback(Action finishedCallback)

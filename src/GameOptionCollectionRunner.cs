@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 [PropertyGroupTitle("StageCollection", "")]
 [PropertyChoiceTitle("Default", "")]

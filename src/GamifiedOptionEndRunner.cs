@@ -1,4 +1,4 @@
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 /// <summary>
 /// Closure stage option; the end screen shows by default.

@@ -1,4 +1,4 @@
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 /// <summary>
 /// Setup stage options. Timer is in seconds, unlike the millisecond fields elsewhere.

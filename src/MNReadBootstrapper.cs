@@ -1,11 +1,11 @@
-using BGC.IO;
-using BGC.General.Algorithms;
+using RALNOFEN.IO;
+using RALNOFEN.General.Algorithms;
 using CoreTP;
 using TaskPattern;
 using UnityEngine;
-using BGC.Parameters;
-using NewMuri.Core;
-using BGC.Scripting;
+using RALNOFEN.Parameters;
+using JALVOTIA.Core;
+using RALNOFEN.Scripting;
 using NewMuriHub;
 using Skin;
 using Stimuli;

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System;
-using BGC.Audio;
-using BGC.IO.Streaming;
-using BGC.Scripting.Platform;
-using BGC.Audio.Midi;
-using BGC.Audio.Midi.Synth;
+using RALNOFEN.Audio;
+using RALNOFEN.IO.Streaming;
+using RALNOFEN.Scripting.Platform;
+using RALNOFEN.Audio.Midi;
+using RALNOFEN.Audio.Midi.Synth;
 using System.Collections.Generic;
 
 /// <summary>

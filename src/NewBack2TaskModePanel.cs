@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class NewBack2TaskModePanel : NewMuri.MuriTaskModePanel
 {
-    protected override NewMuri.Core.ICoreTaskController CreateController()
+    protected override JALVOTIA.Core.ICoreTaskController CreateController()
     {
         return new NewBack2.Back2TaskController();
     }
@@ -17,7 +17,7 @@ public class NewBack2TaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected NewBack2TaskStageInfo StageInfo => baseStageInfo as NewBack2TaskStageInfo;
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
     {
         // Hub-managed runs take the other path entirely, and none of the fields below are applied.
         if (IsHubManaged()) return CreateHubManagedTaskConfig();
@@ -49,7 +49,7 @@ public class NewBack2TaskModePanel : NewMuri.MuriTaskModePanel
             feedbackSettings = StageInfo.FeedbackSettings,
             enabledResponseButtonOpacity = StageInfo.EnabledResponseButtonOpacity,
             disabledResponseButtonOpacity = StageInfo.DisabledResponseButtonOpacity,
-            KeyboardConfig = new NewMuri.Core.GeneralTaskResponseKeyboardInputConfig
+            KeyboardConfig = new JALVOTIA.Core.GeneralTaskResponseKeyboardInputConfig
             {
                 keyboardInputsEnabled = StageInfo.UsingKeyboardInputs,
                 keyListString = StageInfo.KeyboardInputs,
@@ -60,7 +60,7 @@ public class NewBack2TaskModePanel : NewMuri.MuriTaskModePanel
         };
     }
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
     {
         // Same as above, but overrides any returned from the Task Stage Info popup with dedicated MuRI Hub Settings
         var hubInfo = baseStageInfo as NewMuriHubTaskStageInfo;
@@ -97,7 +97,7 @@ public class NewBack2TaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
-        _loggingMeta = new NewMuri.Core.PartLoggingMeta()
+        _loggingMeta = new JALVOTIA.Core.PartLoggingMeta()
         {
             serializedBatteryStageInfo = baseStageInfo.Serialize(),
             serializedScriptingContext = scriptContext.Serialize()

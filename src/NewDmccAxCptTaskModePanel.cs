@@ -20,7 +20,7 @@ public class NewDmccAxCptTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected Stimuli.NewDmccAxCptTaskStageInfo StageInfo => baseStageInfo as Stimuli.NewDmccAxCptTaskStageInfo;
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
     {
         if (IsHubManaged()) return CreateHubManagedTaskConfig();
 
@@ -65,7 +65,7 @@ public class NewDmccAxCptTaskModePanel : NewMuri.MuriTaskModePanel
             fixedTrials = StageInfo.Trials,
             fixedPracticeTrials = StageInfo.PracticeTrials,
             fixedPracticeTrials2 = StageInfo.PracticeTrials2,
-            KeyboardConfig = new NewMuri.Core.GeneralTaskResponseKeyboardInputConfig
+            KeyboardConfig = new JALVOTIA.Core.GeneralTaskResponseKeyboardInputConfig
             {
                 keyboardInputsEnabled = StageInfo.UsingKeyboardInputs,
                 keyListString = StageInfo.KeyboardInputs,
@@ -74,7 +74,7 @@ public class NewDmccAxCptTaskModePanel : NewMuri.MuriTaskModePanel
         };
     }
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
     {
         // Same as above, but overrides any returned from the Task Stage Info popup with dedicated MuRI Hub Settings
         var hubInfo = baseStageInfo as NewMuriHubTaskStageInfo;
@@ -116,7 +116,7 @@ public class NewDmccAxCptTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
-        _loggingMeta = new NewMuri.Core.PartLoggingMeta()
+        _loggingMeta = new JALVOTIA.Core.PartLoggingMeta()
         {
             serializedBatteryStageInfo = baseStageInfo.Serialize(),
             serializedScriptingContext = scriptContext.Serialize()
@@ -131,7 +131,7 @@ public class NewDmccAxCptTaskModePanel : NewMuri.MuriTaskModePanel
         OnConfirmedQuit();
     }
 
-    protected override NewMuri.Core.ICoreTaskController CreateController()
+    protected override JALVOTIA.Core.ICoreTaskController CreateController()
     {
         return new DmccAxCptTaskController();
     }

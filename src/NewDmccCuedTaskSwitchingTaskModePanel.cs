@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class NewDmccCuedTaskSwitchingTaskModePanel : NewMuri.MuriTaskModePanel
 {
-    protected override NewMuri.Core.ICoreTaskController CreateController()
+    protected override JALVOTIA.Core.ICoreTaskController CreateController()
     {
         return new NewDmccCuedTaskSwitching.DmccCuedTaskSwitchingTaskController();
     }
@@ -17,7 +17,7 @@ public class NewDmccCuedTaskSwitchingTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected NewDmccCuedTaskSwitchingTaskStageInfo StageInfo => baseStageInfo as NewDmccCuedTaskSwitchingTaskStageInfo;
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
     {
         if (IsHubManaged()) return CreateHubManagedTaskConfig();
 
@@ -55,7 +55,7 @@ public class NewDmccCuedTaskSwitchingTaskModePanel : NewMuri.MuriTaskModePanel
             fontSize = StageInfo.FontSize,
             fontName = StageInfo.FontName,
             fontStyle = StageInfo.FontStyle,
-            KeyboardConfig = new NewMuri.Core.GeneralTaskResponseKeyboardInputConfig
+            KeyboardConfig = new JALVOTIA.Core.GeneralTaskResponseKeyboardInputConfig
             {
                 keyboardInputsEnabled = StageInfo.UsingKeyboardInputs,
                 keyListString = StageInfo.KeyboardInputs,
@@ -70,7 +70,7 @@ public class NewDmccCuedTaskSwitchingTaskModePanel : NewMuri.MuriTaskModePanel
         };
     }
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
     {
         // Same as above, but overrides any returned from the Task Stage Info popup with dedicated MuRI Hub Settings
         var hubInfo = baseStageInfo as NewMuriHubTaskStageInfo;
@@ -121,7 +121,7 @@ public class NewDmccCuedTaskSwitchingTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
-        _loggingMeta = new NewMuri.Core.PartLoggingMeta()
+        _loggingMeta = new JALVOTIA.Core.PartLoggingMeta()
         {
             serializedBatteryStageInfo = baseStageInfo.Serialize(),
             serializedScriptingContext = scriptContext.Serialize()

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class NewDmccSternbergTaskModePanel : NewMuri.MuriTaskModePanel
 {
-    protected override NewMuri.Core.ICoreTaskController CreateController()
+    protected override JALVOTIA.Core.ICoreTaskController CreateController()
     {
         return new NewDmccSternberg.DmccSternbergTaskController();
     }
@@ -15,7 +15,7 @@ public class NewDmccSternbergTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected NewDmccSternbergTaskStageInfo StageInfo => baseStageInfo as NewDmccSternbergTaskStageInfo;
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
     {
         if (IsHubManaged()) return CreateHubManagedTaskConfig();
 
@@ -40,7 +40,7 @@ public class NewDmccSternbergTaskModePanel : NewMuri.MuriTaskModePanel
             },
             enabledResponseButtonOpacity = StageInfo.EnabledResponseButtonOpacity,
             disabledResponseButtonOpacity = StageInfo.DisabledResponseButtonOpacity,
-            KeyboardConfig = new NewMuri.Core.GeneralTaskResponseKeyboardInputConfig
+            KeyboardConfig = new JALVOTIA.Core.GeneralTaskResponseKeyboardInputConfig
             {
                 keyboardInputsEnabled = StageInfo.UsingKeyboardInputs,
                 keyListString = StageInfo.KeyboardInputs,
@@ -53,7 +53,7 @@ public class NewDmccSternbergTaskModePanel : NewMuri.MuriTaskModePanel
         };
     }
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
     {
         // Same as above, but overrides any returned from the Task Stage Info popup with dedicated MuRI Hub Settings
         var hubInfo = baseStageInfo as NewMuriHubTaskStageInfo;
@@ -87,7 +87,7 @@ public class NewDmccSternbergTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
-        _loggingMeta = new NewMuri.Core.PartLoggingMeta()
+        _loggingMeta = new JALVOTIA.Core.PartLoggingMeta()
         {
             serializedBatteryStageInfo = baseStageInfo.Serialize(),
             serializedScriptingContext = scriptContext.Serialize()

@@ -10,7 +10,7 @@ using NewDmccStroop;
 /// </summary>
 public class NewDmccStroopTaskModePanel : NewMuri.MuriTaskModePanel
 {   
-    protected override NewMuri.Core.ICoreTaskController CreateController()
+    protected override JALVOTIA.Core.ICoreTaskController CreateController()
     {
         return new DmccStroopTaskController();
     }
@@ -19,7 +19,7 @@ public class NewDmccStroopTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected Stimuli.NewDmccStroopTaskStageInfo StageInfo => baseStageInfo as Stimuli.NewDmccStroopTaskStageInfo;
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
     {
         if (IsHubManaged()) return CreateHubManagedTaskConfig();
 
@@ -52,7 +52,7 @@ public class NewDmccStroopTaskModePanel : NewMuri.MuriTaskModePanel
         };
     }
 
-    protected override NewMuri.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
+    protected override JALVOTIA.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
     {
         // Same as above, but overrides any returned from the Task Stage Info popup with dedicated MuRI Hub Settings
         var hubInfo = baseStageInfo as NewMuriHubTaskStageInfo;
@@ -82,7 +82,7 @@ public class NewDmccStroopTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
-        _loggingMeta = new NewMuri.Core.PartLoggingMeta()
+        _loggingMeta = new JALVOTIA.Core.PartLoggingMeta()
         {
             serializedBatteryStageInfo = baseStageInfo.Serialize(),
             serializedScriptingContext = scriptContext.Serialize()

@@ -1,7 +1,7 @@
 using Stimuli;
 using UnityEngine;
 using UnityEngine.Events;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuriHub;
 
 /// <summary>
@@ -39,7 +39,7 @@ public class NewMuriHubTaskModePanel : CoreTaskModePanel
         };
 	}
 
-    protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, BGC.Scripting.GlobalRuntimeContext scriptContext)
+    protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
 		_loggingMeta = new PartLoggingMeta {
 			serializedBatteryStageInfo = baseStageInfo.Serialize(),
@@ -58,7 +58,7 @@ public class NewMuriHubTaskModePanel : CoreTaskModePanel
         return StageInfo;
     }
 
-    public BGC.Scripting.GlobalRuntimeContext GetRuntimeContext() {
+    public RALNOFEN.Scripting.GlobalRuntimeContext GetRuntimeContext() {
         return this.scriptContext;
     }
 }

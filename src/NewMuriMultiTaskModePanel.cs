@@ -1,5 +1,5 @@
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuriMulti;
 using Stimuli;
 using UnityEngine;
@@ -68,7 +68,7 @@ public class NewMuriMultiTaskModePanel : MuriTaskModePanel
     /// The config copies _loggingMeta when it is built. Only the value present at that moment is
     /// logged with the run.
     /// </summary>
-    protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, BGC.Scripting.GlobalRuntimeContext scriptContext)
+    protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
 		_loggingMeta = new PartLoggingMeta {
 			serializedBatteryStageInfo = baseStageInfo.Serialize(),

@@ -2,7 +2,7 @@ using NewMuri;
 using Stimuli;
 using UnityEngine;
 using UnityEngine.Events;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuriStarter;
 
 /// <summary>
@@ -71,7 +71,7 @@ public class NewMuriStarterTaskModePanel : MuriTaskModePanel
     /// The config copies _loggingMeta when it is built. Only the value present at that moment is
     /// logged with the run.
     /// </summary>
-    protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, BGC.Scripting.GlobalRuntimeContext scriptContext)
+    protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
 		_loggingMeta = new PartLoggingMeta {
 			serializedBatteryStageInfo = baseStageInfo.Serialize(),

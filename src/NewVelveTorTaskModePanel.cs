@@ -2,7 +2,7 @@ using NewMuri;
 using Stimuli;
 using UnityEngine;
 using UnityEngine.Events;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewVelveTor;
 
 /// <summary>
@@ -106,7 +106,7 @@ public class NewVelveTorTaskModePanel : SquaredTaskModePanel
     /// The config copies _loggingMeta when it is built. Only the value present at that moment is
     /// logged with the run.
     /// </summary>
-    protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, BGC.Scripting.GlobalRuntimeContext scriptContext)
+    protected override void SetLoggingMeta(GeneralBatteryStageInfo baseStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
     {
 		_loggingMeta = new PartLoggingMeta {
 			serializedBatteryStageInfo = baseStageInfo.Serialize(),

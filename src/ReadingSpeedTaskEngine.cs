@@ -19,7 +19,7 @@ using LightJson;
 using RALNOFEN.Media.Video;
 using RALNOFEN.IO;
 using CoreSequence;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using Stimuli;
 
 /// <summary>

@@ -4,7 +4,7 @@ using ForagingTask;
 using ForagingTask.Gamified;
 using LightJson;
 using UnityEngine;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using RandomOnlineControl;
 
 /// <summary>

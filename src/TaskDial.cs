@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using BGC.Mathematics;
+using RALNOFEN.Mathematics;
 using UnityEngine;
 
 public class TaskDial : MonoBehaviour

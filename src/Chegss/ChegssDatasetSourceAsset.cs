@@ -1,4 +1,4 @@
-using NewMuri.Core;
+using JALVOTIA.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
 using RALNOFEN.Audio;
 using Downloadable;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using Algorithm.ValueSource;
 using UnityEngine.Audio;

@@ -2,14 +2,14 @@ using EFMat;
 using Stimuli;
 using TaskPattern;
 using UnityEngine;
-using Translation = NewMuri.Core.GlobalPeripheralTranslationService;
+using Translation = JALVOTIA.Core.GlobalPeripheralTranslationService;
 
 namespace Chegss {
     /// <summary>
     /// Runs the listening task: scores each trial, picks the next one, feeds the adaptive
     /// algorithm, and drives the loggers.
     /// </summary>
-    public class ChegssTask: NewMuri.Core.CoreTask {
+    public class ChegssTask: JALVOTIA.Core.CoreTask {
         private ChegssItemConfigurator _itemConfigurator => ItemConfigurator as ChegssItemConfigurator;
         private ChegssTaskConfig _taskConfig => Config as ChegssTaskConfig;
 
@@ -154,7 +154,7 @@ namespace Chegss {
             ((EFMatSummaryLogger) TaskSummaryLogger).logName = "Chegss";
 
             // Set up logging metapdata
-            var loggingMeta = (NewMuri.Core.PartLoggingMeta) ((NewMuri.Core.ICoreTaskLoggingMetaSource) _taskConfig)?.LoggingMeta;
+            var loggingMeta = (JALVOTIA.Core.PartLoggingMeta) ((JALVOTIA.Core.ICoreTaskLoggingMetaSource) _taskConfig)?.LoggingMeta;
             if(loggingMeta == null) {
                 return;
             }

@@ -2,7 +2,7 @@ using Algorithm.AdaptiveDifficultyAlgorithm;
 using Algorithm.ItemSelector;
 using Algorithm.ValueSource;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using SimpleStimulusResponse.PART.StageInfoOptions.ResponseOptions;
 using SimpleStimulusResponse.PART.StageInfoOptions.StimOptions;
 using TaskPattern;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using LeTai.Asset.TranslucentImage;
 using TMPro;
 

@@ -1,5 +1,5 @@
 using Downloadable;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 using Algorithm.ItemSelector;

@@ -1,7 +1,7 @@
 using CoreTP;
 using Muri.Core;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuriHub;
 using TaskPattern;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using TaskPattern;
 using UnityEngine.Video;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace CoreEVT
 {

@@ -1,8 +1,8 @@
 using System;
 using CoreSequence;
 using NewMuri;
-using NewMuri.Core;
-using NewMuri.Core.Scripts.Core.Utils;
+using JALVOTIA.Core;
+using JALVOTIA.Core.Scripts.Core.Utils;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,6 +1,6 @@
 using LetterEMDR.CoreLetterEMDR.Scripts.Core;
 using NewMuri;
-using NewMuri.Core;using CoreSimpleStimulusResponse;
+using JALVOTIA.Core;using CoreSimpleStimulusResponse;
 using SimpleStimulusResponse.PART.StageInfoOptions.ResponseOptions;
 using TaskPattern;
 using UnityEngine;

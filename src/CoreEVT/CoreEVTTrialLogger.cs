@@ -2,7 +2,7 @@ using System;
 using RALNOFEN.Utility;
 using EFMat;
 using LightJson;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Text.RegularExpressions;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using UnityEngine;
 
 namespace CoreEVT

@@ -3,7 +3,7 @@ using RALNOFEN.Audio;
 using RALNOFEN.IO;
 using RALNOFEN.UI.Panels;
 using RALNOFEN.Utility;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using UnityEngine;
 using Random = System.Random;
 

@@ -1,7 +1,7 @@
 using RALNOFEN.Audio;
 using RALNOFEN.UI.Panels;
 using RALNOFEN.Utility;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using UnityEngine;
 using UnityEngine.Events;
 

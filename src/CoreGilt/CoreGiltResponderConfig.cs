@@ -1,4 +1,4 @@
-using NewMuri.Core;
+using JALVOTIA.Core;
 using UMI.Core;
 using UnityEngine;
 using LeTai.Asset.TranslucentImage;

@@ -17,7 +17,7 @@ using DG.Tweening;
 using LeanGUIShapes;
 using LeTai.Asset.TranslucentImage;
 using MoreMountains.Feedbacks;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using UI;
 using UI.Admin;

@@ -1,6 +1,6 @@
 using RALNOFEN.Incognito;
 using RALNOFEN.IO;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using SimpleStimulusResponse.PART.StageInfoOptions.ResponseOptions;
 using TaskPattern;
 using UnityEngine;

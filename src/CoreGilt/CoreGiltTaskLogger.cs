@@ -1,5 +1,5 @@
 using RALNOFEN.Log;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using UnityEngine;
 
 namespace CoreGilt {

@@ -1,5 +1,5 @@
 using System.Threading;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using Cysharp.Threading.Tasks;
 
 namespace CoreSequence

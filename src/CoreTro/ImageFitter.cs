@@ -1,4 +1,4 @@
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using UnityEngine;
 using Stimuli;
 using MURI.Common;

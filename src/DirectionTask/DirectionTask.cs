@@ -1,6 +1,6 @@
 using _Tasks._EFMat.Shared.ExclusionFactorMaterialTask.TaskRunner;
 using _Tasks._EFMat.Shared.GTP;
-using BGC.Parameters.Algorithms;
+using RALNOFEN.Parameters.Algorithms;
 using TaskPattern;
 using TaskPattern.Algorithm;
 

@@ -1,8 +1,8 @@
 using _Tasks._EFMat.Shared.ExclusionFactorMaterialTask.TaskRunner;
-using BGC.Parameters.Algorithms;
+using RALNOFEN.Parameters.Algorithms;
 using TaskPattern;
-using BGC.Audio;
-using BGC.Localization;
+using RALNOFEN.Audio;
+using RALNOFEN.Localization;
 using DirectionTask.Input;
 using Stimuli;
 

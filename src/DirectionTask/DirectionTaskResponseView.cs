@@ -233,7 +233,7 @@ namespace DirectionTask
 
             // Timestamp taken after the wait, so it marks when the controls appear rather than
             // when Present was called.
-            TimeOfPresentation = BGC.Utility.Epoch.Time;
+            TimeOfPresentation = RALNOFEN.Utility.Epoch.Time;
             ResetResponseValues();
             _elements.container.gameObject.SetActive(true);
             ApplyConfig();

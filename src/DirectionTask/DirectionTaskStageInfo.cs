@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
-using BGC.Parameters;
-using BGC.Parameters.Algorithms;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Algorithms;
 using Stimuli;
 using TaskPattern.Algorithm.AdaptiveScan;
 

@@ -1,6 +1,6 @@
 using System;
 using _Tasks._EFMat.Shared.GTP;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using TaskPattern;
 using UnityEngine;
 

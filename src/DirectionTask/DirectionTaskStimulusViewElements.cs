@@ -1,6 +1,6 @@
 using System;
 using _Tasks._EFMat.Remote._Pathfinder._PathfinderTask.TaskRunner.View;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.UI;

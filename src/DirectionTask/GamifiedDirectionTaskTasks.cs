@@ -1,4 +1,4 @@
-using BGC.Parameters.Algorithms;
+using RALNOFEN.Parameters.Algorithms;
 using EFMat;
 using GeneralBattery;
 using TaskPattern;

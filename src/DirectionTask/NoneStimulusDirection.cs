@@ -1,6 +1,6 @@
 using DirectionTaskDataset.Input;
 using Stimuli;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 namespace DirectionTask
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using DirectionTaskDataset.Input;
 using Stimuli;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 namespace DirectionTask
 {

@@ -1,5 +1,5 @@
-using BGC.Parameters;
-using BGC.Parameters.Algorithms;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Algorithms;
 using TaskPattern;
 using DirectionTaskDataset.Input;
 using DirectionTask;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using BGC.UI.Dialogs;
+using RALNOFEN.UI.Dialogs;
 using System;
 
 

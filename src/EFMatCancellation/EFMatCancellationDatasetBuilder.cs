@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BGC.DataStructures.Generic;
+using RALNOFEN.DataStructures.Generic;
 using TaskPattern;
 using UnityEngine; 
 

@@ -1,5 +1,5 @@
 using System;
-using BGC.Utility;
+using RALNOFEN.Utility;
 
 namespace EFMatComparison
 {

@@ -1,5 +1,5 @@
 using TaskPattern;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using UnityEngine.UI;
 using UnityEngine;
 using TMPro;

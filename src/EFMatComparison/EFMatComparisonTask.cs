@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using TaskPattern;
 using EFMat;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using Random = UnityEngine.Random;
 
 namespace EFMatComparison

@@ -1,4 +1,4 @@
-using BGC.Scripting;
+using RALNOFEN.Scripting;
 using TaskPattern;
 using UnityEngine;
 using EFMat;

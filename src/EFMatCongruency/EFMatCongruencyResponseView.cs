@@ -1,8 +1,8 @@
-using BGC.Core;
-using BGC.Formats;
-using BGC.Localization;
-using BGC.UI.Panels;
-using BGC.Utility;
+using RALNOFEN.Core;
+using RALNOFEN.Formats;
+using RALNOFEN.Localization;
+using RALNOFEN.UI.Panels;
+using RALNOFEN.Utility;
 using TaskPattern;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using Cysharp.Threading.Tasks;
 using EFMat;
 using TaskPattern;

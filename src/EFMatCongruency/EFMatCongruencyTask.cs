@@ -1,6 +1,6 @@
 using System;
-using BGC.Scripting;
-using BGC.Utility;
+using RALNOFEN.Scripting;
+using RALNOFEN.Utility;
 using Cysharp.Threading.Tasks;
 using EFMat;
 using MoreMountains.NiceVibrations;

@@ -1,5 +1,5 @@
-using BGC.Scripting;
-using DefaultParams = BGC.Settings.Parameters;
+using RALNOFEN.Scripting;
+using DefaultParams = RALNOFEN.Settings.Parameters;
 using SequenceGeneratorAlgorithm;
 using TaskPattern;
 using UnityEngine;

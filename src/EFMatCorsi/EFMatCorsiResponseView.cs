@@ -7,7 +7,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using VTTask;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using CoreSequence;
 
 namespace EFMatCorsi

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BGC.DataStructures.Generic;
+using RALNOFEN.DataStructures.Generic;
 using EFMat;
 using EFMatCongruency;
 using KAUI;

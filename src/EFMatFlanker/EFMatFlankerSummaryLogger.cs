@@ -63,7 +63,7 @@ namespace EFMatFlanker
             // StartTime is the logger's stored start and EndTime is read at finalization, so the
             // pair spans the run.
             jsonObject.Add("StartTime", startTime);
-            jsonObject.Add("EndTime", BGC.Utility.Epoch.Time);
+            jsonObject.Add("EndTime", RALNOFEN.Utility.Epoch.Time);
             log.LogJsonObject(logName, startTime, jsonObject);
         }
     }

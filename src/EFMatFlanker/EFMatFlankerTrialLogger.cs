@@ -2,7 +2,7 @@ using UnityEngine;
 using TaskPattern;
 using EFMat;
 using LightJson;
-using BGC.Utility;
+using RALNOFEN.Utility;
 
 namespace EFMatFlanker
 {
@@ -25,7 +25,7 @@ namespace EFMatFlanker
             TrialLog.LogJsonObject(new JsonObject
                                    {
                                        ["Event"] = "Start",
-                                       ["Time"] = BGC.Utility.Epoch.Time,
+                                       ["Time"] = RALNOFEN.Utility.Epoch.Time,
                                    });
         }
         
@@ -37,7 +37,7 @@ namespace EFMatFlanker
             // With includeFeedbackTimeInReactionTime set, the logged response time is the moment
             // of logging, so it takes in any feedback shown before this call. The logged reaction
             // time can then differ from the one the accumulator uses.
-            double responseTime = includeFeedbackTimeInReactionTime ? BGC.Utility.Epoch.Time : flankerResult.responseTime;
+            double responseTime = includeFeedbackTimeInReactionTime ? RALNOFEN.Utility.Epoch.Time : flankerResult.responseTime;
 
             // Opens the log on first use if BeginTrialLogger was not called, so a Start event
             // still comes before the first trial.
@@ -69,7 +69,7 @@ namespace EFMatFlanker
             TrialLog.LogJsonObject(new JsonObject
 			{
 				["Event"] = "End",
-				["Time"] = BGC.Utility.Epoch.Time,
+				["Time"] = RALNOFEN.Utility.Epoch.Time,
 			});
         }
         

@@ -1,7 +1,7 @@
 using EFMat;
 using TaskPattern;
 using JsonConfig;
-using BGC.IO;
+using RALNOFEN.IO;
 using KAUI;
 using LeafShared;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using BGC.Utility;
+using RALNOFEN.Utility;
 
 namespace EFMatFluency
 {

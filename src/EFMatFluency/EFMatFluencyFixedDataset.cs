@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BGC.Extensions;
+using RALNOFEN.Extensions;
 
 namespace EFMatFluency
 {

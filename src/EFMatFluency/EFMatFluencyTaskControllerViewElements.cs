@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using EFMat;
-using BGC.MonoBehaviour;
+using RALNOFEN.MonoBehaviour;
 using MoreMountains.Tools;
 using NewMuri;
 using TaskPattern;

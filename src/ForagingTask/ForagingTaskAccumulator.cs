@@ -1,4 +1,4 @@
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using _Tasks._EFMat.Shared.GTP;
 using TaskPattern;
 

@@ -2,10 +2,10 @@ using TaskPattern;
 using UnityEngine;
 using ForagingTask;
 using _Tasks._EFMat.Shared.GTP;
-using BGC.Utility;
-using BGC.Scripting;
-using BGC.Parameters;
-using BGC.Parameters.Algorithms;
+using RALNOFEN.Utility;
+using RALNOFEN.Scripting;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Algorithms;
 using NewMuri;
 using Stimuli;
 

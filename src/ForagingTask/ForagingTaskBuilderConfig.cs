@@ -1,7 +1,7 @@
 using UnityEngine;
 using _Tasks._EFMat.Shared.GTP;
-using BGC.Scripting;
-using BGC.Utility;
+using RALNOFEN.Scripting;
+using RALNOFEN.Utility;
 using Stimuli;
 using TaskPattern;
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 using TaskPattern;
 using NewMuri;
-using BGC.Utility;
-using BGC.Audio;
+using RALNOFEN.Utility;
+using RALNOFEN.Audio;
 using Stimuli;
 
 namespace ForagingTask

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using BGC.Parameters.Algorithms;
+using RALNOFEN.Parameters.Algorithms;
 using TaskPattern;
 using _Tasks._EFMat.Shared.GTP;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using LightJson;
 using NewMuri;
 using Stimuli;

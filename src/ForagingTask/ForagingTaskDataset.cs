@@ -1,5 +1,5 @@
 using UnityEngine;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using TaskPattern;
 using Stimuli;
 

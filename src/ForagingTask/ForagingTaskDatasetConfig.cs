@@ -1,4 +1,4 @@
-using BGC.Parameters.Algorithms;
+using RALNOFEN.Parameters.Algorithms;
 
 namespace ForagingTask
 {

@@ -1,9 +1,9 @@
 using System;
-using BGC.Audio;
-using BGC.Parameters;
-using BGC.Parameters.Algorithms;
-using BGC.Scripting;
-using BGC.UI.Dialogs;
+using RALNOFEN.Audio;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Algorithms;
+using RALNOFEN.Scripting;
+using RALNOFEN.UI.Dialogs;
 using _Tasks._EFMat.Shared.GTP;
 using Stimuli;
 using TaskPattern;

@@ -1,5 +1,5 @@
 using _Tasks._EFMat.Shared.GTP;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using Stimuli;
 using TaskPattern;
 

@@ -28,7 +28,7 @@ namespace ForagingTask
         {
             // Recorded before anything else so the trial logger measures reaction time from this
             // moment.
-            TimeOfPresentation = BGC.Utility.Epoch.Time;
+            TimeOfPresentation = RALNOFEN.Utility.Epoch.Time;
             ResetResponseValues();
             _elements.container.gameObject.SetActive(true);
             ApplyConfig();

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using BGC.Parameters;
-using BGC.Parameters.Algorithms;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Algorithms;
 using TaskPattern.Algorithm.AdaptiveScan;
 
 namespace ForagingTask

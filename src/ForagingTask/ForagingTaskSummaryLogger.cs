@@ -1,11 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using BGC.Parameters;
-using BGC.Scripting;
+using RALNOFEN.Parameters;
+using RALNOFEN.Scripting;
 using TaskPattern;
 using _Tasks._EFMat.Shared.GTP;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using LightJson;
 using Stimuli;
 

@@ -1,8 +1,8 @@
-using BGC.Parameters;
-using BGC.Scripting;
+using RALNOFEN.Parameters;
+using RALNOFEN.Scripting;
 using TaskPattern;
 using _Tasks._EFMat.Shared.GTP;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using LightJson;
 using Stimuli;
 

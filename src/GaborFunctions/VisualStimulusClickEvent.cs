@@ -1,4 +1,4 @@
-using BGC.MonoUtility.Interaction;
+using RALNOFEN.MonoUtility.Interaction;
 using UnityEngine.EventSystems;
 
 namespace GaborFunctions

@@ -2,7 +2,7 @@ using System.Collections;
 
 using UnityEngine;
 
-using BGC.Audio;
+using RALNOFEN.Audio;
 using MoreMountains.InfiniteRunnerEngine;
 
 namespace GamifiedForagingTask

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Parameters;
-using BGC.Scripting;
+using RALNOFEN.Parameters;
+using RALNOFEN.Scripting;
 using UnityEngine;
 
 namespace GoNoGo

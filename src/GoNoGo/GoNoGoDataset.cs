@@ -1,11 +1,11 @@
-using BGC.IO;
+using RALNOFEN.IO;
 using LightJson;
 using LightJson.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using BGC.Utility;
+using RALNOFEN.Utility;
 
 namespace GoNoGo
 {

@@ -2,7 +2,7 @@ using Cysharp.Threading.Tasks;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.UI;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using EFMat;
 
 namespace GoNoGo

@@ -1,5 +1,5 @@
-using BGC.Scripting;
-using BGC.Utility;
+using RALNOFEN.Scripting;
+using RALNOFEN.Utility;
 using LightJson;
 using Stimuli;
 using TaskPattern;

@@ -3,7 +3,7 @@ using TaskPattern;
 using CoreSequence;
 using PolyRulesGoNoGo.Shared;
 using StateLogging;
-using BGC.Scripting;
+using RALNOFEN.Scripting;
 using Stimuli;
 using PolyRulesGoNoGo;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using BGC.Localizations;
-using BGC.Parameters;
+using RALNOFEN.Localizations;
+using RALNOFEN.Parameters;
 using LeTai.Asset.TranslucentImage;
 using MoreMountains.Tools;
 using PolyRulesGoNoGo.Shared;

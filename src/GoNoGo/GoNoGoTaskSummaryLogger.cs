@@ -1,11 +1,11 @@
-using BGC.Scripting;
+using RALNOFEN.Scripting;
 using EFMat;
 using GoNoGo;
 using LightJson;
 using Stimuli;
 using _Tasks._EFMat.Shared.GTP;
 using TaskPattern;
-using BGC.Utility;
+using RALNOFEN.Utility;
 
 namespace GoNoGo
 {

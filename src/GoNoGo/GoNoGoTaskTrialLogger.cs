@@ -1,11 +1,11 @@
-using BGC.Scripting;
+using RALNOFEN.Scripting;
 using GoNoGo;
 using LightJson;
 using Stimuli;
 using System;
 using System.Linq;
 using TaskPattern;
-using BGC.Utility;
+using RALNOFEN.Utility;
 
 namespace GoNoGo
 {

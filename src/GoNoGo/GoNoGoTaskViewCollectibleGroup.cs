@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using BGC.Utility;
+using RALNOFEN.Utility;
 
 namespace GoNoGo
 {

@@ -1,14 +1,14 @@
-using BGC.Scripting;
-using BGC.Utility;
+using RALNOFEN.Scripting;
+using RALNOFEN.Utility;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuriHub;
 using Stimuli;
 using UnityEngine;
-using BGC.Parameters;
-using BGC.Parameters.Finders;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Finders;
 using CoreTP;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using System.IO;
 using MNRead;
 

@@ -1,4 +1,4 @@
-using BGC.IO;
+using RALNOFEN.IO;
 using System;
 using System.IO;
 using UnityEngine;

@@ -5,8 +5,8 @@ namespace Lameback
     using System.Collections.Generic;
     using UnityEngine;
 
-    using BGC.Scripting;
-    using BGC.Audio;
+    using RALNOFEN.Scripting;
+    using RALNOFEN.Audio;
 
     using Stimuli;
     using Stimuli.LetterNumber;

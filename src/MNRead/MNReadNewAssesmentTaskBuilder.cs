@@ -1,13 +1,13 @@
 using Algorithm.VariableSelector;
-using BGC.Audio;
-using BGC.Utility;
+using RALNOFEN.Audio;
+using RALNOFEN.Utility;
 using CoreSequence;
 using CoreSequence.Output;
 using CoreTP;
 using EFMat;
 using EFMatHub;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuriHub;
 using TaskPattern;
 using UnityEngine;

@@ -1,9 +1,9 @@
 using Algorithm.VariableSelector;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using CoreSequence;
 using EFMat;
 using EFMatHub;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuriHub;
 using TaskPattern;
 using UnityEngine;

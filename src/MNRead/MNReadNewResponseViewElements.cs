@@ -1,5 +1,5 @@
-using BGC.Audio;
-using NewMuri.Core;
+using RALNOFEN.Audio;
+using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,11 +1,11 @@
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
-using Debug = BGC.Debugging.Debug;
+using Debug = RALNOFEN.Debugging.Debug;
 using CoreTP;
-using BGC.Parameters;
-using BGC.Audio;
-using BGC.Localization;
+using RALNOFEN.Parameters;
+using RALNOFEN.Audio;
+using RALNOFEN.Localization;
 using Algorithm.ItemSelector;
 
 namespace MNRead

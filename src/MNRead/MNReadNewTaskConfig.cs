@@ -1,9 +1,9 @@
 using Algorithm.ItemSelector;
-using BGC.Audio;
-using BGC.IO;
-using BGC.Utility;
+using RALNOFEN.Audio;
+using RALNOFEN.IO;
+using RALNOFEN.Utility;
 using Downloadable;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 

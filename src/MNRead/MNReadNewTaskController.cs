@@ -1,14 +1,14 @@
-using BGC.Utility;
+using RALNOFEN.Utility;
 using CoreTP;
 using CoreTP.Evaluation;
 using CoreTP.Evaluation.Process;
 using CoreTP.Evaluation.Result;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using UnityEngine;
 using TaskPattern;
 
 using NewMuriHub;
-using BGC.IO;
+using RALNOFEN.IO;
 using CoreTP.Dataset;
 
 namespace MNRead

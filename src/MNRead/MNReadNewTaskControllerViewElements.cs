@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using UnityEngine;
 
 namespace MNRead

@@ -1,15 +1,15 @@
 using Algorithm.ItemSelector;
-using BGC.Audio;
-using BGC.IO;
-using BGC.General.Algorithms;
-using BGC.Utility;
+using RALNOFEN.Audio;
+using RALNOFEN.IO;
+using RALNOFEN.General.Algorithms;
+using RALNOFEN.Utility;
 using CoreSequence;
 using CoreSequence.Output;
 using CoreTP;
 using TaskPattern;
 using EFMat;
 using EFMatHub;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuriHub;
 using UnityEngine;
 

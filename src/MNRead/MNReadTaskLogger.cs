@@ -1,12 +1,12 @@
 using TaskPattern;
 using CoreTP;
 using NewMuri;
-using BGC.Parameters;
-using BGC.General.Algorithms;
+using RALNOFEN.Parameters;
+using RALNOFEN.General.Algorithms;
 using System.Collections.Generic;
 using List = CoreTP.Dataset.List;
 using EFMat;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace MNRead
 {

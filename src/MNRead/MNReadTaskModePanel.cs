@@ -1,13 +1,13 @@
-using BGC.Scripting;
-using BGC.Utility;
+using RALNOFEN.Scripting;
+using RALNOFEN.Utility;
 using EFMat;
 using Stimuli;
 using UnityEngine;
 using UnityEngine.UI;
-using BGC.Parameters;
-using BGC.Parameters.Finders;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Finders;
 using CoreTP;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using MuriFeedback;
 
 namespace MNRead

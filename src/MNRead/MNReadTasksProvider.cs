@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using UnityEngine;
 using CoreTP;
-using BGC.Utility;
+using RALNOFEN.Utility;
 
 namespace MNRead
 {

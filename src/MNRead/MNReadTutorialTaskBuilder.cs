@@ -1,11 +1,11 @@
 using Algorithm.VariableSelector;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using CoreSequence;
 using CoreSequence.Output;
 using CoreTP;
 using EFMat;
 using EFMatHub;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using Stimuli;
 using TaskPattern;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using SimpleStimulusResponse.PART.StageInfoOptions.StimOptions;
 
 namespace MatchToSample

@@ -1,7 +1,7 @@
 using System;
 using CoreSequence;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using SimpleStimulusResponse.PART.StageInfoOptions.ResponseOptions;
 using TaskPattern;
 using UnityEngine;

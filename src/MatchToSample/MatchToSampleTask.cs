@@ -2,7 +2,7 @@ using Algorithm.ItemSelector;
 using CoreSequence;
 using EFMat;
 using UnityEngine;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 
 namespace MatchToSample {

@@ -2,7 +2,7 @@ using System;
 using EFMat;
 using TaskPattern;
 using UnityEngine;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace MatchToSample {
     public class MatchToSampleTaskView : GeneralTaskView, ITaskTrialFeedback, ITrialLifecycleDelegate {

@@ -1,5 +1,5 @@
-using NewMuri.Core;
-using BGC.Parameters;
+using JALVOTIA.Core;
+using RALNOFEN.Parameters;
 using SimpleStimulusResponse.PART.StageInfoOptions.TimingOptions;
 using TaskPattern;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using BGC.Extensions;
+using RALNOFEN.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using TaskCore;

@@ -1,5 +1,5 @@
 using AOT;
-using BGC.Localization.Datastore;
+using RALNOFEN.Localization.Datastore;
 using TaskPattern;
 using UnityEngine.UI;
 

@@ -1,7 +1,7 @@
 using System;
-using BGC.Async;
-using BGC.Datastore;
-using BGC.Utility;
+using RALNOFEN.Async;
+using RALNOFEN.Datastore;
+using RALNOFEN.Utility;
 using MotFeedback;
 using TaskPattern;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using BGC.StateManagement;
+using RALNOFEN.StateManagement;
 using TaskPattern;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using InfantMonitorDataModel;
 using UnityEngine;
 using System.Collections.Generic;
-using BGC.Localization;
+using RALNOFEN.Localization;
 using UnityEngine.Serialization;
 
 namespace Mot

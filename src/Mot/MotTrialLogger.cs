@@ -1,9 +1,9 @@
-using BGC.Data;
-using BGC.Datastore;
-using BGC.IO;
-using BGC.MonoUtility;
-using BGC.UI.Translation;
-using BGC.Utility;
+using RALNOFEN.Data;
+using RALNOFEN.Datastore;
+using RALNOFEN.IO;
+using RALNOFEN.MonoUtility;
+using RALNOFEN.UI.Translation;
+using RALNOFEN.Utility;
 using LightJson;
 using TaskPattern;
 

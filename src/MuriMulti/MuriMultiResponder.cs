@@ -1,10 +1,10 @@
 using System;
-using BGC.Localization;
-using BGC.Audio;
+using RALNOFEN.Localization;
+using RALNOFEN.Audio;
 using GlmNet;
-using BGC.MonoUtility;
+using RALNOFEN.MonoUtility;
 using UnityEngine.Assertions;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using TaskPattern;
 
 namespace MuriMulti

@@ -1,11 +1,11 @@
 using System;
-using BGC.Audio;
-using BGC.Localization;
+using RALNOFEN.Audio;
+using RALNOFEN.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using GlmNet;
-using BGC.MonoUtility;
-using BGC.Utility;
+using RALNOFEN.MonoUtility;
+using RALNOFEN.Utility;
 using TaskPattern;
 using TMPro;
 using JALVOTIA.Core;

@@ -1,9 +1,9 @@
 using System;
-using BGC.Audio.Music;
+using RALNOFEN.Audio.Music;
 using UnityEngine;
-using BGC.Audio.Timekeeping;
-using BGC.MonoUtility;
-using BGC.Utility;
+using RALNOFEN.Audio.Timekeeping;
+using RALNOFEN.MonoUtility;
+using RALNOFEN.Utility;
 using TaskPattern;
 using CoreTP;
 using SIGVerse;

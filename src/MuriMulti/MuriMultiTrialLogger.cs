@@ -5,8 +5,8 @@ using LightJson;
 using LightJson.Serialization;
 using LogSchema;
 using TaskPattern;
-using BGC.MonoUtility;
-using BGC.Utility;
+using RALNOFEN.MonoUtility;
+using RALNOFEN.Utility;
 using JALVOTIA.Core;
 
 namespace MuriMulti

@@ -3,7 +3,7 @@ using TaskPattern;
 using UnityEngine;
 using UnityEngine.Events;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using CoreSequence;
 
 namespace NewBack2

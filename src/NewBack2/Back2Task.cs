@@ -3,7 +3,7 @@ using UnityEngine;
 using Assessment;
 using TaskPattern;
 using EFMat;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewBack2
 {

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using TaskPattern;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using MoreMountains.Feedbacks;
 using NewMuri;
 

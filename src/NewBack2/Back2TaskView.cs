@@ -2,7 +2,7 @@ using System;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.Events;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewBack2
 {

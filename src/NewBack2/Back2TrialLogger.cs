@@ -3,7 +3,7 @@ using RALNOFEN.Extensions;
 using RALNOFEN.Text;
 using EFMat;
 using EFMat.Types;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using UnityEngine;
 using UnityEngine.Device;
 using TaskPattern;

@@ -2,7 +2,7 @@ using TaskPattern;
 using TMPro;
 using UnityEngine;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewDmccAxCpt {
   public class DmccAxCptTaskConfig : CoreTaskConfig, ITaskTimingConfigSource, ICoreTaskLoggingMetaSource {

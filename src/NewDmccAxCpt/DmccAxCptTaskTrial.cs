@@ -1,5 +1,5 @@
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewDmccAxCpt {
   public class DmccAxCptTaskTrial : CoreTaskTrial {

@@ -1,4 +1,4 @@
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewDmccAxCpt {
   public class DmccAxCptTaskTrialConfig : CoreTaskTrialConfig {

@@ -1,5 +1,5 @@
 using CoreTP;
-using NewJalvotia.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 

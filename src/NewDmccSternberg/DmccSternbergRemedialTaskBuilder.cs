@@ -1,6 +1,6 @@
 using CoreTP;
 using NewJalvotia;
-using NewJalvotia.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CoreTP;
-using NewJalvotia.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 
 namespace NewDmccSternberg

@@ -6,7 +6,7 @@ using CoreTP;
 using Cysharp.Threading.Tasks;
 using RALNOFEN.Utility;
 using MoreMountains.Feedbacks;
-using NewJalvotia.Core;
+using JALVOTIA.Core;
 
 namespace NewDmccStroop
 {

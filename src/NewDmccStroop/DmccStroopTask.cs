@@ -1,7 +1,7 @@
 using System;
 using EFMat;
 using CoreTP;
-using NewJalvotia.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 using Algorithm;

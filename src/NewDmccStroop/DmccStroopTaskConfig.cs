@@ -1,4 +1,4 @@
-using NewJalvotia.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using Algorithm.ItemSelector;
 using Algorithm.AlgorithmTimeConstraints;

@@ -14,6 +14,6 @@ namespace NewDmccStroop
         public string response;
         public string stimType;
 
-        public NewJalvotia.Core.RecordedAudioInfo recordedAudioInfo;
+        public JALVOTIA.Core.RecordedAudioInfo recordedAudioInfo;
     }
 }

@@ -1,11 +1,11 @@
-using BGC.General.Algorithms;
-using BGC.General.Algorithms.Staircase;
+using RALNOFEN.General.Algorithms;
+using RALNOFEN.General.Algorithms.Staircase;
 using TaskPattern;
 using UnityEngine;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using NewMNRead;
 using Downloadable;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using Algorithm.ItemSelector;
 
 namespace NewMNRead

@@ -17,7 +17,7 @@ namespace NewMuri
         /// <summary>
         /// Hub-managed stages use CreateHubManagedTaskConfig, which here returns null.
         /// </summary>
-        protected override NewMuri.Core.ICoreTaskConfig CreateTaskConfig()
+        protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
         {
             if (IsHubManaged())
             {
@@ -53,7 +53,7 @@ namespace NewMuri
                 enabledResponseButtonOpacity = StageInfo.EnabledResponseButtonOpacity,
                 disabledResponseButtonOpacity = StageInfo.DisabledResponseButtonOpacity,
 
-                KeyboardConfig = new NewMuri.Core.GeneralTaskResponseKeyboardInputConfig()
+                KeyboardConfig = new JALVOTIA.Core.GeneralTaskResponseKeyboardInputConfig()
                 {
                     keyboardInputsEnabled = StageInfo.UsingKeyboardInputs,
                     keyListString = "",
@@ -82,7 +82,7 @@ namespace NewMuri
             };
         }
 
-        protected override NewMuri.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
+        protected override JALVOTIA.Core.ICoreTaskConfig CreateHubManagedTaskConfig()
         {
             return null;
         }
@@ -92,7 +92,7 @@ namespace NewMuri
         /// </summary>
         protected override void SetLoggingMeta(Stimuli.GeneralBatteryStageInfo baseStageInfo, GlobalRuntimeContext scriptContext)
         {
-            _loggingMeta = new NewMuri.Core.PartLoggingMeta()
+            _loggingMeta = new JALVOTIA.Core.PartLoggingMeta()
             {
                 serializedBatteryStageInfo = baseStageInfo.Serialize(),
                 serializedScriptingContext = scriptContext.Serialize()
@@ -116,7 +116,7 @@ namespace NewMuri
             return ChegssControllerViewElements.datasetSourceCollectionAsset.GetAsset(StageInfo.DatasetId);
         }
 
-        protected override NewMuri.Core.ICoreTaskController CreateController()
+        protected override JALVOTIA.Core.ICoreTaskController CreateController()
         {
             return new ChegssTaskController();
         }

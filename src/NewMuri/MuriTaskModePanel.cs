@@ -1,8 +1,8 @@
-using NewMuri.Core;
-using NewMuri.Core.Services;
+using JALVOTIA.Core;
+using JALVOTIA.Core.Services;
 using NewMuri.SuperDots;
 using UnityEngine;
-using NewMuri.Core.Services.Api;
+using JALVOTIA.Core.Services.Api;
 using MoreMountains.Feedbacks;
 using Stimuli;
 using TaskUI;

@@ -1,5 +1,5 @@
-using NewMuri.Core;
-using NewMuri.Core.Services.Api;
+using JALVOTIA.Core;
+using JALVOTIA.Core.Services.Api;
 using TaskPattern;
 
 namespace NewMuri

@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using TaskPattern;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuri;
 
 namespace NewMuriHub {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TaskPattern;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using CoreTP;
 using Cysharp.Threading.Tasks;
 using RALNOFEN.Audio;

@@ -1,5 +1,5 @@
 using EFMat;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuriMulti;
 using TaskPattern;
 

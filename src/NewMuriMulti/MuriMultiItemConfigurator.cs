@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuriMulti;
 using TaskPattern;
 using UnityEngine;

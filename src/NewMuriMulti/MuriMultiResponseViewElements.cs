@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using UnityEngine.UI;
 
 namespace NewMuriMulti

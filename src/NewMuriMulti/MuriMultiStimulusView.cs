@@ -6,7 +6,7 @@ using CoreTP;
 using TMPro;
 using Cysharp.Threading.Tasks;
 using RALNOFEN.Utility;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewMuriMulti {
   /// <summary>

@@ -3,7 +3,7 @@ using RALNOFEN.Media.TrialLogger;
 using EFMat;
 using CoreTP;
 using TaskPattern;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuri;
 
 namespace NewMuriMulti {

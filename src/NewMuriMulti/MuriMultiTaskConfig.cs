@@ -1,6 +1,6 @@
 using UnityEngine;
 using TaskPattern;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using NewMuri;
 using TMPro;
 

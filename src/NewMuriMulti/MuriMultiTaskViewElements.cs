@@ -1,5 +1,5 @@
 using UnityEngine;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewMuriMulti {
   /// <summary>

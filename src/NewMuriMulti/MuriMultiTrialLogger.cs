@@ -1,4 +1,4 @@
-using BGC.Utility;
+using RALNOFEN.Utility;
 using EFMat;
 using LightJson;
 using NewMuriMulti;

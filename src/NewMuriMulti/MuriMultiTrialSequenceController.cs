@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using CoreSequence;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewMuriMulti {
   /// <summary>

@@ -1,5 +1,5 @@
 using CoreSequence;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 
 namespace NewMuriStarter {

@@ -1,7 +1,7 @@
 using CoreSequence;
 using CoreTP;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using Stimuli;
 using TaskPattern;
 

@@ -1,6 +1,6 @@
 using CoreTP;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 
 namespace NewMuriStarter {

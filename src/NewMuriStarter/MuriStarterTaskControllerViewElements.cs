@@ -1,6 +1,6 @@
 using Common.Language;
 using CoreTP;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 

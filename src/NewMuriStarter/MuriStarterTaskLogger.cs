@@ -1,4 +1,4 @@
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 
 namespace NewMuriStarter {

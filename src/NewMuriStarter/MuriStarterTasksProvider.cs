@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CoreTP;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 
 namespace NewMuriStarter {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using NewMuri;
 using UnityEngine.Serialization;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewVelveTor
 {

@@ -1,7 +1,7 @@
 using TaskPattern;
 using UnityEngine;
 using NewMuri;
-using NewMuri.Core;
+using JALVOTIA.Core;
 namespace NewVelveTor
 {
 	/// <summary>

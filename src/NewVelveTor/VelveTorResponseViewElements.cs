@@ -1,7 +1,7 @@
 using UnityEngine;
 using NewMuri;
 using UnityEngine.Serialization;
-using NewMuri.Core;
+using JALVOTIA.Core;
 namespace NewVelveTor
 {
 	public class VelveTorResponseViewElements : CoreResponseViewElements

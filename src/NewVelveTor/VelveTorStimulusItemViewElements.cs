@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using TMPro;
 using NewVelveTor;
 using UnityEngine.Serialization;
-using NewMuri.Core;
+using JALVOTIA.Core;
 using TaskPattern;
 
 namespace NewVelveTor

@@ -2,7 +2,7 @@ using UnityEngine;
 using TaskPattern;
 using NewMuri;
 using UnityEngine.UI;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewVelveTor
 {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using TMPro;
 using NewMuri;
 using UnityEngine.Serialization;
-using NewMuri.Core;
+using JALVOTIA.Core;
 
 namespace NewVelveTor
 {

@@ -1,4 +1,4 @@
-using BGC.Scripting;
+using RALNOFEN.Scripting;
 using UnityEngine;
 using System;
 

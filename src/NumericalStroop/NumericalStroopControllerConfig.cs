@@ -1,6 +1,6 @@
 using UnityEngine;
 using Stimuli;
-using BGC.Scripting;
+using RALNOFEN.Scripting;
 
 namespace NumericalStroop
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using EFMat;
 using EFMatCongruency;
 using UnityEngine;

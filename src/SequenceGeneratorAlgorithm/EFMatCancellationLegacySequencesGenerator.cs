@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using Random = System.Random;
 
 namespace SequenceGeneratorAlgorithm {

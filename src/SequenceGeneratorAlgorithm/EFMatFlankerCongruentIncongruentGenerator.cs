@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using BGC.Parameters;
-using BGC.DataStructures.Generic;
+using RALNOFEN.Parameters;
+using RALNOFEN.DataStructures.Generic;
 using System.Diagnostics;
 
 namespace SequenceGeneratorAlgorithm

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BGC.Parameters;
-using BGC.DataStructures.Generic;
+using RALNOFEN.Parameters;
+using RALNOFEN.DataStructures.Generic;
 
 namespace SequenceGeneratorAlgorithm
 {

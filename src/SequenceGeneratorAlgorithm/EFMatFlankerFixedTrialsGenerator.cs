@@ -1,9 +1,9 @@
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using System;
-using BGC.DataStructures.Generic;
+using RALNOFEN.DataStructures.Generic;
 
 namespace SequenceGeneratorAlgorithm
 {

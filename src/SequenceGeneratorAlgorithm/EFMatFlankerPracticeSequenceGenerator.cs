@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using BGC.Parameters;
-using BGC.DataStructures.Generic;
+using RALNOFEN.Parameters;
+using RALNOFEN.DataStructures.Generic;
 
 namespace SequenceGeneratorAlgorithm
 {

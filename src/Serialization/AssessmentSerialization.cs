@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using BGC.IO;
-using BGC.Study;
-using BGC.Web;
+using RALNOFEN.IO;
+using RALNOFEN.Study;
+using RALNOFEN.Web;
 using LightJson;
 using Stimuli;
 using Study.BGCScience;

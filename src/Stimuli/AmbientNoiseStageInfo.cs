@@ -1,5 +1,5 @@
 namespace Stimuli {
-    using BGC.Parameters;
+    using RALNOFEN.Parameters;
     using System.Collections.Generic;
     using System.Linq;
 

@@ -1,5 +1,5 @@
 namespace Stimuli {
-	using BGC.Parameters;
+	using RALNOFEN.Parameters;
 
 	/// <summary>
 	/// Adds no properties; it exists only to offer the complex-task choice for parallel blocks.

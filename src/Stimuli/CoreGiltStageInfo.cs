@@ -1,6 +1,6 @@
 using Algorithm;
 using Algorithm.ItemSelector;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using CoreGilt;
 using NewMuri;
 using SimpleStimulusResponse.PART.StageInfoOptions.ResponseOptions;

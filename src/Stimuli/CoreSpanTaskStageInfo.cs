@@ -1,5 +1,5 @@
-using BGC.Parameters;
-using BGC.SequenceType;
+using RALNOFEN.Parameters;
+using RALNOFEN.SequenceType;
 using CoreSpan;
 using Algorithm.AdaptiveDifficultyAlgorithm;
 using System.Collections.Generic;
@@ -9,8 +9,8 @@ namespace Stimuli {
   /// This is the stageinfo for the CoreSpanTask
   /// Look to that class for proper documentation.
   /// </summary>
-  [BGC.Parameters.PropertyChoiceTitle("CoreSpan Task", nameof(CoreSpanTask))]
-  [BGC.Parameters.PropertyChoiceInfo("CoreSpan Task")]
+  [RALNOFEN.Parameters.PropertyChoiceTitle("CoreSpan Task", nameof(CoreSpanTask))]
+  [RALNOFEN.Parameters.PropertyChoiceInfo("CoreSpan Task")]
   [StringFieldDisplay(nameof(StageLabel), "Stage Label", "CoreSpan Task")]
   [EnumDropdownDisplay(nameof(TaskOnlyType), "Task Only", (int)CoreSpanTaskConfig.TaskOnlyType.None, nameof(GetTaskType))]
   [EnumDropdownDisplay(nameof(SkinType), "Skin", (int)SkinType.Default, nameof(GetSkinType))]

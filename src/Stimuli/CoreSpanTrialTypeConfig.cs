@@ -1,5 +1,5 @@
-using BGC.Parameters;
-using BGC.SequenceType;
+using RALNOFEN.Parameters;
+using RALNOFEN.SequenceType;
 
 namespace Stimuli {
   #region IntraDayVariability

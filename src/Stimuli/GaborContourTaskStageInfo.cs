@@ -1,6 +1,6 @@
 using Vision;
 using System.Collections.Generic;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using UnityEngine;
 
 namespace Stimuli

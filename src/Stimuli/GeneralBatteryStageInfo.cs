@@ -1,5 +1,5 @@
-using BGC.Parameters;
-using BGC.Parameters.Exceptions;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Exceptions;
 
 //An info that should be extended by all basic BatteryStages
 
@@ -76,7 +76,7 @@ namespace Stimuli {
         /// <summary>
         /// Calls get should run on the stage precursor
         /// </summary>
-        public override bool GetShouldRun(BGC.Scripting.GlobalRuntimeContext globalContext)
+        public override bool GetShouldRun(RALNOFEN.Scripting.GlobalRuntimeContext globalContext)
         {
             return StagePrecursor.GetShouldRun(globalContext);
         }

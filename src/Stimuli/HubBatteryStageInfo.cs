@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using Serialization;
 using Utility;
 

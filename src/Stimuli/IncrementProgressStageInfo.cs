@@ -1,5 +1,5 @@
 using System;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 namespace Stimuli {
     /// <summary>

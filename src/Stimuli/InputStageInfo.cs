@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 namespace Stimuli {
     /// <summary>

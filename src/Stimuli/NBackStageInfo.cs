@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 
-using BGC.Study;
-using BGC.Parameters;
-using ModuleType = BGC.Modularity.ModuleType;
-using HmsPickerBuilder = BGC.UI.Pickers.HmsPickerBuilder;
+using RALNOFEN.Study;
+using RALNOFEN.Parameters;
+using ModuleType = RALNOFEN.Modularity.ModuleType;
+using HmsPickerBuilder = RALNOFEN.UI.Pickers.HmsPickerBuilder;
 using System.Xml.Serialization;
-using BGC.Trials;
+using RALNOFEN.Trials;
 using UnityEngine;
 
 namespace Stimuli
@@ -75,37 +75,37 @@ namespace Stimuli
 
         // Each result value pairs with a string key property of the same base name; the key holds
         // the variable name under which that result is published.
-        [ BGC.Parameters.OutputField("BlockNumber") ]
+        [ RALNOFEN.Parameters.OutputField("BlockNumber") ]
         public int BlockNumber { get; set; }
         [ DisplayOutputFieldKey("BlockNumber") ]
 		public string BlockNumberKey { get; set; }
 
-		[ BGC.Parameters.OutputField("EndingLevel") ]
+		[ RALNOFEN.Parameters.OutputField("EndingLevel") ]
 		public int EndingLevel { get; set; }
 		[ DisplayOutputFieldKey("EndingLevel") ]
 		public string EndingLevelKey { get; set; }
 
-		[ BGC.Parameters.OutputField("HighestNLevel") ]
+		[ RALNOFEN.Parameters.OutputField("HighestNLevel") ]
 		public int HighestNLevel { get; set; }
 		[ DisplayOutputFieldKey("HighestNLevel") ]
 		public string HighestNLevelKey { get; set; }
 
-		[ BGC.Parameters.OutputField("Trials") ]
+		[ RALNOFEN.Parameters.OutputField("Trials") ]
 		public int Trials { get; set; }
 		[ DisplayOutputFieldKey("Trials") ]
 		public string TrialsKey { get; set; }
 
-		[ BGC.Parameters.OutputField("NBackHits") ]
+		[ RALNOFEN.Parameters.OutputField("NBackHits") ]
 		public int NBackHits { get; set; }
 		[ DisplayOutputFieldKey("NBackHits") ]
 		public string NBackHitsKey { get; set; }
 
-		[ BGC.Parameters.OutputField("NBackMisses") ]
+		[ RALNOFEN.Parameters.OutputField("NBackMisses") ]
 		public int NBackMisses { get; set; }
 		[ DisplayOutputFieldKey("NBackMisses") ]
 		public string NBackMissesKey { get; set; }
 
-        [ BGC.Parameters.OutputField("NBackFalseAlarms") ]
+        [ RALNOFEN.Parameters.OutputField("NBackFalseAlarms") ]
         public int NBackFalseAlarms { get; set; }
         [ DisplayOutputFieldKey("NBackFalseAlarms") ]
         public string NBackFalseAlarmsKey { get; set; }

@@ -1,5 +1,5 @@
 using System;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using Serialization;
 using UnityEngine;
 
@@ -48,7 +48,7 @@ namespace Stimuli
             return true;
         }
 
-        public override bool GetShouldRun(BGC.Scripting.GlobalRuntimeContext globalContext)
+        public override bool GetShouldRun(RALNOFEN.Scripting.GlobalRuntimeContext globalContext)
         {
             throw new NotSupportedException();
         }

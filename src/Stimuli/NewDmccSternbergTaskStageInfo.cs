@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using BGC.General;
-using BGC.Parameters;
-using BGC.Stage;
-using BGC.Player;
-using BGC.Stimuli;
-using BGC.UI;
-using BGC.Utility;
+using RALNOFEN.General;
+using RALNOFEN.Parameters;
+using RALNOFEN.Stage;
+using RALNOFEN.Player;
+using RALNOFEN.Stimuli;
+using RALNOFEN.UI;
+using RALNOFEN.Utility;
 using TMPro;
 using NewMuri;
 using MuriETA = NewMuri.Tasks.NewMetaAudit;

@@ -1,5 +1,5 @@
-using BGC.Parameters;
-using BGC.Scripting;
+using RALNOFEN.Parameters;
+using RALNOFEN.Scripting;
 using Downloadable;
 using Serialization;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
-using BGC.Parameters;
-using BGC.Parameters.Exceptions;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Exceptions;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using BGC.Study;
-using BGC.Parameters;
+using RALNOFEN.Study;
+using RALNOFEN.Parameters;
 
 namespace Stimuli
 {

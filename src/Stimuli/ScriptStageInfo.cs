@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using BGC.Parameters;
-using BGC.Parameters.Exceptions;
-using BGC.Scripting;
-using BGC.UI.Dialogs;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Exceptions;
+using RALNOFEN.Scripting;
+using RALNOFEN.UI.Dialogs;
 
 namespace Stimuli
 {
@@ -99,7 +99,7 @@ namespace Stimuli
                 {
                     if (key.valueType != rectifier.typeMapping[variableName].valueType)
                     {
-                        throw new BGC.Parameters.Exceptions.KeyMismatchException(variableName, "Script", key.valueType, rectifier.typeMapping[variableName].valueType,
+                        throw new RALNOFEN.Parameters.Exceptions.KeyMismatchException(variableName, "Script", key.valueType, rectifier.typeMapping[variableName].valueType,
                             "Variable " + variableName + " of type " + key.valueType.Name + " mismatched existing variable of type " + rectifier.typeMapping[variableName].valueType.Name);
                     }
                 }

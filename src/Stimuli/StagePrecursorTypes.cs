@@ -1,7 +1,7 @@
-using BGC.Parameters;
-using BGC.Parameters.Exceptions;
-using BGC.Scripting;
-using BGC.UI.Dialogs;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Exceptions;
+using RALNOFEN.Scripting;
+using RALNOFEN.UI.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

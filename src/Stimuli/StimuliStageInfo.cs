@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Algorithm.AdaptiveDifficultyAlgorithm;
 using Algorithm.ItemSelector;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using CoreGilt;
 using NewMuri;
 using SimpleStimulusResponse.PART.StageInfoOptions.ResponseOptions;

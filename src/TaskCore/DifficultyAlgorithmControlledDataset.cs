@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Algorithm.AdaptiveDifficultyAlgorithm;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using LightJson;
 
 

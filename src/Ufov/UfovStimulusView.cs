@@ -1,7 +1,7 @@
 using System;
 using TaskPattern;
 using UnityEngine;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using EFMat;
 using EFMat.TaskStimulus;
 

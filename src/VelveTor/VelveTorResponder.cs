@@ -1,10 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TaskPattern;
-using BGC.Time;
-using BGC.Audio;
-using BGC.MonoBGC;
-using BGC.Utility;
+using RALNOFEN.Time;
+using RALNOFEN.Audio;
+using RALNOFEN.MonoBGC;
+using RALNOFEN.Utility;
 
 namespace VelveTor
 {

@@ -3,10 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using TaskPattern;
 using System.Collections.Generic;
-using BGC.Time;
-using BGC.Audio;
-using BGC.MonoBGC;
-using BGC.Utility;
+using RALNOFEN.Time;
+using RALNOFEN.Audio;
+using RALNOFEN.MonoBGC;
+using RALNOFEN.Utility;
 using JALVOTIA.Core;
 
 namespace VelveTor

@@ -1,4 +1,4 @@
-using BGC.UI;
+using RALNOFEN.UI;
 using TaskPattern;
 
 namespace VelveTor

@@ -1,5 +1,5 @@
 using Stimuli;
-using BGC.Scripting;
+using RALNOFEN.Scripting;
 using TaskPattern;
 using TaskPattern.Algorithm.AdaptiveScan;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using BGC.UI.Dialogs;
+using RALNOFEN.UI.Dialogs;
 using LightJson;
 using TaskPattern;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TaskPattern;
-using BGC.UI.Dialogs;
+using RALNOFEN.UI.Dialogs;
 using EFMat;
 using UnityEngine;
 using LightJson;

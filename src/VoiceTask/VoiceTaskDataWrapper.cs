@@ -1,5 +1,5 @@
 using System;
-using BGC.UI.Dialogs;
+using RALNOFEN.UI.Dialogs;
 using UnityEngine;
 
 namespace VoiceTask

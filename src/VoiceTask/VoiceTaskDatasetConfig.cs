@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using TaskPattern;
-using BGC.Parameters.Algorithms;
+using RALNOFEN.Parameters.Algorithms;
 namespace VoiceTask
 {
     /// <summary>

@@ -1,4 +1,4 @@
-using BGC.Audio;
+using RALNOFEN.Audio;
 
 namespace VoiceTask
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using TaskPattern;
 using UnityEngine;
-using BGC.UI.Dialogs;
+using RALNOFEN.UI.Dialogs;
 using _Tasks._EFMat.Shared.GTP;
 
 namespace VoiceTask

@@ -3,7 +3,7 @@ using _Tasks._EFMat.Shared.GTP;
 using Stimuli;
 using TaskPattern;
 using UnityEngine.UI;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using Stimuli.BKBSentences;
 
 namespace VoiceTask

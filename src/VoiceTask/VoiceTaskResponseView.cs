@@ -5,7 +5,7 @@ using Stimuli.BKBSentences;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.UI;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using _Tasks._EFMat.Shared.GTP;
 using _Tasks._EFMat.Shared.Time;
 

@@ -1,4 +1,4 @@
-using BGC.Audio;
+using RALNOFEN.Audio;
 using Stimuli;
 using Stimuli.BKBSentences;
 using TaskPattern;

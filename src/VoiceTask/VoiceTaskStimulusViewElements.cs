@@ -1,5 +1,5 @@
 using UnityEngine;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using System.Collections;
 using TaskPattern;
 

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
-using BGC.Parameters;
-using BGC.Scripting;
+using RALNOFEN.Parameters;
+using RALNOFEN.Scripting;
 using Stimuli;
 using Stimuli.BKBSentences;
 using _Tasks._EFMat.Shared.GTP;
 using LightJson;
 using TaskPattern;
-using BGC.Utility;
+using RALNOFEN.Utility;
 
 namespace VoiceTask
 {

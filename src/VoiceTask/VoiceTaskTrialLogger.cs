@@ -1,11 +1,11 @@
 using System.Linq;
 using _Tasks._EFMat.Shared.GTP;
-using BGC.Scripting;
+using RALNOFEN.Scripting;
 using Stimuli;
 using Stimuli.BKBSentences;
 using LightJson;
 using TaskPattern;
-using BGC.Utility;
+using RALNOFEN.Utility;
 
 namespace VoiceTask
 {

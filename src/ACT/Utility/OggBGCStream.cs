@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using BGC.Audio;
-using BGC.Mathematics;
+using RALNOFEN.Audio;
+using RALNOFEN.Mathematics;
 using NVorbis;
 using UnityEngine;
 

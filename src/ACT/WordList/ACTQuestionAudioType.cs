@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Audio;
-using BGC.Parameters;
+using RALNOFEN.Audio;
+using RALNOFEN.Parameters;
 
 namespace ACT.WordList
 {

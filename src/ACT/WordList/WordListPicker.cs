@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Extensions;
+using RALNOFEN.Extensions;
 using Serialization;
 
 namespace ACT.WordList

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 namespace ACT.WordList
 {

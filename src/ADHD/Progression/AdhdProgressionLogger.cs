@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using LightJson;
 
 namespace ADHD.Progression
@@ -14,7 +14,7 @@ namespace ADHD.Progression
 		private GeneralPartLog log;
 
 
-		public AdhdProgressionLogger(Stimuli.ProgressionSubBatteryStageInfo stageInfo, BGC.Scripting.GlobalRuntimeContext scriptContext)
+		public AdhdProgressionLogger(Stimuli.ProgressionSubBatteryStageInfo stageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
 		{
 			this.log = LogManager.CreateGeneralLog(
 				"AdhdProgression",

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using LightJson;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using Unity.Entities;
 
 

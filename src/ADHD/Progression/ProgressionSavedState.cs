@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Users;
+using RALNOFEN.Users;
 using LightJson;
 using UnityEngine;
 

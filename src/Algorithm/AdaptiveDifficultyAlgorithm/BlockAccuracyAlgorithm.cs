@@ -1,9 +1,9 @@
 using System;
 using Algorithm.AdaptiveDifficultyAlgorithm.BlockAccuracyAlgorithmRules;
 using Algorithm.AlgorithmTimeConstraints;
-using BGC.Extensions;
-using BGC.Parameters;
-using BGC.Utility;
+using RALNOFEN.Extensions;
+using RALNOFEN.Parameters;
+using RALNOFEN.Utility;
 using LightJson;
 using UnityEngine;
 using Debug = UnityEngine.Debug;

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Extensions;
-using BGC.Parameters;
-using BGC.Utility;
+using RALNOFEN.Extensions;
+using RALNOFEN.Parameters;
+using RALNOFEN.Utility;
 using JetBrains.Annotations;
 using LightJson;
 using UnityEngine;

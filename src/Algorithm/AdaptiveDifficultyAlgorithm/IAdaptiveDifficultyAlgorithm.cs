@@ -1,5 +1,5 @@
 using LightJson;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using UnityEngine;
 
 // Interface for the adaptive difficulty algorithm.

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
-using BGC.Parameters;
-using BGC.Mathematics;
+using RALNOFEN.Parameters;
+using RALNOFEN.Mathematics;
 using LightJson;
 
 // -----------------------------

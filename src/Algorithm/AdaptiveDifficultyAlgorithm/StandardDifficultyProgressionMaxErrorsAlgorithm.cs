@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using LightJson;
 
 namespace Algorithm.AdaptiveDifficultyAlgorithm

@@ -1,5 +1,5 @@
-using BGC.Parameters;
-using BGC.Utility;
+using RALNOFEN.Parameters;
+using RALNOFEN.Utility;
 using LightJson;
 
 namespace Algorithm.AlgorithmTimeConstraints

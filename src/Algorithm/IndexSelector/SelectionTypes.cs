@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Extensions;
-using BGC.Parameters;
+using RALNOFEN.Extensions;
+using RALNOFEN.Parameters;
 
 namespace Algorithm.IndexSelector
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Algorithm.RandomSequenceConstraint;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 namespace Algorithm.ItemSelector
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Extensions;
-using BGC.Parameters;
+using RALNOFEN.Extensions;
+using RALNOFEN.Parameters;
 using UnityEngine;
 
 namespace Algorithm.ItemSelector

@@ -1,6 +1,6 @@
 using System;
-using BGC.Mathematics;
-using BGC.Parameters;
+using RALNOFEN.Mathematics;
+using RALNOFEN.Parameters;
 
 namespace Algorithm.ValueSource {
     /// <summary>

@@ -1,5 +1,5 @@
 using Algorithm.AdaptiveDifficultyAlgorithm;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 namespace Algorithm.ValueSource {
     /// <summary>

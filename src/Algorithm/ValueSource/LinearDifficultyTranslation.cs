@@ -1,5 +1,5 @@
-using BGC.Mathematics;
-using BGC.Parameters;
+using RALNOFEN.Mathematics;
+using RALNOFEN.Parameters;
 
 namespace Algorithm.ValueSource {
     /// <summary>

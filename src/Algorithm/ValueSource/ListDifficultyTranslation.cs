@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using BGC.Mathematics;
-using BGC.Parameters;
+using RALNOFEN.Mathematics;
+using RALNOFEN.Parameters;
 
 namespace Algorithm.ValueSource {
     [PropertyChoiceTitle("List")]

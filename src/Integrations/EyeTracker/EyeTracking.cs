@@ -1,9 +1,9 @@
 using System;
 using System.Threading.Tasks;
-using BGC.Parameters;
-using BGC.Scripting;
-using BGC.Timing.Extensions;
-using BGC.UI.Dialogs;
+using RALNOFEN.Parameters;
+using RALNOFEN.Scripting;
+using RALNOFEN.Timing.Extensions;
+using RALNOFEN.UI.Dialogs;
 using LightJson;
 using Stimuli;
 using UnityEngine;
@@ -98,20 +98,20 @@ namespace Integrations.EyeTracker
 
         public override int GetTargetFrameRate() => 0;
 
-        public override void UpdateStateVarRectifier(BGC.Parameters.InputRectificationContainer rectifier)
+        public override void UpdateStateVarRectifier(RALNOFEN.Parameters.InputRectificationContainer rectifier)
         {
         }
 
         /// <summary>
         /// Each entry pairs the integer value of an enum member with its dropdown caption.
         /// </summary>
-        public static System.Collections.Generic.List<BGC.Parameters.ValueNamePair> GetLogBehaviorList()
+        public static System.Collections.Generic.List<RALNOFEN.Parameters.ValueNamePair> GetLogBehaviorList()
         {
             return new()
             {
-                new BGC.Parameters.ValueNamePair((int)EyeTrackingLogBehavior.NewOnTagChange, "New Only On Tag Change"),
-                new BGC.Parameters.ValueNamePair((int)EyeTrackingLogBehavior.AlwaysNew, "Always New"),
-                new BGC.Parameters.ValueNamePair((int)EyeTrackingLogBehavior.AlwaysKeep, "Always Keep"),
+                new RALNOFEN.Parameters.ValueNamePair((int)EyeTrackingLogBehavior.NewOnTagChange, "New Only On Tag Change"),
+                new RALNOFEN.Parameters.ValueNamePair((int)EyeTrackingLogBehavior.AlwaysNew, "Always New"),
+                new RALNOFEN.Parameters.ValueNamePair((int)EyeTrackingLogBehavior.AlwaysKeep, "Always Keep"),
             };
         }
 

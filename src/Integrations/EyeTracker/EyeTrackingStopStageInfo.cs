@@ -1,6 +1,6 @@
-using BGC.Parameters;
-using BGC.Scripting;
-using BGC.Timing.Extensions;
+using RALNOFEN.Parameters;
+using RALNOFEN.Scripting;
+using RALNOFEN.Timing.Extensions;
 using Stimuli;
 
 namespace Integrations.EyeTracker
@@ -25,7 +25,7 @@ namespace Integrations.EyeTracker
         public override bool GetShouldRun(GlobalRuntimeContext globalContext) => true;
         public override int GetTargetFrameRate() => 0;
 
-        public override void UpdateStateVarRectifier(BGC.Parameters.InputRectificationContainer rectifier)
+        public override void UpdateStateVarRectifier(RALNOFEN.Parameters.InputRectificationContainer rectifier)
         {
         }
         

@@ -1,13 +1,13 @@
-using BGC.UI.Panels;
+using RALNOFEN.UI.Panels;
 using UnityEngine;
-using BGC.Scripting;
-using BGC.Users;
-using BGC.Utility;
+using RALNOFEN.Scripting;
+using RALNOFEN.Users;
+using RALNOFEN.Utility;
 using Stimuli;
 using EFMat;
 using UnityEngine.SceneManagement;
 using TaskPattern;
-using BGC.UI.Panels.Utility;
+using RALNOFEN.UI.Panels.Utility;
 
 using Study;
 

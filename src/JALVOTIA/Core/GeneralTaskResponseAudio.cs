@@ -1,15 +1,15 @@
 using UnityEngine;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using System.IO;
 using System;
-using BGC.UI.Dialogs;
-using BGC.Users;
-using BGC.UI.Panels;
-using BGC.Scripting;
+using RALNOFEN.UI.Dialogs;
+using RALNOFEN.Users;
+using RALNOFEN.UI.Panels;
+using RALNOFEN.Scripting;
 using stimuli = Stimuli;
 using TaskPattern;
-using BGC.Audio;
-using BGC.IO;
+using RALNOFEN.Audio;
+using RALNOFEN.IO;
 
 using Study;
 
@@ -35,7 +35,7 @@ namespace JALVOTIA.Core{
         }
 
         protected override void PrepareBegin() {
-            _startRecordingTimestamp = BGC.Utility.Epoch.Time;
+            _startRecordingTimestamp = RALNOFEN.Utility.Epoch.Time;
             try {
                 // A null device selects the default microphone; with loop false, recording stops
                 // after 3 seconds at 44100 Hz.

@@ -1,6 +1,6 @@
 using LightJson;
 using JALVOTIA.Core;
-using BGC.Scripting;
+using RALNOFEN.Scripting;
 using Stimuli;
 
 namespace JALVOTIA.Core{

@@ -1,10 +1,10 @@
 using System;
-using BGC.Parameters;
-using BGC.Parameters.Modifiers;
-using BGC.RenderableObjects;
-using BGC.RenderableObjects.Displayables;
-using BGC.Utility;
-using BGC.Utility.TypeExtensions;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Modifiers;
+using RALNOFEN.RenderableObjects;
+using RALNOFEN.RenderableObjects.Displayables;
+using RALNOFEN.Utility;
+using RALNOFEN.Utility.TypeExtensions;
 using UnityEngine;
 
 namespace PolyRulesGoNoGo.Shared

@@ -1,9 +1,9 @@
-using BGC.Audio;
+using RALNOFEN.Audio;
 using Stimuli.DichoticSentences;
 using System.IO;
-using BGC.Audio.Filters;
-using BGC.Parameters;
-using BGC.Parameters.Exceptions;
+using RALNOFEN.Audio.Filters;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Exceptions;
 
 namespace Stimuli.AudioAssessment
 {

@@ -1,14 +1,14 @@
 using System.Linq;
-using BGC.Audio;
-using BGC.Audio.AmplitudeCompression;
-using BGC.Audio.Audiometry;
-using BGC.Audio.Calibration;
-using BGC.Audio.Envelopes;
-using BGC.Audio.Filters;
-using BGC.Audio.Synthesis;
-using BGC.Mathematics;
+using RALNOFEN.Audio;
+using RALNOFEN.Audio.AmplitudeCompression;
+using RALNOFEN.Audio.Audiometry;
+using RALNOFEN.Audio.Calibration;
+using RALNOFEN.Audio.Envelopes;
+using RALNOFEN.Audio.Filters;
+using RALNOFEN.Audio.Synthesis;
+using RALNOFEN.Mathematics;
 using System.Collections.Generic;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using System;
 using UnityEngine;
 

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using BGC.Audio;
-using BGC.Audio.Filters;
-using BGC.Audio.WaveEncoding;
-using BGC.Audio.Windowing;
-using BGC.Experimentation;
-using BGC.IO.Downloadable;
-using BGC.Parameters;
+using RALNOFEN.Audio;
+using RALNOFEN.Audio.Filters;
+using RALNOFEN.Audio.WaveEncoding;
+using RALNOFEN.Audio.Windowing;
+using RALNOFEN.Experimentation;
+using RALNOFEN.IO.Downloadable;
+using RALNOFEN.Parameters;
 using UnityEngine;
 
 namespace Stimuli.SpatialRelease
@@ -56,7 +56,7 @@ namespace Stimuli.SpatialRelease
 		public void PerformMigration()
 		{
 			// Without the old CRMCorpus folder there is nothing to move.
-			if( !Directory.Exists( BGC.IO.DataManagement.PathForDataSubDirectory( "Modules", "CRMCorpus" ) ) )
+			if( !Directory.Exists( RALNOFEN.IO.DataManagement.PathForDataSubDirectory( "Modules", "CRMCorpus" ) ) )
 			{ return; }
 			for( var language = TalkerLanguage.English; language < TalkerLanguage.MAX; language++ )
 			{

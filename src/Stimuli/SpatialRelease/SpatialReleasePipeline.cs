@@ -1,8 +1,8 @@
-using BGC.Audio;
-using BGC.Audio.Filters;
-using BGC.Mathematics;
-using BGC.Parameters;
-using BGC.Utility;
+using RALNOFEN.Audio;
+using RALNOFEN.Audio.Filters;
+using RALNOFEN.Mathematics;
+using RALNOFEN.Parameters;
+using RALNOFEN.Utility;
 using Stimuli.Transforms;
 using Random = System.Random;
 

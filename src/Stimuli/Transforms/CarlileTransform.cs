@@ -1,11 +1,11 @@
-using BGC.Audio.Filters;
-using BGC.Audio;
-using BGC.Parameters.Exceptions;
-using BGC.Parameters;
+using RALNOFEN.Audio.Filters;
+using RALNOFEN.Audio;
+using RALNOFEN.Parameters.Exceptions;
+using RALNOFEN.Parameters;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using BGC.Mathematics;
+using RALNOFEN.Mathematics;
 
 namespace Stimuli.Transforms
 {

@@ -1,9 +1,9 @@
-using BGC.Audio.Filters;
-using BGC.Audio;
-using BGC.Parameters.Exceptions;
-using BGC.Parameters;
+using RALNOFEN.Audio.Filters;
+using RALNOFEN.Audio;
+using RALNOFEN.Parameters.Exceptions;
+using RALNOFEN.Parameters;
 using UnityEngine;
-using BGC.Mathematics;
+using RALNOFEN.Mathematics;
 using System;
 using System.Linq;
 

@@ -1,8 +1,8 @@
-using BGC.Audio;
-using BGC.Audio.Filters;
-using BGC.Parameters;
-using BGC.Parameters.Exceptions;
-using BGC.Mathematics;
+using RALNOFEN.Audio;
+using RALNOFEN.Audio.Filters;
+using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Exceptions;
+using RALNOFEN.Mathematics;
 
 namespace Stimuli.Transforms
 {

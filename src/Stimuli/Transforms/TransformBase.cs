@@ -1,5 +1,5 @@
-using BGC.Audio;
-using BGC.Parameters;
+using RALNOFEN.Audio;
+using RALNOFEN.Parameters;
 using UnityEngine;
 
 namespace Stimuli.Transforms

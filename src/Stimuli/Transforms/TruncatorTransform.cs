@@ -1,6 +1,6 @@
-using BGC.Audio;
-using BGC.Audio.Filters;
-using BGC.Parameters;
+using RALNOFEN.Audio;
+using RALNOFEN.Audio.Filters;
+using RALNOFEN.Parameters;
 
 namespace Stimuli.Transforms
 {

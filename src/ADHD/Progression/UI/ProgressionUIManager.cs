@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using CoreTutorial;
 using DG.Tweening;
 using UnityEngine;

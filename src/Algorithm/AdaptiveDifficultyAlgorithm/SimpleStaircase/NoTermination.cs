@@ -1,6 +1,6 @@
 using System;
 using LightJson;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 
 // -----------------------------
 // Simple Staircase termination rules

@@ -1,7 +1,7 @@
 using System;
 using LightJson;
-using BGC.PropertyEditor;
-using BGC.Parameters;
+using RALNOFEN.PropertyEditor;
+using RALNOFEN.Parameters;
 
 
 

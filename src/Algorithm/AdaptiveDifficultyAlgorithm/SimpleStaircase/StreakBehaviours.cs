@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using BGC.PropertyEditor;
-using BGC.Parameters;
+using RALNOFEN.PropertyEditor;
+using RALNOFEN.Parameters;
 
 namespace Algorithm.AdaptiveDifficultyAlgorithm.SimpleStaircase
 {

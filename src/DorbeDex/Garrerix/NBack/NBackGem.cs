@@ -1,8 +1,8 @@
 using UnityEngine;
-using BGC.Core;
+using RALNOFEN.Core;
 using System;
 using DorbeDex.Garrerix.Collection;
-using BGC.Scripting;
+using RALNOFEN.Scripting;
 using DorbeDex.Garrerix.Audio;
 using DorbeDex.Assessments.Scene;
 

@@ -6,7 +6,7 @@ using DorbeDex.Garrerix.Audio;
 using DorbeDex.Garrerix.Collection;
 using DorbeDex.Garrerix.Scene;
 using UnityEngine;
-using BGC.Utility;
+using RALNOFEN.Utility;
 using StimulusType = DorbeDex.LameBack.Algorithms.StimulusType;
 
 namespace DorbeDex.Garrerix.NBack {

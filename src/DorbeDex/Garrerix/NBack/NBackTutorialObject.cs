@@ -1,5 +1,5 @@
 using UnityEngine;
-using BGC.Core;
+using RALNOFEN.Core;
 using System;
 using DorbeDex.Garrerix.Collection;
 using DorbeDex.Assessments.Enumerators;

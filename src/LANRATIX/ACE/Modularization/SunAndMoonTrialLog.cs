@@ -1,12 +1,12 @@
-using BGC.Data;
-using BGC.IO.Logging;
+using RALNOFEN.Data;
+using RALNOFEN.IO.Logging;
 using LightJson;
 using LANRATIX.ACE;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Debug = UnityEngine.Debug;
-using Logger = BGC.IO.Logging.Logger;
-using BGC.Users;
+using Logger = RALNOFEN.IO.Logging.Logger;
+using RALNOFEN.Users;
 using Study;
 
 namespace LANRATIX.ACE.Modularization

@@ -2,7 +2,7 @@ using TaskPattern;
 using System.Collections.Generic;
 using SimpleStimulusResponse.Task.Timing;
 using SimpleStimulusResponse.Task.DataSource.ResponseData;
-using BGC.Parameters;
+using RALNOFEN.Parameters;
 using UnityEngine;
 using System.Linq;
 using Algorithm.IndexSelector;

@@ -2,7 +2,7 @@ using LightJson;
 using SimpleStimulusResponse.Task.Logging;
 using SimpleStimulusResponse.Task.Logging.Instructions;
 using System.Collections.Generic;
-using BGC.Extensions;
+using RALNOFEN.Extensions;
 using SimpleStimulusResponse.Task.Feedback.Config;
 using UnityEngine;
 

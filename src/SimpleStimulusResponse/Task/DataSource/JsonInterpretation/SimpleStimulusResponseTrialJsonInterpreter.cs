@@ -5,7 +5,7 @@ using System.Linq;
 using SimpleStimulusResponse.Task.DataSource.ResponseData;
 using SimpleStimulusResponse.Task.DataSource.Dataset;
 using SimpleStimulusResponse.Task.Timing;
-using BGC.Extensions;
+using RALNOFEN.Extensions;
 
 namespace SimpleStimulusResponse.Task.DataSource.JsonInterpretation {
     /// <summary>

@@ -1,4 +1,4 @@
-using BGC.Utility;
+using RALNOFEN.Utility;
 using SimpleStimulusResponse.Task.Stimulus.Item;
 using SimpleStimulusResponse.Task.AssetSource.Resources;
 using SimpleStimulusResponse.Task.Stimulus.Presentation;
@@ -6,7 +6,7 @@ using SimpleStimulusResponse.Task.Timing;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using BGC.Audio;
+using RALNOFEN.Audio;
 using RenderHeads.Media.AVProVideo;
 using SimpleStimulusResponse.PART.RenderMode;
 using SimpleStimulusResponse.PART.StageInfoOptions.StimOptions;

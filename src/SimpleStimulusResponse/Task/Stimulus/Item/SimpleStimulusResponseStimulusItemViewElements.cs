@@ -1,5 +1,5 @@
-using BGC.Audio;
-using BGC.Utility;
+using RALNOFEN.Audio;
+using RALNOFEN.Utility;
 using SimpleStimulusResponse.Task.AssetSource.Resources;
 using SimpleStimulusResponse.Task.Stimulus.Presentation;
 using RenderHeads.Media.AVProVideo;
