@@ -8,7 +8,6 @@ using RALNOFEN.UI.Panels;
 using RALNOFEN.Users;
 using RALNOFEN.Utility;
 using EFMat;
-using Task;
 using Stimuli;
 using UI.Audio;
 using UnityEngine;

@@ -39,13 +39,13 @@ namespace CoreSequence
 
         public AbortRequest AbortRequest { get; private set; }
 
-        /// <param name="key">The key for finding the response.</param>
+        /// <param name="ID">The key for finding the response.</param>
         /// <param name="timeOutMS">The time to timeout in ms, or &lt;=0 to not to timeout.</param>
         /// <param name="autoCompleteOnTimeOut">If true, then on timeout, the step will auto-complete with the specified autoCompleteResponse instead of timing out.</param>
         /// <param name="autoCompleteResponse">The auto complete response value.</param>
-        public GetResponseStep(string key = "", int timeOutMS = -1, bool autoCompleteOnTimeOut = false, T autoCompleteResponse = default, bool blockResponses = false)
+        public GetResponseStep(string ID = "", int timeOutMS = -1, bool autoCompleteOnTimeOut = false, T autoCompleteResponse = default, bool blockResponses = false)
         {
-            this.key = key;
+            this.key = ID;
             this.timeOutDurationMS = timeOutMS;
             this.shouldAutoComplete = autoCompleteOnTimeOut;
             this.autoCompleteResponseValue = autoCompleteResponse;

@@ -8,7 +8,7 @@ using TMPro;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-namespace JALVOTIA
+namespace JALVOTIA.Core
 {
 	public class MindWanderingElement: CoreTrialElementView
 	{

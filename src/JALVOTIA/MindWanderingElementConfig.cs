@@ -1,7 +1,7 @@
 using LightJson;
 using JALVOTIA.Core;
 
-namespace JALVOTIA
+namespace JALVOTIA.Core
 {
 	public class MindWanderingElementConfig: CoreTrialElementConfig
 	{

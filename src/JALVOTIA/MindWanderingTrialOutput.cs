@@ -1,6 +1,6 @@
 using TaskPattern;
 
-namespace JALVOTIA
+namespace JALVOTIA.Core
 {
 	public class MindWanderingTrialOutput : GeneralTaskTrialOutput
 	{

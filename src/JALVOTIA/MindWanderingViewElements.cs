@@ -5,7 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace JALVOTIA
+namespace JALVOTIA.Core
 {
 	public class MindWanderingViewElements : CoreTrialElementViewElements
 	{

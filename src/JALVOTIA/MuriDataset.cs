@@ -7,7 +7,7 @@ namespace JALVOTIA {
     /// Hands out one trial per NextTrial call and returns null once the time limit or the trial
     /// count ends the run.
     /// </summary>
-    public abstract class MuriDataset
+    public abstract class JalvotiaDataset
     {
 
 
@@ -92,7 +92,7 @@ namespace JALVOTIA {
             return _currentTrialIndex >= _trialCount;
         }
 
-        public IMuriDatasetItem NextTrial()
+        public IJalvotiaDatasetItem NextTrial()
         {
             _currentTrialIndex+=1;
             InitTimeConstraints();
@@ -110,7 +110,7 @@ namespace JALVOTIA {
             return NextTrialWithIndex(nextIndex);
         }
 
-        protected abstract IMuriDatasetItem NextTrialWithIndex(int index);
+        protected abstract IJalvotiaDatasetItem NextTrialWithIndex(int index);
 
     }
 

@@ -5,7 +5,7 @@ namespace JALVOTIA{
     public class MuriTaskModePanel: CoreTaskModePanel{
 
         protected bool IsHubManaged(){
-            return baseStageInfo is MuriHubTaskStageInfo;
+            return baseStageInfo is NewMuriHubTaskStageInfo;
         }
 
         protected virtual ICoreTaskConfig CreateHubManagedTaskConfig(){
@@ -17,7 +17,7 @@ namespace JALVOTIA{
         /// quit is skipped.
         /// </summary>
         private bool RouteQuit(){
-            var routed = _controller as MuriHub.MuriRoutedController;
+            var routed = _controller as NewMuriHub.MuriRoutedController;
             if (routed == null) return false;
             bool was = routed.IsRouted();
             if(was) 

@@ -16,7 +16,7 @@ namespace JALVOTIA
 
 			Debug.Log( string.Format("ApplyFonts: {0}\n", config.Font));
 			// Any font setting other than Proportional falls back to the monospaced font.
-			var font = config.Font == SquaredCompressedConfig.CompressedFont.Proportional
+			var font = config.Font == SquaredCompressedConfig.FontType.Proportional
 				? proportionalFont
 				: monospacedFont;
 			foreach (var element in elements)

@@ -14,7 +14,7 @@ namespace JALVOTIA  {
         /// </summary>
         protected SquaredCompressedConfig CompressedConfig()
         {
-            var squared = baseStageInfo as ISquaredStageInfo;
+            var squared = baseStageInfo as NewMuri.ISquaredStageInfo;
             if(!squared.UseCompressed)
                 return null;
 
@@ -27,10 +27,10 @@ namespace JALVOTIA  {
                 RowSpacing2 = (float)squared.RowSpacing2,
                 boxHeight = (float)squared.boxHeight,
                 boxMargin = (float)squared.boxMargin,
-                Response1Position = squared.Response1Position,
-                Response2Position = squared.Response2Position,
-                StimulusPosition = squared.StimulusPosition,
-                Font = squared.Font
+                Response1Position = (SquaredCompressedConfig.Position)squared.Response1Position,
+                Response2Position = (SquaredCompressedConfig.Position)squared.Response2Position,
+                StimulusPosition = (SquaredCompressedConfig.Position)squared.StimulusPosition,
+                Font = (SquaredCompressedConfig.FontType)squared.Font
             };
         }
 

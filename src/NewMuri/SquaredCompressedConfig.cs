@@ -12,14 +12,20 @@ namespace NewMuri
             Top,
             Middle,
             Bottom,
-            MAX
+            MAX,
+            // Upper-case names some stage infos use for the same rows.
+            TOP = Top,
+            MIDDLE = Middle,
+            BOTTOM = Bottom
         }
 
         public enum FontType
         {
             Proportional,
             Monospaced,
-            MAX
+            MAX,
+            PROPORTIONAL = Proportional,
+            MONOSPACE = Monospaced
         }
 
         public float Scale { get; set; } = 1f;

@@ -16,12 +16,12 @@ namespace NewMuri
             return new SquaredCompressedConfig()
             {
                 Layout = (ControllerViewElements.TaskElements as ISquaredTaskElements).SquaredCompressedLayout,
-                Scale = info.Scale,
-                ItemSpacing = info.ItemSpacing,
-                RowSpacing = info.RowSpacing,
-                RowSpacing2 = info.RowSpacing2,
-                boxHeight = info.boxHeight,
-                boxMargin = info.boxMargin,
+                Scale = (float)info.Scale,
+                ItemSpacing = (float)info.ItemSpacing,
+                RowSpacing = (float)info.RowSpacing,
+                RowSpacing2 = (float)info.RowSpacing2,
+                boxHeight = (float)info.boxHeight,
+                boxMargin = (float)info.boxMargin,
                 Response1Position = info.Response1Position,
                 Response2Position = info.Response2Position,
                 StimulusPosition = info.StimulusPosition,

@@ -6,7 +6,7 @@ namespace NewMuri
     /// <summary>
     /// Exposes the compressed layout to SquaredTaskModePanel through ISquaredTaskElements.
     /// </summary>
-    public class SquaredTaskViewElements : SolvirelTaskViewElements, ISquaredTaskElements
+    public class SquaredTaskViewElements : JALVOTIA.SolvirelTaskViewElements, ISquaredTaskElements
     {
 	    [SerializeField] private SquaredCompressedLayout squaredCompressedLayout;
 

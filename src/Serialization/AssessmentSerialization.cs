@@ -6,7 +6,7 @@ using RALNOFEN.Study;
 using RALNOFEN.Web;
 using LightJson;
 using Stimuli;
-using Study.BGCScience;
+using Study;
 using UnityEngine;
 
 using static System.Linq.Enumerable;
@@ -315,7 +315,7 @@ namespace Serialization
 		{
 			// Downloaded files are written only to the standard directory. The in-memory set is
 			// unchanged until DeserializeAll runs again.
-			AWSServer.GetResources("PART", "Assessment", assessments, BGCScience.ServerCode,
+			AWSServer.GetResources("PART", "Assessment", assessments, RALNOFENScience.ServerCode,
 				result =>
 				{
 					try

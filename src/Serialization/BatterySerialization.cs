@@ -214,10 +214,7 @@ namespace Serialization
                     // the real file.
                     batteryInfo.filePath = filePath;
                     dict.Add(batteryInfo.Name, batteryInfo);
-                },
-                onFail: null,
-                onFinished: null
-                );
+                });
         }
         
 
@@ -1284,7 +1281,7 @@ namespace Serialization
             }, errorCallback);
         }
 
-        public static void DownloadBatteries(IEnumerable<string> batteries, string serverCode, Action successCallback, Action<int, string> errorCallback)
+        public static void DownloadBatteries(IEnumerable<string> batteries, string serverCode, Action onSuccess, Action<int, string> onFailure)
         {
             AWSServer.GetResources("PART", "Battery", batteries, serverCode, result =>
             {
@@ -1309,14 +1306,14 @@ namespace Serialization
                     Debug.LogError("Failure handling GetResources Response: " + ex.Message);
                     // Failures while writing files are reported with code 400, and the success
                     // callback is not called.
-                    errorCallback?.Invoke(400, ex.Message);
+                    onFailure?.Invoke(400, ex.Message);
                     return;
                 }
-                successCallback?.Invoke();
-            }, errorCallback);
+                onSuccess?.Invoke();
+            }, onFailure);
         }
 
-        public static void DownloadServerCodeProtocol(IEnumerable<string> batteries, string serverCode, Action<LightJson.JsonArray> successCallback, Action<int, string> errorCallback)
+        public static void DownloadServerCodeProtocol(IEnumerable<string> batteries, string serverCode, Action<LightJson.JsonArray> onSuccess, Action<int, string> onFailure)
         {
             LightJson.JsonArray downloadedServerCodeProtocolSessionElements;
             AWSServer.GetResources("PART", "Protocols", batteries, serverCode, result =>
@@ -1331,11 +1328,11 @@ namespace Serialization
                     Debug.LogError("Failure handling GetResources Response: " + ex.Message);
                     // Errors while reading the response are reported with 200, unlike the 400 used
                     // by the battery downloads.
-                    errorCallback?.Invoke(200, ex.Message);// returned if failure occured in JSON deserialization
+                    onFailure?.Invoke(200, ex.Message);// returned if failure occured in JSON deserialization
                     return;
                 }
-                successCallback?.Invoke(downloadedServerCodeProtocolSessionElements);
-            }, errorCallback);
+                onSuccess?.Invoke(downloadedServerCodeProtocolSessionElements);
+            }, onFailure);
         }
 
         #endregion

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using RALNOFEN.Study;
 using RALNOFEN.Parameters;
-using ModuleType = RALNOFEN.Modularity.ModuleType;
 using HmsPickerBuilder = RALNOFEN.UI.Pickers.HmsPickerBuilder;
 using System.Xml.Serialization;
 using RALNOFEN.Trials;

@@ -12,5 +12,14 @@ namespace TaskPattern
         public virtual void Finalize(ITaskAccumulatorOutput accumulatorOutput)
         {
         }
+
+        /// <summary>
+        /// This as T, or null. Tasks call it through their dynamically typed GeneralTask property,
+        /// where the extension method of the same name cannot bind.
+        /// </summary>
+        public T CastToConcreteType<T>() where T : class
+        {
+            return this as T;
+        }
     }
 }

@@ -48,6 +48,15 @@ namespace TaskPattern
         }
 
         /// <summary>
+        /// This as T, or null. Tasks call it through their dynamically typed GeneralTask property,
+        /// where the extension method of the same name cannot bind.
+        /// </summary>
+        public T CastToConcreteType<T>() where T : class
+        {
+            return this as T;
+        }
+
+        /// <summary>
         /// Calculates reaction time based on start and end times. Also generates a negative one if input times are off.
         /// It also generates a negative one if the trial type is the no response type. (I don't see a way around this.)
         /// A lot of the trial classes just generate negative one's for their reaction time, so maybe they should use this.

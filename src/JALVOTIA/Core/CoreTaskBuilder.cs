@@ -31,6 +31,7 @@ namespace JALVOTIA.Core {
 			AddCoreTaskTros(builder);
 			
 			builder.SetTrial(UseTrial());
+			builder.SetTrialSequenceController(UseTrialSequenceController());
 			builder.SetStimulusView(UseStimulusView());
 			builder.SetStimulusViewElements(UseStimulusViewElements());
 			
@@ -182,6 +183,12 @@ namespace JALVOTIA.Core {
 		
 		protected virtual GeneralTaskTrial UseTrial() {
 			return new GeneralTaskTrial();
+		}
+		
+		// A trial that runs its stimulus and response as sequences gets its controller here; null
+		// leaves the trial's own flow.
+		protected virtual CoreSequence.GeneralTrialSequenceController UseTrialSequenceController() {
+			return null;
 		}
 		
 		/*

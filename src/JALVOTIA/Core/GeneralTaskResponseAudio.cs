@@ -94,7 +94,7 @@ namespace JALVOTIA.Core{
             string clipName  = string.Format("{0}_{1:000}_{2:000}_Recording_{3}.ogg", userLoggingName, SettingsMenu.BatteryNumber, SettingsMenu.RunNumber, time);
 
             // PushLogs chooses between the staging and the permanent folder for this user.
-            string filePath = BGCScience.PushLogs ? LogDirectories.UserStagingDirectory(userLoggingName) :
+            string filePath = RALNOFENScience.PushLogs ? LogDirectories.UserStagingDirectory(userLoggingName) :
                                                     LogDirectories.UserPermanentDirectory(userLoggingName);
 
             string saveLoc = Path.Combine(filePath, clipName);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using RALNOFEN.Audio;
 using RALNOFEN.Audio.Filters;
-using RALNOFEN.Audio.Windowing;
+using static RALNOFEN.Audio.Windowing;
 using RALNOFEN.IO;
 using UnityEngine;
 

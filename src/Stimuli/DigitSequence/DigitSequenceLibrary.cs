@@ -7,7 +7,7 @@ using System.Linq;
 using RALNOFEN.Audio;
 using RALNOFEN.Audio.Filters;
 using RALNOFEN.Audio.Synthesis;
-using RALNOFEN.Audio.Windowing;
+using static RALNOFEN.Audio.Windowing;
 using RALNOFEN.Audio.NAudioWrappers;
 using RALNOFEN.Commands;
 using RALNOFEN.Experiment;

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using RALNOFEN.Audio;
 using RALNOFEN.Audio.Filters;
-using RALNOFEN.Audio.WaveEncoding;
-using RALNOFEN.Audio.Windowing;
+using static RALNOFEN.Audio.WaveEncoding;
+using static RALNOFEN.Audio.Windowing;
 using RALNOFEN.Experimentation;
-using RALNOFEN.IO.Downloadable;
+using Downloadable;
 using RALNOFEN.Parameters;
 using UnityEngine;
 

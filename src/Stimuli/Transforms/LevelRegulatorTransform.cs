@@ -1,7 +1,7 @@
 using System;
 using RALNOFEN.Audio;
 using RALNOFEN.Parameters;
-using static Stimuli.Transforms.StimulusCollectionRenderer;
+using static RALNOFEN.Audio.StimulusCollectionRenderer;
 
 namespace Stimuli.Transforms
 {

@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ACT.Utility;
+using Downloadable;
+using RALNOFEN.Audio;
+using RALNOFEN.Parameters;
+using Stimuli;
+using UnityEngine;
+
+namespace ACT.WordList
+{
+    /// <summary>A recording an ACT stage plays.</summary>
+    public interface IACTAudioType
+    {
+        IBGCStream AudioStream { get; }
+    }
+
+    /// <summary>Whether a countdown runs before the response.</summary>
+    public interface ICountdownType
+    {
+        /// <summary>Countdown length in seconds; 0 for none.</summary>
+        int GetCountdownSeconds();
+    }
+
+    [PropertyChoiceTitle("No Countdown", "NoCountdown")]
+    public class NoCountdown : CommonPropertyGroup, ICountdownType
+    {
+        public int GetCountdownSeconds() => 0;
+    }
+
+    [IntFieldDisplay(nameof(Seconds), "Countdown Time", 3, 1, 60, "s")]
+    [PropertyChoiceTitle("Countdown", "Countdown")]
+    public class Countdown : CommonPropertyGroup, ICountdownType
+    {
+        [DisplayInputField(nameof(Seconds))]
+        public int Seconds { get; set; } = 3;
+
+        public int GetCountdownSeconds() => Seconds;
+    }
+
+    /// <summary>What happens between the word pairs of a recall stage.</summary>
+    public interface IBetweenPairsBehavior
+    {
+    }
+
+    /// <summary>The order words are shown in: the fixed trial orders, or a random one.</summary>
+    public enum WordOrderType
+    {
+        Trial1 = 0,
+        Trial2,
+        Trial3,
+        Random,
+        LAST
+    }
+
+    /// <summary>The order of the recognition words (four groups of five).</summary>
+    public enum RecognitionWordOrderType
+    {
+        Standard = 0,
+        RandomFull,
+        RandomWithinGroups,
+        RandomGroupOrder,
+        RandomGroupOrderAndWithinGroups,
+        LAST
+    }
+
+    public static class WordOrderSerialization
+    {
+        public static string ToSerializationString(this WordOrderType wordOrder) => wordOrder.ToString();
+
+        public static string ToSerializationString(this RecognitionWordOrderType wordOrder) => wordOrder.ToString();
+
+        public static WordOrderType ToWordOrderType(string value) =>
+            Enum.TryParse(value, out WordOrderType result) ? result : WordOrderType.Trial1;
+
+        public static RecognitionWordOrderType ToRecognitionWordOrderType(string value) =>
+            Enum.TryParse(value, out RecognitionWordOrderType result) ? result : RecognitionWordOrderType.Standard;
+    }
+
+    /// <summary>The stages of the ACT word-list tasks: a label, listed under it.</summary>
+    public abstract class WordListBaseStageInfo : BatteryStageInfo
+    {
+        [DisplayInputField(nameof(StageLabel))]
+        public string StageLabel { get; set; }
+
+        public override string DisplayText => StageLabel;
+
+        public override string DisplayName => StageLabel;
+    }
+
+    /// <summary>
+    /// The ACT recordings (Ogg Vorbis) of the ACT module: Stories/NAME.ogg, Questions/NAME.ogg
+    /// and one folder a word-pair order under WordPairs/.
+    /// </summary>
+    public class ACTLibrary : IModuleLibrary
+    {
+        private static ACTLibrary _instance;
+        public static ACTLibrary Instance => _instance ??= new ACTLibrary();
+
+        private readonly DownloadableArchive downloadableArchive = new DownloadableArchive()
+        {
+            URL = "https://gamefiles.example/PART/Modules/ACT.zip",
+            DisplayName = "ACT Audio"
+        };
+
+        private string ModuleDirectory => downloadableArchive.FolderPath;
+
+        public ModuleInfo[] AvailableModules => new[] { new ModuleInfo("ACT Audio", ModuleType.ACT) };
+
+        public List<IDownloadable> GetDownloadables(ModuleType moduleType) =>
+            moduleType == ModuleType.ACT
+                ? new List<IDownloadable> { downloadableArchive }
+                : throw new ArgumentOutOfRangeException(nameof(moduleType), moduleType, null);
+
+        public void PerformMigration()
+        {
+        }
+
+        public bool GetACTAvailable() => ModuleDirectory != null && Directory.Exists(ModuleDirectory);
+
+        public IEnumerable<string> GetStoryNames() => FileNames("Stories");
+
+        public IEnumerable<string> GetQuestionNames() => FileNames("Questions");
+
+        public IEnumerable<string> GetWordPairOrderNames()
+        {
+            string dir = ModuleDirectory == null ? null : Path.Combine(ModuleDirectory, "WordPairs");
+            return dir != null && Directory.Exists(dir)
+                ? Directory.GetDirectories(dir).Select(Path.GetFileName).OrderBy(x => x)
+                : Enumerable.Empty<string>();
+        }
+
+        public IBGCStream GetStoryTrack(string name) => LoadTrack("Stories", name);
+
+        public IBGCStream GetQuestionTrack(string name) => LoadTrack("Questions", name);
+
+        private IEnumerable<string> FileNames(string folder)
+        {
+            string dir = ModuleDirectory == null ? null : Path.Combine(ModuleDirectory, folder);
+            return dir != null && Directory.Exists(dir)
+                ? Directory.GetFiles(dir, "*.ogg").Select(Path.GetFileNameWithoutExtension).OrderBy(x => x)
+                : Enumerable.Empty<string>();
+        }
+
+        /// <summary>The named recording, decoded as it plays; null when it is missing.</summary>
+        private IBGCStream LoadTrack(string folder, string name)
+        {
+            if (ModuleDirectory == null || string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+
+            string path = Path.Combine(ModuleDirectory, folder, name + ".ogg");
+            if (!File.Exists(path))
+            {
+                Debug.LogError($"ACT recording not found: {path}");
+                return null;
+            }
+
+            return new OggBGCStream(File.OpenRead(path));
+        }
+    }
+}

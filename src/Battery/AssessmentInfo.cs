@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using LightJson;
+using RALNOFEN.Parameters;
+
+namespace Stimuli
+{
+    /// <summary>
+    /// An assessment: a named task configuration with its stage precursor and frame rate, stored
+    /// on its own (shared) or inside a LocalAssessment stage. The BatteryManager runs it on the
+    /// panel of its task configuration's type.
+    /// </summary>
+    [PropertyChoiceTitle("Assessment", "Assessment")]
+    public class AssessmentInfo : CommonPropertyGroup
+    {
+        [DisplayInputField("Name")]
+        public string Name { get; set; }
+
+        [AppendSelection(typeof(NoStagePrecursor), typeof(BooleanConditionalStagePrecursor), typeof(StringComparisonStagePrecursor), typeof(ScriptConditionalStagePrecursor))]
+        public IStagePrecursor StagePrecursor { get; set; }
+
+        [AppendSelection(typeof(NoStageTargetFrameRate), typeof(StageTargetFrameRate))]
+        public IStageTargetFrameRate StageTargetFrameRate { get; set; }
+
+        /// <summary>
+        /// The task the assessment runs, with its settings ("Task Configuration" in the JSON).
+        /// </summary>
+        public IPropertyGroup TaskConfiguration { get; set; }
+
+        /// <summary>
+        /// Standard assessments ship with the program and are never overwritten in place.
+        /// </summary>
+        public bool Standard { get; set; }
+
+        public string filePath;
+
+        public AssessmentInfo() { }
+
+        public AssessmentInfo(JsonObject data, bool standard)
+        {
+            Standard = standard;
+            Deserialize(data);
+        }
+
+        private const string TaskConfigurationKey = "Task Configuration";
+
+        /// <summary>
+        /// The task configuration is any titled property group, named by its "Type".
+        /// </summary>
+        public override void Deserialize(JsonObject data)
+        {
+            base.Deserialize(data);
+            TaskConfiguration = data.ContainsKey(TaskConfigurationKey) && data[TaskConfigurationKey].IsJsonObject
+                ? StageReader.Read<IPropertyGroup>(data[TaskConfigurationKey].AsJsonObject, this)
+                : null;
+        }
+
+        public JsonObject Serialize()
+        {
+            JsonObject data = PropertyGroupExtensions.Serialize(this);
+            if (TaskConfiguration != null) data[TaskConfigurationKey] = TaskConfiguration.Serialize();
+            return data;
+        }
+
+        /// <summary>
+        /// A copy made through the assessment's JSON, so running it leaves the stored one as it was.
+        /// </summary>
+        public AssessmentInfo Clone() => new AssessmentInfo(this.Serialize(), Standard) { filePath = filePath };
+
+        public void PopulateModuleTypes(ICollection<ModuleType> moduleTypes)
+        {
+            (TaskConfiguration as BatteryStageInfo)?.PopulateModuleTypes(moduleTypes);
+        }
+    }
+}

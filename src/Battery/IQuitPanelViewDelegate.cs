@@ -1,0 +1,10 @@
+namespace EFMat
+{
+    /// <summary>
+    /// What a QuitPanelView tells its owner: the quit button was pressed.
+    /// </summary>
+    public interface IQuitPanelViewDelegate
+    {
+        void UserClickedQuit();
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using LightJson;
+
+namespace RALNOFEN.Web
+{
+    /// <summary>
+    /// The result of a web request: status, body, and the error when it failed.
+    /// </summary>
+    public class WebRequestResponseWithHandler
+    {
+        public long StatusCode { get; set; }
+        public string Text { get; set; }
+        public string Error { get; set; }
+
+        public bool HasError => Error != null;
+
+        public JsonValue DownloadAsJsonValue => LightJson.Serialization.JsonReader.Parse(Text);
+    }
+
+    /// <summary>
+    /// Plain HTTP requests. The transport is an HttpMessageHandler, which the start program (or a
+    /// test) may set to a stand-in of the server on this machine.
+    /// </summary>
+    public static class Rest
+    {
+        /// <summary>
+        /// Null: real HTTP.
+        /// </summary>
+        public static HttpMessageHandler MessageHandler { get; set; }
+
+        private static HttpClient client;
+        private static HttpMessageHandler clientHandler;
+
+        private static HttpClient Client
+        {
+            get
+            {
+                if (client == null || clientHandler != MessageHandler)
+                {
+                    clientHandler = MessageHandler;
+                    client = MessageHandler != null ? new HttpClient(MessageHandler, false) : new HttpClient();
+                }
+                return client;
+            }
+        }
+
+        public static WebRequestResponseWithHandler Send(HttpMethod method, string uri, IDictionary<string, string> headers, string body, string contentType)
+        {
+            try
+            {
+                var request = new HttpRequestMessage(method, uri);
+                if (headers != null)
+                {
+                    foreach (var header in headers) request.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                }
+                if (body != null)
+                {
+                    request.Content = new StringContent(body, Encoding.UTF8, contentType ?? "application/json");
+                }
+
+                using HttpResponseMessage response = Client.Send(request);
+                string text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                return new WebRequestResponseWithHandler
+                {
+                    StatusCode = (long)response.StatusCode,
+                    Text = text,
+                    Error = response.IsSuccessStatusCode ? null : $"HTTP {(int)response.StatusCode}: {text}"
+                };
+            }
+            catch (Exception e)
+            {
+                return new WebRequestResponseWithHandler { StatusCode = 0, Error = e.Message };
+            }
+        }
+
+        public static void GetRequest(string uri, IDictionary<string, string> headers, Action<WebRequestResponseWithHandler> callback)
+        {
+            callback?.Invoke(Send(HttpMethod.Get, uri, headers, null, null));
+        }
+
+        public static void PostRequest(string uri, IDictionary<string, string> headers, string body, string contentType, Action<WebRequestResponseWithHandler> callback)
+        {
+            callback?.Invoke(Send(HttpMethod.Post, uri, headers, body, contentType));
+        }
+    }
+}

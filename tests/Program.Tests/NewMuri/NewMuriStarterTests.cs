@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using JALVOTIA;
+using LightJson;
+using LightJson.Serialization;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using Stimuli;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests.NewMuri
+{
+    /// <summary>
+    /// The NewMuriStarter battery from data/StandardBatteries, run through BatteryManager on the
+    /// start scene and answered by clicking its choice buttons.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class NewMuriStarterTests
+    {
+        /// <summary>
+        /// The tutorial screens MuriTutorialTros shows before each block, found by the name
+        /// "ElementsProvider" as a scene holds them; each is passed by its Continue button.
+        /// </summary>
+        private static void AddTutorialScreens()
+        {
+            var providerObject = new GameObject("ElementsProvider");
+            var provider = providerObject.AddComponent<TutorialElementsProvider>();
+            provider.elements = new TutorialElementsProvider.KeyedTutorialElements();
+            foreach (string key in new[] { "practice", "remedial", "task" })
+            {
+                var screenObject = new GameObject("Tutorial_" + key);
+                screenObject.transform.SetParent(providerObject.transform, false);
+                var screen = screenObject.AddComponent<JalvotiaTutorialScreenViewElements>();
+                var continueObject = new GameObject("Continue");
+                continueObject.transform.SetParent(screenObject.transform, false);
+                screen.Container = screenObject.transform;
+                screen.DefaultTapElement = continueObject.AddComponent<Button>();
+                screenObject.SetActive(false);
+                provider.elements.Add(key, screen);
+            }
+        }
+
+        private static GameObject Active(string name) =>
+            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
+
+        private static Button ActiveButton(string name) =>
+            Engine.GameObjects.Where(x => x.name == name && x.activeInHierarchy)
+                .Select(x => x.GetComponent<Button>())
+                .FirstOrDefault(x => x != null && x.interactable);
+
+        /// <summary>Every entry of the logged-in user's log files.</summary>
+        private static List<JsonObject> LogEntries()
+        {
+            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
+                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
+                .Where(x => x != null && x["Data"].IsJsonArray)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .ToList();
+        }
+
+        [Fact]
+        public void StarterBatteryRunsToItsEndAndLogsEachAnswer()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "muri-starter-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
+            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewMuriStarter.json"),
+                Path.Combine(data, "StandardBatteries", "NewMuriStarter.json"));
+            UnityEngine.Random.InitState(11);
+
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            AddTutorialScreens();
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewMuriStarter"), scene.MenuManager, null);
+
+            // Choice A, then B, in turn; the fourth trial is left to time out.
+            int trials = 0;
+            var answers = new List<int>();
+            for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
+            {
+                scene.Settle(2);
+                Button choice = ActiveButton(trials % 2 == 0 ? "ChoiceA" : "ChoiceB");
+                if (choice != null)
+                {
+                    trials++;
+                    if (trials == 4)
+                    {
+                        answers.Add(0);
+                        Engine.RunFor(9);
+                    }
+                    else
+                    {
+                        answers.Add(choice.name == "ChoiceA" ? 1 : 2);
+                        Input.QueueClick(choice.gameObject);
+                    }
+                    continue;
+                }
+                GameObject next = new[] { "Continue", "continueButton" }.Select(Active).FirstOrDefault(x => x != null);
+                if (next != null) Input.QueueClick(next);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted);
+
+            List<JsonObject> entries = LogEntries();
+            List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();
+            Assert.Equal(answers.OrderBy(x => x), trialEntries.Select(x => x["Response"].AsInteger).OrderBy(x => x));
+            foreach (JsonObject entry in trialEntries)
+            {
+                bool timedOut = entry["TimedOut"].AsBoolean;
+                Assert.Equal(timedOut, entry["Response"].AsInteger == 0);
+                Assert.Equal(!timedOut && entry["Response"].AsInteger == entry["CorrectResponse"].AsInteger, entry["IsCorrect"].AsBoolean);
+            }
+            Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
+            Assert.Contains(trialEntries, x => x["IsCorrect"].AsBoolean);
+            Assert.Contains(trialEntries, x => !x["IsCorrect"].AsBoolean && !x["TimedOut"].AsBoolean);
+
+            // One summary a block in the battery log, adding up to the trials.
+            List<JsonObject> summaries = entries.Where(x => x["Name"].AsString == "NewMuriStarter" && x["Data"].IsJsonObject)
+                .Select(x => x["Data"].AsJsonObject).ToList();
+            Assert.Equal(trialEntries.Count, summaries.Sum(x => x["TotalTrials"].AsInteger));
+            Assert.Equal(trialEntries.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
+            Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
+        }
+    }
+}
