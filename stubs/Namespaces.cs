@@ -18,3 +18,8 @@ namespace Unity.Mathematics { internal static class NamespaceMarker { } }
 namespace DG.Tweening.Plugins.Core { internal static class NamespaceMarker { } }
 namespace UnityEngine.Assertions { internal static class NamespaceMarker { } }
 namespace Tobii.Research { internal static class NamespaceMarker { } }
+namespace Coffee.UIExtensions { internal static class NamespaceMarker { } }
+namespace MoreMountains.NiceVibrations { internal static class NamespaceMarker { } }
+namespace MoreMountains.Tools { internal static class NamespaceMarker { } }
+namespace TigerForge { internal static class NamespaceMarker { } }
+namespace RawInput { internal static class NamespaceMarker { } }

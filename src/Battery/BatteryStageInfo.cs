@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using LightJson;
 using RALNOFEN.Parameters;
 using RALNOFEN.Scripting;
 
@@ -27,6 +28,11 @@ namespace Stimuli
         public virtual bool IsVisualizable => false;
 
         public virtual bool UsesStandardEditor => true;
+
+        /// <summary>
+        /// The stage's JSON, as the battery file holds it (for logs and panels).
+        /// </summary>
+        public JsonObject Serialize() => PropertyGroupExtensions.Serialize(this);
 
         /// <summary>
         /// Collects the script variables the stage reads and writes.

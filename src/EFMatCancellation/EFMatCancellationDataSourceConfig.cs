@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using TaskPattern;
-using EFMatCancellation.SequenceGeneratorAlgorithm;
+using SequenceGeneratorAlgorithm;
 
 namespace EFMatCancellation
 {

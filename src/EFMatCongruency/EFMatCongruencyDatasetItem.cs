@@ -34,7 +34,11 @@ namespace EFMatCongruency
         {
             Left = 0,
             Right,
-            MAX
+            MAX,
+            // The flanker task's names for a response: a timeout, or the side of the button pressed.
+            TIMEOUT,
+            TARGET_LEFT = Left,
+            TARGET_RIGHT = Right
         }
 
         public enum ProblemType
@@ -93,7 +97,9 @@ namespace EFMatCongruency
         {
             Shapes = 0,
             Colors,
-            MAX
+            MAX,
+            // The rule-switch sequence generator's name for Shapes.
+            Shape = Shapes
         }
 
     }

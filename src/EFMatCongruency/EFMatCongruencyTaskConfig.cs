@@ -73,6 +73,9 @@ namespace EFMatCongruency
             NonTargetAssessment,
 
             MAX,
+
+            // The flanker task's name for None: the full run, no single-phase mode.
+            Full = None,
         }
         #endregion
         #region ITaskConfig

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using EFMat;
-using RALNOFEN.MonoBehaviour;
+using RALNOFEN.MonoBehaviours;
 using MoreMountains.Tools;
 using NewMuri;
 using TaskPattern;

@@ -249,7 +249,7 @@ namespace EFMatRuleSwitch
         void AddColorPracticeDataset() {
             var dataset = new EFMatRuleSwitchDatasetColorPractice();
 
-            var fixedTrialBlock = new EFMatRuleSwitchFixedTrials {
+            var fixedTrialBlock = new EFMatRuleSwitchFixedTrialsGenerator {
                 Trials = "1,4",
             };
             CreateDatasetConfig(fixedTrialBlock);
@@ -260,7 +260,7 @@ namespace EFMatRuleSwitch
 
         void AddColorRemedialDataset() {
             var dataset = new EFMatRuleSwitchDatasetColorRemedial();
-            var fixedTrialBlock = new EFMatRuleSwitchFixedTrials {
+            var fixedTrialBlock = new EFMatRuleSwitchFixedTrialsGenerator {
                 Trials = "3,2",
             };
             CreateDatasetConfig(fixedTrialBlock);
@@ -287,7 +287,7 @@ namespace EFMatRuleSwitch
 
         void AddShapePracticeDataset() {
             var dataset = new EFMatRuleSwitchDatasetShapePractice();
-            var fixedTrialBlock = new EFMatRuleSwitchFixedTrials {
+            var fixedTrialBlock = new EFMatRuleSwitchFixedTrialsGenerator {
                 Trials = "8,5",
             };
             CreateDatasetConfig(fixedTrialBlock);
@@ -298,7 +298,7 @@ namespace EFMatRuleSwitch
 
         void AddShapeRemedialDataset() {
             var dataset = new EFMatRuleSwitchDatasetShapeRemedial();
-            var fixedTrialBlock = new EFMatRuleSwitchFixedTrials {
+            var fixedTrialBlock = new EFMatRuleSwitchFixedTrialsGenerator {
                 Trials = "5,8",
             };
             CreateDatasetConfig(fixedTrialBlock);
@@ -321,7 +321,7 @@ namespace EFMatRuleSwitch
 
         void AddMixedPracticeDataset() {
             var dataset = new EFMatRuleSwitchDatasetMixedPractice();
-            var fixedTrialBlock = new EFMatRuleSwitchFixedTrials {
+            var fixedTrialBlock = new EFMatRuleSwitchFixedTrialsGenerator {
                 Trials = "6,7,4,1",
             };
             CreateDatasetConfig(fixedTrialBlock);
@@ -332,7 +332,7 @@ namespace EFMatRuleSwitch
 
         void AddMixedRemedialDataset() {
             var dataset = new EFMatRuleSwitchDatasetMixedRemedial();
-            var fixedTrialBlock = new EFMatRuleSwitchFixedTrials {
+            var fixedTrialBlock = new EFMatRuleSwitchFixedTrialsGenerator {
                 Trials = "3,7,2,6",
             };
             CreateDatasetConfig(fixedTrialBlock);

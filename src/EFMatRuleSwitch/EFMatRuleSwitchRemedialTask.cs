@@ -36,7 +36,7 @@ namespace EFMatRuleSwitch
         {
             //There is a remedial task generator for each practice task (single, mixed)
             TaskPattern.SimpleSequenceAlgorithm alg = this.Algorithm as TaskPattern.SimpleSequenceAlgorithm;
-            string taskName = alg.GetValue();
+            var taskName = alg.GetValue();
             Debug.Log(this._itemConfigurator.trialIndex);
             Debug.Log(isPractice);
             //On the first trial, shows RemedSplashScreen

@@ -59,9 +59,9 @@ namespace EFMatRuleSwitch
             // Every holder of that object, including the trial config and result timing, sees the
             // new value.
             var dataset = _taskConfig.dataset as EFMatRuleSwitchDataset;
-            (_taskConfig.TimingConfig as EFMatRuleSwitchTimingConfig).preTaskTime = dataset.PreTaskTime;
+            (_taskConfig.TimingConfig as EFMatRuleSwitchTimingConfig).preTaskTime = (float)dataset.PreTaskTime;
 
-            if (itemConfigurator is EFMatRuleSwitchLetterNumberItemConfigurator lnConfigurator)
+            if (_itemConfigurator is EFMatRuleSwitchLetterNumberItemConfigurator lnConfigurator)
             {
                 var config = new EFMatRuleSwitchStimulusViewConfig
                 {
@@ -94,9 +94,9 @@ namespace EFMatRuleSwitch
         {
             var itemConfigurator = _itemConfigurator as EFMatRuleSwitchItemConfigurator;
             var dataset = _taskConfig.dataset as EFMatRuleSwitchDataset;
-            (_taskConfig.TimingConfig as EFMatRuleSwitchTimingConfig).preTaskTime = dataset.PreTaskTime;
+            (_taskConfig.TimingConfig as EFMatRuleSwitchTimingConfig).preTaskTime = (float)dataset.PreTaskTime;
 
-            if (itemConfigurator is EFMatRuleSwitchLetterNumberItemConfigurator lnConfigurator)
+            if (_itemConfigurator is EFMatRuleSwitchLetterNumberItemConfigurator lnConfigurator)
             {
                 var config = new EFMatRuleSwitchResponseViewConfig
                 {

@@ -365,7 +365,7 @@ namespace EFMatRuleSwitch
 
         private void BuildLetterNumberPracticeOnly()
         {
-            this.Tasks.Add(new EFMatRuleSwitchPracticeLetterNumbersTaskBuilder
+            this.Tasks.Add(new EFMatRuleSwitchLetterNumberPracticeTaskOnlyTaskBuilder
             {
                 DataSource = this.DataSource,
                 TaskConfig = this.ShallowCloneConfig(this.TaskConfg),
@@ -376,7 +376,7 @@ namespace EFMatRuleSwitch
         
         private void BuildLetterNumberPracticeAndRemedialOnly()
         {
-            this.Tasks.Add(new EFMatRuleSwitchPracticeLetterNumbersTaskBuilder
+            this.Tasks.Add(new EFMatRuleSwitchLetterNumberPracticeTaskOnlyTaskBuilder
             {
                 DataSource = this.DataSource,
                 TaskConfig = this.ShallowCloneConfig(this.TaskConfg),

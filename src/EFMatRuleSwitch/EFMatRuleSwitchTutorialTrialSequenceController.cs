@@ -24,10 +24,8 @@ namespace EFMatRuleSwitch
             // Unlike the timed trial, backspace is ignored here and no timeout in ms is computed
             // from config.
             getResponseStep = new GetResponseStep<int>(
-                eventName: "Response",
-                millisecondsTimeout: -1,
-                ignoreReturnKey: false,
-                ignoreBackspace: true);
+                ID: "Response",
+                timeOutMS: -1);
 
             var showTargetSequence = new SimpleSequence("showTarget")
                 .AddEventHandler(stimulusView)

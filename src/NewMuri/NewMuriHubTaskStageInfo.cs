@@ -59,8 +59,8 @@ namespace Stimuli
     [BoolDisplay("FlankerTaskOnly", "Flanker Task Only", false)]
     [StringFieldDisplay("FlankerTrials", "Flanker Trials", "")]
     [DoubleFieldDisplay("ITIDuration", "ITI Duration", 1.0, 0.0, double.MaxValue, "s")]
-    [DoubleFieldDisplay("Response1TimeoutTime", "Response1 Timeout Time", 1.0, 0.0, double.MaxValue, "s")]
-    [DoubleFieldDisplay("Response2TimeoutTime", "Response2 Timeout Time", 1.0, 0.0, double.MaxValue, "s")]
+    [DoubleFieldDisplay("Response1TimeoutTime", "Response1 Timeout Time", 5.0, 0.0, double.MaxValue, "s")]
+    [DoubleFieldDisplay("Response2TimeoutTime", "Response2 Timeout Time", 5.0, 0.0, double.MaxValue, "s")]
     [BoolDisplay("SimonSquaredEnablePractice", "Simon Squared Enable Practice", true)]
     [BoolDisplay("SimonSquaredEnableRemedial", "Simon Squared Enable Remedial", true)]
     [BoolDisplay("SimonSquaredEnableTutorial", "Simon Squared Enable Tutorial", true)]
@@ -92,9 +92,9 @@ namespace Stimuli
     [StringFieldDisplay("StroopSquaredTrials", "Stroop Squared Trials", "")]
     [DoubleFieldDisplay("StroopStimulusDuration", "Stroop Stimulus Duration", 1.0, 0.0, double.MaxValue, "s")]
     [BoolDisplay("StroopTaskOnly", "Stroop Task Only", false)]
-    [DoubleFieldDisplay("StroopTrialTimeoutTime", "Stroop Trial Timeout Time", 1.0, 0.0, double.MaxValue, "s")]
+    [DoubleFieldDisplay("StroopTrialTimeoutTime", "Stroop Trial Timeout Time", 5.0, 0.0, double.MaxValue, "s")]
     [StringFieldDisplay("StroopTrials", "Stroop Trials", "")]
-    [DoubleFieldDisplay("TrialTimeoutTime", "Trial Timeout Time", 1.0, 0.0, double.MaxValue, "s")]
+    [DoubleFieldDisplay("TrialTimeoutTime", "Trial Timeout Time", 5.0, 0.0, double.MaxValue, "s")]
     [StringFieldDisplay("Trials", "Trials", "")]
     public class NewMuriHubTaskStageInfo : GeneralBatteryStageInfo
     {

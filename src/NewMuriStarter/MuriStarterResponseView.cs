@@ -55,11 +55,16 @@ public class MuriStarterResponseView : GeneralTaskResponseView, ITaskTrialFeedba
     }
 
     /// <summary>
-    /// Each button shows its choice in its first text; a button without one gets a "Label" text.
+    /// Each button shows its choice in its first text (a button without one gets a "Label" text),
+    /// followed by its key, e.g. "79 (F)", when the stage shows keyboard labels.
     /// </summary>
     private void SetLabels() {
         Button[] buttons = Buttons;
         string[] labels = { _config.itemConfig.choiceA, _config.itemConfig.choiceB };
+        GeneralTaskResponseKeyboardInputConfig keyboard = _config.keyboardInputConfig;
+        List<KeyCode> keys = keyboard != null && keyboard.keyboardInputsEnabled && keyboard.keyLabelsEnabled
+            ? GeneralResponseKeyboardUtils.ParseToKeyCodeList(keyboard.keyListString)
+            : new List<KeyCode>();
         for (int i = 0; i < buttons.Length && i < labels.Length; i++) {
             TMP_Text label = buttons[i].GetComponentInChildren<TMP_Text>(true);
             if (label == null) {
@@ -67,7 +72,7 @@ public class MuriStarterResponseView : GeneralTaskResponseView, ITaskTrialFeedba
                 labelObject.transform.SetParent(buttons[i].transform, false);
                 label = labelObject.AddComponent<TextMeshProUGUI>();
             }
-            label.text = labels[i];
+            label.text = i < keys.Count ? labels[i] + " (" + keys[i] + ")" : labels[i];
         }
     }
 

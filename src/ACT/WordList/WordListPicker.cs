@@ -91,7 +91,7 @@ namespace ACT.WordList
             // iterator, that happens again on each enumeration.
             var wordIndices = (int)wordOrder < fixedWordOrders.Length
                 ? fixedWordOrders[(int)wordOrder]
-                : Enumerable.Range(0, fixedWordBank.Length).Shuffled();
+                : Enumerable.Range(0, fixedWordBank.Length).Shuffled().ToArray();
             foreach (var i in wordIndices)
                 yield return fixedWordBank[i];
         }

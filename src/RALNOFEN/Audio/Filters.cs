@@ -117,6 +117,12 @@ namespace RALNOFEN.Audio.Filters
             var inner = stream.GetPresentationConstraints().ToArray();
             return map.Select(m => m >= 0 && m < inner.Length ? inner[m] : null);
         }
+
+        public override IEnumerable<double> GetChannelRMS()
+        {
+            var inner = stream.GetChannelRMS().ToArray();
+            return map.Select(m => m >= 0 && m < inner.Length ? inner[m] : 0.0);
+        }
     }
 
     /// <summary>Multiplies every sample by a gain that depends on the frame index (windows, envelopes).</summary>
@@ -144,6 +150,25 @@ namespace RALNOFEN.Audio.Filters
 
         public override void Reset() { frame = 0; base.Reset(); }
         public override void Seek(int position) { frame = position; base.Seek(position); }
+    }
+
+    /// <summary>
+    /// Reports a given RMS instead of measuring (the RMS of the stream a transform started from);
+    /// a mono RMS is reported for every channel.
+    /// </summary>
+    public class RMSPassthroughFilter : BGCFilter
+    {
+        private readonly double[] channelRMS;
+
+        public RMSPassthroughFilter(IBGCStream stream, IEnumerable<double> channelRMS) : base(stream)
+        {
+            this.channelRMS = channelRMS.ToArray();
+        }
+
+        public override int Read(float[] data, int offset, int count) => stream.Read(data, offset, count);
+
+        public override IEnumerable<double> GetChannelRMS() =>
+            Enumerable.Range(0, Channels).Select(c => channelRMS.Length == 0 ? 0.0 : channelRMS[Math.Min(c, channelRMS.Length - 1)]);
     }
 
     /// <summary>Replaces the presentation constraints of every channel.</summary>

@@ -95,13 +95,14 @@ namespace RALNOFEN.Audio
         }
     }
 
-    /// <summary>What happens to a stream's level when a transform changes its length.</summary>
+    /// <summary>
+    /// Which RMS a transformed stream reports (the RMS that later level regulation scales by):
+    /// Passthrough keeps reporting the input's RMS, Recalculate measures the result.
+    /// </summary>
     public enum TransformRMSBehavior
     {
-        /// <summary>The samples keep their amplitude; the measured RMS may change.</summary>
         Passthrough = 0,
-        /// <summary>The result is scaled back to the RMS the input had.</summary>
-        Maintain,
+        Recalculate,
         MAX
     }
 

@@ -68,9 +68,10 @@ namespace RALNOFEN.Audio
         {
             int length = stream.ChannelSamples;
             int ramp = length == int.MaxValue ? smoothingSamples : Math.Min(smoothingSamples, length / 2);
-            return new GainFunctionFilter(stream, frame =>
+            // Windowing does not recalculate the RMS: the stream keeps reporting its input's.
+            return MaintainRMS(stream, new GainFunctionFilter(stream, frame =>
                 Windowing.Onset(function, frame, ramp) *
-                (length == int.MaxValue ? 1.0 : Windowing.Onset(function, length - 1 - frame, ramp)));
+                (length == int.MaxValue ? 1.0 : Windowing.Onset(function, length - 1 - frame, ramp))), TransformRMSBehavior.Passthrough);
         }
 
         public static IBGCStream Window(this IBGCStream stream, double smoothingDuration, Windowing.Function function = Windowing.Function.Hamming) =>
@@ -78,12 +79,12 @@ namespace RALNOFEN.Audio
 
         /// <summary>Silence of preSamples frames before and postSamples frames after the stream.</summary>
         public static IBGCStream Center(this IBGCStream stream, int preSamples, int postSamples) =>
-            new StreamPadder(stream, preSamples, postSamples);
+            MaintainRMS(stream, new StreamPadder(stream, preSamples, postSamples), TransformRMSBehavior.Passthrough);
 
         public static IBGCStream Center(this IBGCStream stream, int totalSamples)
         {
             int pad = Math.Max(0, totalSamples - stream.ChannelSamples);
-            return new StreamPadder(stream, pad / 2, pad - pad / 2);
+            return stream.Center(pad / 2, pad - pad / 2);
         }
 
         /// <summary>
@@ -153,7 +154,8 @@ namespace RALNOFEN.Audio
             IBGCStream result = new GainFunctionFilter(stream, envelope.Gain);
             if (envelope.Samples < stream.ChannelSamples)
                 result = new StreamWindow(result, 0, envelope.Samples);
-            return result;
+            // Like windowing, an envelope keeps the RMS of the stream it shapes.
+            return MaintainRMS(stream, result, TransformRMSBehavior.Passthrough);
         }
 
         public static IBGCStream OverridePresentationConstraints(this IBGCStream stream,
@@ -235,7 +237,8 @@ namespace RALNOFEN.Audio
                 stereo[i * 2 + near] = mono[i];
                 stereo[(i + delay) * 2 + far] = (float)(mono[i] * farGain);
             }
-            return new SimpleAudioClip(stereo, 2, stream.SamplingRate);
+            // Level regulation after spatialization scales by the pre-spatialization RMS.
+            return MaintainRMS(stream, new SimpleAudioClip(stereo, 2, stream.SamplingRate), TransformRMSBehavior.Passthrough);
         }
 
         /// <summary>
@@ -344,12 +347,8 @@ namespace RALNOFEN.Audio
             return MaintainRMS(stream, new SimpleAudioClip(result, 1, rate), rmsBehavior);
         }
 
-        private static IBGCStream MaintainRMS(IBGCStream input, IBGCStream output, TransformRMSBehavior rmsBehavior)
-        {
-            if (rmsBehavior != TransformRMSBehavior.Maintain) return output;
-            double before = input.GetChannelRMS().Max();
-            double after = output.GetChannelRMS().Max();
-            return after > 0 ? output.Scale(before / after) : output;
-        }
+        /// <summary>The output, reporting the input's RMS unless the behavior asks to recalculate it.</summary>
+        private static IBGCStream MaintainRMS(IBGCStream input, IBGCStream output, TransformRMSBehavior rmsBehavior) =>
+            rmsBehavior == TransformRMSBehavior.Recalculate ? output : new RMSPassthroughFilter(output, input.GetChannelRMS());
     }
 }

@@ -155,7 +155,12 @@ namespace RALNOFEN.Parameters
                 Type type = property.PropertyType;
                 if (type.IsAbstract || type.IsInterface)
                 {
-                    type = FindChoice(type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)),
+                    Type baseType = type;
+                    Type[] assemblyTypes;
+                    try { assemblyTypes = baseType.Assembly.GetTypes(); }
+                    catch (ReflectionTypeLoadException e) { assemblyTypes = e.Types.Where(t => t != null).ToArray(); }
+
+                    type = FindChoice(assemblyTypes.Where(t => !t.IsAbstract && baseType.IsAssignableFrom(t)),
                         inlineData?[TypeKey].AsString);
                 }
 

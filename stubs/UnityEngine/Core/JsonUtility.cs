@@ -23,6 +23,25 @@ namespace UnityEngine
                 p.ObjectCreationHandling = t.IsArray || typeof(IList).IsAssignableFrom(t) ? ObjectCreationHandling.Replace : ObjectCreationHandling.Reuse;
                 return p;
             }
+            /// <summary>A field's [FormerlySerializedAs] names are read too, as Unity does.</summary>
+            protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
+            {
+                var props = base.CreateProperties(type, memberSerialization);
+                foreach (var p in props.ToList())
+                {
+                    var f = type.GetField(p.UnderlyingName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? SceneFill.SerializedFields(type).FirstOrDefault(x => x.Name == p.UnderlyingName);
+                    if (f == null) continue;
+                    foreach (UnityEngine.Serialization.FormerlySerializedAsAttribute a in f.GetCustomAttributes(typeof(UnityEngine.Serialization.FormerlySerializedAsAttribute), false))
+                        if (!props.Any(x => x.PropertyName == a.oldName))
+                        {
+                            var alias = base.CreateProperty(f, memberSerialization);
+                            alias.PropertyName = a.oldName; alias.Readable = false; alias.Writable = true; alias.Ignored = false;
+                            alias.ObjectCreationHandling = p.ObjectCreationHandling;
+                            props.Add(alias);
+                        }
+                }
+                return props;
+            }
             protected override JsonObjectContract CreateObjectContract(Type objectType)
             {
                 var c = base.CreateObjectContract(objectType);

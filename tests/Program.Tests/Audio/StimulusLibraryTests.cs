@@ -37,11 +37,17 @@ namespace Program.Tests.Audio
             Assert.Equal(2, stream.Channels);
             Assert.Equal(0.35, stream.Duration(), 3);   // 0.25 s band after 100 ms of leading silence
             float[] samples = stream.Samples();
-            double[] rms = stream.GetChannelRMS().ToArray();
-            Assert.Equal(0.0, rms[0]);                   // presented to the right ear only
-            // 70 dB over the band's 0.25 s; the 100 ms of silence lowers the RMS over the whole stream.
-            Assert.Equal(70.0 + 10 * Math.Log10(0.25 / 0.35), LevelDB(rms[1]), 1);
-            Assert.All(Enumerable.Range(0, 4410), i => Assert.Equal(0f, samples[2 * i + 1]));
+            double left = 0, right = 0;
+            for (int i = 4410; i < samples.Length / 2; i++)
+            {
+                left += samples[2 * i] * (double)samples[2 * i];
+                right += samples[2 * i + 1] * (double)samples[2 * i + 1];
+            }
+
+            Assert.Equal(0.0, left);                                                  // right ear only
+            // The band at 70 dB; its 10 ms onset ramp is not counted by level regulation, so it lowers the measured level a little.
+            Assert.InRange(LevelDB(Math.Sqrt(right / (samples.Length / 2 - 4410))), 69.8, 70.0);
+            Assert.All(Enumerable.Range(0, 4410), i => Assert.Equal(0f, samples[2 * i + 1]));  // after 100 ms of silence
         }
 
         [Fact]

@@ -8,7 +8,6 @@ using LightJson.Serialization;
 using RALNOFEN.Users;
 using Serialization;
 using Start;
-using Stimuli;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -111,6 +110,9 @@ namespace Program.Tests.NewMuri
 
             List<JsonObject> entries = LogEntries();
             List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();
+            // The timed-out practice trial fails practice, so practice, remedial and assessment
+            // run five trials each.
+            Assert.Equal(15, trialEntries.Count);
             Assert.Equal(answers.OrderBy(x => x), trialEntries.Select(x => x["Response"].AsInteger).OrderBy(x => x));
             foreach (JsonObject entry in trialEntries)
             {
@@ -128,6 +130,7 @@ namespace Program.Tests.NewMuri
             Assert.Equal(trialEntries.Count, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(trialEntries.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
+            Directory.Delete(data, true);
         }
     }
 }

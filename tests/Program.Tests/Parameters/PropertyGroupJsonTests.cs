@@ -1,7 +1,6 @@
 using Algorithm.ItemSelector;
 using Algorithm.RandomSequenceConstraint;
 using Algorithm.ValueSource;
-using LightJson;
 using LightJson.Serialization;
 using RALNOFEN.Parameters;
 using Xunit;
@@ -65,6 +64,18 @@ namespace Program.Tests.Parameters
             Assert.Equal(100.0, linear.Maximum);       // AlgorithmValueSource's DoubleFieldDisplay("Max", ..., 100)
             Assert.Equal("Base", linear.BaseValueKey);
             Assert.Equal("", linear.MinimumKey);
+        }
+
+        [Fact]
+        public void ExtractedKeysBecomeNeededVariablesAndAClashingTypeThrows()
+        {
+            var rectifier = new InputRectificationContainer();
+            new AlgorithmValueSource { Translation = new LinearDifficultyTranslation { StepSizeKey = "Level" } }.ExtractVariables(rectifier);
+
+            Assert.Equal(new[] { "Level" }, rectifier.unsatisfiedVariables);
+            Assert.Equal(typeof(double), rectifier.typeMapping["Level"].valueType);
+            Assert.Throws<RALNOFEN.Parameters.Exceptions.KeyMismatchException>(() =>
+                new ListDifficultyTranslation { ValueListKey = "Level" }.ExtractVariables(rectifier));
         }
 
         [Fact]

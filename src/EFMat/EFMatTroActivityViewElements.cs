@@ -1,0 +1,10 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMat
+{
+public class EFMatTroActivityViewElements : MonoBehaviour, ITaskViewElements
+{
+    public Transform container;
+}
+}

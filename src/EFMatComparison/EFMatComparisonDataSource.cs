@@ -1,0 +1,8 @@
+using TaskPattern;
+
+namespace EFMatComparison
+{
+	public class EFMatComparisonDataSource : ITaskDataSource
+	{
+	}
+}

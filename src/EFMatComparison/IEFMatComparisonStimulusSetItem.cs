@@ -1,0 +1,7 @@
+namespace EFMatComparison
+{
+	/// <summary>An entry of an EFMatComparisonStimulusSet.</summary>
+	public interface IEFMatComparisonStimulusSetItem
+	{
+	}
+}
