@@ -214,3 +214,10 @@ namespace CognitiveTask { }
 namespace Assets.Scripts.Analytics { }
 namespace UI { }
 namespace SimpleStimulusResponse.PART.StageInfoOptions.TimingOptions { }
+namespace EFMat.Asynkron { }
+namespace EFMat.Audio { }
+namespace EFMat.Interfaces { }
+namespace EFMat.Progression { }
+namespace EFMat.Tarot { }
+namespace EFMat.TaskStimulus { }
+namespace EFMat.Types { }

@@ -91,3 +91,41 @@ namespace Stimuli
         MAX
     }
 }
+
+namespace Stimuli
+{
+    /// <summary>Options an assessment sets for testing its tasks: how trial feedback is shown.</summary>
+    public interface ITestingFeatures : IPropertyGroup
+    {
+        public enum FeedbackTypeEnum
+        {
+            Checkmark = 0,
+            Color,
+            MAX
+        }
+
+        FeedbackTypeEnum GetFeedbackType();
+    }
+
+    [PropertyChoiceTitle("Testing Features", "TestingFeatures")]
+    [EnumDropdownDisplay("FeedbackType", "Feedback Type", (int)ITestingFeatures.FeedbackTypeEnum.Checkmark)]
+    public class TestingFeatures : CommonPropertyGroup, ITestingFeatures
+    {
+        [DisplayInputField("FeedbackType")]
+        public ITestingFeatures.FeedbackTypeEnum FeedbackType { get; set; }
+
+        public ITestingFeatures.FeedbackTypeEnum GetFeedbackType() => FeedbackType;
+    }
+}
+
+namespace Stimuli.BKBSentences
+{
+    /// <summary>How the response buttons of a sentence task are laid out.</summary>
+    public enum Layout
+    {
+        Vertical = 0,
+        Horizontal,
+        Circle,
+        MAX
+    }
+}

@@ -173,6 +173,27 @@ namespace TaskPattern
             callback?.Invoke();
         }
 
+        /// <summary>
+        /// Splits a numbered sequence event id into its name and number: "ShowStimSeq2" and
+        /// "ShowStimSeq_2" give ("ShowStimSeq", 2). An id without a trailing number gives the id
+        /// and -1.
+        /// </summary>
+        public static void ParseSequentialId(string id, out string baseId, out int index)
+        {
+            id = id ?? "";
+            int start = id.Length;
+            while (start > 0 && char.IsDigit(id[start - 1])) { start--; }
+
+            if (start == id.Length || !int.TryParse(id.Substring(start), out index))
+            {
+                baseId = id;
+                index = -1;
+                return;
+            }
+
+            baseId = id.Substring(0, start).TrimEnd('_', '-');
+        }
+
         //
         // ISequenceEventHandler
         //

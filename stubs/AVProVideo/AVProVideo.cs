@@ -1,4 +1,4 @@
-// Stand-in for the AVPro Video package (RenderHeads.Media.AVProVideo): a media player that opens and plays a file on simulated time, and its uGUI display.
+// Stand-in for the AVPro Video package (RenderHeads.Media.AVProVideo): a media player that opens a file and keeps its playing state (no decoding), and its uGUI display.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,17 +23,6 @@ namespace RenderHeads.Media.AVProVideo
             Path = path;
             PathType = pathType;
         }
-
-        public string GetResolvedFullPath()
-        {
-            switch (PathType)
-            {
-                case MediaPathType.RelativeToStreamingAssetsFolder: return System.IO.Path.Combine(Application.streamingAssetsPath, Path);
-                case MediaPathType.RelativeToDataFolder: return System.IO.Path.Combine(Application.dataPath, Path);
-                case MediaPathType.RelativeToPersistentDataFolder: return System.IO.Path.Combine(Application.persistentDataPath, Path);
-                default: return Path;
-            }
-        }
     }
 
     /// <summary>Holds the opened media; no decoding. Play and Stop set IsPlaying.</summary>
@@ -56,6 +45,5 @@ namespace RenderHeads.Media.AVProVideo
     /// <summary>Draws a MediaPlayer's frames on a canvas.</summary>
     public class DisplayUGUI : MaskableGraphic
     {
-        public MediaPlayer Player;
     }
 }

@@ -112,8 +112,8 @@ namespace RALNOFEN.IO
 
         /// <summary>
         /// The name with every character a file name can't hold replaced, trimmed. An empty
-        /// result gives the default name (defaultName, or defaultValue as the other callers
-        /// name it).
+        /// result, or one with nothing before its extension, gives the default name (defaultName,
+        /// or defaultValue as the other callers name it).
         /// </summary>
         public static string SanitizeForFilename(
             string fileName,
@@ -131,7 +131,8 @@ namespace RALNOFEN.IO
             char[] chars = fileName.Select(c => invalid.Contains(c) || char.IsControl(c) ? replacement : c).ToArray();
             string sanitized = new string(chars).Trim();
 
-            if (sanitized.Length == 0 || sanitized.Trim('.').Length == 0)
+            // A name with nothing before its extension (".json") counts as empty too.
+            if (sanitized.Trim('.').Length == 0 || Path.GetFileNameWithoutExtension(sanitized).Trim().Length == 0)
             {
                 return fallback;
             }

@@ -38,7 +38,7 @@ namespace Program.Tests.Battery
         [Fact]
         public void ShippedBatteryRunsToItsEndAndPassesOverTheSwitchedOffStage()
         {
-            Task<bool> run = BatteryManager.RunBattery(BatterySerialization.GetBattery("Welcome"), scene.MenuManager, null);
+            Task<bool> run = scene.RunBattery("Welcome");
             scene.Settle();
             Assert.Contains("headerText: Welcome", scene.Screen());
 
@@ -60,7 +60,8 @@ namespace Program.Tests.Battery
         {
             var switchedOff = new InstructionsStageInfo("Off", "not shown");
             switchedOff.StagePrecursor = new BooleanConditionalStagePrecursor { RunStage = false };
-            Task<bool> run = BatteryManager.RunBattery(new BatteryInfo("Two", new InstructionsStageInfo("On", "shown"), switchedOff), scene.MenuManager, null);
+            Task<bool> run = null;
+            scene.RunInFrame(() => run = BatteryManager.RunBattery(new BatteryInfo("Two", new InstructionsStageInfo("On", "shown"), switchedOff), scene.MenuManager, null));
             scene.Settle();
 
             Click("continueButton");

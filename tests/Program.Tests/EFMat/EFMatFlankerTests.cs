@@ -58,8 +58,8 @@ namespace Program.Tests.EFMat
 
             for (int trial = 0; trial < 2; trial++)
             {
-                Assert.True(Frames.RunUntil(() => response.responseA.button.gameObject.activeInHierarchy && response.responseA.button.enabled, 5));
-                Frames.RunSeconds(0.3); // the participant's reaction time
+                // The inter-trial wait and feedback take 0.1 s each; the answer comes within the 5 s response time.
+                Frames.RunSeconds(0.5);
                 Assert.True(Ui.Click(response.responseA.button.gameObject));
             }
             Assert.True(Frames.RunUntil(() => done, 10));

@@ -28,7 +28,7 @@ namespace Program.Tests.TaskPattern
     /// <summary>
     /// Practice, remedial and assessment blocks of simple stimulus-response tasks, each one trial
     /// answered by key (Y right, N wrong), run by GeneralTaskRunner: the remedial block runs only
-    /// after a failed practice.
+    /// after a failed practice, and a trial left unanswered times out with nothing selected.
     /// </summary>
     [Collection("Unity frame loop")]
     public class GeneralTaskRunnerTests
@@ -39,7 +39,7 @@ namespace Program.Tests.TaskPattern
                 { ""key"": ""Y"", ""id"": ""yes"", ""correct"": true },
                 { ""key"": ""N"", ""id"": ""no"", ""correct"": false } ] } } ] }";
 
-        private static SimpleStimulusResponseTaskViewElements BuildTask(SimpleStimulusResponseTask task, string name, bool practice)
+        private static SimpleStimulusResponseTaskViewElements BuildTask(SimpleStimulusResponseTask task, string name, bool practice, float timeoutSeconds = 0)
         {
             var elements = new GameObject(name).AddComponent<SimpleStimulusResponseTaskViewElements>();
             var stimItem = new GameObject(name + "Stim").AddComponent<SimpleStimulusResponseStimulusItemViewElements>();
@@ -60,7 +60,12 @@ namespace Program.Tests.TaskPattern
             });
             var config = new SimpleStimulusResponseTaskConfig
             {
-                TimingConfig = new SimpleStimulusResponseTaskTimingConfig { practiceFeedbackTime = 0.2f },
+                TimingConfig = new SimpleStimulusResponseTaskTimingConfig
+                {
+                    practiceFeedbackTime = 0.2f,
+                    canTrialTimeout = timeoutSeconds > 0,
+                    trialTimeoutTime = timeoutSeconds
+                },
                 dataset = dataset,
                 TrialEventLogger = new SimpleStimulusResponseEventLogger(),
                 LoggingConfig = new SimpleStimulusResponseTaskLoggingConfig(),
@@ -129,9 +134,10 @@ namespace Program.Tests.TaskPattern
 
             host.StartCoroutine(InNextFrame(() => runner.Run(() => done = true)));
             Answer(practiceAnswer);
-            if (runner.CurrentTask == remedial)
+            if (practiceAnswer == KeyCode.N)
             {
                 // The remedial block waits on its ready splash before its first trial.
+                Assert.Same(remedial, runner.CurrentTask);
                 Assert.True(splash.container.gameObject.activeSelf);
                 Assert.True(Ui.Click(splash.readyButton.gameObject));
                 Answer(KeyCode.Y);
@@ -144,6 +150,28 @@ namespace Program.Tests.TaskPattern
             var summaries = JsonValue.Parse(File.ReadAllText(LogManager.GetBatteryLog().FilePath))["Data"].AsJsonArray;
             Assert.Equal(blocksRun, summaries.Select(s => (string)s["Name"]).ToArray());
             Assert.Equal(practiceAnswer == KeyCode.Y ? 1 : 0, (int)summaries[0]["Data"]["NumCorrect"]);
+        }
+
+        [Fact]
+        public void AnUnansweredTrialTimesOutWithNothingSelected()
+        {
+            Frames.Reset();
+            LogManager.FinishBatteryLog();
+            var assessment = new SimpleStimulusResponseTask();
+            var host = BuildTask(assessment, "Assessment", false, timeoutSeconds: 1f);
+            bool done = false;
+            var runner = new GeneralTaskRunner { Tasks = new List<ITask> { assessment } };
+
+            host.StartCoroutine(InNextFrame(() => runner.Run(() => done = true)));
+            Frames.RunSeconds(0.8);
+            Assert.False(done);
+            Frames.RunSeconds(0.4);
+
+            Assert.True(done);
+            var result = (SimpleStimulusResponseTaskTrialResult)assessment.TrialResult;
+            Assert.True(result.timedOut);
+            Assert.Equal(-1, result.selectedIndex);
+            Assert.Equal(1, ((GeneralTaskOutput)assessment.TaskOutput()).wrongAnswers);
         }
     }
 }

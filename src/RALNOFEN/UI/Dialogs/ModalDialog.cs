@@ -71,7 +71,6 @@ namespace RALNOFEN.UI.Dialogs
         [SerializeField]
         private Toggle toggle;
 
-        [SerializeField]
         private Text toggleText;
 
         [SerializeField]
@@ -80,13 +79,11 @@ namespace RALNOFEN.UI.Dialogs
         [SerializeField]
         private Button confirmButton;
 
-        [SerializeField]
         private Text confirmButtonText;
 
         [SerializeField]
         private Button cancelButton;
 
-        [SerializeField]
         private Text cancelButtonText;
 
         private Action<Response> onAnswer;
@@ -144,6 +141,10 @@ namespace RALNOFEN.UI.Dialogs
             }
         }
 
+        /// <summary>
+        /// Shows a message. The callback, and then asyncCallback, hear the button pressed. A
+        /// LOADING dialog has no buttons: it stays (persistent) until CloseCurrentModal.
+        /// </summary>
         public static void ShowSimpleModal(
             Mode mode,
             string header,
@@ -332,12 +333,12 @@ namespace RALNOFEN.UI.Dialogs
             bodyText = bodyText != null ? bodyText : NewChild<Text>("Body");
             inputField = inputField != null ? inputField : NewChild<InputField>("Input");
             toggle = toggle != null ? toggle : NewChild<Toggle>("Toggle");
-            toggleText = toggleText != null ? toggleText : NewChild<Text>("Label", toggle.transform);
+            toggleText = toggleText != null ? toggleText : LabelOf(toggle);
             choicesText = choicesText != null ? choicesText : NewChild<Text>("Choices");
             confirmButton = confirmButton != null ? confirmButton : NewChild<Button>("ConfirmButton");
-            confirmButtonText = confirmButtonText != null ? confirmButtonText : NewChild<Text>("Text", confirmButton.transform);
+            confirmButtonText = confirmButtonText != null ? confirmButtonText : LabelOf(confirmButton);
             cancelButton = cancelButton != null ? cancelButton : NewChild<Button>("CancelButton");
-            cancelButtonText = cancelButtonText != null ? cancelButtonText : NewChild<Text>("Text", cancelButton.transform);
+            cancelButtonText = cancelButtonText != null ? cancelButtonText : LabelOf(cancelButton);
 
             if (!wired)
             {
@@ -345,6 +346,15 @@ namespace RALNOFEN.UI.Dialogs
                 confirmButton.onClick.AddListener(() => Answer(true));
                 cancelButton.onClick.AddListener(() => Answer(false));
             }
+        }
+
+        /// <summary>
+        /// The text on a button or toggle: the one under it, or a new "Text" child.
+        /// </summary>
+        private Text LabelOf(Component owner)
+        {
+            Text label = owner.GetComponentInChildren<Text>(true);
+            return label != null ? label : NewChild<Text>("Text", owner.transform);
         }
 
         private T NewChild<T>(string childName, Transform parent = null) where T : Component

@@ -65,7 +65,8 @@ namespace SimpleStimulusResponse.Task.Task
             var output = SequenceOutput(trialOutput) as SimpleStimulusResponseTrialSequenceOutput;
             var responseResult = output.Response;
             var timedOut = responseResult.TimedOut;
-            var selected = responseResult.Value.Item1;
+            // A timed-out response step holds the default value (index 0), so a timeout selects none.
+            var selected = timedOut ? -1 : responseResult.Value.Item1;
 
             
 

@@ -11,6 +11,9 @@ namespace SimpleStimulusResponse.Task.AssetSource.Resources
         string Id { get; }
     }
 
+    /// <summary>
+    /// A word, under the key the trials json names it by; without a key, the word is its own key.
+    /// </summary>
     public class SimpleStimulusResponseLabelResource : ISimpleStimulusResponseResource
     {
         public string Id { get; }
