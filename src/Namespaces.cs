@@ -221,3 +221,8 @@ namespace EFMat.Progression { }
 namespace EFMat.Tarot { }
 namespace EFMat.TaskStimulus { }
 namespace EFMat.Types { }
+namespace StartEmo { }
+namespace _TasksCore.Common.Configs { }
+namespace _Tasks._EFMat.Shared.Vams { }
+namespace CoreHelpers { }
+namespace StateLogging { }
