@@ -23,4 +23,4 @@ namespace MoreMountains.NiceVibrations { internal static class NamespaceMarker {
 namespace MoreMountains.Tools { internal static class NamespaceMarker { } }
 namespace TigerForge { internal static class NamespaceMarker { } }
 namespace RawInput { internal static class NamespaceMarker { } }
-namespace LeTai.Asset.TranslucentImage { }
+namespace LeTai.Asset.TranslucentImage { internal static class NamespaceMarker { } }

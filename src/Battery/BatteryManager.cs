@@ -59,27 +59,6 @@ public static class BatteryManager
     /// </summary>
     public static BatteryInfo CurrentBattery => frames.Count > 0 ? frames[0].Battery : null;
 
-    public static BatteryStageInfo CurrentStage
-    {
-        get
-        {
-            if (frames.Count == 0) return null;
-            Frame frame = frames[frames.Count - 1];
-            return frame.Index >= 0 && frame.Index < frame.Battery.StageCount ? frame.Battery.Stages[frame.Index] : null;
-        }
-    }
-
-    public static GlobalRuntimeContext ScriptContext => scriptContext;
-
-    /// <summary>
-    /// Adds (or replaces) the runner of a stage type; it must end with AdvanceBatteryStage or
-    /// AbortBattery.
-    /// </summary>
-    public static void RegisterStageRunner<T>(Action<T> runner) where T : BatteryStageInfo
-    {
-        runners[typeof(T)] = stage => runner((T)stage);
-    }
-
     /// <summary>
     /// Starts the battery; the task ends true when the battery ran to its end, false when it was
     /// aborted.
@@ -249,7 +228,7 @@ public static class BatteryManager
             return;
         }
 
-        if (RunOnPanel(stage.GetType(), stage, null)) return;
+        if (RunOnPanel(stage.GetType(), stage)) return;
 
         foreach (var pair in runners)
         {
@@ -351,7 +330,7 @@ public static class BatteryManager
             return;
         }
 
-        if (!RunOnPanel(assessment.TaskConfiguration.GetType(), assessment, assessment.TaskConfiguration as BatteryStageInfo))
+        if (!RunOnPanel(assessment.TaskConfiguration.GetType(), assessment))
         {
             Debug.LogError($"[BatteryManager] No panel takes assessments of {assessment.TaskConfiguration.GetType().Name}; it is passed over.");
             AdvanceBatteryStage();
@@ -363,7 +342,7 @@ public static class BatteryManager
     /// XTaskModePanel, XEngine, XBootstrapper ...), walking up the type's bases, and begins the
     /// stage (or assessment) on it.
     /// </summary>
-    private static bool RunOnPanel(Type stageType, object task, BatteryStageInfo stageForPanel)
+    private static bool RunOnPanel(Type stageType, object task)
     {
         for (Type type = stageType; type != null && type != typeof(object); type = type.BaseType)
         {
@@ -388,8 +367,26 @@ public static class BatteryManager
             Begin(panel, task, bootstrapper);
             return true;
         }
-        return false;
+
+        // Else a panel with an entry method for exactly this stage type, whatever its name.
+        if (task.GetType() != stageType) return false;
+        ModePanel owner = menuManager.ModePanels.FirstOrDefault(x =>
+            EntryMethods(x.GetType(), stageType).Any(m => m.GetParameters()[0].ParameterType == stageType));
+        if (owner == null) return false;
+        Begin(owner, task, null);
+        return true;
     }
+
+    /// <summary>
+    /// The public methods of a panel that take a task of this type first, and after it only the
+    /// context and the bootstrapper; those asking for more of them first.
+    /// </summary>
+    private static IEnumerable<MethodInfo> EntryMethods(Type panelType, Type taskType) =>
+        panelType.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .Where(m => m.GetParameters().Length > 0 && m.GetParameters()[0].ParameterType.IsAssignableFrom(taskType))
+            .Where(m => m.GetParameters().Skip(1).All(p =>
+                p.ParameterType == typeof(GlobalRuntimeContext) || p.ParameterType == typeof(GeneralTaskBootstrapper)))
+            .OrderByDescending(m => m.GetParameters().Length);
 
     private static string[] NamePrefixes(string typeName)
     {
@@ -422,13 +419,8 @@ public static class BatteryManager
 
         // The panel's BeginTask that takes this stage (or assessment), with the context and
         // bootstrapper where it asks for them.
-        MethodInfo begin = panel.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .Where(m => m.Name == "BeginTask")
-            .Where(m => m.GetParameters().Length > 0 && m.GetParameters()[0].ParameterType.IsInstanceOfType(task))
-            .Where(m => m.GetParameters().Skip(1).All(p =>
-                p.ParameterType == typeof(GlobalRuntimeContext) || p.ParameterType == typeof(GeneralTaskBootstrapper)))
-            .OrderByDescending(m => m.GetParameters().Length)
-            .FirstOrDefault();
+        MethodInfo begin = EntryMethods(panel.GetType(), task.GetType()).FirstOrDefault(m => m.Name == "BeginTask")
+            ?? EntryMethods(panel.GetType(), task.GetType()).FirstOrDefault(m => m.GetParameters()[0].ParameterType == task.GetType());
         if (begin == null)
         {
             throw new InvalidOperationException($"{panel.GetType().Name} has no BeginTask for {task.GetType().Name}");

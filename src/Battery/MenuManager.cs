@@ -91,8 +91,6 @@ public class MenuManager : MonoBehaviour
         }
     }
 
-    public T GetModePanel<T>() where T : ModePanel => modePanels.OfType<T>().FirstOrDefault();
-
     /// <summary>
     /// The panel whose class has exactly this name, null when the scene holds none.
     /// </summary>

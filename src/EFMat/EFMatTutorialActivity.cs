@@ -8,15 +8,17 @@ public class EFMatTutorialActivity : EFMatTroActivity
 {
     protected EFMatTutorialView _tutorialView;
 
+    /// <summary>
+    /// The activity's view becomes the tutorial view; a view the builder set only lends it its
+    /// elements.
+    /// </summary>
     protected override void CreateView()
     {
-        if (View == null) View = CreateTutorialView();
-        else if (View is EFMatTutorialView == false && CreateTutorialView() is EFMatTutorialView tutorialView)
-        {
-            tutorialView.SetElements(View.Elements);
-            View = tutorialView;
-        }
-        _tutorialView = View as EFMatTutorialView;
+        if (_tutorialView != null) return;
+
+        _tutorialView = View as EFMatTutorialView ?? CreateTutorialView();
+        if (_tutorialView.Elements == null && View != null) _tutorialView.SetElements(View.Elements);
+        View = _tutorialView;
     }
 
     protected override void PlayActivity()

@@ -14,13 +14,17 @@ public class EFMatTutorialTask : GeneralTask
 }
 
 /// <summary>
-/// A splash stage: its intro screen and outro, no trials.
+/// A splash stage: its intro screen and outro, no trials and no logs.
 /// </summary>
 public class EFMatSplashTask : GeneralTask
 {
     protected override ITaskTrial NextTrial(ITaskTrial currentTrial, ITaskAlgorithmValue algorithmValue)
     {
         return null;
+    }
+
+    protected override void FinalizeLoggers()
+    {
     }
 }
 

@@ -4,6 +4,7 @@ using RALNOFEN.Parameters.Algorithms;
 using CoreSessionTimer;
 using LightJson;
 using NewMuri;
+using JALVOTIA;
 using PolyRulesGoNoGo.Shared;
 using Stimuli;
 using TaskPattern;

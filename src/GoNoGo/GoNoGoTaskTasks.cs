@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using EFMat;
+using JALVOTIA;
 using LightJson;
 using LightJson.Serialization;
 using TaskPattern;

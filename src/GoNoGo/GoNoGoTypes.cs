@@ -71,6 +71,40 @@ namespace GoNoGo
         Low,
     }
 
+    /// <summary>
+    /// A view that collects a trial's responses: the collectible one and the nav one, each null
+    /// until given.
+    /// </summary>
+    public interface IGoNoGoResponseSource
+    {
+        GoNoGoCollectibleResponse GetCollectibleResponse();
+        GoNoGoNavResponse GetNavResponse();
+    }
+
+    /// <summary>The look a GoNoGo stage is given.</summary>
+    public enum SkinType
+    {
+        GoNoGo,
+        ACE,
+        ADHD,
+    }
+
+    /// <summary>A component that gives the task's scene one look when applied.</summary>
+    public interface ISkin
+    {
+        SkinType SkinType { get; }
+        void Apply();
+    }
+
+    /// <summary>Holds what skins share: the settings a skin can be given.</summary>
+    public class Skin
+    {
+        /// <summary>Settings of one skin (layout offsets and the like).</summary>
+        public interface ISkinConfig
+        {
+        }
+    }
+
     public static class GoNoGoDirectionUtils
     {
         /// <summary>

@@ -1,5 +1,6 @@
 using TaskPattern;
 using NewMuri;
+using JALVOTIA;
 using LightJson;
 using CoreSessionTimer;
 using PolyRulesGoNoGo.Shared;

@@ -9,13 +9,14 @@ namespace SequenceGeneratorAlgorithm
     /// <summary>
     /// Builds rule-switch trial lists. A set is every stimulus (red or blue, square or circle)
     /// once under a rule: a colour set is 4 Color-rule trials, a shape set 4 Shape-rule trials and
-    /// a mixed set both, 8 trials. The list is shuffled until no rule, shape or colour repeats more
-    /// often in a row than its restriction allows (0 = no limit). A red square and a blue circle
+    /// a mixed set both, 8 trials. The list is put in a random order in which no rule, shape or
+    /// colour repeats more often in a row than its restriction allows (0 = no limit; the rule
+    /// limit applies to lists of both rules only). A red square and a blue circle
     /// match one response card under both rules (congruent); a blue square and a red circle don't.
     /// </summary>
     public class RuleSwitchSequenceGenerator
     {
-        const int MaxShuffles = 1000;
+        const int MaxAttempts = 1000;
 
         readonly int colorSets;
         readonly int shapeSets;
@@ -111,42 +112,51 @@ namespace SequenceGeneratorAlgorithm
             };
         }
 
+        /// <summary>
+        /// A random order that keeps the restrictions: each next trial is drawn from those that
+        /// don't make a run too long; when none is left the order is started again.
+        /// </summary>
         List<Item> Shuffled(List<Item> items)
         {
-            var list = new List<Item>(items);
-            for (int attempt = 0; attempt < MaxShuffles; attempt++)
+            bool bothRules = items.Select(i => i.problemType).Distinct().Count() > 1;
+            List<Item> list = null;
+            for (int attempt = 0; attempt < MaxAttempts; attempt++)
             {
-                for (int i = list.Count - 1; i > 0; i--)
+                var remaining = new List<Item>(items);
+                list = new List<Item>();
+                while (remaining.Count > 0)
                 {
-                    int j = random.Next(i + 1);
-                    (list[i], list[j]) = (list[j], list[i]);
+                    var candidates = remaining.Where(item => KeepsRestrictions(list, item, bothRules)).ToList();
+                    if (candidates.Count == 0) break;
+
+                    var next = candidates[random.Next(candidates.Count)];
+                    list.Add(next);
+                    remaining.Remove(next);
                 }
 
-                if (MeetsRestrictions(list)) return list;
+                if (remaining.Count == 0) return list;
             }
 
-            Debug.LogWarning("[RuleSwitchSequenceGenerator] No order meets the repeat restrictions; using the last shuffle.");
-            return list;
+            Debug.LogWarning("[RuleSwitchSequenceGenerator] No order meets the repeat restrictions; the restrictions are dropped.");
+            return items.OrderBy(i => random.Next()).ToList();
         }
 
-        bool MeetsRestrictions(List<Item> list)
+        bool KeepsRestrictions(List<Item> list, Item next, bool bothRules)
         {
-            return LongestRun(list, i => (int)i.problemType) <= Limit(maxRepeatProblemType)
-                && LongestRun(list, i => (int)i.stimShape) <= Limit(maxRepeatShapeType)
-                && LongestRun(list, i => (int)i.stimColor) <= Limit(maxRepeatColorType);
+            return (!bothRules || RunWith(list, next, i => (int)i.problemType) <= Limit(maxRepeatProblemType))
+                && RunWith(list, next, i => (int)i.stimShape) <= Limit(maxRepeatShapeType)
+                && RunWith(list, next, i => (int)i.stimColor) <= Limit(maxRepeatColorType);
+        }
+
+        /// <summary>The length of the run that next ends when it is appended to list.</summary>
+        static int RunWith(List<Item> list, Item next, Func<Item, int> key)
+        {
+            int run = 1;
+            for (int i = list.Count - 1; i >= 0 && key(list[i]) == key(next); i--) run++;
+            return run;
         }
 
         static int Limit(int maxRepeat) => maxRepeat > 0 ? maxRepeat : int.MaxValue;
 
-        static int LongestRun(List<Item> list, Func<Item, int> key)
-        {
-            int longest = 0, run = 0;
-            for (int i = 0; i < list.Count; i++)
-            {
-                run = i > 0 && key(list[i]) == key(list[i - 1]) ? run + 1 : 1;
-                longest = Math.Max(longest, run);
-            }
-            return longest;
-        }
     }
 }

@@ -13,14 +13,15 @@ using Xunit;
 namespace Program.Tests.EFMat
 {
     /// <summary>
-    /// The flanker task as its controller builds it (assessment only), answered by clicking the
-    /// response buttons; its trial log holds one row a trial.
+    /// The flanker task as its controller builds it (splash and assessment): each intro waits for
+    /// its button, the trials are answered by clicking the response buttons, and the trial log
+    /// holds one row a trial.
     /// </summary>
     [Collection("Unity frame loop")]
     public class EFMatFlankerTests
     {
         [Fact]
-        public void AssessmentTrialsAreAnsweredByClicksAndLogged()
+        public void IntrosAndAssessmentTrialsRunOnClicksAndAreLogged()
         {
             string dataDir = Frames.Reset();
 
@@ -40,10 +41,17 @@ namespace Program.Tests.EFMat
             arrows.imagesA = new List<Sprite> { sprite };
             arrows.imagesB = new List<Sprite> { sprite };
             viewElements.stimulusSets = new List<EFMatCongruencyStimulusSet> { arrows };
+            var mockTrial = new GameObject("FlankerMockTrial").AddComponent<EFMatFlankerMockTrialViewElements>();
+            mockTrial.stimulusSet = arrows;
+            mockTrial.responseViewElements.responseA.button.gameObject.AddComponent<UnityEngine.UI.Image>();
+            mockTrial.responseViewElements.responseB.button.gameObject.AddComponent<UnityEngine.UI.Image>();
+            viewElements.mockTrialViewElements = mockTrial;
 
             var taskConfig = new EFMatFlankerTaskConfig
             {
-                taskOnlyType = EFMatCongruencyTaskConfig.TaskOnlyType.Assessment,
+                taskOnlyType = EFMatCongruencyTaskConfig.TaskOnlyType.Full,
+                enableTutorial = false,
+                enablePractice = false,
                 stimType = EFMatCongruencyDatasetItem.StimType.Shapes,
                 // Two congruent trials pointing left.
                 algorithm = new EFMatFlankerFixedTrialsGenerator { Trials = "1,1" },
@@ -56,6 +64,12 @@ namespace Program.Tests.EFMat
                 .Configure(new EFMatCongruencyTaskControllerConfig { taskConfg = taskConfig, viewElements = viewElements })
                 .Begin(c => done = true);
 
+            // The splash's intro, then the assessment's: each ends on its continue button.
+            for (int intro = 0; intro < 2; intro++)
+            {
+                Frames.RunSeconds(0.5);
+                Assert.True(Ui.Click("EFMatFlanker/introViewElements/continueButton"));
+            }
             for (int trial = 0; trial < 2; trial++)
             {
                 // The inter-trial wait and feedback take 0.1 s each; the answer comes within the 5 s response time.
