@@ -226,3 +226,15 @@ namespace _TasksCore.Common.Configs { }
 namespace _Tasks._EFMat.Shared.Vams { }
 namespace CoreHelpers { }
 namespace StateLogging { }
+namespace CoreUtils { }
+namespace NavigationStyle { }
+namespace CoreProvider { }
+namespace GEL { }
+namespace Skin { }
+namespace Skin.Data { }
+namespace RecollectClient { }
+namespace RecollectClient.UI { }
+namespace OperatorActivityMonitor { }
+namespace MURI.Common { }
+namespace MURI.Images { }
+namespace Packages.Core.Utilities { }

@@ -24,3 +24,4 @@ namespace MoreMountains.Tools { internal static class NamespaceMarker { } }
 namespace TigerForge { internal static class NamespaceMarker { } }
 namespace RawInput { internal static class NamespaceMarker { } }
 namespace LeTai.Asset.TranslucentImage { internal static class NamespaceMarker { } }
+namespace LTX.Stubs { internal static class NamespaceMarker { } }

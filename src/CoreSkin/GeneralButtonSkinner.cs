@@ -4,7 +4,7 @@ using TMPro;
 using RecollectClient;
 using RecollectClient.UI;
 using DorbeDex.UI;
-using CoreStyle=CoreSkin.CoreStyle;
+using CoreStyle;
 
 namespace CoreSkin
 {

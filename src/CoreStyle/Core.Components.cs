@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CoreUIGradient;
 using DG.Tweening;
 using LightJson;
 using LightJson.Serialization;
@@ -82,7 +81,7 @@ namespace CoreStyle {
 
         [Header("Gradient")]
         public CoreUIGradient.Type gradientType = CoreUIGradient.Type.None;
-        public Blend blendMode = Blend.Multiply;
+        public CoreUIGradient.Blend blendMode = CoreUIGradient.Blend.Multiply;
         /// <summary>
         /// Range limits only the inspector slider. Values set from code may fall outside -1 to 1.
         /// </summary>
@@ -306,7 +305,7 @@ namespace CoreStyle {
         public void ApplyJson(LightJson.JsonObject jsonObject) { }
 
         public CoreUIGradient.Type gradientType = CoreUIGradient.Type.None;
-        public Blend blendMode = Blend.Multiply;
+        public CoreUIGradient.Blend blendMode = CoreUIGradient.Blend.Multiply;
         /// <summary>
         /// Range limits only the inspector slider. Values set from code may fall outside -1 to 1.
         /// </summary>

@@ -6,7 +6,7 @@ namespace CoreStyle
     public class CoreResourceSetProvider : ScriptableObject
     {
         [System.Serializable]
-        public class KeyedCoreResourceSet : KDictionary.KDictionary<string, CoreResourceSet> { }
+        public class KeyedCoreResourceSet : KDictionary<string, CoreResourceSet> { }
 
         [KDictionary.Split(30, 70)]
         public KeyedCoreResourceSet resourceSets;

@@ -124,7 +124,7 @@ namespace GoNoGo
             {
                 return;
             }
-            Tasks.Add(Configure(IsSimpleRT ? new GoNoGoSimpleRTTutorialPracticeTaskBuilder() : new GoNoGoTutorialTaskBuilder()).BuildTask());
+            Tasks.Add(Configure(IsSimpleRT ? new GoNoGoSimpleRTTutorialPracticeTaskBuilder() : (GoNoGoTaskBuilder)new GoNoGoTutorialTaskBuilder()).BuildTask());
         }
 
         protected override void CreatePracticeTask()

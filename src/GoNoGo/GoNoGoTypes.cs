@@ -81,6 +81,16 @@ namespace GoNoGo
         GoNoGoNavResponse GetNavResponse();
     }
 
+    /// <summary>Response values a GoNoGo view sends to the sequence.</summary>
+    public static class Nav
+    {
+        public static class Direction
+        {
+            /// <summary>A response not tied to one nav direction, such as a collectible tap.</summary>
+            public const int Any = 0;
+        }
+    }
+
     /// <summary>The look a GoNoGo stage is given.</summary>
     public enum SkinType
     {

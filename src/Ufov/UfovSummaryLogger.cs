@@ -1,6 +1,6 @@
 using EFMat;
 using UnityEngine;
-using BGC;
+using RALNOFEN;
 using LightJson;
 using TaskPattern;
 

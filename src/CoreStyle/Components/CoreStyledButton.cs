@@ -1,4 +1,4 @@
-using CoreUI;
+using CoreButton = CoreStyle.CoreExtendedButton;
 using UnityEngine;
 
 namespace CoreStyle.Components {
