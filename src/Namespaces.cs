@@ -238,3 +238,8 @@ namespace OperatorActivityMonitor { }
 namespace MURI.Common { }
 namespace MURI.Images { }
 namespace Packages.Core.Utilities { }
+namespace _Tasks._EFMat.Remote._Pathfinder._PathfinderTask.TaskRunner.View { }
+namespace _Tasks._EFMat.Shared.Assessment_ { }
+namespace _Tasks._EFMat.Shared.ExclusionFactorMaterialTask.TaskRunner { }
+namespace _Tasks._EFMat.Shared.Response.RuntimeResponseElements { }
+namespace _Tasks._EFMat.Shared.Time { }

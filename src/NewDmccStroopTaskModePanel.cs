@@ -36,10 +36,10 @@ public class NewDmccStroopTaskModePanel : NewMuri.MuriTaskModePanel
             enableRemedial = StageInfo.EnableRemedial,
             TimingConfig = new NewDmccStroop.DmccStroopTimingConfig
             {
-                stimulusDuration = StageInfo.StimulusDuration,
-                iti = StageInfo.ITIDuration,
-                trialTimeoutTime = StageInfo.TrialTimeoutTime,
-                blankDuration = StageInfo.BlankDuration,
+                stimulusDuration = (float)StageInfo.StimulusDuration,
+                iti = (float)StageInfo.ITIDuration,
+                trialTimeoutTime = (float)StageInfo.TrialTimeoutTime,
+                blankDuration = (float)StageInfo.BlankDuration,
             },
             fixedTrials = StageInfo.Trials,
             fixedPracticeTrials = StageInfo.PracticeTrials,
@@ -68,9 +68,9 @@ public class NewDmccStroopTaskModePanel : NewMuri.MuriTaskModePanel
             enableRemedial = hubInfo.StroopEnableRemedial,
             TimingConfig = new NewDmccStroop.DmccStroopTimingConfig
             {
-                stimulusDuration = hubInfo.StroopStimulusDuration,
-                iti = hubInfo.StroopITIDuration,
-                trialTimeoutTime = hubInfo.StroopTrialTimeoutTime
+                stimulusDuration = (float)hubInfo.StroopStimulusDuration,
+                iti = (float)hubInfo.StroopITIDuration,
+                trialTimeoutTime = (float)hubInfo.StroopTrialTimeoutTime
             },
             fixedTrials = hubInfo.StroopTrials,
             fixedPracticeTrials = hubInfo.StroopPracticeTrials

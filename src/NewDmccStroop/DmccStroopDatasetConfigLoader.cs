@@ -9,7 +9,7 @@ namespace NewDmccStroop {
     /// object. ColorDict is filled during ParseJson, and every item holds a reference to that same
     /// dictionary.
     /// </summary>
-    public class DmccStroopDatasetConfigLoader : NewMuri.DatasetConfigLoader, IDmccStroopDatasetConfigLoader {
+    public class DmccStroopDatasetConfigLoader : JALVOTIA.DatasetConfigLoader, IDmccStroopDatasetConfigLoader {
         public List<DmccStroopDatasetItem> Items { get; set; }
         public Dictionary<string, Color> ColorDict { get; set; }
         private JsonObject _timingJson;

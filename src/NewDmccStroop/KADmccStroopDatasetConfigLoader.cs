@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using LightJson;
 using NewMuri;
+using JALVOTIA;
 using UnityEngine;
 using System;
 

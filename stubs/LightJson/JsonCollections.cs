@@ -61,12 +61,23 @@ namespace LightJson
 		public bool Contains(JsonValue value) => properties.Values.Contains(value);
 		public bool TryGetValue(string key, out JsonValue value) => properties.TryGetValue(key, out value);
 
+		/// <summary>Whether the key is present, handing out its value (Null when absent).</summary>
+		public bool ContainsKey(string key, out JsonValue value)
+		{
+			if (key != null && properties.TryGetValue(key, out value)) return true;
+			value = JsonValue.Null;
+			return false;
+		}
+
+		/// <summary>The value under the key, or defaultValue when the key is missing.</summary>
+		public JsonValue Get(string key, JsonValue defaultValue) => ContainsKey(key, out JsonValue value) ? value : defaultValue;
+
 		public IEnumerator<KeyValuePair<string, JsonValue>> GetEnumerator() =>
 			order.Select(k => new KeyValuePair<string, JsonValue>(k, properties[k])).ToList().GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
 		public override string ToString() => ToString(false);
-		public string ToString(bool pretty) => JsonWriter.Serialize(this, pretty);
+		public string ToString(bool prettyPrint) => JsonWriter.Serialize(this, prettyPrint);
 	}
 
 	/// <summary>An ordered list of values; an index out of range reads as JsonValue.Null.</summary>

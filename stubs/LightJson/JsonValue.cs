@@ -127,15 +127,15 @@ namespace LightJson
 		public static explicit operator int?(JsonValue v) => v.IsNull ? (int?)null : v.AsInteger;
 		public static explicit operator long(JsonValue v) => v.AsLong;
 		public static explicit operator float(JsonValue v) => (float)v.AsNumber;
-		public static implicit operator bool(JsonValue v) => v.AsBoolean;
-		public static implicit operator bool?(JsonValue v) => v.IsNull ? (bool?)null : v.AsBoolean;
-		public static explicit operator double(JsonValue v) => v.AsNumber;
-		public static implicit operator double?(JsonValue v) => v.IsNull ? (double?)null : v.AsNumber;
+		public static explicit operator bool(JsonValue v) => v.AsBoolean;
+		public static explicit operator bool?(JsonValue v) => v.IsNull ? (bool?)null : v.AsBoolean;
+		public static implicit operator double(JsonValue v) => v.AsNumber;
+		public static explicit operator double?(JsonValue v) => v.IsNull ? (double?)null : v.AsNumber;
 		public static implicit operator string(JsonValue v) => v.AsString;
-		public static implicit operator JsonObject(JsonValue v) => v.AsJsonObject;
-		public static implicit operator JsonArray(JsonValue v) => v.AsJsonArray;
+		public static explicit operator JsonObject(JsonValue v) => v.AsJsonObject;
+		public static explicit operator JsonArray(JsonValue v) => v.AsJsonArray;
 		public static explicit operator DateTime(JsonValue v) => v.AsDateTime ?? DateTime.MinValue;
-		public static implicit operator DateTime?(JsonValue v) => v.AsDateTime;
+		public static explicit operator DateTime?(JsonValue v) => v.AsDateTime;
 
 		public static bool operator ==(JsonValue a, JsonValue b) => a.Equals(b);
 		public static bool operator !=(JsonValue a, JsonValue b) => !a.Equals(b);

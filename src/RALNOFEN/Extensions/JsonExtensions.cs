@@ -6,10 +6,6 @@ namespace RALNOFEN.Extensions
 {
     public static class JsonExtensions
     {
-        /// <summary>The value under the key, or defaultValue when the key is missing.</summary>
-        public static JsonValue Get(this JsonObject jsonObject, string key, JsonValue defaultValue) =>
-            jsonObject.ContainsKey(key) ? jsonObject[key] : defaultValue;
-
         /// <summary>The array under the key, or null when the key is missing or holds no array.</summary>
         public static JsonArray TryGetArray(this JsonObject jsonObject, string key) => jsonObject[key].AsJsonArray;
 

@@ -49,7 +49,7 @@ namespace RALNOFEN.Parameters
                     templates.Add(new ControlledParameterTemplate(controlled));
                 }
 
-                foreach (IPropertyGroup child in group.GetChildGroups())
+                foreach (IPropertyGroup child in group.GetAllPropertyGroups())
                 {
                     Visit(child);
                 }

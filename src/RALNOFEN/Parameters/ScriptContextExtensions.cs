@@ -50,7 +50,7 @@ namespace RALNOFEN.Parameters
                 }
             }
 
-            foreach (IPropertyGroup child in group.GetChildGroups(stopAtTerminators: true))
+            foreach (IPropertyGroup child in group.GetAllPropertyGroups(stopAtTerminators: true))
             {
                 child.ExtractVariables(rectifier);
             }
@@ -77,7 +77,7 @@ namespace RALNOFEN.Parameters
         /// (fields whose key is empty or unset keep their own value), in this group and the groups
         /// under it.
         /// </summary>
-        public static void ApplyScriptContextInputs(this IPropertyGroup group, GlobalRuntimeContext context)
+        public static void InitializeParameters(this IPropertyGroup group, GlobalRuntimeContext context)
         {
             foreach (PropertyInfo property in PropertyGroupExtensions.GetProperties(group.GetType()))
             {
@@ -89,9 +89,9 @@ namespace RALNOFEN.Parameters
                 }
             }
 
-            foreach (IPropertyGroup child in group.GetChildGroups(stopAtTerminators: true))
+            foreach (IPropertyGroup child in group.GetAllPropertyGroups(stopAtTerminators: true))
             {
-                child.ApplyScriptContextInputs(context);
+                child.InitializeParameters(context);
             }
         }
 
@@ -114,7 +114,7 @@ namespace RALNOFEN.Parameters
                 }
             }
 
-            foreach (IPropertyGroup child in group.GetChildGroups(stopAtTerminators: true))
+            foreach (IPropertyGroup child in group.GetAllPropertyGroups(stopAtTerminators: true))
             {
                 child.PopulateScriptContextOutputs(context);
             }

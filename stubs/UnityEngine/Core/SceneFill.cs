@@ -153,6 +153,7 @@ namespace UnityEngine
                 return so;
             }
             if (owner == null) return null;
+            if (ft.IsAbstract && s_Concrete.TryGetValue(ft.FullName, out var concrete)) ft = Type.GetType(concrete);
             bool isGo = ft == typeof(GameObject);
             bool isComp = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
             if (!isGo && !isComp) return null;
@@ -168,8 +169,17 @@ namespace UnityEngine
             child.m_Transform.SetParent(owner.m_Transform, false);
             if (isGo) return child;
             if (ft == typeof(Transform) || ft == typeof(RectTransform)) return child.m_Transform;
+            // A button made in the editor comes with its Image as target graphic.
+            if (typeof(UI.Selectable).IsAssignableFrom(ft)) child.AddComponent<UI.Image>();
             return child.AddComponent(ft);
         }
+        /// <summary>What the editor makes for a field of an abstract UI type.</summary>
+        static readonly Dictionary<string, string> s_Concrete = new Dictionary<string, string>
+        {
+            ["TMPro.TMP_Text"] = "TMPro.TextMeshProUGUI",
+            ["UnityEngine.UI.Graphic"] = "UnityEngine.UI.Image",
+            ["UnityEngine.UI.MaskableGraphic"] = "UnityEngine.UI.Image",
+        };
     }
 
     public sealed partial class GameObject
