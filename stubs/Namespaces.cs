@@ -25,3 +25,6 @@ namespace TigerForge { internal static class NamespaceMarker { } }
 namespace RawInput { internal static class NamespaceMarker { } }
 namespace LeTai.Asset.TranslucentImage { internal static class NamespaceMarker { } }
 namespace LTX.Stubs { internal static class NamespaceMarker { } }
+namespace Ashkatchap.Shared { internal static class NamespaceMarker { } }
+namespace Tobii.Research.Unity { internal static class NamespaceMarker { } }
+namespace AOT { internal static class NamespaceMarker { } }

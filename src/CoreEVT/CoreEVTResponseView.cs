@@ -341,6 +341,19 @@ namespace CoreEVT
             _?.Invoke(this);
         }
 
+        /// <summary>
+        /// Cues the trial's stimulus clip (so replay can play it again) and plays it; a trial
+        /// without a clip plays nothing.
+        /// </summary>
+        public void PlayStimulus(AudioClip clip)
+        {
+            _elements.audioSource.clip = clip;
+            if (clip != null)
+            {
+                _elements.audioSource.Play();
+            }
+        }
+
         private void ReplaySound()
         {
             // Replay only works if a clip is already cued. Otherwise an error is logged.

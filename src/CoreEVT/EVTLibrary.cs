@@ -73,6 +73,11 @@ namespace CoreEVT
             };
         }
         
+        public void PerformMigration()
+        {
+            IModuleLibrary.PerformSingleMigration(downloadableArchive, evtDataDirectory);
+        }
+
         public Sprite[] GetEVTStimuliSprites(string setStims)
         {
             return GetPreparedDataSprites(setStims);
@@ -113,15 +118,15 @@ namespace CoreEVT
             }
 
             // The pivot is at the bottom-left corner, and the rectangle covers the whole texture.
-            var Sprite = Sprite.Create(
+            var sprite = Sprite.Create(
                 SpriteTexture,
                 new Rect(0.0f, 0.0f, SpriteTexture.width, SpriteTexture.height),
                 new Vector2(0, 0)
             );
             // The name keeps the extension, for example "x-1.png", and choices are matched on it.
-            Sprite.name = Path.GetFileName(FilePath);
+            sprite.name = Path.GetFileName(FilePath);
 
-            return Sprite;
+            return sprite;
         }
         
         public AudioClip LoadWAV(string FilePath)

@@ -54,7 +54,7 @@ namespace CoreSkin
             {
                 // The shared material is copied first, so the underlay settings reach only this
                 // text and not every text using the same font material.
-                var fontInstanceMaterial = Instantiate(text.fontSharedMaterial);
+                var fontInstanceMaterial = Object.Instantiate(text.fontSharedMaterial);
                 text.fontSharedMaterial = fontInstanceMaterial;
                 fontInstanceMaterial.EnableKeyword("UNDERLAY_ON");
                 fontInstanceMaterial.SetFloat(ShaderUtilities.ID_UnderlayOffsetX, textStyle.shadowOffset.x);

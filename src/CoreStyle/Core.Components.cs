@@ -525,7 +525,7 @@ namespace CoreStyle {
             img.preserveAspect = false;
             
             //we're setting the height and width according to options
-            img.rectTransform.sizeDelta = new Vector2(fittingOptions.ImageWidth, fittingOptions.ImageHeight);
+            img.rectTransform.sizeDelta = new Vector2((float)fittingOptions.ImageWidth, (float)fittingOptions.ImageHeight);
         }
 
         private void ScaleToWidth(Image img)

@@ -1,3 +1,4 @@
+using EFMat;
 using JALVOTIA.Core;
 using TaskPattern;
 

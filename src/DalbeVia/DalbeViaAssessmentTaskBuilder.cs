@@ -8,7 +8,7 @@ using CoreTP;
 using Algorithm.ItemSelector;
 using Algorithm.AlgorithmTimeConstraints;
 
-namespace DalbeVia{
+namespace NewDalbeVia{
     /// <summary>
     /// Scored phase. It fills the task config with the data source, the dataset and the first
     /// stimulus set before the builder receives it.

@@ -4,7 +4,7 @@ using JALVOTIA.Core;
 using EFTaskData;
 using TaskPattern;
 
-namespace DalbeVia{
+namespace NewDalbeVia{
     /// <summary>
     /// Shared DalbeVia builder. Subclasses choose the dataset, the task type and the tutorial keys.
     /// </summary>

@@ -6,7 +6,7 @@ using UnityEngine;
 using Algorithm.ItemSelector;
 using JALVOTIA;
 
-namespace DalbeVia{
+namespace NewDalbeVia{
     /// <summary>
     /// Builds every keyed dataset once, from one loaded trial file, when configured.
     /// </summary>

@@ -4,7 +4,7 @@ using TaskPattern;
 using Algorithm.ItemSelector;
 using JALVOTIA;
 
-namespace DalbeVia
+namespace NewDalbeVia
 {
     public class DalbeViaDataSourceConfig : ITaskDataSourceConfig
     {

@@ -9,7 +9,7 @@ using Algorithm.CountdownTimer;
 using Algorithm.AlgorithmTimeConstraints;
 using JALVOTIA;
 
-namespace DalbeVia{
+namespace NewDalbeVia{
     public class DalbeViaDataset : JalvotiaDataset{
         public List<DalbeViaDatasetItem> Trials { get; protected set; }
 

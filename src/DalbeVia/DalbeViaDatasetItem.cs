@@ -2,7 +2,7 @@ using UnityEngine;
 using JALVOTIA;
 using TaskPattern;
 
-namespace DalbeVia {
+namespace NewDalbeVia {
     public class DalbeViaDatasetItem : IJalvotiaDatasetItem {
         public int trialN;
         public string stim;

@@ -2,7 +2,7 @@ using JALVOTIA;
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace DalbeVia{
+namespace NewDalbeVia{
     /// <summary>
     /// Practice reuses the assessment setup but reads the "practice" dataset through its UseDataset
     /// override.

@@ -2,7 +2,7 @@ using JALVOTIA;
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace DalbeVia
+namespace NewDalbeVia
 {
     /// <summary>
     /// Same as practice, with its own task type and the "remedial" dataset. That dataset is built

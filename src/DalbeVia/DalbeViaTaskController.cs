@@ -2,7 +2,7 @@ using JalvotiaHub;
 using JALVOTIA.Core;
 using UnityEngine;
 
-namespace DalbeVia
+namespace NewDalbeVia
 {
     public class DalbeViaTaskController : JalvotiaRoutedController
     {

@@ -3,7 +3,7 @@ using JALVOTIA.Core;
 using System.Collections.Generic;
 using JALVOTIA;
 
-namespace DalbeVia{
+namespace NewDalbeVia{
     public class DalbeViaTaskControllerViewElements : CoreTaskControllerViewElements{
         public Transform container;
         /// <summary>

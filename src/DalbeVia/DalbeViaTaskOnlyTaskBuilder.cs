@@ -1,7 +1,7 @@
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace DalbeVia
+namespace NewDalbeVia
 {
     /// <summary>
     /// The assessment setup with its own task type, using the same "default" dataset.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using JALVOTIA.Core;
 
-namespace DalbeVia
+namespace NewDalbeVia
 {
     /// <summary>
     /// Has no members, but gives DalbeVia its own view config type.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace DalbeVia
+namespace NewDalbeVia
 {
     /// <summary>
     /// Builds the ordered task list: either the task-only phase alone, or tutorial, then practice,

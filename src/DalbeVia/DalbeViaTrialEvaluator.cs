@@ -1,6 +1,6 @@
 using TaskPattern;
 
-namespace DalbeVia {
+namespace NewDalbeVia {
     public class DalbeViaTrialEvaluator : ITrialEvaluator{
         /// <summary>
         /// Correct only when selectedIndex equals the item's correct value. Neither value is

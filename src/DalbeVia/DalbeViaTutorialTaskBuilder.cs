@@ -2,7 +2,7 @@ using JALVOTIA;
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace DalbeVia {
+namespace NewDalbeVia {
     /// <summary>
     /// Tutorial phase with tutorial views and the "tutorial" dataset, which holds zero trials.
     /// </summary>

@@ -16,6 +16,5 @@ namespace Mot
 
         public double responseTime;
         
-        public bool timedOut;
     }
 }

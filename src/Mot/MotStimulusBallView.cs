@@ -91,7 +91,7 @@ namespace Mot
         
         protected override bool DoDismiss()
         {
-            Destroy(_elements.gameObject);
+            Object.Destroy(_elements.gameObject);
             return base.DoDismiss();
         }
 

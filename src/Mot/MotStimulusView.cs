@@ -100,7 +100,7 @@ namespace Mot
             var indices = _config.itemConfig.targets.ToList();
             for (int i = 0; i < _config.itemConfig.numberOfDots; i++)
             {
-                var ballElements = Instantiate(
+                var ballElements = Object.Instantiate(
                     _elements.ballPrefab,
                     Vector3.zero,
                     Quaternion.identity

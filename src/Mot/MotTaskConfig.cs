@@ -54,6 +54,7 @@ namespace Mot{
             None,
             Practice,
             PracticeAndRemedial,
+            Remedial = PracticeAndRemedial,
             Assessment,
             MAX
         }

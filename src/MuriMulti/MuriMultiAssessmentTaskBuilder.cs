@@ -3,7 +3,7 @@ using JALVOTIA;
 using JALVOTIA.Core;
 using UnityEngine;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     public class MuriMultiAssessmentTaskBuilder : MuriMultiBaseTaskBuilder
     {

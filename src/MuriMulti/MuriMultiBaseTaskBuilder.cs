@@ -3,7 +3,7 @@ using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     public class MuriMultiBaseTaskBuilder : CoreTaskBuilder
     {

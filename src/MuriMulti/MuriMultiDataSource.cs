@@ -5,7 +5,7 @@ using LightJson;
 using MURI.InSpaceAndTime;
 using JALVOTIA;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     /// <summary>
     /// Source settings. datasetId is both the JSON lookup key and the key the dataset is stored
@@ -44,10 +44,17 @@ namespace MuriMulti
             _datasets.Add(_config.datasetId, new MuriMultiDataset().
                 CreateTrials(_config.fixedTrials, (MuriMultiDatasetConfigLoader)parent).
                 CreateEvaluator());
+            // The blocks the builders ask for by key: practice and remedial from the practice
+            // trials, their second set from the second practice trials, and an empty tutorial.
+            _datasets.Add("practice", new MuriMultiDataset().CreateTrials(_config.fixedPracticeTrials, (MuriMultiDatasetConfigLoader)parent).CreateEvaluator());
+            _datasets.Add("remedial", new MuriMultiDataset().CreateTrials(_config.fixedPracticeTrials, (MuriMultiDatasetConfigLoader)parent).CreateEvaluator());
+            _datasets.Add("practice2", new MuriMultiDataset().CreateTrials(_config.fixedPractice2Trials, (MuriMultiDatasetConfigLoader)parent).CreateEvaluator());
+            _datasets.Add("remedial2", new MuriMultiDataset().CreateTrials(_config.fixedPractice2Trials, (MuriMultiDatasetConfigLoader)parent).CreateEvaluator());
+            _datasets.Add("tutorial", new MuriMultiDataset().CreateZeroTrials());
         
             // Must run after CreateTrials. It replaces the loader's 0.25 ITI on every trial with
             // the configured value.
-            ApplyTiming(_datasets[_config.datasetId]);
+            foreach (var dataset in _datasets.Values) ApplyTiming(dataset);
         }
         private void ApplyTiming(MuriMultiDataset dataset)
         {

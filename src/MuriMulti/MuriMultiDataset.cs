@@ -4,7 +4,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using LightJson;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     /// <summary>
     /// Holds the trial list and its evaluator. The Create methods return this so calls can be

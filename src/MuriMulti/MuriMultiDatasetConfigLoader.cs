@@ -3,7 +3,7 @@ using UnityEngine;
 using LightJson;
 using JALVOTIA;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     /// <summary>
     /// Parses the trial JSON: top-level "timing", "color", "trialElements" and "trials" objects.

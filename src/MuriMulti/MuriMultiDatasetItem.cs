@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using LightJson;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     /// <summary>
     /// One trial as parsed from JSON. The evaluator compares correct against the selected response

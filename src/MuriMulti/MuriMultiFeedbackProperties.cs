@@ -3,7 +3,7 @@ using LightJson;
 using UnityEngine;
 using MURI.InSpaceAndTime;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     /// <summary>
     /// Per-trial feedback values. isTimeout is tracked separately from isCorrect.

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LightJson;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     public class MuriMultiItemConfig
     {

@@ -1,4 +1,4 @@
-using MuriHub;
+using NewMuriHub;
 using UnityEngine;
 using RALNOFEN.MuriCore;
 using RALNOFEN.MuriCore.Tasks.AXCPT;
@@ -12,7 +12,7 @@ using RALNOFEN.MuriCore.Tasks.AntiSaccade;
 using AXCPTall = RALNOFEN.MuriCore.Tasks.AXCPT;
 using RALNOFEN.MuriCore.Tasks.Switch;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     /// <summary>
     /// Practice 2 variant. It runs every trial of the "practice2" dataset in sequence and shows the
@@ -46,12 +46,12 @@ namespace MuriMulti
 
         protected override CoreTP.ICoreTaskTros UseCoreTaskTros()
         {
-            return new JALVOTIA.MuriTutorialTros();
+            return new JALVOTIA.Core.MuriTutorialTros();
         }
 
         protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig()
         {
-            JALVOTIA.MuriTutorialsTrosConfig config = new JALVOTIA.MuriTutorialsTrosConfig();
+            JALVOTIA.Core.MuriTutorialsTrosConfig config = new JALVOTIA.Core.MuriTutorialsTrosConfig();
             config.tutorialKeys = new[] { "practice" };
             return config;
         }
@@ -85,12 +85,12 @@ namespace MuriMulti
 
         protected override CoreTP.ICoreTaskTros UseCoreTaskTros()
         {
-            return new JALVOTIA.MuriTutorialTros();
+            return new JALVOTIA.Core.MuriTutorialTros();
         }
 
         protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig()
         {
-            JALVOTIA.MuriTutorialsTrosConfig config = new JALVOTIA.MuriTutorialsTrosConfig();
+            JALVOTIA.Core.MuriTutorialsTrosConfig config = new JALVOTIA.Core.MuriTutorialsTrosConfig();
             config.tutorialKeys = new[] { "practice" };
             return config;
         }
@@ -115,12 +115,12 @@ namespace MuriMulti
 
         protected override CoreTP.ICoreTaskTros UseCoreTaskTros()
         {
-            return new JALVOTIA.MuriTutorialTros();
+            return new JALVOTIA.Core.MuriTutorialTros();
         }
 
         protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig()
         {
-            JALVOTIA.MuriTutorialsTrosConfig config = new JALVOTIA.MuriTutorialsTrosConfig();
+            JALVOTIA.Core.MuriTutorialsTrosConfig config = new JALVOTIA.Core.MuriTutorialsTrosConfig();
             config.tutorialKeys = new[] { "remedial" };
             return config;
         }
@@ -143,12 +143,12 @@ namespace MuriMulti
 
         protected override CoreTP.ICoreTaskTros UseCoreTaskTros()
         {
-            return new JALVOTIA.MuriTutorialTros();
+            return new JALVOTIA.Core.MuriTutorialTros();
         }
 
         protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig()
         {
-            JALVOTIA.MuriTutorialsTrosConfig config = new JALVOTIA.MuriTutorialsTrosConfig();
+            JALVOTIA.Core.MuriTutorialsTrosConfig config = new JALVOTIA.Core.MuriTutorialsTrosConfig();
             config.tutorialKeys = new[] { "remedial" };
             return config;
         }
@@ -205,27 +205,27 @@ namespace MuriMulti
 
         protected override TaskPattern.GeneralTask UseTask()
         {
-            return new JALVOTIA.MuriTutorialTask();
+            return new JALVOTIA.JalvotiaTutorialTask();
         }
 
         protected override TaskPattern.GeneralTaskView UseStimulusView()
         {
-            return new JALVOTIA.MuriTutorialStimulusView();
+            return new JALVOTIA.JalvotiaTutorialStimulusView();
         }
 
         protected override TaskPattern.GeneralTaskResponseView UseResponseView()
         {
-            return new JALVOTIA.MuriTutorialResponseView();
+            return new JALVOTIA.JalvotiaTutorialResponseView();
         }
 
         protected override CoreTP.ICoreTaskTros UseCoreTaskTros()
         {
-            return new JALVOTIA.MuriTutorialTros();
+            return new JALVOTIA.Core.MuriTutorialTros();
         }
 
         protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig()
         {
-            JALVOTIA.MuriTutorialsTrosConfig config = new JALVOTIA.MuriTutorialsTrosConfig();
+            JALVOTIA.Core.MuriTutorialsTrosConfig config = new JALVOTIA.Core.MuriTutorialsTrosConfig();
             config.tutorialKeys = new[] { "ax-cpt-reactive-01" };
             return config;
         }
@@ -250,27 +250,27 @@ namespace MuriMulti
 
         protected override TaskPattern.GeneralTask UseTask()
         {
-            return new JALVOTIA.MuriTutorialTask();
+            return new JALVOTIA.JalvotiaTutorialTask();
         }
 
         protected override TaskPattern.GeneralTaskView UseStimulusView()
         {
-            return new JALVOTIA.MuriTutorialStimulusView();
+            return new JALVOTIA.JalvotiaTutorialStimulusView();
         }
 
         protected override TaskPattern.GeneralTaskResponseView UseResponseView()
         {
-            return new JALVOTIA.MuriTutorialResponseView();
+            return new JALVOTIA.JalvotiaTutorialResponseView();
         }
 
         protected override CoreTP.ICoreTaskTros UseCoreTaskTros()
         {
-            return new JALVOTIA.MuriTutorialTros();
+            return new JALVOTIA.Core.MuriTutorialTros();
         }
 
         protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig()
         {
-            JALVOTIA.MuriTutorialsTrosConfig config = new JALVOTIA.MuriTutorialsTrosConfig();
+            JALVOTIA.Core.MuriTutorialsTrosConfig config = new JALVOTIA.Core.MuriTutorialsTrosConfig();
             // The keys are listed in the order they are given to the TROS config.
             config.tutorialKeys = new[] { "ax-cpt-baseline-proactive-01", "ax-cpt-baseline-proactive-02", "ax-cpt-baseline-proactive-03", "ax-cpt-baseline-proactive-04", "ax-cpt-baseline-proactive-05", "ax-cpt-baseline-proactive-06" };
             return config;

@@ -1,4 +1,4 @@
-using MuriHub;
+using NewMuriHub;
 using MuriCore;
 using UnityEngine;
 using RALNOFEN.MuriCore;
@@ -6,10 +6,9 @@ using RALNOFEN.Tasks.TaskPattern;
 using RALNOFEN.LogIO; //TP
 using Ralnofen.Debug; //MTLog
 using RALNOFEN.MuriCore.Tasks.AXCPT; //MuriAxCptPreEncodingView etc.
-using static CoreTP.CoreTaskControllerViewMgaeElements; //iterator
 using AXCPTall = RALNOFEN.MuriCore.Tasks.AXCPT;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     /// <summary>
     /// Wires this task set to its provider and runner.

@@ -7,9 +7,9 @@ using uTTLType = EFMT.TTLManager.SystemTTL.TTLType;
 using JALVOTIA.Core;
 using RALNOFEN.MuriCore;
 using RALNOFEN.MuriCore.Tasks;
-using MuriHub;
+using NewMuriHub;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     /// <summary>
     /// Scene references assigned in the inspector: a container, the stimulus image sets and the

@@ -5,7 +5,7 @@ using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     public class MuriMultiTasksProvider: CoreTasksProvider
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using TaskPattern;
 
-namespace MuriMulti
+namespace NewMuriMulti
 {
     /// <summary>
     /// A trial is correct only when the selected index equals the trial's correct value. Timeouts

@@ -50,6 +50,7 @@ namespace NewMuriMulti
                 probeResponseStartTime = muristihlView.GetProbeResponseStartTime(),
                 elapsedTime = _elapsedTime,
                 timedOut = _noResponseTimeout,
+                selectedInt = _noResponseTimeout ? -1 : (sender as GeneralTaskResponseView).SelectedIntValue(),
             };
         }
     }

@@ -57,6 +57,11 @@ namespace TaskPattern
         }
 
         /// <summary>
+        /// The multiplier that turns hardware times, kept in seconds, into milliseconds.
+        /// </summary>
+        public const double MILLISECONDS_PER_SECOND = 1000.0;
+
+        /// <summary>
         /// Calculates reaction time based on start and end times. Also generates a negative one if input times are off.
         /// It also generates a negative one if the trial type is the no response type. (I don't see a way around this.)
         /// A lot of the trial classes just generate negative one's for their reaction time, so maybe they should use this.

@@ -18,7 +18,7 @@ namespace Ufov
 		{
 			// Zero marks an unset start. In that case each read returns the current epoch time, so
 			// an unset start lands close to EndTime.
-			get { return _startTime != 0 ? _startTime : Utility.Epoch.Time; }
+			get { return _startTime != 0 ? _startTime : RALNOFEN.Utility.Epoch.Time; }
 			set { _startTime = value; }
 		}
 
@@ -44,7 +44,7 @@ namespace Ufov
             jsonObject.Add("NumIncorrectPeripheral", ufovOutput.totalTargetIncorrect);
             jsonObject.Add("NoResponse", ufovOutput.totalNoResponse);
             jsonObject.Add("StartTime", StartTime);
-            jsonObject.Add("EndTime", Utility.Epoch.Time);
+            jsonObject.Add("EndTime", RALNOFEN.Utility.Epoch.Time);
 
             log.LogJsonObject(logName, startTime, jsonObject);
 		}

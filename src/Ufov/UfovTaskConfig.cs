@@ -17,6 +17,7 @@ namespace Ufov
             None = 0,
             Practice = 1,
             PracticeAndRemedial = 2, // Remedial = Need help popup after # of consecutive timeouts
+            Remedial = PracticeAndRemedial,
             Assessment = 3,
             MAX = 4,
         }

@@ -80,6 +80,25 @@ namespace UnityEngine
             catch (Exception e) { Debug.LogError("Scene/" + target.GetType().Name + ".json: " + e.Message); }
         }
 
+        static readonly Dictionary<Type, Newtonsoft.Json.Linq.JObject> s_SceneJson = new Dictionary<Type, Newtonsoft.Json.Linq.JObject>();
+        /// <summary>The type a scene holds in a field, as its Scene JSON names it ("$type": a subclass of the field's type), else the field's type.</summary>
+        static Type SceneType(object target, string field, Type ft)
+        {
+            Newtonsoft.Json.Linq.JObject json;
+            lock (s_SceneJson)
+                if (!s_SceneJson.TryGetValue(target.GetType(), out json))
+                {
+                    var text = Resources.ReadSceneJson(target.GetType().Name);
+                    try { json = text == null ? null : Newtonsoft.Json.Linq.JObject.Parse(text); } catch { json = null; }
+                    s_SceneJson[target.GetType()] = json;
+                }
+            var name = (json?[field] as Newtonsoft.Json.Linq.JObject)?["$type"]?.ToString();
+            if (name == null) return ft;
+            var t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return Type.EmptyTypes; } })
+                .FirstOrDefault(x => (x.FullName == name || x.Name == name) && ft.IsAssignableFrom(x));
+            return t ?? ft;
+        }
+
         static readonly Dictionary<Type, bool> s_Singleton = new Dictionary<Type, bool>();
         /// <summary>A type that keeps a static reference to an instance of itself stands once in a scene: fields of that type get the existing one.</summary>
         static bool IsSingleton(Type t)
@@ -128,7 +147,7 @@ namespace UnityEngine
                 if (ft == typeof(string)) nv = "";
                 else if (ft.IsArray) nv = Array.CreateInstance(ft.GetElementType(), 0);
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) nv = Activator.CreateInstance(ft);
-                else if (isUnityObj) { if (refs) nv = MakeRef(ft, f.Name, owner, depth); }
+                else if (isUnityObj) { if (refs) nv = MakeRef(SceneType(target, f.Name, ft), f.Name, owner, depth); }
                 else if (!ft.IsAbstract && !ft.IsInterface && !f.IsDefined(typeof(SerializeReference), false) && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                 {
                     try { nv = Activator.CreateInstance(ft, true); FillObject(nv, depth, owner, refs, nest + 1); } catch { nv = null; }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,34 +7,38 @@ using EFMatCongruency;
 using EFMatFlanker;
 using LightJson;
 using LightJson.Serialization;
-using SequenceGeneratorAlgorithm;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests.EFMat
 {
     /// <summary>
-    /// The flanker task as its controller builds it (splash and assessment): each intro waits for
-    /// its button, the trials are answered by clicking the response buttons, and the trial log
-    /// holds one row a trial.
+    /// The EFMatFlanker battery from data/StandardBatteries, run through BatteryManager on the
+    /// start scene; every trial is answered with the left button.
     /// </summary>
     [Collection("Unity frame loop")]
     public class EFMatFlankerTests
     {
-        [Fact]
-        public void IntrosAndAssessmentTrialsRunOnClicksAndAreLogged()
+        /// <summary>
+        /// What the flanker panel's scene holds: the flanker kinds of the stimulus and response
+        /// elements, the remedial splash, the arrows stimulus set and the mock trial drawn with it.
+        /// </summary>
+        private static EFMatFlankerResponseViewElements FillPanel(EFMatFlankerTaskModePanel panel)
         {
-            string dataDir = Frames.Reset();
-
-            var viewElements = new GameObject("EFMatFlanker").AddComponent<EFMatCongruencyTaskControllerViewElements>();
-            // A flanker scene holds the flanker kinds of the stimulus and response elements.
+            var viewElements = panel.GetComponentInChildren<EFMatCongruencyTaskControllerViewElements>(true);
             var stimulus = new GameObject("FlankerStimulus").AddComponent<EFMatFlankerStimulusViewElements>();
             var response = new GameObject("FlankerResponse").AddComponent<EFMatFlankerResponseViewElements>();
+            stimulus.transform.SetParent(viewElements.taskViewElements.transform, false);
+            response.transform.SetParent(viewElements.taskViewElements.transform, false);
             viewElements.taskViewElements.stimulusViewElements = stimulus;
             viewElements.taskViewElements.responseViewElements = response;
-            // Each response button is drawn by an image on its object.
-            response.responseA.button.gameObject.AddComponent<UnityEngine.UI.Image>();
-            response.responseB.button.gameObject.AddComponent<UnityEngine.UI.Image>();
+            var remedialSplash = new GameObject("RemedialSplash").AddComponent<EFMatRemedialSplashViewElements>();
+            remedialSplash.transform.SetParent(viewElements.taskViewElements.transform, false);
+            viewElements.taskViewElements.remedialSplashViewElements = remedialSplash;
 
             var arrows = ScriptableObject.CreateInstance<EFMatCongruencyStimulusSet>();
             arrows.key = "arrows";
@@ -42,53 +47,63 @@ namespace Program.Tests.EFMat
             arrows.imagesB = new List<Sprite> { sprite };
             viewElements.stimulusSets = new List<EFMatCongruencyStimulusSet> { arrows };
             var mockTrial = new GameObject("FlankerMockTrial").AddComponent<EFMatFlankerMockTrialViewElements>();
+            mockTrial.transform.SetParent(viewElements.transform, false);
             mockTrial.stimulusSet = arrows;
-            mockTrial.responseViewElements.responseA.button.gameObject.AddComponent<UnityEngine.UI.Image>();
-            mockTrial.responseViewElements.responseB.button.gameObject.AddComponent<UnityEngine.UI.Image>();
             viewElements.mockTrialViewElements = mockTrial;
+            return response;
+        }
 
-            var taskConfig = new EFMatFlankerTaskConfig
+        private static List<JsonObject> LogEntries()
+        {
+            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
+                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
+                .Where(x => x != null && x["Data"].IsJsonArray)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .ToList();
+        }
+
+        [Fact]
+        public void FlankerBatteryRunsToItsEndAndScoresEachAnswer()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "efmat-flanker-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
+            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "EFMatFlanker.json"),
+                Path.Combine(data, "StandardBatteries", "EFMatFlanker.json"));
+            UnityEngine.Random.InitState(5);
+
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            var panel = (EFMatFlankerTaskModePanel)scene.MenuManager.GetModePanel("EFMatFlankerTaskModePanel");
+            EFMatFlankerResponseViewElements response = FillPanel(panel);
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("EFMatFlanker"), scene.MenuManager, null);
+
+            // The scene's elements all stand active; a button answers only while its view listens,
+            // so each round clicks the left response and every continue button.
+            for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
             {
-                taskOnlyType = EFMatCongruencyTaskConfig.TaskOnlyType.Full,
-                enableTutorial = false,
-                enablePractice = false,
-                stimType = EFMatCongruencyDatasetItem.StimType.Shapes,
-                // Two congruent trials pointing left.
-                algorithm = new EFMatFlankerFixedTrialsGenerator { Trials = "1,1" },
-                TimingConfig = new EFMatFlankerTimingConfig { responseTime = 5f, stimDisplayTime = 0.5f, feedbackTime = 0.1f, itiTime = 0.1f },
-                panelScale = 1f,
-            };
-
-            bool done = false;
-            new EFMatFlankerTaskController()
-                .Configure(new EFMatCongruencyTaskControllerConfig { taskConfg = taskConfig, viewElements = viewElements })
-                .Begin(c => done = true);
-
-            // The splash's intro, then the assessment's: each ends on its continue button.
-            for (int intro = 0; intro < 2; intro++)
-            {
-                Frames.RunSeconds(0.5);
-                Assert.True(Ui.Click("EFMatFlanker/introViewElements/continueButton"));
+                scene.Settle(2);
+                Input.QueueClick(response.responseA.button.gameObject);
+                foreach (GameObject next in Engine.GameObjects.Where(x => x.activeInHierarchy &&
+                    new[] { "Continue", "continueButton", "readyButton" }.Contains(x.name)).ToList())
+                {
+                    Input.QueueClick(next);
+                }
             }
-            for (int trial = 0; trial < 2; trial++)
-            {
-                // The inter-trial wait and feedback take 0.1 s each; the answer comes within the 5 s response time.
-                Frames.RunSeconds(0.5);
-                Assert.True(Ui.Click(response.responseA.button.gameObject));
-            }
-            Assert.True(Frames.RunUntil(() => done, 10));
-            Assert.Empty(Frames.Exceptions);
 
-            string logFile = Directory.GetFiles(dataDir, "EFMatFlanker_*.json", SearchOption.AllDirectories).Single();
-            var rows = JsonReader.Parse(File.ReadAllText(logFile)).AsJsonObject["Data"].AsJsonArray
-                .Select(v => v.AsJsonObject).Where(o => o["Event"].AsString == "Trial").ToList();
-            Assert.Equal(2, rows.Count);
-            Assert.All(rows, row =>
-            {
-                Assert.Equal("Left", row["Target"].AsString);
-                Assert.True(row["IsCorrect"].AsBoolean);
-                Assert.False(row["IsNoResponse"].AsBoolean);
-            });
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted);
+            Assert.Empty(Engine.Exceptions);
+
+            List<JsonObject> trials = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            foreach (var f in Directory.GetFiles(LogManager.UserLogDirectory, "*", SearchOption.AllDirectories)) Console.Error.WriteLine("FILE " + f + " " + File.ReadAllText(f).Substring(0, Math.Min(1500, File.ReadAllText(f).Length)));
+            // The assessment's fixed trials point left twice and right twice.
+            Assert.True(trials.Count >= 4);
+            Assert.All(trials, row => Assert.Equal(row["Target"].AsString == "Left", row["IsCorrect"].AsBoolean));
+            Assert.Contains(trials, row => !row["IsCorrect"].AsBoolean);
+            Directory.Delete(data, true);
         }
     }
 }

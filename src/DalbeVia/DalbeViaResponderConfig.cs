@@ -1,0 +1,9 @@
+using TaskPattern;
+
+namespace NewDalbeVia
+{
+	public class DalbeViaResponderConfig : GeneralTaskResponderConfig
+	{
+		public DalbeViaTimingConfig timingConfig;
+	}
+}

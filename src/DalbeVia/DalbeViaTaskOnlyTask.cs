@@ -1,0 +1,9 @@
+namespace NewDalbeVia
+{
+	/// <summary>
+	/// The assessment run alone, without tutorial or practice before it.
+	/// </summary>
+	public class DalbeViaTaskOnlyTask : DalbeViaTask
+	{
+	}
+}

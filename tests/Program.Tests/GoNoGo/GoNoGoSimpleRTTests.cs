@@ -1,0 +1,142 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Algorithm.AdaptiveDifficultyAlgorithm;
+using Algorithm.AdaptiveDifficultyAlgorithm.SimpleStaircase;
+using Algorithm.AlgorithmTimeConstraints;
+using Algorithm.ItemSelector;
+using CoreSessionTimer;
+using GoNoGo;
+using LightJson;
+using LightJson.Serialization;
+using RALNOFEN.Scripting;
+using Stimuli;
+using TaskPattern;
+using TaskPattern.Algorithm.AdaptiveScan;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests.GoNoGo
+{
+    /// <summary>
+    /// The simple reaction-time task as GoNoGoSimpleRTTaskBuilder builds it: a tap inside the
+    /// response window is Correct, no tap is Late, the run ends by its trial-count rule, and the
+    /// trial log and accumulator hold each trial.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class GoNoGoSimpleRTTests
+    {
+        /// <summary>Runs an action in the next frame, where the trial sequence's awaits resume on the frame loop.</summary>
+        private class FrameCall : MonoBehaviour
+        {
+            public System.Action Action;
+            private void Update() { var action = Action; Action = null; action?.Invoke(); }
+        }
+
+        private static GoNoGoResponseWindowSimpleStaircaseDifficultyAlgorithm Staircase() =>
+            new GoNoGoResponseWindowSimpleStaircaseDifficultyAlgorithm
+            {
+                MaximumResponseWindow = 1000, BaseStepFactor = 10,
+                StartingDifficulty = 1, MinimumDifficulty = 1, MaximumDifficulty = 50,
+                NumHitsToProgress = 1, NumErrorsToRegress = 1, ProgressionStepSize = 1, RegressionStepSize = 1,
+                StreakBehavior = new NoStreak(), TerminationRule = new NoTermination(), TimeConstraint = new AlgorithmNoTimeConstraint(),
+            };
+
+        /// <summary>The controller's view elements, with the response elements a scene holds (built at the top so the scene fill reaches the collectible's prefab).</summary>
+        private static (GoNoGoTaskControllerViewElements, GoNoGoTaskResponseViewElements) BuildScene()
+        {
+            var root = new GameObject("GoNoGo");
+            root.SetActive(false);
+            var viewElements = root.AddComponent<GoNoGoTaskControllerViewElements>();
+            var taskViewElements = viewElements.TaskViewElements;
+            Object.DestroyImmediate(taskViewElements.ResponseViewElements.gameObject);
+
+            var responseObject = new GameObject("Response");
+            responseObject.SetActive(false);
+            var response = responseObject.AddComponent<GoNoGoTaskResponseViewElements>();
+            responseObject.transform.SetParent(taskViewElements.transform, false);
+            typeof(GoNoGoTaskViewElements).GetProperty(nameof(GoNoGoTaskViewElements.ResponseViewElements))
+                .SetValue(taskViewElements, response);
+            // The nav group's four direction buttons, in the order of GoNoGoDirection.
+            var navButtons = Enumerable.Range(0, 4)
+                .Select(i => new GameObject("Nav" + i).AddComponent<GoNoGoTaskResponseViewButton>()).ToArray();
+            typeof(GoNoGoTaskViewNavGroup).GetField("navButtons", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(response.NavGroup, navButtons);
+            responseObject.SetActive(true);
+            root.SetActive(true);
+            return (viewElements, response);
+        }
+
+        [Fact]
+        public void TapsInTheWindowAreCorrectMissesAreLateAndTheTrialCountEndsTheRun()
+        {
+            string dataDir = Frames.Reset();
+            var (viewElements, response) = BuildScene();
+
+            var parameters = new SimpleRTTaskParameters
+            {
+                InterTrialIntervalMinimum = 100, InterTrialIntervalMaximum = 100,
+                LateResponseBuffer = 200, EarlyResponseBuffer = 150, MaxRemedialAttempts = 0,
+            };
+            var taskConfig = new GoNoGoTaskConfig
+            {
+                TaskParameters = parameters,
+                DatasetId = "simple_rt",
+                DatasetSourceJsonOverride = JsonReader.Parse(
+                    "{\"defaultShape\":{\"Shape\":\"Circle\"},\"trialData\":[{\"Properties\":{\"InnerColor\":\"Green\"},\"IsCorrect\":true}]}"),
+                ItemSelector = new InOrderItemSelector { UniqueItemsCount = 1 },
+                Algorithm = new AdaptiveScanAlgorithmGtp { StepSize = 1, MaxErrors = 10, MaxTrials = 10 },
+                ResponseWindowAlgorithm = Staircase(),
+                NumLanesAlgorithm = Staircase(), NumDirsAlgorithm = Staircase(), NavIntervalAlgorithm = Staircase(),
+                NavResponseDurationAlgorithm = Staircase(), DiscriminabilityDifficultyAlgorithm = Staircase(),
+                TerminationRulesCollectible = new GoNoGoGeneralTerminationRules { UseTrialCount = true, MaxTrialCount = 3 },
+                TerminationRulesNav = new GoNoGoGeneralTerminationRules(),
+                SessionTimedTaskProperties = new NullSessionTimedTaskProperties(),
+                BuilderConfig = new GoNoGoTaskBuilderConfig(new GoNoGoTaskStageInfo(), new AssessmentInfo(), new GlobalRuntimeContext()),
+            };
+
+            var dataSource = new GoNoGoSimpleRTTaskDataSource();
+            dataSource.Configure(new GoNoGoTaskDataSourceConfig
+            {
+                TaskConfig = taskConfig,
+                DatasetId = taskConfig.DatasetId,
+                DatasetSourceJsonOverride = taskConfig.DatasetSourceJsonOverride,
+            });
+            var task = (GeneralTask)new GoNoGoSimpleRTTaskBuilder
+            {
+                DataSource = dataSource,
+                TaskConfig = taskConfig,
+                ViewElements = viewElements,
+                BuilderConfig = taskConfig.BuilderConfig,
+            }.BuildTask();
+
+            bool done = false;
+            new GameObject("Begin").AddComponent<FrameCall>().Action = () => task.Begin(t => done = true);
+            Frames.Run(1);
+
+            // Trial 1: tap 0.4 s after the shape appears (0.1 s inter-trial wait, 1 s window).
+            Frames.RunSeconds(0.5);
+            Assert.True(Ui.Click(response.button.gameObject));
+            // Trial 2: no tap; the 1.2 s response time runs out.
+            Frames.RunSeconds(1.6);
+            // Trial 3: tap again.
+            Frames.RunSeconds(0.4);
+            Assert.True(Ui.Click(response.button.gameObject));
+
+            Assert.True(Frames.RunUntil(() => done, 5), string.Join("\n", Frames.Exceptions));
+            Assert.Empty(Frames.Exceptions);
+
+            var totals = (GoNoGoSimpleRTTaskAccumulatorOutput)task.TaskAccumulator.Output();
+            Assert.Equal(3, totals.TotalCollectibleTrials);
+            Assert.Equal(2, totals.TotalCorrectCollectibles);
+            Assert.Equal(1, totals.TotalIncorrectCollectibles);
+
+            var log = Directory.GetFiles(dataDir, "*.json", SearchOption.AllDirectories)
+                .Single(f => f.Contains("BasicRTTrial"));
+            var results = JsonReader.Parse(File.ReadAllText(log))["Data"].AsJsonArray
+                .Where(e => e["CollectibleResponse"].IsJsonObject)
+                .Select(e => e["CollectibleResponse"]["ResponseEvaluationResult"].AsString).ToList();
+            Assert.Equal(new[] { "Correct", "Late", "Correct" }, results);
+        }
+    }
+}

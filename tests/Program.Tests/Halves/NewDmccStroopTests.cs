@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using JALVOTIA;
+using JALVOTIA.Core;
+using LightJson;
+using LightJson.Serialization;
+using NewDmccStroop;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests.Halves
+{
+    /// <summary>
+    /// The NewDmccStroop battery from data/StandardBatteries, run through BatteryManager on the
+    /// start scene and answered by clicking the colour buttons.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class NewDmccStroopTests
+    {
+        /// <summary>
+        /// What the Stroop scene holds under its panel: the Stroop view elements and the bundled
+        /// trial script and colour set.
+        /// </summary>
+        private static void AddStroopElements()
+        {
+            var panel = UnityEngine.Object.FindObjectOfType<NewDmccStroopTaskModePanel>(true);
+            var controllerElements = new GameObject("StroopElements").AddComponent<DmccStroopTaskControllerViewElements>();
+            controllerElements.transform.SetParent(panel.transform, false);
+            var taskElements = new GameObject("StroopTask").AddComponent<DmccStroopTaskViewElements>();
+            taskElements.transform.SetParent(controllerElements.transform, false);
+            taskElements.StimulusViewElements = new GameObject("StroopStimulus").AddComponent<DmccStroopStimulusViewElements>();
+            taskElements.StimulusViewElements.transform.SetParent(taskElements.transform, false);
+            taskElements.ResponseViewElements = new GameObject("StroopResponse").AddComponent<DmccStroopResponseViewElements>();
+            taskElements.ResponseViewElements.transform.SetParent(taskElements.transform, false);
+            controllerElements.TaskElements = taskElements;
+            controllerElements.datasetSourceAssetSet.taskDataDirectory = "DmccStroop";
+            controllerElements.datasetSourceAssetSet.textAssets = new DatasetSourceAssetSet.KeyedTextAssets
+            {
+                { "default", Resources.Load<TextAsset>("DmccStroop/default") }
+            };
+            typeof(CoreTaskModePanel).GetField("ControllerViewElements", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(panel, controllerElements);
+        }
+
+        private static List<JsonObject> LogEntries()
+        {
+            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
+                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
+                .Where(x => x != null && x["Data"].IsJsonArray)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .ToList();
+        }
+
+        [Fact]
+        public void StroopBatteryRunsPracticeRemedialAndAssessmentAndLogsEachAnswer()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "stroop-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
+            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewDmccStroop.json"),
+                Path.Combine(data, "StandardBatteries", "NewDmccStroop.json"));
+
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            AddStroopElements();
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewDmccStroop"), scene.MenuManager, null);
+
+            // The first button ("red") is clicked, except that the third and fourth answers are
+            // given by the keys of red and blue, and the fifth trial is left to time out.
+            var answers = new List<string>();
+            for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
+            {
+                scene.Settle(2);
+                DmccStroopResponseButton button = Engine.GameObjects
+                    .Where(x => x.name == "Response1" && x.activeInHierarchy)
+                    .Select(x => x.GetComponent<DmccStroopResponseButton>())
+                    .FirstOrDefault(x => x != null && x.Button.interactable);
+                if (button != null)
+                {
+                    switch (answers.Count)
+                    {
+                        case 2: answers.Add("red"); Input.QueueKey(KeyCode.D); break;
+                        case 3: answers.Add("blue"); Input.QueueKey(KeyCode.F); break;
+                        case 4: answers.Add("No response"); Engine.RunFor(6); break;
+                        default: answers.Add("red"); Input.QueueClick(button.Button.gameObject); break;
+                    }
+                    continue;
+                }
+                GameObject next = Engine.GameObjects.FirstOrDefault(x => (x.name == "Continue" || x.name == "continueButton") && x.activeInHierarchy);
+                if (next != null) Input.QueueClick(next);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted);
+
+            List<JsonObject> entries = LogEntries();
+            List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();
+            // Practice has trials 0 and 1; the second is wrong, so remedial runs them again,
+            // then the assessment runs all four.
+            Assert.Equal(8, trialEntries.Count);
+            Assert.Equal(new[] { 1, 1, 1, 2, 2, 2, 3, 4 }, trialEntries.Select(x => x["TrialN"].AsInteger).OrderBy(x => x));
+            Assert.Equal(answers.OrderBy(x => x), trialEntries.Select(x => x["Response"].AsString).OrderBy(x => x));
+            foreach (JsonObject entry in trialEntries)
+            {
+                Assert.Equal(entry["Response"].AsString == entry["CorrectResponse"].AsString, entry["IsCorrect"].AsBoolean);
+            }
+            Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
+
+            List<JsonObject> summaries = entries.Where(x => x["Name"].AsString == "NewDmccStroop" && x["Data"].IsJsonObject)
+                .Select(x => x["Data"].AsJsonObject).ToList();
+            Assert.Equal(3, summaries.Count);
+            Assert.Equal(8, summaries.Sum(x => x["TotalTrials"].AsInteger));
+            Assert.Equal(trialEntries.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
+            Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
+            Directory.Delete(data, true);
+        }
+    }
+}

@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using JALVOTIA;
+using JALVOTIA.Core;
+using LightJson;
+using LightJson.Serialization;
+using NewMuriMulti;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests.Halves
+{
+    /// <summary>
+    /// The NewMuriMulti battery from data/StandardBatteries, run through BatteryManager on the
+    /// start scene and answered by clicking the first answer button.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class NewMuriMultiTests
+    {
+        /// <summary>
+        /// What the multi task's scene holds under its panel: its view elements, answer buttons
+        /// with an icon and a label, one stimulus set and the bundled trial file.
+        /// </summary>
+        private static void AddMultiElements()
+        {
+            var panel = UnityEngine.Object.FindObjectOfType<NewMuriMultiTaskModePanel>(true);
+            var controllerElements = new GameObject("MultiElements").AddComponent<MuriMultiTaskControllerViewElements>();
+            controllerElements.transform.SetParent(panel.transform, false);
+            var taskElements = new GameObject("MultiTask").AddComponent<MuriMultiTaskViewElements>();
+            taskElements.transform.SetParent(controllerElements.transform, false);
+            var stimulus = new GameObject("MultiStimulus").AddComponent<MuriMultiStimulusViewElements>();
+            stimulus.transform.SetParent(taskElements.transform, false);
+            var response = new GameObject("MultiResponse").AddComponent<MuriMultiResponseViewElements>();
+            response.transform.SetParent(taskElements.transform, false);
+            foreach (MuriMultiResponseButton answer in response.ResponseButtons)
+            {
+                answer.transform.SetParent(response.transform, false);
+                foreach (Button button in new[] { answer.Button, answer.BottomButton })
+                {
+                    var icon = new GameObject("Icon");
+                    icon.transform.SetParent(button.transform, false);
+                    icon.AddComponent<Image>();
+                    var text = new GameObject("Text");
+                    text.transform.SetParent(button.transform, false);
+                    text.AddComponent<TextMeshProUGUI>();
+                }
+            }
+            taskElements.StimulusViewElements = stimulus;
+            taskElements.ResponseViewElements = response;
+            controllerElements.TaskElements = taskElements;
+            controllerElements.stimulusSets.Add(ScriptableObject.CreateInstance<MuriMultiStimulusSet>());
+            controllerElements.datasetSourceAssetSet.taskDataDirectory = "MuriMulti";
+            controllerElements.datasetSourceAssetSet.textAssets = new DatasetSourceAssetSet.KeyedTextAssets
+            {
+                { "default", Resources.Load<TextAsset>("MuriMulti/default") }
+            };
+            typeof(CoreTaskModePanel).GetField("ControllerViewElements", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(panel, controllerElements);
+        }
+
+        private static List<JsonObject> LogEntries()
+        {
+            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
+                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
+                .Where(x => x != null && x["Data"].IsJsonArray)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .ToList();
+        }
+
+        [Fact]
+        public void MultiBatteryRunsPracticeAndAssessmentAndLogsEachAnswer()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "multi-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
+            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewMuriMulti.json"),
+                Path.Combine(data, "StandardBatteries", "NewMuriMulti.json"));
+
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            AddMultiElements();
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewMuriMulti"), scene.MenuManager, null);
+
+            for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
+            {
+                scene.Settle(2);
+                // A tutorial screen comes first; the answer buttons stand in the scene under it.
+                GameObject next = Engine.GameObjects.FirstOrDefault(x => (x.name == "Continue" || x.name == "continueButton") && x.activeInHierarchy);
+                if (next != null)
+                {
+                    Input.QueueClick(next);
+                    continue;
+                }
+                Button answer = Engine.GameObjects
+                    .Where(x => x.name == "Answer1" && x.activeInHierarchy)
+                    .Select(x => x.GetComponent<MuriMultiResponseButton>().Button)
+                    .FirstOrDefault(x => x.gameObject.activeInHierarchy && x.enabled);
+                if (answer != null) Input.QueueClick(answer.gameObject);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted);
+
+            List<JsonObject> trialEntries = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            // One practice trial (trial 0), then the four assessment trials; answer 1 is right
+            // for trials 0 and 2.
+            Assert.Equal(5, trialEntries.Count);
+            Assert.All(trialEntries, x => Assert.Equal(1, x["Response"].AsInteger));
+            Assert.Equal(3, trialEntries.Count(x => x["IsCorrect"].AsBoolean));
+            Assert.DoesNotContain(trialEntries, x => x["TimedOut"].AsBoolean);
+
+            List<JsonObject> summaries = LogEntries().Where(x => x["Name"].AsString == "NewMuriMulti" && x["Data"].IsJsonObject)
+                .Select(x => x["Data"].AsJsonObject).ToList();
+            Assert.Equal(2, summaries.Count);
+            Assert.Equal(5, summaries.Sum(x => x["TotalTrials"].AsInteger));
+            Assert.Equal(3, summaries.Sum(x => x["NumCorrect"].AsInteger));
+            Directory.Delete(data, true);
+        }
+    }
+}

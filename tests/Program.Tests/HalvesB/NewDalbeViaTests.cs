@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using JALVOTIA.Core;
+using LightJson;
+using LightJson.Serialization;
+using NewDalbeVia;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests.HalvesB
+{
+    /// <summary>
+    /// The NewDalbeVia (arrow flanker) battery from data/StandardBatteries, run through
+    /// BatteryManager on the start scene and answered by clicking its two buttons.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class NewDalbeViaTests
+    {
+        /// <summary>
+        /// The panel's controller view elements as a scene holds them for this task: its stimulus
+        /// set and trial file come from Resources/Scene/DalbeViaTaskControllerViewElements.json.
+        /// </summary>
+        private static void AddTaskViewElements()
+        {
+            NewDalbeViaTaskModePanel panel = Engine.GameObjects.Select(x => x.GetComponent<NewDalbeViaTaskModePanel>()).First(x => x != null);
+            var elementsObject = new GameObject("DalbeViaTaskControllerViewElements");
+            elementsObject.transform.SetParent(panel.transform, false);
+            var elements = elementsObject.AddComponent<DalbeViaTaskControllerViewElements>();
+            typeof(CoreTaskModePanel).GetField("ControllerViewElements", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, elements);
+        }
+
+        private static GameObject Active(string name) =>
+            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
+
+        private static Button ActiveButton(string name) =>
+            Engine.GameObjects.Where(x => x.name == name && x.activeInHierarchy)
+                .Select(x => x.GetComponent<Button>())
+                .FirstOrDefault(x => x != null && x.interactable);
+
+        private static List<JsonObject> LogEntries()
+        {
+            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
+                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
+                .Where(x => x != null && x["Data"].IsJsonArray)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .ToList();
+        }
+
+        [Fact]
+        public void FlankerBatteryScoresTheMiddleArrowAndLogsEachTrial()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "dalbevia-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
+            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewDalbeVia.json"),
+                Path.Combine(data, "StandardBatteries", "NewDalbeVia.json"));
+
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            AddTaskViewElements();
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewDalbeVia"), scene.MenuManager, null);
+
+            // The button the middle arrow points to, except the first trial (answered wrongly) and
+            // the fourth (left to time out).
+            int trials = 0;
+            var stimuli = new List<string>();
+            for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
+            {
+                scene.Settle(2);
+                Button choiceA = ActiveButton("ChoiceA");
+                GameObject stimulus = Active("StimulusText");
+                if (choiceA != null && stimulus != null)
+                {
+                    trials++;
+                    string row = stimulus.GetComponent<TMP_Text>().text;
+                    stimuli.Add(row);
+                    bool left = row[row.Length / 2] == '<';
+                    if (trials == 4) { Engine.RunFor(6); continue; }
+                    Input.QueueClick((left ^ trials == 1 ? choiceA : ActiveButton("ChoiceB")).gameObject);
+                    continue;
+                }
+                GameObject next = new[] { "Continue", "continueButton" }.Select(Active).FirstOrDefault(x => x != null);
+                if (next != null) Input.QueueClick(next);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted);
+
+            // Practice (trials 4 and 5 of the file) then the assessment (trials 0-3).
+            List<JsonObject> trialEntries = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            Assert.Equal(6, trialEntries.Count);
+            Assert.Equal(new[] { "<<<<<", "<<><<", "<<<<<", ">>>>>", ">><>>", "<<><<" }, stimuli);
+            Assert.Equal(new[] { 5, 6, 1, 2, 3, 4 }, trialEntries.OrderBy(x => x["ResponseStartTime"].AsNumber).Select(x => x["TrialN"].AsInteger));
+            foreach (JsonObject entry in trialEntries)
+            {
+                bool timedOut = entry["TimedOut"].AsBoolean;
+                Assert.Equal(timedOut, entry["Response"].AsInteger == 0);
+                Assert.Equal(!timedOut && entry["Response"].AsInteger == entry["CorrectResponse"].AsInteger, entry["IsCorrect"].AsBoolean);
+            }
+            Assert.Equal(4, trialEntries.Count(x => x["IsCorrect"].AsBoolean));
+            Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
+
+            // One summary a block in the battery log.
+            List<JsonObject> summaries = LogEntries().Where(x => x["Name"].AsString == "NewDalbeVia" && x["Data"].IsJsonObject)
+                .Select(x => x["Data"].AsJsonObject).ToList();
+            Assert.Equal(2, summaries.Count);
+            Assert.Equal(6, summaries.Sum(x => x["TotalTrials"].AsInteger));
+            Assert.Equal(4, summaries.Sum(x => x["NumCorrect"].AsInteger));
+            Assert.Equal(1, summaries.Sum(x => x["NumIncorrect"].AsInteger));
+            Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
+            Directory.Delete(data, true);
+        }
+    }
+}
