@@ -6,7 +6,7 @@ using Algorithm.ItemSelector;
 using JALVOTIA.Core;
 using JALVOTIA;
 
-namespace LanneVo
+namespace NewLanneVo
 {
     public class LanneVoAssessmentTaskBuilder : LanneVoBaseTaskBuilder
     {

@@ -4,7 +4,7 @@ using TaskPattern;
 using JALVOTIA.Core;
 using IData;
 
-namespace LanneVo
+namespace NewLanneVo
 {
     /// <summary>
     /// Shared wiring for LanneVo phases; subclasses choose the dataset, task and tutorial pieces.

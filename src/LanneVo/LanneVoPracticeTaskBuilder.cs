@@ -5,7 +5,7 @@ using TaskPattern;
 using JALVOTIA.Core;
 using JALVOTIA;
 
-namespace LanneVo
+namespace NewLanneVo
 {
     public class LanneVoPracticeTaskBuilder : LanneVoAssessmentTaskBuilder
     {

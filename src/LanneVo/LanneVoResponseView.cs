@@ -15,7 +15,7 @@ using System;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = RALNOFEN.Debug.Debug;
+using Debug = RALNOFEN.Debugging.Debug;
 using DebugC = UnityEngine.Debug;
 using RALNOFEN.Unity.Layout;
 using JALVOTIA;
@@ -23,7 +23,7 @@ using RALNOFEN.Utility;
 using static RALNOFEN.Fluent.FacadeLayoutProvider;
 using JALVOTIA.Core;
 
-namespace LanneVo
+namespace NewLanneVo
 {
 	//! WARNING: You must rename these class names to fit within your namespace
 	public class LanneVoResponseView: GeneralTaskResponseView,ITaskTrialFeedback,ILanneVoResponderSource

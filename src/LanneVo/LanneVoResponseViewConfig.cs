@@ -1,7 +1,7 @@
 using TaskPattern;
 using UnityEngine;
 
-namespace LanneVo
+namespace NewLanneVo
 {
 	//! WARNING: You must rename these class names to fit within your namespace
 	public class LanneVoResponseViewConfig: ITaskViewConfig, ITaskResponseViewKeyboardInputConfig

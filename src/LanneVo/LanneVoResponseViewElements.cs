@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-namespace LanneVo
+namespace NewLanneVo
 {
 	//! WARNING: You must rename these class names to fit within your namespace
 	public class LanneVoResponseViewElements: CoreResponseViewElements

@@ -1,7 +1,7 @@
 using KDictionary;
 using UnityEngine;
 
-namespace LanneVo
+namespace NewLanneVo
 {
 	[CreateAssetMenu(fileName = "LanneVo", menuName = "Assessment Assets/MURI/LanneVo Stimulus Set", order = 1)]
 	public class LanneVoStimulusSet: ScriptableObject

@@ -15,10 +15,10 @@ using System;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = RALNOFEN.Debug.Debug;
+using Debug = RALNOFEN.Debugging.Debug;
 
 
-namespace LanneVo
+namespace NewLanneVo
 {
 	//! WARNING: You must rename these class names to fit within your namespace
 	public class LanneVoStimulusView: GeneralTaskView,ITaskTrialFeedback

@@ -2,7 +2,7 @@ using JALVOTIA.Core;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace LanneVo
+namespace NewLanneVo
 {
 	//! WARNING: You must rename these class names to fit within your namespace
 	public class LanneVoStimulusViewElements: CoreStimulusViewElements

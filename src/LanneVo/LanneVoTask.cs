@@ -14,10 +14,10 @@
 
 using TaskPattern;
 using UnityEngine;
-using Debug = RALNOFEN.Debug.Debug;
+using Debug = RALNOFEN.Debugging.Debug;
 using DebugC = UnityEngine.Debug;
 
-namespace LanneVo
+namespace NewLanneVo
 {
 	//! WARNING: You must rename these class names to fit within your namespace
 	public class LanneVoTask: JALVOTIA.Core.CoreTask

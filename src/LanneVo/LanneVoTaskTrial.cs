@@ -3,7 +3,7 @@ using Algorithm.TrialRules;
 using JALVOTIA;
 using JALVOTIA.Core;
 
-namespace LanneVo
+namespace NewLanneVo
 {
 	//! WARNING: You must rename these class names to fit within your namespace
 	public class LanneVoTaskTrial: SquaredTaskTrial

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using JALVOTIA;
 using TaskPattern;
 
-namespace LanneVo
+namespace NewLanneVo
 {
 	//! WARNING: You must rename these class names to fit within your namespace
 	public class LanneVoTaskTrialResult: GeneralTaskTrialResult

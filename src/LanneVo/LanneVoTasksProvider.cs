@@ -5,7 +5,7 @@ using TaskPattern;
 using JALVOTIA.Core;
 using CoreTP;
 
-namespace LanneVo
+namespace NewLanneVo
 {
     public class LanneVoTasksProvider : CoreTasksProvider
     {

@@ -1,6 +1,6 @@
 using TaskPattern;
 
-namespace LanneVo
+namespace NewLanneVo
 {
 	//! WARNING: You must rename these class names to fit within your namespace
 	public class LanneVoTimingConfig : GeneralTaskTimingConfig

@@ -98,7 +98,7 @@ namespace Program.Tests.EFMat
             Assert.Empty(Engine.Exceptions);
 
             List<JsonObject> trials = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
-            foreach (var f in Directory.GetFiles(LogManager.UserLogDirectory, "*", SearchOption.AllDirectories)) Console.Error.WriteLine("FILE " + f + " " + File.ReadAllText(f).Substring(0, Math.Min(1500, File.ReadAllText(f).Length)));
+            foreach (var f in Directory.GetFiles(LogManager.UserLogDirectory, "*", SearchOption.AllDirectories)) if (f.Contains("Battery_")) Console.Error.WriteLine("FILE " + File.ReadAllText(f));
             // The assessment's fixed trials point left twice and right twice.
             Assert.True(trials.Count >= 4);
             Assert.All(trials, row => Assert.Equal(row["Target"].AsString == "Left", row["IsCorrect"].AsBoolean));

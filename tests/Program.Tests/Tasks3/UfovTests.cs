@@ -109,13 +109,18 @@ namespace Program.Tests.Tasks3
             return data;
         }
 
-        /// <summary>Every entry of the logged-in user's log files.</summary>
+        /// <summary>
+        /// Every entry of the logged-in user's log files, the files in the order they were begun
+        /// (by their first entry's time).
+        /// </summary>
         public static List<JsonObject> LogEntries()
         {
             return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
                 .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
                 .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .Select(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject).ToList())
+                .OrderBy(x => x.Count > 0 && x[0]["Time"].IsNumber ? x[0]["Time"].AsNumber : 0)
+                .SelectMany(x => x)
                 .ToList();
         }
     }
