@@ -52,11 +52,11 @@ public class MatchToSampleTaskModePanel : MuriTaskModePanel
 			enableRemedial = StageInfo.EnableRemedial,
 			enableNewTutorial = StageInfo.TutorialMode,
 			TimingConfig = new MatchToSampleTimingConfig {
-				itiDuration = StageInfo.ITIDuration,
-				stimDisplayTime = StageInfo.StimulusDisplayTime,
-				delayDuration = StageInfo.DelayDuration,
-				responseTimeOutTime = StageInfo.ResponseTimeOutTime,
-				feedbackDuration = StageInfo.FeedbackDuration,
+				itiDuration = (float)StageInfo.ITIDuration,
+				stimDisplayTime = (float)StageInfo.StimulusDisplayTime,
+				delayDuration = (float)StageInfo.DelayDuration,
+				responseTimeOutTime = (float)StageInfo.ResponseTimeOutTime,
+				feedbackDuration = (float)StageInfo.FeedbackDuration,
 				fixedStimDuration = StageInfo.FixedStimDuration
 			},
 			feedbackSettings = StageInfo.FeedbackSettings,
@@ -80,7 +80,7 @@ public class MatchToSampleTaskModePanel : MuriTaskModePanel
 			ResponseOptions = StageInfo.ResponseOption,
 			disableResponseDuringStim = StageInfo.DisableResponseDuringStim,
 			terminateAfterNTrials = StageInfo.TerminateAfterNTrials,
-			MasterVolume = StageInfo.MasterVolume
+			MasterVolume = (float)StageInfo.MasterVolume
 		};
 	}
 

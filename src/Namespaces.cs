@@ -261,3 +261,13 @@ namespace CoreSimpleStimulusResponse { }
 namespace EFTaskData { }
 namespace Algorithm.SelectorTrigger { }
 namespace Algorithm.CountdownTimer { }
+namespace NewMuri.Tasks.NewMetaAudit { }
+namespace NewMuri.Tasks.NewDMCC { }
+namespace NewMuri.Tasks.NewDmccSternberg { }
+namespace NewMuri.Tasks.NewDmccMultiTask { }
+namespace NewMuri.Tasks.NewDmccCuedTaskSwitching { }
+namespace NewMuri.Utils.Grader { }
+namespace EFTask { }
+namespace IData { }
+namespace CoreRuntime { }
+namespace Algorithm.TrialRules { }

@@ -46,10 +46,11 @@ namespace CoreStyle
     [System.Serializable]
     public struct ComponentInfo
     {
-        public ICoreStyledRef styleRef;
+        // The refs are live objects: like Unity, JSON keeps only their ids and names.
+        [System.NonSerialized] public ICoreStyledRef styleRef;
         public string styleRefId;
 
-        public ICoreStylePrefabRef prefabRef;
+        [System.NonSerialized] public ICoreStylePrefabRef prefabRef;
         public string prefabRefId;
         public string prefabName;
     }

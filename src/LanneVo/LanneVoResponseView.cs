@@ -37,6 +37,29 @@ namespace NewLanneVo
 		{
 			get { return Config as LanneVoResponseViewConfig; }
 		}
+
+		private NewGeneralTaskResponseKeyboardInput _keyboardInput;
+
+		/// <summary>
+		/// The stage's keys as the key input object the listeners below drive, made once from the
+		/// keyboard config. Its own object stays inactive: only the listener object it adds polls.
+		/// </summary>
+		private NewGeneralTaskResponseKeyboardInput KeyboardInput
+		{
+			get
+			{
+				if (_keyboardInput == null)
+				{
+					var keyboardObject = new GameObject("LanneVoKeyboardInput");
+					keyboardObject.SetActive(false);
+					_keyboardInput = keyboardObject.AddComponent<NewGeneralTaskResponseKeyboardInput>();
+				}
+				GeneralTaskResponseKeyboardInputConfig keyboard = _config?.keyboardInputConfig;
+				_keyboardInput.keysEnabled = keyboard != null && keyboard.keyboardInputsEnabled;
+				_keyboardInput.keyString = keyboard == null ? "" : string.Join(", ", GeneralResponseKeyboardUtils.ParseToKeyCodeList(keyboard.keyListString));
+				return _keyboardInput;
+			}
+		}
 		
 
 		protected override bool DoPresent()
@@ -82,7 +105,7 @@ namespace NewLanneVo
 		{	
 			RemoveKeyboardListeners();
 		
-			NewGeneralTaskResponseKeyboardInput NKey = _config?.keyboardInputConfig?.keyboardInputObject;
+			NewGeneralTaskResponseKeyboardInput NKey = KeyboardInput;
 
 			if (NKey.keysEnabled)
 			{
@@ -115,7 +138,7 @@ namespace NewLanneVo
 
 		protected override void RemoveKeyboardListeners()
 		{
-			NewGeneralTaskResponseKeyboardInput NKey = _config?.keyboardInputConfig.keyboardInputObject;
+			NewGeneralTaskResponseKeyboardInput NKey = KeyboardInput;
 			if (NKey.keysEnabled)
 			{
 				if (NKey.onKeyDownEvents != null)
@@ -132,9 +155,9 @@ namespace NewLanneVo
 		{
 			_elements.itemA.container.gameObject.SetActive(show);
 			_elements.itemB.container.gameObject.SetActive(show);
-			if (GameObject.Find(_config?.keyboardInputConfig?.keyboardInputObject.keyListenerObjectName))
+			if (GameObject.Find(KeyboardInput.keyListenerObjectName))
 			{
-				GameObject.Find(_config?.keyboardInputConfig?.keyboardInputObject.keyListenerObjectName).
+				GameObject.Find(KeyboardInput.keyListenerObjectName).
 					GetComponent<NewGeneralTaskResponseKeyboardInput>().keyListenerEnabled = show;
 			}	
 		}

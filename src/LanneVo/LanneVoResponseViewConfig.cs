@@ -11,7 +11,7 @@ namespace NewLanneVo
 		/// </summary>
 		public LanneVoItemConfig itemConfig;
 		public LanneVoTimingConfig timingConfig;
-		public JALVOTIA.Core.NewGeneralTaskResponseKeyboardInputConfig keyboardInputConfig;
+		public JALVOTIA.Core.GeneralTaskResponseKeyboardInputConfig keyboardInputConfig;
 
 	}
 }

@@ -6,6 +6,8 @@ using JALVOTIA;
 using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
+using NewMuri;
+using SquaredCompressedConfig = NewMuri.SquaredCompressedConfig;
 
 namespace NewLanneVo
 {
@@ -24,6 +26,13 @@ namespace NewLanneVo
         public bool enableTutorial;
         public bool enablePractice;
         public bool enableRemedial;
+        public bool enableAssessment = true;
+        public bool enableNewTutorial;
+        public MuriFeedbackSettings feedbackSettings;
+        public double enabledResponseButtonOpacity = 1.0;
+        public double disabledResponseButtonOpacity = 0.25;
+        // Practice fails when its errors reach this count (the stage's PracticeErrorsForRemedial).
+        public int practiceErrosForRemedial = 1;
 		public string datasetId;
 		public string trialJsonFile;
 		public string fixedTrials;
@@ -43,7 +52,7 @@ namespace NewLanneVo
 		/// <summary>
 		/// The same instance goes to every trial and response view, so changes reach all of them.
 		/// </summary>
-		public NewGeneralTaskResponseKeyboardInputConfig KeyboardConfig { get; set; }
+		public GeneralTaskResponseKeyboardInputConfig KeyboardConfig { get; set; }
 		public SquaredCompressedConfig CompressedConfig { get; set; }
 	}
 }

@@ -2,6 +2,7 @@ using Algorithm.ItemSelector;
 using Algorithm.TrialRules;
 using JALVOTIA;
 using JALVOTIA.Core;
+using SquaredTaskTrial = NewMuri.SquaredTaskTrial;
 
 namespace NewLanneVo
 {
@@ -11,6 +12,6 @@ namespace NewLanneVo
 		/// <summary>
 		/// Set in NextTrial to the task's KeyboardConfig before each trial runs.
 		/// </summary>
-		public NewGeneralTaskResponseKeyboardInputConfig keyboardInputConfig;
+		public GeneralTaskResponseKeyboardInputConfig keyboardInputConfig;
 	}
 }

@@ -8,6 +8,10 @@ namespace NewLanneVo
 		/// <summary>
 		/// The task casts TimingConfig to this type; any other type gives null timing.
 		/// </summary>
-		public float itiDuration;
+		public double itiDuration;
+		public double responseTimeoutTime;
+		public double feedbackDuration;
+		// The hub sets its trial timeout here, in seconds as its stage gives them.
+		public new double trialTimeoutTime;
 	}
 }

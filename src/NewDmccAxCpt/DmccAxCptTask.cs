@@ -73,8 +73,8 @@ namespace NewDmccAxCpt {
     protected override ITaskTrialFeedbackProperties CreateTrialFeedbackProperties(ITaskTrialOutput trialOutput, ITaskTrialResult trialResult) {
       var result = trialResult as DmccAxCptTaskTrialResult;
       return new DmccAxCptFeedbackProperties() {
-        isProbeResponseCorrect = result.isFirstResponseCorrect,
-        isCueResponseCorrect = result.isSeceondResponseCorrect,
+        isProbeResponseCorrect = result.isSeceondResponseCorrect,
+        isCueResponseCorrect = result.isFirstResponseCorrect,
         isTimeout = result.timedOut,
         timingConfig = _taskConfig.TimingConfig as DmccAxCptTimingConfig,
       };

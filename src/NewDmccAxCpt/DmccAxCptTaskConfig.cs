@@ -5,7 +5,7 @@ using NewMuri;
 using JALVOTIA.Core;
 
 namespace NewDmccAxCpt {
-  public class DmccAxCptTaskConfig : CoreTaskConfig, ITaskTimingConfigSource, ICoreTaskLoggingMetaSource {
+  public class DmccAxCptTaskConfig : CoreTaskConfig, ITaskConfig, ITaskTimingConfigSource, ICoreTaskLoggingMetaSource {
 		public string datasetId;
 		public string trialJsonFile;
 		public DmccAxCptDataSource dataSource;

@@ -38,7 +38,7 @@ namespace NewDmccAxCpt {
       _mwElement.SetElements(viewElements);
       _mwElement.SetConfig(new MindWanderingElementConfig() {
         jsonConfig = _config.TrialElementConfigs[0],
-        keyboardInputConfig = keyboardInputConfig
+        keyboardInputConfig = new NewGeneralTaskResponseKeyboardInputConfig { keyLabelsEnabled = keyboardInputConfig != null && keyboardInputConfig.keyLabelsEnabled }
       });
       _mwElement.SetEventHandler(MindWanderingDone);
       _mwElement.Present();

@@ -62,11 +62,12 @@ namespace Program.Tests.EFMat
                 .ToList();
         }
 
-        [Fact]
-        public void FlankerBatteryRunsToItsEndAndScoresEachAnswer()
+        /// <summary>
+        /// Starts the EFMatFlanker battery for a new user on the start scene.
+        /// </summary>
+        private static (StartScene, EFMatFlankerResponseViewElements) StartBattery(string data)
         {
             Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "efmat-flanker-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
             File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "EFMatFlanker.json"),
                 Path.Combine(data, "StandardBatteries", "EFMatFlanker.json"));
@@ -79,6 +80,14 @@ namespace Program.Tests.EFMat
             if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
             PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("EFMatFlanker"), scene.MenuManager, null);
+            return (scene, response);
+        }
+
+        [Fact]
+        public void FlankerBatteryRunsToItsEndAndScoresEachAnswer()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "efmat-flanker-" + Guid.NewGuid().ToString("N"));
+            var (scene, response) = StartBattery(data);
 
             // The scene's elements all stand active; a button answers only while its view listens,
             // so each round clicks the left response and every continue button.
@@ -97,12 +106,44 @@ namespace Program.Tests.EFMat
             Assert.True(BatteryManager.LastRunCompleted);
             Assert.Empty(Engine.Exceptions);
 
-            List<JsonObject> trials = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
-            foreach (var f in Directory.GetFiles(LogManager.UserLogDirectory, "*", SearchOption.AllDirectories)) if (f.Contains("Battery_")) Console.Error.WriteLine("FILE " + File.ReadAllText(f));
-            // The assessment's fixed trials point left twice and right twice.
-            Assert.True(trials.Count >= 4);
-            Assert.All(trials, row => Assert.Equal(row["Target"].AsString == "Left", row["IsCorrect"].AsBoolean));
-            Assert.Contains(trials, row => !row["IsCorrect"].AsBoolean);
+            List<JsonObject> entries = LogEntries();
+            List<JsonObject> trials = entries.Where(x => x["Event"].AsString == "Trial").ToList();
+            // Always answering left fails practice, so practice and remedial (eight trials each)
+            // and the assessment's four fixed trials run.
+            Assert.Equal(20, trials.Count);
+            Assert.All(trials, row =>
+            {
+                Assert.Equal("Left", row["Response"].AsString);
+                Assert.Equal(row["Target"].AsString == "Left", row["IsCorrect"].AsBoolean);
+            });
+
+            // One summary a block in the battery log; the last is the assessment's.
+            List<JsonObject> summaries = entries.Where(x => x["Name"].AsString == "Flanker").Select(x => x["Data"].AsJsonObject).ToList();
+            Assert.Equal(new[] { 8, 8, 4 }, summaries.Select(x => x["TotalTrials"].AsInteger));
+            Assert.Equal(trials.Count(x => x["IsCorrect"].AsBoolean),
+                summaries.Sum(x => x["CongruentHits"].AsInteger + x["IncongruentHits"].AsInteger));
+            Directory.Delete(data, true);
+        }
+
+        [Fact]
+        public void QuitDuringTheTaskAbortsTheBattery()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "efmat-flanker-" + Guid.NewGuid().ToString("N"));
+            var (scene, response) = StartBattery(data);
+            scene.Settle(2);
+            Assert.True(scene.Click("instructionsPanel/continueButton"));
+            scene.Settle(2);
+
+            Assert.True(scene.Click("btnQuit"));
+            scene.Settle(2);
+            Assert.True(BatteryManager.IsRunning);
+            Assert.True(scene.Click("ModalDialog/confirmButton"));
+            scene.Settle(5);
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.False(BatteryManager.LastRunCompleted);
+            Assert.Empty(Engine.Exceptions);
+            Assert.DoesNotContain(LogEntries(), x => x["Event"].AsString == "Trial" || x["Name"].AsString == "Flanker");
             Directory.Delete(data, true);
         }
     }

@@ -1,81 +1,118 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using EFMat;
 using EFMatCongruency;
 using EFMatRuleSwitch;
 using LightJson;
 using LightJson.Serialization;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests.EFMat
 {
     /// <summary>
-    /// The rule-switch colour practice as its controller builds it: the fixed trials (a red square,
-    /// then a blue circle, matched by colour) answered by clicks, one trial-log row each.
+    /// The EFMatRuleSwitch battery from data/StandardBatteries (colour practice, remedial and
+    /// assessment), run through BatteryManager on the start scene; every trial is answered with
+    /// the left button, the red one.
     /// </summary>
     [Collection("Unity frame loop")]
     public class EFMatRuleSwitchTests
     {
-        [Fact]
-        public void ColorPracticeTrialsAreScoredByColourAndLogged()
+        /// <summary>
+        /// What the rule switch panel's scene holds: the rule switch kinds of the stimulus and
+        /// response elements, the remedial splash and a red/blue stimulus set.
+        /// </summary>
+        private static EFMatRuleSwitchResponseViewElements FillPanel(EFMatRuleSwitchTaskModePanel panel)
         {
-            string dataDir = Frames.Reset();
-
-            var viewElements = new GameObject("EFMatRuleSwitch").AddComponent<EFMatCongruencyTaskControllerViewElements>();
-            // A rule-switch scene holds the rule-switch kinds of the stimulus and response elements.
+            var viewElements = panel.GetComponentInChildren<EFMatCongruencyTaskControllerViewElements>(true);
+            var taskElements = viewElements.taskViewElements;
             var stimulus = new GameObject("RuleSwitchStimulus").AddComponent<EFMatRuleSwitchStimulusViewElements>();
             var response = new GameObject("RuleSwitchResponse").AddComponent<EFMatRuleSwitchResponseViewElements>();
-            viewElements.taskViewElements.stimulusViewElements = stimulus;
-            viewElements.taskViewElements.responseViewElements = response;
-            // The cue label and letter-number texts are TextMeshPro texts in the scene.
-            stimulus.stimViewElements.label = stimulus.stimViewElements.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
-            stimulus.stimViewElements.letterNumStim = new GameObject("letterNumStim").AddComponent<TMPro.TextMeshProUGUI>();
+            var remedialSplash = new GameObject("RemedialSplash").AddComponent<EFMatRemedialSplashViewElements>();
+            stimulus.transform.SetParent(taskElements.transform, false);
+            response.transform.SetParent(taskElements.transform, false);
+            remedialSplash.transform.SetParent(taskElements.transform, false);
+            taskElements.stimulusViewElements = stimulus;
+            taskElements.responseViewElements = response;
+            taskElements.remedialSplashViewElements = remedialSplash;
 
-            var set = ScriptableObject.CreateInstance<global::EFMat.EFMatCongruencyStimulusSet>();
+            var set = ScriptableObject.CreateInstance<EFMatCongruencyStimulusSet>();
             set.key = "default";
             var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
             set.shapesA = new List<Sprite> { sprite };
             set.shapesB = new List<Sprite> { sprite };
             set.colorsA = new List<Color> { Color.red };
             set.colorsB = new List<Color> { Color.blue };
-            viewElements.stimulusSets = new List<global::EFMat.EFMatCongruencyStimulusSet> { set };
+            viewElements.stimulusSets = new List<EFMatCongruencyStimulusSet> { set };
+            return response;
+        }
 
-            var taskConfig = new EFMatRuleSwitchTaskConfig
+        private static List<JsonObject> LogEntries()
+        {
+            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
+                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
+                .Where(x => x != null && x["Data"].IsJsonArray)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .ToList();
+        }
+
+        [Fact]
+        public void RuleSwitchBatteryRunsToItsEndAndScoresByColour()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "efmat-ruleswitch-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
+            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "EFMatRuleSwitch.json"),
+                Path.Combine(data, "StandardBatteries", "EFMatRuleSwitch.json"));
+            UnityEngine.Random.InitState(5);
+
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            var panel = (EFMatRuleSwitchTaskModePanel)scene.MenuManager.GetModePanel("EFMatRuleSwitchTaskModePanel");
+            EFMatRuleSwitchResponseViewElements response = FillPanel(panel);
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("EFMatRuleSwitch"), scene.MenuManager, null);
+
+            // The scene's elements all stand active; a button answers only while its view listens,
+            // so each round clicks the left response and every continue button.
+            for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
             {
-                taskOnlyType = EFMatRuleSwitchTaskConfig.TaskOnlyType.ColorPractice,
-                singlePracticeErrorsForRemedial = 2,
-                TimingConfig = new EFMatRuleSwitchTimingConfig { responseTime = 5f, stimDisplayTime = 2f, feedbackTime = 0.1f, itiTime = 0.1f },
-                panelScale = 1f,
-            };
-
-            bool done = false;
-            new EFMatRuleSwitchController()
-                .Configure(new EFMatRuleSwitchControllerConfig { taskConfig = taskConfig, taskConfg = taskConfig, viewElements = viewElements })
-                .Begin(c => done = true);
-
-            // Red square: colour A (left button); blue circle: colour B (right button).
-            foreach (Button button in new[] { response.responseA.button, response.responseB.button })
-            {
-                // The trial disables the buttons when it presents them and enables them when it asks for the response.
-                Assert.True(Frames.RunUntil(() => !button.enabled, 5));
-                Assert.True(Frames.RunUntil(() => button.enabled, 5));
-                Frames.RunSeconds(0.3); // the participant's reaction time
-                Assert.True(Ui.Click(button.gameObject));
+                scene.Settle(2);
+                Input.QueueClick(response.responseA.button.gameObject);
+                foreach (GameObject next in Engine.GameObjects.Where(x => x.activeInHierarchy &&
+                    new[] { "Continue", "continueButton", "readyButton" }.Contains(x.name)).ToList())
+                {
+                    Input.QueueClick(next);
+                }
             }
-            Assert.True(Frames.RunUntil(() => done, 10));
-            Assert.Empty(Frames.Exceptions);
 
-            string logFile = Directory.GetFiles(dataDir, "EFMatRuleSwitch_*.json", SearchOption.AllDirectories).Single();
-            var rows = JsonReader.Parse(File.ReadAllText(logFile)).AsJsonObject["Data"].AsJsonArray
-                .Select(v => v.AsJsonObject).Where(o => o["Event"].AsString == "Trial").ToList();
-            Assert.Equal(new[] { "Red", "Blue" }, rows.Select(r => r["TargetProp1"].AsString));
-            Assert.All(rows, row =>
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted);
+            Assert.Empty(Engine.Exceptions);
+
+            List<JsonObject> entries = LogEntries();
+            List<JsonObject> trials = entries.Where(x => x["Event"].AsString == "Trial").ToList();
+            // Answering red to blue targets fails practice, so practice and remedial (two trials
+            // each) and the colour assessment's four run.
+            Assert.Equal(8, trials.Count);
+            Assert.All(trials, row =>
             {
                 Assert.Equal("Color", row["ProblemType"].AsString);
-                Assert.True(row["IsCorrect"].AsBoolean);
+                Assert.Equal("Red", row["ResponseProp1"].AsString);
+                Assert.Equal(row["TargetProp1"].AsString == "Red", row["IsCorrect"].AsBoolean);
             });
+
+            // One summary a block in the battery log.
+            List<JsonObject> summaries = entries.Where(x => x["Name"].AsString == "RuleSwitch").Select(x => x["Data"].AsJsonObject).ToList();
+            Assert.Equal(new[] { 2, 2, 4 }, summaries.Select(x => x["TotalTrials"].AsInteger));
+            Assert.Equal(trials.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["ColorHits"].AsInteger));
+            Directory.Delete(data, true);
         }
     }
 }

@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using LightJson;
-using Mot;
 using Start;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests.Tasks3
@@ -22,7 +19,8 @@ namespace Program.Tests.Tasks3
         public void MotBatteryRunsPracticeRemedialAndAssessmentAndLogsEachAnswer()
         {
             string data = TaskBattery.Start("Mot", out StartScene scene);
-            AddBallText();
+            // The ball prefab's "?" label lies below the depth the scene stand-in fills.
+            SceneParts.FillMissing(Engine.FindGameObject("MotBallPrefab", true));
 
             // "Target" on every trial but the first, which is left to time out: with the second
             // practice trial's non-target dot that fails practice, so remedial runs.
@@ -68,18 +66,6 @@ namespace Program.Tests.Tasks3
             Assert.Equal(trialEntries.Count(x => x["ResponseCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
             Directory.Delete(data, true);
-        }
-
-        /// <summary>
-        /// The ball prefab's "?" label, a text object as the scene's prefab holds it (scene JSON
-        /// can't make one for its abstract text field).
-        /// </summary>
-        public static void AddBallText()
-        {
-            var ball = Engine.FindGameObject("MotBallPrefab", true).GetComponent<MotStimulusBallViewElements>();
-            var text = new GameObject("BallText");
-            text.transform.SetParent(ball.transform, false);
-            ball.ballText = text.AddComponent<TextMeshProUGUI>();
         }
     }
 }

@@ -1,0 +1,9 @@
+using TaskPattern;
+
+namespace NewLanneVo
+{
+	public class LanneVoResponderConfig : GeneralTaskResponderConfig
+	{
+		public LanneVoTimingConfig timingConfig;
+	}
+}

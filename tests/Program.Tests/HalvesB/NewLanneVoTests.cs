@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using JALVOTIA.Core;
+using LightJson;
+using LightJson.Serialization;
+using NewLanneVo;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests.HalvesB
+{
+    /// <summary>
+    /// The NewLanneVo (arrow side) battery from data/StandardBatteries, run through BatteryManager
+    /// on the start scene and answered by the way the shown arrow points.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class NewLanneVoTests
+    {
+        /// <summary>
+        /// The panel's view elements as a scene holds them for this task: two arrow places and two
+        /// response buttons; the stimulus set and trial file come from
+        /// Resources/Scene/LanneVoTaskControllerViewElements.json.
+        /// </summary>
+        private static (LanneVoStimulusViewElements, LanneVoResponseViewElements) AddTaskViewElements()
+        {
+            NewLanneVoTaskModePanel panel = Engine.GameObjects.Select(x => x.GetComponent<NewLanneVoTaskModePanel>()).First(x => x != null);
+            var elements = new GameObject("LanneVoTaskControllerViewElements").AddComponent<LanneVoTaskControllerViewElements>();
+            elements.transform.SetParent(panel.transform, false);
+            var stimulus = new GameObject("LanneVoStimulus").AddComponent<LanneVoStimulusViewElements>();
+            var response = new GameObject("LanneVoResponse").AddComponent<LanneVoResponseViewElements>();
+            stimulus.transform.SetParent(elements.TaskElements.transform, false);
+            response.transform.SetParent(elements.TaskElements.transform, false);
+            elements.TaskElements.StimulusViewElements = stimulus;
+            elements.TaskElements.ResponseViewElements = response;
+            typeof(CoreTaskModePanel).GetField("ControllerViewElements", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, elements);
+            return (stimulus, response);
+        }
+
+        private static GameObject Active(string name) =>
+            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
+
+        private static List<JsonObject> LogEntries()
+        {
+            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
+                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
+                .Where(x => x != null && x["Data"].IsJsonArray)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .ToList();
+        }
+
+        [Fact]
+        public void SimonBatteryScoresTheArrowDirectionAndLogsEachTrial()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "lannevo-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
+            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewLanneVo.json"),
+                Path.Combine(data, "StandardBatteries", "NewLanneVo.json"));
+
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            var (stimulus, response) = AddTaskViewElements();
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewLanneVo"), scene.MenuManager, null);
+
+            // The button of the arrow's direction, except the first trial (answered wrongly) and
+            // the fourth (left to time out).
+            int trials = 0;
+            var arrows = new List<string>();
+            for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
+            {
+                scene.Settle(2);
+                if (response.itemA.container.gameObject.activeInHierarchy && stimulus.stimA.container.gameObject.activeInHierarchy)
+                {
+                    trials++;
+                    string arrow = new[] { stimulus.stimA.arrow.sprite.name, stimulus.stimB.arrow.sprite.name }.First(x => x != "LanneVoBlank");
+                    arrows.Add(arrow);
+                    bool left = arrow == "LanneVoArrowLeft";
+                    if (trials == 4) { Engine.RunFor(6); continue; }
+                    Input.QueueClick((left ^ trials == 1 ? response.itemA.button : response.itemB.button).gameObject);
+                    scene.Settle(2);
+                    continue;
+                }
+                GameObject next = new[] { "Continue", "continueButton" }.Select(Active).FirstOrDefault(x => x != null);
+                if (next != null) Input.QueueClick(next);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted);
+
+            // Practice (trials 4 and 5 of the file) then the assessment (trials 0-3).
+            List<JsonObject> trialEntries = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            Assert.Equal(6, trialEntries.Count);
+            Assert.Equal(new[] { "LanneVoArrowLeft", "LanneVoArrowLeft", "LanneVoArrowLeft", "LanneVoArrowRight", "LanneVoArrowRight", "LanneVoArrowLeft" }, arrows);
+            Assert.Equal(new[] { 5, 6, 1, 2, 3, 4 }, trialEntries.OrderBy(x => x["ResponseStartTime"].AsNumber).Select(x => x["TrialN"].AsInteger));
+            foreach (JsonObject entry in trialEntries)
+            {
+                bool timedOut = entry["TimedOut"].AsBoolean;
+                Assert.Equal(timedOut, entry["Response"].AsInteger == 0);
+                Assert.Equal(!timedOut && entry["Response"].AsInteger == entry["CorrectResponse"].AsInteger, entry["IsCorrect"].AsBoolean);
+            }
+            Assert.Equal(4, trialEntries.Count(x => x["IsCorrect"].AsBoolean));
+            Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
+
+            // One summary a block in the battery log.
+            List<JsonObject> summaries = LogEntries().Where(x => x["Name"].AsString == "NewLanneVo" && x["Data"].IsJsonObject)
+                .Select(x => x["Data"].AsJsonObject).ToList();
+            Assert.Equal(2, summaries.Count);
+            Assert.Equal(6, summaries.Sum(x => x["TotalTrials"].AsInteger));
+            Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
+            Directory.Delete(data, true);
+        }
+    }
+}
