@@ -183,7 +183,8 @@ namespace UnityEngine
                     }
                     return existingValue;
                 }
-                Object target = Object.Alive(existing) ? existing : Create(objectType, jo, reader.Path);
+                var wanted = SceneFill.ConcreteFor(SceneFill.NamedType(jo, objectType));
+                Object target = Object.Alive(existing) && wanted.IsInstanceOfType(existing) ? existing : Create(wanted, jo, reader.Path);
                 if (target == null) return existingValue;
                 var prev = t_Owner;
                 t_Owner = (target as GameObject) ?? (target as Component)?.gameObject ?? t_Owner;
@@ -204,6 +205,7 @@ namespace UnityEngine
                     if (t.IsAbstract) return null;
                     var g = new GameObject(name) { m_FillDepth = t_Owner != null ? t_Owner.m_FillDepth + 1 : 0 };
                     if (t_Owner != null) g.transform.SetParent(t_Owner.transform, false);
+                    if (typeof(UI.Selectable).IsAssignableFrom(t)) g.AddComponent<UI.Image>();
                     return t == typeof(Transform) || t == typeof(RectTransform) ? (Object)g.transform : g.AddComponent(t);
                 }
                 if (typeof(ScriptableObject).IsAssignableFrom(t)) return t.IsAbstract ? null : ScriptableObject.CreateInstance(t);

@@ -10,7 +10,7 @@ namespace UnityEngine
     internal static class SceneFill
     {
         /// <summary>How deep new objects are made for null reference fields.</summary>
-        public static int MaxDepth = 3;
+        public static int MaxDepth = 5;
         /// <summary>Types of the stand-ins themselves (their fields are not a scene's to fill).</summary>
         internal static bool IsStandIn(Type t)
         {
@@ -92,12 +92,19 @@ namespace UnityEngine
                     try { json = text == null ? null : Newtonsoft.Json.Linq.JObject.Parse(text); } catch { json = null; }
                     s_SceneJson[target.GetType()] = json;
                 }
-            var name = (json?[field] as Newtonsoft.Json.Linq.JObject)?["$type"]?.ToString();
+            return NamedType(json?[field] as Newtonsoft.Json.Linq.JObject, ft);
+        }
+        /// <summary>The subclass of ft that a scene JSON object names with "$type", else ft.</summary>
+        internal static Type NamedType(Newtonsoft.Json.Linq.JObject jo, Type ft)
+        {
+            var name = jo?["$type"]?.ToString();
             if (name == null) return ft;
             var t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return Type.EmptyTypes; } })
                 .FirstOrDefault(x => (x.FullName == name || x.Name == name) && ft.IsAssignableFrom(x));
             return t ?? ft;
         }
+        /// <summary>What the editor makes for a field of an abstract UI type; other types stay.</summary>
+        internal static Type ConcreteFor(Type ft) => ft.IsAbstract && s_Concrete.TryGetValue(ft.FullName, out var c) ? Type.GetType(c) : ft;
 
         static readonly Dictionary<Type, bool> s_Singleton = new Dictionary<Type, bool>();
         /// <summary>A type that keeps a static reference to an instance of itself stands once in a scene: fields of that type get the existing one.</summary>
@@ -115,7 +122,7 @@ namespace UnityEngine
             }
         }
 
-        static bool IsPlaceholderType(Type t) => t == typeof(Sprite) || t == typeof(Texture2D) || t == typeof(Texture) || t == typeof(AudioClip) || t == typeof(Font) || t == typeof(Material);
+        static bool IsPlaceholderType(Type t) => t == typeof(Sprite) || t == typeof(Texture2D) || t == typeof(Texture) || t == typeof(AudioClip) || t == typeof(Font) || t == typeof(Material) || t == typeof(Audio.AudioMixer);
         internal static Object Placeholder(Type t, string name)
         {
             if (t == typeof(Sprite)) { var s = Sprite.Create(new Texture2D(2, 2) { name = name }, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f)); s.name = name; return s; }
@@ -123,6 +130,7 @@ namespace UnityEngine
             if (t == typeof(AudioClip)) return AudioClip.Create(name, 1, 1, 44100, false);
             if (t == typeof(Font)) return new Font(name);
             if (t == typeof(Material)) return new Material((Shader)null) { name = name };
+            if (t == typeof(Audio.AudioMixer)) return new Audio.AudioMixer { name = name };
             return null;
         }
 
@@ -172,7 +180,7 @@ namespace UnityEngine
                 return so;
             }
             if (owner == null) return null;
-            if (ft.IsAbstract && s_Concrete.TryGetValue(ft.FullName, out var concrete)) ft = Type.GetType(concrete);
+            ft = ConcreteFor(ft);
             bool isGo = ft == typeof(GameObject);
             bool isComp = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
             if (!isGo && !isComp) return null;
