@@ -27,7 +27,7 @@ public class MNReadBootstrapper : GeneralTaskBootstrapper
     protected override TaskPattern.ITaskController CreateController()
     {
         return new MNReadNewTaskController().Configure(
-        new MNRead.MNReadTaskControllerConfig()) as MNReadNewTaskController;
+        new CoreTaskControllerConfig() { ViewElements = controllerViewElements, TaskConfig = CreateTaskConfig() }) as MNReadNewTaskController;
     }
 
     private MNReadNewTaskConfig CreateTaskConfig()

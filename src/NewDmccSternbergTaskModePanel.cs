@@ -36,7 +36,7 @@ public class NewDmccSternbergTaskModePanel : NewMuri.MuriTaskModePanel
                 delay = StageInfo.DelayDuration,
                 probeDuration = StageInfo.ProbeDuration,
                 iti = StageInfo.ITIDuration,
-                trialTimeoutTime = StageInfo.TrialTimeoutTime
+                trialTimeoutTime = (float)StageInfo.TrialTimeoutTime
             },
             enabledResponseButtonOpacity = StageInfo.EnabledResponseButtonOpacity,
             disabledResponseButtonOpacity = StageInfo.DisabledResponseButtonOpacity,
@@ -73,7 +73,7 @@ public class NewDmccSternbergTaskModePanel : NewMuri.MuriTaskModePanel
                 delay = hubInfo.SternbergDelayDuration,
                 probeDuration = hubInfo.SternbergProbeDuration,
                 iti = hubInfo.SternbergITIDuration,
-                trialTimeoutTime = hubInfo.TrialTimeoutTime
+                trialTimeoutTime = (float)hubInfo.TrialTimeoutTime
             },
             fixedTrials = hubInfo.SternbergTrials,
             fixedPracticeTrials = hubInfo.SternbergPracticeTrials,

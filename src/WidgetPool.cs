@@ -1,3 +1,4 @@
+using DorbeDex.Garrerix;
 using UnityEngine;
 
 public class WidgetPool : Singleton<WidgetPool>

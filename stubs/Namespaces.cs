@@ -28,3 +28,4 @@ namespace LTX.Stubs { internal static class NamespaceMarker { } }
 namespace Ashkatchap.Shared { internal static class NamespaceMarker { } }
 namespace Tobii.Research.Unity { internal static class NamespaceMarker { } }
 namespace AOT { internal static class NamespaceMarker { } }
+namespace MoreMountains.FeedbacksForThirdParty { internal static class NamespaceMarker { } }

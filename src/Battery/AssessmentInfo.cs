@@ -22,6 +22,18 @@ namespace Stimuli
         public IStageTargetFrameRate StageTargetFrameRate { get; set; }
 
         /// <summary>
+        /// The sounds the assessment's audio tasks play.
+        /// </summary>
+        [AppendSelection(typeof(StimulusCollection))]
+        public StimulusCollection StimulusCollection { get; set; }
+
+        /// <summary>
+        /// How the assessment's tasks show feedback and their parameters while it is tested.
+        /// </summary>
+        [AppendSelection(typeof(TestingFeatures))]
+        public ITestingFeatures TestingFeatures { get; set; }
+
+        /// <summary>
         /// The task the assessment runs, with its settings ("Task Configuration" in the JSON).
         /// </summary>
         public IPropertyGroup TaskConfiguration { get; set; }

@@ -57,7 +57,25 @@ public interface IModuleLibrary
 
     List<Downloadable.IDownloadable> GetDownloadables(ModuleType moduleType);
 
-    void PerformMigration();
+    /// <summary>
+    /// Moves module files kept under an older layout into their archives' folders; a library
+    /// with nothing to move keeps this default.
+    /// </summary>
+    void PerformMigration() { }
+
+    /// <summary>
+    /// When the archive's folder doesn't exist yet but the module's files lie in the old folder
+    /// (the data folder's path named by oldPathParts), that folder is moved to the archive's.
+    /// </summary>
+    static void PerformSingleMigration(Downloadable.IDownloadable downloadable, params string[] oldPathParts)
+    {
+        if (!(downloadable is Downloadable.DownloadableArchive archive) || string.IsNullOrWhiteSpace(archive.URL)) return;
+        string oldPath = System.IO.Path.Combine(RALNOFEN.IO.DataManagement.RootDirectory, System.IO.Path.Combine(oldPathParts));
+        string newPath = archive.ExtractPath;
+        if (!System.IO.Directory.Exists(oldPath) || System.IO.Directory.Exists(newPath)) return;
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(newPath));
+        System.IO.Directory.Move(oldPath, newPath);
+    }
 }
 
 /// <summary>

@@ -55,6 +55,13 @@ namespace Stimuli
         [DisplayInputField("AssessmentName")]
         public string AssessmentName { get; set; }
 
+        public SharedAssessmentStageInfo() { }
+
+        public SharedAssessmentStageInfo(string assessmentName)
+        {
+            AssessmentName = assessmentName;
+        }
+
         public override string DisplayStageTypeText => "Shared Assessment";
         public override string DisplayText => "Shared: " + AssessmentName;
         public override string DisplayName => AssessmentName;

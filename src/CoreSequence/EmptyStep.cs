@@ -4,7 +4,7 @@ namespace CoreSequence
     /// A empty step that only serves as a place holder and does nothing (i.e. not even notify sub handlers).
     /// Useful for sequence building.
     /// </summary>
-    public class EmptyStep : BaseSequenceStep
+    public class EmptyStep : BaseSequenceStep, IHideElementProviderStep
     {
     }
 }

@@ -9,6 +9,9 @@ namespace CoreSequence
     /// One step of a sequence. The runner prepares it, marks it started, awaits RunAsync and then
     /// marks it finished, or faulted when it threw.
     /// </summary>
+    /// <summary>A step that stands where a view element provider hides its elements.</summary>
+    public interface IHideElementProviderStep : ISequenceStep { }
+
     public interface ISequenceStep
     {
         double StepStartTime { get; }

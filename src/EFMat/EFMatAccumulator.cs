@@ -8,6 +8,16 @@ namespace EFMat {
 public class EFMatAccumulator: GeneralTaskAccumulator
 {
     protected EFMatAccumulatorOutput AccumulatorOutput;
+
+    /// <summary>
+    /// Summary columns by name.
+    /// </summary>
+    public EFMatAccumulatorStats stats = new EFMatAccumulatorStats();
+
+    public void SetStatValue(string key, double value)
+    {
+        stats[key] = value;
+    }
     
     public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
     {
@@ -16,6 +26,7 @@ public class EFMatAccumulator: GeneralTaskAccumulator
             // CreateOutputObject is virtual so a subclass can supply its own output type. The
             // object is created only once per accumulator.
             AccumulatorOutput = CreateOutputObject();
+            AccumulatorOutput.stats = stats;
         }
        
         DoAddResults(taskTrialResult, trialOutput);

@@ -9,6 +9,10 @@ namespace EFMat
 /// </summary>
 public class EFMatAccumulatorOutput: ITaskAccumulatorOutput
 {
+    /// <summary>
+    /// The accumulator's summary columns.
+    /// </summary>
+    public EFMatAccumulatorStats stats;
 
 }
 }

@@ -50,6 +50,16 @@ namespace GoNoGo
         public int EndLane;
         public DiscriminabilityDifficultyLevel Discriminability;
 
+        /// <summary>
+        /// The leftmost and rightmost lane of a run with this many lanes. Lanes are numbered from
+        /// the middle one, 0: 3 lanes are -1..1, 5 are -2..2, 2 are 0..1.
+        /// </summary>
+        public static (int, int) CalcLaneBounds(int numLanes)
+        {
+            int left = -((Math.Max(1, numLanes) - 1) / 2);
+            return (left, left + Math.Max(1, numLanes) - 1);
+        }
+
         public JsonObject ToJson() => new JsonObject
         {
             { "Index", Index },
@@ -580,7 +590,8 @@ namespace GoNoGo
                 : previous.AppearTime + previous.ResponseDuration + interval;
 
             int numLanes = Mathf.Max(1, LevelValue(TaskConfig.NumLanesDifficulties, TaskConfig.NumLanesAlgorithm, 3));
-            int startLane = Mathf.Clamp(previous?.EndLane ?? numLanes / 2, 0, numLanes - 1);
+            var (leftLane, rightLane) = GoNoGoNavigationStimulus.CalcLaneBounds(numLanes);
+            int startLane = Mathf.Clamp(previous?.EndLane ?? 0, leftLane, rightLane);
             int move = directions.Count(d => d == GoNoGoDirection.Right) - directions.Count(d => d == GoNoGoDirection.Left);
 
             sharedNavStimuli.Add(new GoNoGoNavigationStimulus
@@ -591,7 +602,7 @@ namespace GoNoGo
                 ResponseDuration = Mathf.Max(responseDuration, 0.001f),
                 NumLanes = numLanes,
                 StartLane = startLane,
-                EndLane = Mathf.Clamp(startLane + move, 0, numLanes - 1),
+                EndLane = Mathf.Clamp(startLane + move, leftLane, rightLane),
                 Discriminability = TaskConfig.DiscriminabilityDifficultyConfig?.GetLevel(TaskConfig.DiscriminabilityDifficultyAlgorithm?.Difficulty ?? 0) ?? default,
             });
         }

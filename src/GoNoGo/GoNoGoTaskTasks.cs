@@ -216,6 +216,9 @@ namespace GoNoGo
         public GoNoGoTaskViewElements TaskViewElements { get; private set; }
 
         public Transform container;
+
+        /// <summary>The trial data JSONs by dataset id.</summary>
+        public DatasetSourceAssetSet datasetSourceAssetSet;
     }
 
     /// <summary>

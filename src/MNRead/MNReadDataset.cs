@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using Algorithm;
 using RALNOFEN.Collections;
-using RALNOFEN.Math;
-using Math;
+using RALNOFEN.Mathematics;
 using UnityEngine;
 
 namespace MNRead

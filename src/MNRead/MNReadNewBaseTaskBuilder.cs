@@ -71,13 +71,12 @@ namespace MNRead
 
         protected override GeneralTaskView UseStimulusView()
         {
-            return new MNReadStimulusView()
-            {
-                Config = new MNReadStimulusViewConfig()
+            var view = new MNReadStimulusView();
+            view.SetConfig(new MNReadStimulusViewConfig()
                 {
                     stimulusSet = _taskConfig.stimulusSet
-                }
-            };
+                });
+            return view;
         }
 
         protected override ITaskViewElements UseStimulusViewElements()

@@ -35,6 +35,7 @@ namespace MNRead
         {
             // Removing first keeps repeated calls from stacking duplicate click handlers.
             RemoveListeners();
+            _elements.responseAButton.onClick.AddListener(() => TappedButton(0));
 
             MNReadNewStimulusViewElements stimElements = _elements.GetComponentInParent<MNReadNewTaskViewElements>().StimulusViewElements as MNReadNewStimulusViewElements;
 			// B advances only while a later sentence exists. With 3 sentences, indices 0 and 1 get
@@ -58,9 +59,21 @@ namespace MNRead
         protected override void TappedButton(int index)
         {
             // Stamped before the base handler runs, so the time marks the tap itself.
-            _responseTime = Epoch.Time;
+            _responseTime = Epoch.Time; Debug.Log("DBG tap " + (_responseHandle != null));
 
             base.TappedButton(index);
+            _responseHandle?.RespondWithResponseTime(index, _responseTime);
+            _responseHandle = null;
+        }
+
+        private CoreSequence.ISequenceResponseHandle<int> _responseHandle;
+
+        /// <summary>
+        /// The trial's "Response" step waits on this handle; the tap on A answers it.
+        /// </summary>
+        public override void OnSequenceResponseNeeded<T>(string key, CoreSequence.ISequenceResponseHandle<T> responseHandle)
+        {
+            _responseHandle = responseHandle as CoreSequence.ISequenceResponseHandle<int>; Debug.Log("DBG need " + key + " " + typeof(T));
         }
 
         public void PresentTrialFeedback(ITaskTrialFeedbackProperties properties,

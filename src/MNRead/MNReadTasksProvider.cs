@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using JALVOTIA.Core;
 using UnityEngine;
 using CoreTP;
+using TaskPattern;
 using RALNOFEN.Utility;
 
 namespace MNRead

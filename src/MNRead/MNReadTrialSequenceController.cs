@@ -21,6 +21,7 @@ namespace MNRead
 
             var stimSequence = new SimpleSequence("stim")
                 .AddEventHandler(stimulusView)
+                .AddEventHandler(responseView)
                 .AddShow(showCueStep)
                 .AddStep(blankStep);
 

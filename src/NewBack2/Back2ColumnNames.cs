@@ -23,6 +23,7 @@ namespace NewBack2
 
 
         // -Accumulator Columns-
+        public static string NUM_TRIALS = "num_trials";
         public static string NUM_UNIQUE_TRIALS = "unique_trials";
         public static string AVERAGE_RT_CORRECT = "average_reaction_time_correct";
 

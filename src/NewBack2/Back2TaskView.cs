@@ -1,4 +1,5 @@
 using System;
+using EFMat;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,5 +1,5 @@
 using CoreTP;
-using NewJalvotia;
+using JALVOTIA;
 using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;

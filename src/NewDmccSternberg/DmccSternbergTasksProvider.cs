@@ -39,6 +39,10 @@ namespace NewDmccSternberg
             if (_taskConfig.enablePractice)
             {
                 this.BuildPractice();
+                if (_taskConfig.enableRemedial)
+                {
+                    this.BuildRemedial();
+                }
             }
 
             // The scored phase always comes last.

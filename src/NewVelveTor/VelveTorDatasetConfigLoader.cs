@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using LightJson;
-using NewMuri;
+using JALVOTIA;
 using UnityEngine;
 namespace NewVelveTor
 {

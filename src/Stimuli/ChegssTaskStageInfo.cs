@@ -4,7 +4,7 @@ using Chegss;
 using UnityEngine;
 using Algorithm.AdaptiveDifficultyAlgorithm;
 using Algorithm.ItemSelector;
-using NewJalvotia;
+using NewMuri;
 using SimpleStimulusResponse.PART.StageInfoOptions.ResponseOptions;
 using SimpleStimulusResponse.PART.StageInfoOptions.StimOptions;
 
@@ -127,9 +127,9 @@ namespace Stimuli
 
         [PropertyGroupTitle("Feedback Settings"),
         AppendSelection(
-            typeof(JalvotiaFeedbackSettings)
+            typeof(MuriFeedbackSettings)
         )]
-        public JalvotiaFeedbackSettings FeedbackSettings { get; set; }
+        public MuriFeedbackSettings FeedbackSettings { get; set; }
         // Both opacities are limited to 0 through 1, with defaults of 1 when enabled and 0.25 when
         // disabled.
         [DisplayInputField("EnabledResponseButtonOpacity")]

@@ -105,16 +105,43 @@ namespace Stimuli
         }
 
         FeedbackTypeEnum GetFeedbackType();
+
+        /// <summary>Whether a correct response is shown as such.</summary>
+        bool GetDisplayFeedbackPositive();
+
+        /// <summary>Whether a wrong response is shown as such.</summary>
+        bool GetDisplayFeedbackNegative();
+
+        /// <summary>Whether the trial's parameters are shown on screen.</summary>
+        bool GetDisplayParameters();
     }
 
     [PropertyChoiceTitle("Testing Features", "TestingFeatures")]
     [EnumDropdownDisplay("FeedbackType", "Feedback Type", (int)ITestingFeatures.FeedbackTypeEnum.Checkmark)]
+    [BoolDisplay("DisplayFeedbackPositive", "Show Positive Feedback", true)]
+    [BoolDisplay("DisplayFeedbackNegative", "Show Negative Feedback", true)]
+    [BoolDisplay("DisplayParameters", "Show Parameters", false)]
     public class TestingFeatures : CommonPropertyGroup, ITestingFeatures
     {
         [DisplayInputField("FeedbackType")]
         public ITestingFeatures.FeedbackTypeEnum FeedbackType { get; set; }
 
+        [DisplayInputField("DisplayFeedbackPositive")]
+        public bool DisplayFeedbackPositive { get; set; }
+
+        [DisplayInputField("DisplayFeedbackNegative")]
+        public bool DisplayFeedbackNegative { get; set; }
+
+        [DisplayInputField("DisplayParameters")]
+        public bool DisplayParameters { get; set; }
+
         public ITestingFeatures.FeedbackTypeEnum GetFeedbackType() => FeedbackType;
+
+        public bool GetDisplayFeedbackPositive() => DisplayFeedbackPositive;
+
+        public bool GetDisplayFeedbackNegative() => DisplayFeedbackNegative;
+
+        public bool GetDisplayParameters() => DisplayParameters;
     }
 }
 

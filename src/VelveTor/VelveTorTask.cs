@@ -6,7 +6,7 @@ using TaskPattern;
 using SimpleSerialization;
 using JALVOTIA.Core;
 
-namespace VelveTor
+namespace NewVelveTor
 {
 	/// <summary>
 	/// Scores each trial from the responder's timing output and the view's selection, then feeds
@@ -15,7 +15,7 @@ namespace VelveTor
 	public class VelveTorTask : CoreTask
     {
         private VelveTorItemConfigurator _itemConfigurator => ItemConfigurator as VelveTorItemConfigurator;
-        private VelveTorTaskConfig _taskConfig => Config as VelveTorTaskConfig;
+        protected VelveTorTaskConfig _taskConfig => Config as VelveTorTaskConfig;
 
         protected override ITaskTrialResult EvaluateTrial(ITaskTrial trial, ITaskTrialOutput trialOutput)
         {
@@ -30,6 +30,7 @@ namespace VelveTor
                 response = responderOutput.timedOut ? 0 : responseOutput.SelectedInt,
                 isCorrect = IsCorrect(responseOutput.SelectedInt, responderOutput.timedOut),
                 timeOut = responderOutput.timedOut,
+                timedOut = responderOutput.timedOut,
             };
             return taskTrialResult;
         }
@@ -88,6 +89,7 @@ namespace VelveTor
             {
                 itemConfig = _itemConfigurator.StimConfig,
                 timingConfig = (_taskConfig.TimingConfig as VelveTorTimingConfig),
+                stimulusVerticalOffset = _taskConfig.stimulusVerticalOffset,
             };
             return theConfig;
         }
@@ -99,6 +101,9 @@ namespace VelveTor
                 itemConfig = _itemConfigurator.ResponseConfig,
                 timingConfig = (_taskConfig.TimingConfig as VelveTorTimingConfig),
                 keyboardInputConfig = _taskConfig.KeyboardConfig,
+                feedbackSettings = _taskConfig.feedbackSettings,
+                enabledButtonAlpha = (float)_taskConfig.enabledResponseButtonOpacity,
+                disabledButtonAlpha = (float)_taskConfig.disabledResponseButtonOpacity,
             };
             return theConfig;
         }

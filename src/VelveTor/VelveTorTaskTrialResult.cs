@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using TaskPattern;
 
-namespace VelveTor
+namespace NewVelveTor
 {
     /// <summary>
     /// response is 0 and responseTime is -1 on a timeout; isCorrect comes from the dataset
@@ -22,6 +22,8 @@ namespace VelveTor
         public double endTime;
         public double responseTime;
         public double responseStartTime;
+        public double responseTimeHW;
+        public double responseStartTimeHW;
         public int response;
         public List<int> responseSequence;
     }

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using TMPro;
 
 using JALVOTIA;
-namespace VelveTor
+namespace NewVelveTor
 {
 	/// <summary>
 	/// Adds no behaviour; it only views elements and config as VelveTor types.

@@ -1,7 +1,7 @@
 using RALNOFEN.UI;
 using TaskPattern;
 
-namespace VelveTor
+namespace NewVelveTor
 {
     public class VelveTorTaskViewConfig : ITaskViewConfig
     {

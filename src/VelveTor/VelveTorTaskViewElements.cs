@@ -1,6 +1,6 @@
 using JALVOTIA;
 
-namespace VelveTor
+namespace NewVelveTor
 {
 	public class VelveTorTaskViewElements : SquaredTaskViewElements
     {

@@ -3,6 +3,14 @@ namespace JALVOTIA.Core {
 	/// Concrete ICoreTaskConfig with no members of its own.
 	/// </summary>
 	public class CoreTaskConfig : ICoreTaskConfig {
+		/// <summary>
+		/// How many trials the task runs; its builder sets it from the dataset it hands the task.
+		/// </summary>
+		public int plannedTrialCount;
+
+		public virtual int GetTrialCount() {
+			return plannedTrialCount;
+		}
 	
 	}
 }

@@ -43,6 +43,12 @@ namespace RALNOFEN.DataStructures.Generic
             remaining.Add(value);
         }
 
+        /// <summary>Puts a drawn item back among those left to draw.</summary>
+        public void ReplenishValue(T value)
+        {
+            remaining.Add(value);
+        }
+
         public void Reset()
         {
             remaining.Clear();

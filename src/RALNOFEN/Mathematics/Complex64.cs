@@ -16,6 +16,8 @@ namespace RALNOFEN.Mathematics
 
         public double Magnitude => Math.Sqrt(Real * Real + Imaginary * Imaginary);
         public double Phase => Math.Atan2(Imaginary, Real);
+        /// <summary>The real part of this value rotated by the angle (radians).</summary>
+        public double RealRotation(double angle) => Real * Math.Cos(angle) - Imaginary * Math.Sin(angle);
         public Complex64 Conjugate() => new Complex64(Real, -Imaginary);
 
         public static Complex64 FromPolarCoordinates(double magnitude, double phase) =>

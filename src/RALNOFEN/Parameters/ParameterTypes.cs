@@ -15,6 +15,11 @@ namespace RALNOFEN.Parameters
             this.value = value;
             this.name = name;
         }
+
+        public ValueNamePair(System.Enum value, string name)
+            : this(System.Convert.ToInt32(value), name)
+        {
+        }
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ namespace Core.DownloadManager
                     config.Complete(response.Error, downloadable);
                     return;
                 }
-                CacheUtility.Store(code, downloadable.DownloadURL, response.Text);
+                CacheUtility.Store(code, downloadable.DownloadURL, response.Data);
             }
             config.Complete(null, null);
         }
@@ -88,15 +88,29 @@ namespace Core.DownloadManager
         private static string FolderFor(string serverCode) =>
             Path.Combine(DataManagement.PathForDataDirectory(CacheDirectory), string.IsNullOrEmpty(serverCode) ? SharedFolder : FilePath.SanitizeForFilename(serverCode, '_', SharedFolder));
 
-        private static string PathFor(string serverCode, string url) =>
+        public static string PathFor(string serverCode, string url) =>
             Path.Combine(FolderFor(serverCode), FilePath.SanitizeForFilename(url, '_', "download"));
 
         public static bool IsCached(string serverCode, string url) => File.Exists(PathFor(serverCode, url));
 
-        internal static void Store(string serverCode, string url, string contents)
+        internal static void Store(string serverCode, string url, byte[] contents)
         {
             Directory.CreateDirectory(FolderFor(serverCode));
-            File.WriteAllText(PathFor(serverCode, url), contents);
+            File.WriteAllBytes(PathFor(serverCode, url), contents);
+        }
+
+        /// <summary>
+        /// Where the file of the URL lies in the cache: the shared folder's copy, else a server
+        /// code's; the shared folder's path when none is cached.
+        /// </summary>
+        public static string FindCached(string url)
+        {
+            string shared = PathFor(null, url);
+            if (File.Exists(shared)) return shared;
+            string root = DataManagement.PathForDataDirectory(CacheDirectory);
+            return Directory.GetDirectories(root)
+                .Select(folder => Path.Combine(folder, Path.GetFileName(shared)))
+                .FirstOrDefault(File.Exists) ?? shared;
         }
 
         public static void DeleteAllCache(string serverCode)

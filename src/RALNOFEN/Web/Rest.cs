@@ -13,6 +13,8 @@ namespace RALNOFEN.Web
     {
         public long StatusCode { get; set; }
         public string Text { get; set; }
+        /// <summary>The body as received (archives and images are not text).</summary>
+        public byte[] Data { get; set; }
         public string Error { get; set; }
 
         public bool HasError => Error != null;
@@ -62,11 +64,13 @@ namespace RALNOFEN.Web
                 }
 
                 using HttpResponseMessage response = Client.Send(request);
-                string text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                byte[] data = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                string text = Encoding.UTF8.GetString(data);
                 return new WebRequestResponseWithHandler
                 {
                     StatusCode = (long)response.StatusCode,
                     Text = text,
+                    Data = data,
                     Error = response.IsSuccessStatusCode ? null : $"HTTP {(int)response.StatusCode}: {text}"
                 };
             }

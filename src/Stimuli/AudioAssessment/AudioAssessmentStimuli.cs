@@ -58,7 +58,7 @@ namespace Stimuli.AudioAssessment
     /// Value and StandardValue share the same default file.
     /// </summary>
     [StringFieldDisplay(nameof(FixedImportSchemeAudioAssessment.Value), "Filepath", "SSN_babble_s.wav")]
-    [StringFieldDisplay(nameof(FixedImportSchemeAudioAssessment.StandardValue), "Filepath", "SSN_babble_s.wav")]
+    [StringFieldDisplay(nameof(SplitStandardBehavior<string>.StandardValue), "Filepath", "SSN_babble_s.wav")]
     public class FixedImportSchemeAudioAssessment : SimpleValueStore<string>, IImportSchemeAudioAssessment
     {
         [AppendSelection(typeof(MirroredStandardBehavior<string>), typeof(SplitStandardBehavior<string>))]
@@ -85,7 +85,7 @@ namespace Stimuli.AudioAssessment
     }
 
     [StringFieldDisplay(nameof(FixedImportSchemeNarratives.Value), "Filepath", "0degrees/Female/Narrative_EHF2258.wav")]
-    [StringFieldDisplay(nameof(FixedImportSchemeNarratives.StandardValue), "Filepath", "0degrees/Female/Narrative_EHF2258.wav")]
+    [StringFieldDisplay(nameof(SplitStandardBehavior<string>.StandardValue), "Filepath", "0degrees/Female/Narrative_EHF2258.wav")]
     public class FixedImportSchemeNarratives : SimpleValueStore<string>, IImportSchemeAudioAssessment
     {
         [AppendSelection(typeof(MirroredStandardBehavior<string>), typeof(SplitStandardBehavior<string>))]

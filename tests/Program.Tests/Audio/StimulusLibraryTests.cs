@@ -45,8 +45,9 @@ namespace Program.Tests.Audio
             }
 
             Assert.Equal(0.0, left);                                                  // right ear only
-            // The band at 70 dB; its 10 ms onset ramp is not counted by level regulation, so it lowers the measured level a little.
-            Assert.InRange(LevelDB(Math.Sqrt(right / (samples.Length / 2 - 4410))), 69.8, 70.0);
+            // The band at 70 dB; its 10 ms onset ramp is not counted by level regulation, so it lowers the measured level a little
+            // (by how much depends on how loud the random band happens to be in its first 10 ms).
+            Assert.InRange(LevelDB(Math.Sqrt(right / (samples.Length / 2 - 4410))), 69.0, 70.0);
             Assert.All(Enumerable.Range(0, 4410), i => Assert.Equal(0f, samples[2 * i + 1]));  // after 100 ms of silence
         }
 

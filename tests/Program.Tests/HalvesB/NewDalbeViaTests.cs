@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using JALVOTIA.Core;
 using LightJson;
 using LightJson.Serialization;
 using NewDalbeVia;
@@ -24,19 +22,6 @@ namespace Program.Tests.HalvesB
     [Collection("Unity frame loop")]
     public class NewDalbeViaTests
     {
-        /// <summary>
-        /// The panel's controller view elements as a scene holds them for this task: its stimulus
-        /// set and trial file come from Resources/Scene/DalbeViaTaskControllerViewElements.json.
-        /// </summary>
-        private static void AddTaskViewElements()
-        {
-            NewDalbeViaTaskModePanel panel = Engine.GameObjects.Select(x => x.GetComponent<NewDalbeViaTaskModePanel>()).First(x => x != null);
-            var elementsObject = new GameObject("DalbeViaTaskControllerViewElements");
-            elementsObject.transform.SetParent(panel.transform, false);
-            var elements = elementsObject.AddComponent<DalbeViaTaskControllerViewElements>();
-            typeof(CoreTaskModePanel).GetField("ControllerViewElements", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, elements);
-        }
-
         private static GameObject Active(string name) =>
             Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
 
@@ -54,6 +39,27 @@ namespace Program.Tests.HalvesB
                 .ToList();
         }
 
+        /// <summary>
+        /// A stage's trial list picks file trials by index in its own order, repeats included;
+        /// indices that are out of range or not numbers are skipped, and a selector doesn't reorder
+        /// a fixed list.
+        /// </summary>
+        [Fact]
+        public void FixedTrialListKeepsItsOrderAndSkipsBadIndices()
+        {
+            string json = "{ \"trials\": [ { \"TrialN\": 1, \"stim\": \"LLLLL\", \"ans\": 1 }, { \"TrialN\": 2, \"stim\": \"RRRRR\", \"ans\": 2 }, { \"TrialN\": 3, \"stim\": \"LLRLL\", \"ans\": 2 } ] }";
+            var loader = (DalbeViaDatasetConfigLoader)new DalbeViaDatasetConfigLoader().Load(null, json);
+            var dataset = new DalbeViaDataset();
+            dataset.SetAlgorithm(new Algorithm.ItemSelector.InOrderItemSelector { UniqueItemsCount = 3 });
+            dataset.CreateTrials(" 2, 0 ,x,9,-1,0", loader);
+            dataset.Init();
+
+            var order = new List<int>();
+            for (var item = dataset.NextTrial() as DalbeViaDatasetItem; item != null; item = dataset.NextTrial() as DalbeViaDatasetItem)
+                order.Add(item.trialN);
+            Assert.Equal(new[] { 3, 1, 1 }, order);
+        }
+
         [Fact]
         public void FlankerBatteryScoresTheMiddleArrowAndLogsEachTrial()
         {
@@ -65,7 +71,6 @@ namespace Program.Tests.HalvesB
 
             StartScene scene = StartScene.Build(data);
             scene.Settle();
-            AddTaskViewElements();
             if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
             PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("NewDalbeVia"), scene.MenuManager, null);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using JALVOTIA.Core;
 using LightJson;
 using LightJson.Serialization;
 using NewLanneVo;
@@ -23,25 +21,8 @@ namespace Program.Tests.HalvesB
     [Collection("Unity frame loop")]
     public class NewLanneVoTests
     {
-        /// <summary>
-        /// The panel's view elements as a scene holds them for this task: two arrow places and two
-        /// response buttons; the stimulus set and trial file come from
-        /// Resources/Scene/LanneVoTaskControllerViewElements.json.
-        /// </summary>
-        private static (LanneVoStimulusViewElements, LanneVoResponseViewElements) AddTaskViewElements()
-        {
-            NewLanneVoTaskModePanel panel = Engine.GameObjects.Select(x => x.GetComponent<NewLanneVoTaskModePanel>()).First(x => x != null);
-            var elements = new GameObject("LanneVoTaskControllerViewElements").AddComponent<LanneVoTaskControllerViewElements>();
-            elements.transform.SetParent(panel.transform, false);
-            var stimulus = new GameObject("LanneVoStimulus").AddComponent<LanneVoStimulusViewElements>();
-            var response = new GameObject("LanneVoResponse").AddComponent<LanneVoResponseViewElements>();
-            stimulus.transform.SetParent(elements.TaskElements.transform, false);
-            response.transform.SetParent(elements.TaskElements.transform, false);
-            elements.TaskElements.StimulusViewElements = stimulus;
-            elements.TaskElements.ResponseViewElements = response;
-            typeof(CoreTaskModePanel).GetField("ControllerViewElements", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, elements);
-            return (stimulus, response);
-        }
+        private static T SceneElements<T>() where T : Component =>
+            Engine.GameObjects.Select(x => x.GetComponent<T>()).First(x => x != null);
 
         private static GameObject Active(string name) =>
             Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
@@ -66,7 +47,8 @@ namespace Program.Tests.HalvesB
 
             StartScene scene = StartScene.Build(data);
             scene.Settle();
-            var (stimulus, response) = AddTaskViewElements();
+            var stimulus = SceneElements<LanneVoStimulusViewElements>();
+            var response = SceneElements<LanneVoResponseViewElements>();
             if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
             PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("NewLanneVo"), scene.MenuManager, null);
@@ -78,7 +60,8 @@ namespace Program.Tests.HalvesB
             for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
             {
                 scene.Settle(2);
-                if (response.itemA.container.gameObject.activeInHierarchy && stimulus.stimA.container.gameObject.activeInHierarchy)
+                // The places show once a trial has set their arrows (the block's tutorial screen comes first).
+                if (response.itemA.container.gameObject.activeInHierarchy && stimulus.stimA.container.gameObject.activeInHierarchy && stimulus.stimA.arrow.sprite != null)
                 {
                     trials++;
                     string arrow = new[] { stimulus.stimA.arrow.sprite.name, stimulus.stimB.arrow.sprite.name }.First(x => x != "LanneVoBlank");

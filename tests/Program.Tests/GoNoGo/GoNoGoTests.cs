@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Algorithm.AdaptiveDifficultyAlgorithm;
 using Algorithm.AdaptiveDifficultyAlgorithm.SimpleStaircase;
 using Algorithm.AlgorithmTimeConstraints;
 using Algorithm.ItemSelector;
@@ -19,12 +18,12 @@ using Xunit;
 namespace Program.Tests.GoNoGo
 {
     /// <summary>
-    /// The simple reaction-time task as GoNoGoSimpleRTTaskBuilder builds it: a tap inside the
-    /// response window is Correct, no tap is Late, the run ends by its trial-count rule, and the
-    /// trial log and accumulator hold each trial.
+    /// The simple reaction-time variant as its builder builds it, answered by tapping the
+    /// collectible's button: taps in its window are Correct, no tap is Late, and its trial-count
+    /// rule ends the run. The trial log and accumulator hold each trial.
     /// </summary>
     [Collection("Unity frame loop")]
-    public class GoNoGoSimpleRTTests
+    public class GoNoGoTests
     {
         /// <summary>Runs an action in the next frame, where the trial sequence's awaits resume on the frame loop.</summary>
         private class FrameCall : MonoBehaviour
@@ -67,52 +66,61 @@ namespace Program.Tests.GoNoGo
             return (viewElements, response);
         }
 
-        [Fact]
-        public void TapsInTheWindowAreCorrectMissesAreLateAndTheTrialCountEndsTheRun()
+        /// <summary>A task config with every algorithm the task polls, no session timer and no termination rule.</summary>
+        private static GoNoGoTaskConfig Config(ITaskParameters parameters, string trialDataJson) => new GoNoGoTaskConfig
         {
-            string dataDir = Frames.Reset();
-            var (viewElements, response) = BuildScene();
+            TaskParameters = parameters,
+            DatasetId = "gonogo",
+            DatasetSourceJsonOverride = JsonReader.Parse(trialDataJson),
+            Algorithm = new AdaptiveScanAlgorithmGtp { StepSize = 1, MaxErrors = 10, MaxTrials = 10 },
+            ResponseWindowAlgorithm = Staircase(),
+            NumLanesAlgorithm = Staircase(), NumDirsAlgorithm = Staircase(), NavIntervalAlgorithm = Staircase(),
+            NavResponseDurationAlgorithm = Staircase(), DiscriminabilityDifficultyAlgorithm = Staircase(),
+            TerminationRulesCollectible = new GoNoGoGeneralTerminationRules(),
+            TerminationRulesNav = new GoNoGoGeneralTerminationRules(),
+            SessionTimedTaskProperties = new NullSessionTimedTaskProperties(),
+            BuilderConfig = new GoNoGoTaskBuilderConfig(new GoNoGoTaskStageInfo(), new AssessmentInfo(), new GlobalRuntimeContext()),
+        };
 
-            var parameters = new SimpleRTTaskParameters
-            {
-                InterTrialIntervalMinimum = 100, InterTrialIntervalMaximum = 100,
-                LateResponseBuffer = 200, EarlyResponseBuffer = 150, MaxRemedialAttempts = 0,
-            };
-            var taskConfig = new GoNoGoTaskConfig
-            {
-                TaskParameters = parameters,
-                DatasetId = "simple_rt",
-                DatasetSourceJsonOverride = JsonReader.Parse(
-                    "{\"defaultShape\":{\"Shape\":\"Circle\"},\"trialData\":[{\"Properties\":{\"InnerColor\":\"Green\"},\"IsCorrect\":true}]}"),
-                ItemSelector = new InOrderItemSelector { UniqueItemsCount = 1 },
-                Algorithm = new AdaptiveScanAlgorithmGtp { StepSize = 1, MaxErrors = 10, MaxTrials = 10 },
-                ResponseWindowAlgorithm = Staircase(),
-                NumLanesAlgorithm = Staircase(), NumDirsAlgorithm = Staircase(), NavIntervalAlgorithm = Staircase(),
-                NavResponseDurationAlgorithm = Staircase(), DiscriminabilityDifficultyAlgorithm = Staircase(),
-                TerminationRulesCollectible = new GoNoGoGeneralTerminationRules { UseTrialCount = true, MaxTrialCount = 3 },
-                TerminationRulesNav = new GoNoGoGeneralTerminationRules(),
-                SessionTimedTaskProperties = new NullSessionTimedTaskProperties(),
-                BuilderConfig = new GoNoGoTaskBuilderConfig(new GoNoGoTaskStageInfo(), new AssessmentInfo(), new GlobalRuntimeContext()),
-            };
-
-            var dataSource = new GoNoGoSimpleRTTaskDataSource();
+        /// <summary>Builds the task the builder makes over its data source, and begins it in a frame.</summary>
+        private static GeneralTask Begin(GoNoGoTaskBuilder builder, GoNoGoTaskDataSource dataSource, GoNoGoTaskConfig taskConfig,
+            GoNoGoTaskControllerViewElements viewElements, System.Action done)
+        {
             dataSource.Configure(new GoNoGoTaskDataSourceConfig
             {
                 TaskConfig = taskConfig,
                 DatasetId = taskConfig.DatasetId,
                 DatasetSourceJsonOverride = taskConfig.DatasetSourceJsonOverride,
             });
-            var task = (GeneralTask)new GoNoGoSimpleRTTaskBuilder
+            builder.DataSource = dataSource;
+            builder.TaskConfig = taskConfig;
+            builder.ViewElements = viewElements;
+            builder.BuilderConfig = taskConfig.BuilderConfig;
+            var task = (GeneralTask)builder.BuildTask();
+            new GameObject("Begin").AddComponent<FrameCall>().Action = () => task.Begin(t => done());
+            Frames.Run(1);
+            return task;
+        }
+
+        private static JsonArray TrialLog(string dataDir, string name) =>
+            JsonReader.Parse(File.ReadAllText(Directory.GetFiles(dataDir, "*.json", SearchOption.AllDirectories).Single(f => f.Contains(name))))["Data"].AsJsonArray;
+
+        [Fact]
+        public void TapsInTheWindowAreCorrectMissesAreLateAndTheTrialCountEndsTheRun()
+        {
+            string dataDir = Frames.Reset();
+            var (viewElements, response) = BuildScene();
+
+            var taskConfig = Config(new SimpleRTTaskParameters
             {
-                DataSource = dataSource,
-                TaskConfig = taskConfig,
-                ViewElements = viewElements,
-                BuilderConfig = taskConfig.BuilderConfig,
-            }.BuildTask();
+                InterTrialIntervalMinimum = 100, InterTrialIntervalMaximum = 100,
+                LateResponseBuffer = 200, EarlyResponseBuffer = 150, MaxRemedialAttempts = 0,
+            }, "{\"defaultShape\":{\"Shape\":\"Circle\"},\"trialData\":[{\"Properties\":{\"InnerColor\":\"Green\"},\"IsCorrect\":true}]}");
+            taskConfig.ItemSelector = new InOrderItemSelector { UniqueItemsCount = 1 };
+            taskConfig.TerminationRulesCollectible = new GoNoGoGeneralTerminationRules { UseTrialCount = true, MaxTrialCount = 3 };
 
             bool done = false;
-            new GameObject("Begin").AddComponent<FrameCall>().Action = () => task.Begin(t => done = true);
-            Frames.Run(1);
+            var task = Begin(new GoNoGoSimpleRTTaskBuilder(), new GoNoGoSimpleRTTaskDataSource(), taskConfig, viewElements, () => done = true);
 
             // Trial 1: tap 0.4 s after the shape appears (0.1 s inter-trial wait, 1 s window).
             Frames.RunSeconds(0.5);
@@ -131,9 +139,7 @@ namespace Program.Tests.GoNoGo
             Assert.Equal(2, totals.TotalCorrectCollectibles);
             Assert.Equal(1, totals.TotalIncorrectCollectibles);
 
-            var log = Directory.GetFiles(dataDir, "*.json", SearchOption.AllDirectories)
-                .Single(f => f.Contains("BasicRTTrial"));
-            var results = JsonReader.Parse(File.ReadAllText(log))["Data"].AsJsonArray
+            var results = TrialLog(dataDir, "BasicRTTrial")
                 .Where(e => e["CollectibleResponse"].IsJsonObject)
                 .Select(e => e["CollectibleResponse"]["ResponseEvaluationResult"].AsString).ToList();
             Assert.Equal(new[] { "Correct", "Late", "Correct" }, results);

@@ -1,0 +1,362 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using RALNOFEN.UI.Panels;
+using RALNOFEN.Web;
+using Serialization;
+using Stimuli;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    /// <summary>
+    /// Builds the start scene with the program's own classes, as the scene file held them: the
+    /// MenuManager with the user menu, the modules list and the status panel, and one ModePanel of
+    /// each kind the build holds. Also pumps frames and prints the screen, for the start program
+    /// and for tests.
+    /// </summary>
+    public class StartScene
+    {
+        public MenuManager MenuManager { get; private set; }
+
+        public string DataDirectory { get; private set; }
+
+        private FrameRunner frameRunner;
+
+        /// <summary>
+        /// Runs project code inside the next frame, where the program's code always runs (its
+        /// awaits then resume on the frame loop, as on Unity's main thread).
+        /// </summary>
+        public void RunInFrame(Action action)
+        {
+            frameRunner.Pending.Enqueue(action);
+        }
+
+        /// <summary>
+        /// Starts a stored battery in the next frame, as the menu's dry run does; the task ends
+        /// with the run (true when it ran to its end).
+        /// </summary>
+        public Task<bool> RunBattery(string batteryName)
+        {
+            var started = new TaskCompletionSource<Task<bool>>();
+            RunInFrame(() => started.SetResult(BatteryManager.RunBattery(BatterySerialization.GetBattery(batteryName), MenuManager, null)));
+            Engine.Step();
+            return started.Task.Result;
+        }
+
+        private class FrameRunner : MonoBehaviour
+        {
+            public readonly Queue<Action> Pending = new Queue<Action>();
+
+            private void Update()
+            {
+                while (Pending.Count > 0) Pending.Dequeue()();
+            }
+        }
+
+        /// <summary>
+        /// Sets the data folder, points the server client at the stand-in server on this machine,
+        /// loads the stored batteries and assessments and builds the scene. The first screen (the
+        /// user menu) shows after the first frame.
+        /// </summary>
+        public static StartScene Build(string dataDirectory, string serverDirectory = null)
+        {
+            var scene = new StartScene { DataDirectory = Path.GetFullPath(dataDirectory) };
+            Directory.CreateDirectory(scene.DataDirectory);
+            SeedShippedData(scene.DataDirectory);
+            Application.persistentDataPath = scene.DataDirectory;
+
+            serverDirectory ??= FindServerDirectory();
+            Rest.MessageHandler = new StandInServer.StandInServerHandler(serverDirectory, scene.DataDirectory);
+
+            BatterySerialization.SetUser(null);
+            BatterySerialization.DeserializeAll();
+            AssessmentSerialization.DeserializeAll();
+            SystemInitializer.InitializationComplete = true;
+
+            scene.BuildMenu();
+            scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
+            return scene;
+        }
+
+        /// <summary>
+        /// A new data folder starts with what ships (the standard batteries and assessments), as an
+        /// installed program's first run does.
+        /// </summary>
+        private static void SeedShippedData(string dataDirectory)
+        {
+            string shipped = FindDataDirectory();
+            if (Path.GetFullPath(shipped) == dataDirectory) return;
+            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments" })
+            {
+                string from = Path.Combine(shipped, folder);
+                string to = Path.Combine(dataDirectory, folder);
+                if (!Directory.Exists(from) || Directory.Exists(to)) continue;
+                Directory.CreateDirectory(to);
+                foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            }
+        }
+
+        /// <summary>
+        /// The stand-in server's files: stubs/Server/Data of the repository this program runs from.
+        /// </summary>
+        public static string FindServerDirectory()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string candidate = Path.Combine(dir.FullName, "stubs", "Server", "Data");
+                if (Directory.Exists(candidate)) return candidate;
+            }
+            return Path.Combine(Directory.GetCurrentDirectory(), "stubs", "Server", "Data");
+        }
+
+        /// <summary>
+        /// The repository's data folder, the default persistentDataPath.
+        /// </summary>
+        public static string FindDataDirectory()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                if (Directory.Exists(Path.Combine(dir.FullName, "data", "StandardBatteries"))) return Path.Combine(dir.FullName, "data");
+            }
+            return Path.Combine(Directory.GetCurrentDirectory(), "data");
+        }
+
+        private void BuildMenu()
+        {
+            // Built inactive, so every component's fields are set before any Awake runs.
+            var root = new GameObject("MenuManager");
+            root.SetActive(false);
+            MenuManager = root.AddComponent<MenuManager>();
+
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+
+            RALNOFENScienceUserIDMenu userMenu = MenuManager.UserIDMenu;
+            SetField(userMenu, "userButtonTemplate", MakeUserButtonTemplate(prefabs.transform));
+            SetField(userMenu, "userEntrySeparatorTemplate", new GameObject("Separator"));
+            ((GameObject)GetField(userMenu, "userEntrySeparatorTemplate")).transform.SetParent(prefabs.transform, false);
+            Label((Button)GetField(userMenu, "createNewUserButton"), "Create New User");
+            Label((Button)GetField(userMenu, "startButton"), "Start");
+            AddText((GameObject)GetField(userMenu, "deviceUnlockedText"), "Device Unlocked");
+
+            ModulesUI modules = MenuManager.ModulesUI;
+            var group = new GameObject("ModuleGroup");
+            group.transform.SetParent(prefabs.transform, false);
+            new GameObject("Rows").transform.SetParent(group.transform, false);
+            group.transform.GetChild(0).gameObject.AddComponent<VerticalLayoutGroup>();
+            var row = new GameObject("ModuleRow");
+            row.transform.SetParent(prefabs.transform, false);
+            var rowButton = new GameObject("ModuleButton");
+            rowButton.transform.SetParent(prefabs.transform, false);
+            Label(rowButton.AddComponent<Button>(), "");
+            var rowLabel = new GameObject("ModuleLabel");
+            rowLabel.transform.SetParent(prefabs.transform, false);
+            rowLabel.AddComponent<Text>();
+            SetField(modules, "moduleGroupPrefab", group);
+            SetField(modules, "moduleRowPrefab", row);
+            SetField(modules, "moduleRowButtonPrefab", rowButton);
+            SetField(modules, "moduleRowLabelPrefab", rowLabel);
+            Label((Button)GetField(modules, "standardBatteriesButton"), "Standard Batteries");
+            Label((Button)GetField(modules, "studyBatteriesButton"), "Study Battery");
+            Label((Button)GetField(modules, "serverCodeBatteriesButton"), "Server Code Batteries");
+
+            // One of each ModePanel the build holds (the menu's own are there already).
+            var present = new HashSet<Type>(root.GetComponentsInChildren<ModePanel>(true).Select(x => x.GetType()));
+            foreach (Type type in typeof(MenuManager).Assembly.GetTypes()
+                         .Where(x => typeof(ModePanel).IsAssignableFrom(x) && !x.IsAbstract && !x.ContainsGenericParameters)
+                         .OrderBy(x => x.FullName))
+            {
+                if (present.Contains(type)) continue;
+                var panelObject = new GameObject(type.Name);
+                panelObject.SetActive(false);
+                panelObject.transform.SetParent(root.transform, false);
+                panelObject.AddComponent(type);
+            }
+
+            root.SetActive(true);
+            MenuManager.Refresh();
+
+            BuildTutorialScreens();
+        }
+
+        /// <summary>
+        /// The tutorial screens the JALVOTIA tasks show before their blocks ("practice",
+        /// "remedial", "task"), which they find by the name "ElementsProvider"; each screen is
+        /// passed by its Continue button. Built when the build holds those tasks.
+        /// </summary>
+        private static void BuildTutorialScreens()
+        {
+            Type providerType = typeof(MenuManager).Assembly.GetType("JALVOTIA.TutorialElementsProvider");
+            Type screenType = typeof(MenuManager).Assembly.GetType("JALVOTIA.JalvotiaTutorialScreenViewElements");
+            if (providerType == null || screenType == null) return;
+
+            var providerObject = new GameObject("ElementsProvider");
+            Component provider = providerObject.AddComponent(providerType);
+            FieldInfo elementsField = providerType.GetField("elements");
+            var elements = (System.Collections.IDictionary)Activator.CreateInstance(elementsField.FieldType);
+            foreach (string key in new[] { "practice", "remedial", "task" })
+            {
+                var screenObject = new GameObject("Tutorial_" + key);
+                screenObject.transform.SetParent(providerObject.transform, false);
+                Component screen = screenObject.AddComponent(screenType);
+                var continueObject = new GameObject("Continue");
+                continueObject.transform.SetParent(screenObject.transform, false);
+                Button continueButton = continueObject.AddComponent<Button>();
+                Label(continueButton, "Continue");
+                screenType.GetProperty("Container").SetValue(screen, screenObject.transform);
+                screenType.GetProperty("DefaultTapElement").SetValue(screen, continueButton);
+                screenObject.SetActive(false);
+                elements.Add(key, screen);
+            }
+            elementsField.SetValue(provider, elements);
+        }
+
+        private static GameObject MakeUserButtonTemplate(Transform parent)
+        {
+            var template = new GameObject("UserButton");
+            template.transform.SetParent(parent, false);
+            var button = template.AddComponent<OnlineUserButton>();
+            foreach (var (field, label) in new[]
+                     {
+                         ("deleteButton", "Delete"), ("editSessionButton", "Edit Session"),
+                         ("editSessionElementButton", "Edit Element"), ("skipLockoutButton", "Skip Lockout"),
+                         ("bypassLockoutButton", "Bypass Lockout"), ("dryRunButton", "Dry Run")
+                     })
+            {
+                Label((Button)GetField(button, field), label);
+            }
+            // As in the prefab, the delete button sits in the frame that admin access shows.
+            ((Button)GetField(button, "deleteButton")).transform.SetParent(((GameObject)GetField(button, "deleteButtonFrame")).transform, false);
+            return template;
+        }
+
+        private static object GetField(object target, string name) =>
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+
+        private static void SetField(object target, string name, object value) =>
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+
+        private static void Label(Button button, string label)
+        {
+            if (button == null) return;
+            // A scene's buttons draw with an Image, which the menus recolour.
+            if (button.GetComponent<Image>() == null) button.targetGraphic = button.gameObject.AddComponent<Image>();
+            AddText(button.gameObject, label);
+        }
+
+        private static void AddText(GameObject parent, string label)
+        {
+            if (parent == null) return;
+            Text text = parent.GetComponentInChildren<Text>(true);
+            if (text == null)
+            {
+                var textObject = new GameObject("Text");
+                textObject.transform.SetParent(parent.transform, false);
+                text = textObject.AddComponent<Text>();
+            }
+            text.text = label;
+        }
+
+        #region Running
+
+        /// <summary>
+        /// Runs frames until the screen stays the same for a while (or maxSeconds of simulated
+        /// time pass).
+        /// </summary>
+        public void Settle(double maxSeconds = 30)
+        {
+            string last = null;
+            int stable = 0;
+            double end = Time.unscaledTime + maxSeconds;
+            while (Time.unscaledTime < end)
+            {
+                Engine.Step();
+                string screen = Screen();
+                stable = screen == last && Input.QueuedCount == 0 ? stable + 1 : 0;
+                last = screen;
+                if (stable >= 30) return;
+            }
+        }
+
+        /// <summary>
+        /// Clicks a GameObject found by path or unique name; false when none is active.
+        /// </summary>
+        public bool Click(string pathOrName)
+        {
+            GameObject target = Engine.FindGameObject(pathOrName, false);
+            if (target == null) return false;
+            Input.QueueClick(target);
+            return true;
+        }
+
+        public void Key(KeyCode key) => Input.QueueKey(key);
+
+        /// <summary>
+        /// Types into the input field on screen (the selected one, else the first active one).
+        /// </summary>
+        public bool Type(string text)
+        {
+            InputField field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(x => x.isActiveAndEnabled && x.interactable);
+            if (field != null)
+            {
+                field.text += text;
+                return true;
+            }
+            TMP_InputField tmpField = UnityEngine.Object.FindObjectsOfType<TMP_InputField>().FirstOrDefault(x => x.isActiveAndEnabled && x.interactable);
+            if (tmpField != null)
+            {
+                tmpField.text += text;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The active texts and buttons with their paths, one a line.
+        /// </summary>
+        public string Screen()
+        {
+            var lines = new List<string>();
+            foreach (GameObject go in Engine.GameObjects.Where(x => x.activeInHierarchy))
+            {
+                string path = Engine.PathOf(go);
+                var button = go.GetComponent<Button>();
+                if (button != null && button.isActiveAndEnabled)
+                {
+                    string label = go.GetComponentInChildren<Text>()?.text ?? go.GetComponentInChildren<TMP_Text>()?.text ?? "";
+                    lines.Add($"[button{(button.interactable ? "" : ", disabled")}] {path}: {label}");
+                    continue;
+                }
+                if (go.GetComponentInParent<Button>() != null) continue;
+
+                var text = go.GetComponent<Text>();
+                if (text != null && text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text))
+                {
+                    lines.Add($"[text] {path}: {OneLine(text.text)}");
+                }
+                var tmp = go.GetComponent<TMP_Text>();
+                if (tmp != null && tmp.isActiveAndEnabled && !string.IsNullOrEmpty(tmp.text))
+                {
+                    lines.Add($"[text] {path}: {OneLine(tmp.text)}");
+                }
+                var input = go.GetComponent<InputField>();
+                if (input != null && input.isActiveAndEnabled)
+                {
+                    lines.Add($"[input] {path}: {input.text}");
+                }
+            }
+            return string.Join("\n", lines);
+        }
+
+        private static string OneLine(string text) => text.Replace("\r", "").Replace("\n", " / ");
+
+        #endregion
+    }
+}

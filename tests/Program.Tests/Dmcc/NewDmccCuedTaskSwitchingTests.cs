@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LightJson;
+using LightJson.Serialization;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests.Dmcc
+{
+    /// <summary>
+    /// The NewDmccCuedTaskSwitching battery from data/StandardBatteries, run through BatteryManager on the
+    /// start scene and answered with the left and right buttons and their keys.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class NewDmccCuedTaskSwitchingTests
+    {
+        private static List<JsonObject> LogEntries()
+        {
+            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
+                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
+                .Where(x => x != null && x["Data"].IsJsonArray)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .ToList();
+        }
+
+        [Fact]
+        public void CuedTaskSwitchingBatteryRunsPracticeRemedialAndAssessmentAndLogsEachAnswer()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "cued-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
+            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewDmccCuedTaskSwitching.json"),
+                Path.Combine(data, "StandardBatteries", "NewDmccCuedTaskSwitching.json"));
+
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewDmccCuedTaskSwitching"), scene.MenuManager, null);
+
+            // The left button is clicked, except that the second answer is left by its key (F),
+            // wrong for practice's second trial, the sixth is right by its key (J), and the fourth
+            // is left to time out.
+            var answers = new List<int>();
+            for (int step = 0; step < 4000 && BatteryManager.IsRunning; step++)
+            {
+                Engine.Run(3);
+                Button left = Engine.GameObjects.Where(x => x.name == "LeftButton" && x.activeInHierarchy)
+                    .Select(x => x.GetComponent<Button>()).FirstOrDefault(x => x != null && x.interactable);
+                if (left != null)
+                {
+                    switch (answers.Count)
+                    {
+                        case 1: answers.Add(0); Input.QueueKey(KeyCode.F); break;
+                        case 3: answers.Add(-1); Engine.RunFor(2.5); break;
+                        case 5: answers.Add(1); Input.QueueKey(KeyCode.J); break;
+                        default: answers.Add(0); Input.QueueClick(left.gameObject); break;
+                    }
+                    Engine.Run(3);
+                    continue;
+                }
+                GameObject next = Engine.GameObjects.FirstOrDefault(x => (x.name == "Continue" || x.name == "continueButton") && x.activeInHierarchy);
+                if (next != null) Input.QueueClick(next);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted);
+
+            List<JsonObject> trialEntries = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            // Practice has trials 0 and 1; the second is wrong, so remedial runs them again, then
+            // the assessment runs all four.
+            Assert.Equal(8, trialEntries.Count);
+            Assert.Equal(new[] { 1, 1, 1, 2, 2, 2, 3, 4 }, trialEntries.Select(x => x["TrialN"].AsInteger).OrderBy(x => x));
+            Assert.Equal(answers.OrderBy(x => x), trialEntries.Select(x => x["Response"].AsInteger).OrderBy(x => x));
+            foreach (JsonObject entry in trialEntries)
+            {
+                Assert.Equal(entry["Response"].AsInteger == entry["CorrectResponse"].AsInteger, entry["IsCorrect"].AsBoolean);
+                Assert.Equal(entry["Response"].AsInteger == -1, entry["TimedOut"].AsBoolean);
+            }
+            Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
+
+            List<JsonObject> summaries = LogEntries().Where(x => x["Name"].AsString == "NewDmccCuedTaskSwitching" && x["Data"].IsJsonObject)
+                .Select(x => x["Data"].AsJsonObject).ToList();
+            Assert.Equal(3, summaries.Count);
+            Assert.Equal(8, summaries.Sum(x => x["TotalTrials"].AsInteger));
+            Assert.Equal(trialEntries.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
+            Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
+            Directory.Delete(data, true);
+        }
+    }
+}

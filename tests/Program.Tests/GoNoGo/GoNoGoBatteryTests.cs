@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GoNoGo;
+using LightJson;
+using LightJson.Serialization;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests.GoNoGo
+{
+    /// <summary>
+    /// The GoNoGo battery from data/StandardBatteries, run through BatteryManager on the start
+    /// scene and answered by tapping the collectible's button.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class GoNoGoBatteryTests
+    {
+        private static GameObject Active(string name) =>
+            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
+
+        /// <summary>True while a collectible shape is on screen.</summary>
+        private static bool ShapeShown() =>
+            Engine.GameObjects.Select(x => x.GetComponent<GoNoGoTaskViewCollectibleStim>())
+                .Any(x => x != null && x.gameObject.activeInHierarchy && x.shape != null && x.shape.gameObject.activeInHierarchy);
+
+        private static List<JsonObject> LogFiles() =>
+            Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
+                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
+                .Where(x => x != null).ToList();
+
+        [Fact]
+        public void GoNoGoBatteryScoresTapsOnGoAndWithheldNoGoAsCorrect()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "gonogo-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
+            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "GoNoGo.json"),
+                Path.Combine(data, "StandardBatteries", "GoNoGo.json"));
+
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("GoNoGo"), scene.MenuManager, null);
+
+            var panel = (TaskModePanel)scene.MenuManager.GetModePanel("GoNoGoTaskModePanel");
+            var response = ((GoNoGoTaskControllerViewElements)panel.controllerViewElements).TaskViewElements.ResponseViewElements;
+
+            // The shapes come green, red, green, red: tap the first, leave the second and third,
+            // tap the fourth.
+            var taps = new[] { true, false, false, true };
+            int shown = 0;
+            bool wasShown = false;
+            for (int step = 0; step < 2000 && BatteryManager.IsRunning; step++)
+            {
+                Engine.RunFor(0.1);
+                bool isShown = ShapeShown();
+                if (isShown && !wasShown)
+                {
+                    if (shown < taps.Length && taps[shown]) Input.QueueClick(response.button.gameObject);
+                    shown++;
+                }
+                wasShown = isShown;
+                GameObject next = Active("Continue") ?? Active("continueButton");
+                if (next != null && !isShown) Input.QueueClick(next);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.Equal(4, shown);
+
+            List<JsonObject> logs = LogFiles();
+            List<JsonObject> trials = logs.Where(x => x["Data"].IsJsonArray)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .Where(e => e != null && e["CollectibleResponse"].IsJsonObject).ToList();
+            Assert.Equal(new[] { true, true, false, false }, trials.Select(e => e["CollectibleResponse"]["IsCorrect"].AsBoolean));
+
+            // The summary in the battery log: the missed go and the tapped no-go are both misses.
+            JsonObject summary = logs.Where(x => x["Data"].IsJsonArray)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
+                .Single(e => e != null && e["Name"].AsString == "GoNoGo" && e["Data"].IsJsonObject)["Data"].AsJsonObject;
+            Assert.Equal(4, summary["TotalTrials"].AsInteger);
+            Assert.Equal(2, summary["Hits"].AsInteger);
+            Assert.Equal(2, summary["Misses"].AsInteger);
+            Directory.Delete(data, true);
+        }
+    }
+}
