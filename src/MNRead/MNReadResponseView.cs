@@ -59,7 +59,7 @@ namespace MNRead
         protected override void TappedButton(int index)
         {
             // Stamped before the base handler runs, so the time marks the tap itself.
-            _responseTime = Epoch.Time; Debug.Log("DBG tap " + (_responseHandle != null));
+            _responseTime = Epoch.Time;
 
             base.TappedButton(index);
             _responseHandle?.RespondWithResponseTime(index, _responseTime);
@@ -73,7 +73,7 @@ namespace MNRead
         /// </summary>
         public override void OnSequenceResponseNeeded<T>(string key, CoreSequence.ISequenceResponseHandle<T> responseHandle)
         {
-            _responseHandle = responseHandle as CoreSequence.ISequenceResponseHandle<int>; Debug.Log("DBG need " + key + " " + typeof(T));
+            _responseHandle = responseHandle as CoreSequence.ISequenceResponseHandle<int>;
         }
 
         public void PresentTrialFeedback(ITaskTrialFeedbackProperties properties,

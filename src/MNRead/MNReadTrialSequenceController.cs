@@ -17,18 +17,18 @@ namespace MNRead
             // blankStep is shared by both sequences. The response sequence waits for it, so the
             // response view appears only after the stimulus is shown.
             var blankStep = new EmptyStep();
+            var responseStep = new GetResponseStep<int>("Response");
             showCueStep = new ShowElementStep("Stim", stimulusView);
 
             var stimSequence = new SimpleSequence("stim")
                 .AddEventHandler(stimulusView)
-                .AddEventHandler(responseView)
                 .AddShow(showCueStep)
                 .AddStep(blankStep);
 
             // The stimulus stays shown until the response step finishes.
             stimSequence.AddStep(
                 new WaitUntilFinishedStep(
-                    new GetResponseStep<int>("Response"), 
+                    responseStep, 
                     -1
                     )
                 );
@@ -39,6 +39,7 @@ namespace MNRead
                 .AddEventHandler(responseView)
                 .AddWaitFor(blankStep)
                 .AddShow(string.Empty, null)
+                .AddStep(responseStep)
                 .AddHide(string.Empty);
 
             var sequences = new List<ITrialSequence>() { stimSequence, responseSequence };

@@ -123,7 +123,7 @@ namespace LightJson
 		public static implicit operator JsonValue(JsonArray value) => new JsonValue(value);
 		public static implicit operator JsonValue(DateTime? value) => new JsonValue(value);
 
-		public static explicit operator int(JsonValue v) => v.AsInteger;
+		public static implicit operator int(JsonValue v) => v.AsInteger;
 		public static explicit operator int?(JsonValue v) => v.IsNull ? (int?)null : v.AsInteger;
 		public static explicit operator long(JsonValue v) => v.AsLong;
 		public static explicit operator float(JsonValue v) => (float)v.AsNumber;
@@ -132,8 +132,8 @@ namespace LightJson
 		public static implicit operator double(JsonValue v) => v.AsNumber;
 		public static explicit operator double?(JsonValue v) => v.IsNull ? (double?)null : v.AsNumber;
 		public static implicit operator string(JsonValue v) => v.AsString;
-		public static explicit operator JsonObject(JsonValue v) => v.AsJsonObject;
-		public static explicit operator JsonArray(JsonValue v) => v.AsJsonArray;
+		public static implicit operator JsonObject(JsonValue v) => v.AsJsonObject;
+		public static implicit operator JsonArray(JsonValue v) => v.AsJsonArray;
 		public static explicit operator DateTime(JsonValue v) => v.AsDateTime ?? DateTime.MinValue;
 		public static explicit operator DateTime?(JsonValue v) => v.AsDateTime;
 

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Algorithm.AdaptiveDifficultyAlgorithm.SimpleStaircase;
 using Algorithm.AlgorithmTimeConstraints;
 using Algorithm.ItemSelector;
@@ -41,29 +40,11 @@ namespace Program.Tests.GoNoGo
                 StreakBehavior = new NoStreak(), TerminationRule = new NoTermination(), TimeConstraint = new AlgorithmNoTimeConstraint(),
             };
 
-        /// <summary>The controller's view elements, with the response elements a scene holds (built at the top so the scene fill reaches the collectible's prefab).</summary>
+        /// <summary>The controller's view elements as the scene holds them.</summary>
         private static (GoNoGoTaskControllerViewElements, GoNoGoTaskResponseViewElements) BuildScene()
         {
-            var root = new GameObject("GoNoGo");
-            root.SetActive(false);
-            var viewElements = root.AddComponent<GoNoGoTaskControllerViewElements>();
-            var taskViewElements = viewElements.TaskViewElements;
-            Object.DestroyImmediate(taskViewElements.ResponseViewElements.gameObject);
-
-            var responseObject = new GameObject("Response");
-            responseObject.SetActive(false);
-            var response = responseObject.AddComponent<GoNoGoTaskResponseViewElements>();
-            responseObject.transform.SetParent(taskViewElements.transform, false);
-            typeof(GoNoGoTaskViewElements).GetProperty(nameof(GoNoGoTaskViewElements.ResponseViewElements))
-                .SetValue(taskViewElements, response);
-            // The nav group's four direction buttons, in the order of GoNoGoDirection.
-            var navButtons = Enumerable.Range(0, 4)
-                .Select(i => new GameObject("Nav" + i).AddComponent<GoNoGoTaskResponseViewButton>()).ToArray();
-            typeof(GoNoGoTaskViewNavGroup).GetField("navButtons", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(response.NavGroup, navButtons);
-            responseObject.SetActive(true);
-            root.SetActive(true);
-            return (viewElements, response);
+            var viewElements = new GameObject("GoNoGo").AddComponent<GoNoGoTaskControllerViewElements>();
+            return (viewElements, viewElements.TaskViewElements.ResponseViewElements);
         }
 
         /// <summary>A task config with every algorithm the task polls, no session timer and no termination rule.</summary>
