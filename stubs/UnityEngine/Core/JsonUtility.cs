@@ -167,8 +167,9 @@ namespace UnityEngine
                     var s = (string)tok;
                     if (typeof(Component).IsAssignableFrom(objectType) || objectType == typeof(GameObject))
                     {
+                        // A name not yet in the scene (its object is renamed later) keeps what the field holds.
                         var g = Engine.FindGameObject(s, true);
-                        return g == null ? null : objectType == typeof(GameObject) ? (object)g : g.GetComponent(objectType);
+                        return g == null ? existingValue : objectType == typeof(GameObject) ? (object)g : g.GetComponent(objectType);
                     }
                     return Resources.Load(s, objectType) ?? SceneFill.Placeholder(objectType, s);
                 }
