@@ -22,6 +22,7 @@ namespace Program.Tests.Ralnofen
 
         public RalnofenTests()
         {
+            Engine.Reset();
             dataFolder = Path.Combine(Path.GetTempPath(), "ralnofen-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dataFolder);
             Application.persistentDataPath = dataFolder;
