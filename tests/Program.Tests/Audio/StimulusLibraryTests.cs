@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Program.Tests.Audio
 {
+    [Collection("Unity frame loop")]
     public class StimulusLibraryTests
     {
         /// <summary>Renders slot 0 of a stimulus collection read from its JSON settings.</summary>

@@ -9,6 +9,7 @@ namespace Program.Tests.NewMuri
     /// <summary>
     /// The runner of the Muri tasks plays the remedial block only after a failed practice.
     /// </summary>
+    [Collection("Unity frame loop")]
     public class RemedialTaskRunnerTests
     {
         /// <summary>A block without trials that reports whether its practice failed.</summary>

@@ -15,7 +15,7 @@ namespace Program.Tests.Ralnofen
     /// The framework's jobs: logs, runtime values, users and the dialog. Each test works in a
     /// data folder of its own.
     /// </summary>
-    [Collection("DataFolder")]
+    [Collection("Unity frame loop")]
     public class RalnofenTests : IDisposable
     {
         private readonly string dataFolder;
