@@ -126,7 +126,7 @@ namespace CoreEVT
             {
                 // The key is upper-cased before parsing, so "q" and "Q" map to the same key.
                 var skipButtonKey = GeneralResponseKeyboardUtils.ParseToKeyCode(_config.skipKey.ToUpper());
-                _elements.skipButton.SetKeyInput(skipButtonKey);
+                _elements.skipButton.SetKeyInput(skipButtonKey, false);
             }
 
             // Choice i goes to button i, so there must be no more choices than buttons.

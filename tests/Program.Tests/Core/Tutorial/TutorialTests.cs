@@ -69,5 +69,38 @@ namespace Program.Tests.Core.Tutorial
             Assert.Empty(Ui.Texts());
             Assert.Empty(Frames.Exceptions);
         }
+
+        [Fact]
+        public void SceneObjectSourceOffersItselfToTheCoordinatorAndKeepsOnlyLivingEntries()
+        {
+            Frames.Reset();
+            var coordinator = new GameObject("Coordinator").AddComponent<ParallelTutorialCoordinator>();
+            var context = GlobalServiceProvider.BeginContext();
+            GlobalServiceProvider.AddResourceToContext(context, "tutorialCoordinator", coordinator);
+            var source = new GameObject("Source").AddComponent<GeneralTutorialSceneObjectSource>();
+            Frames.Run(1);
+            GlobalServiceProvider.EndContext(context);
+            Assert.Same(source, coordinator.SceneObjectProvider);
+
+            GameObject At(float x)
+            {
+                var go = new GameObject("Obj", typeof(RectTransform));
+                go.transform.position = new Vector3(x, 5, 0);
+                return go;
+            }
+            var first = At(1);
+            source.SetEntry("Obstacle", first, true);
+            source.SetEntry("Obstacle", At(2), true);
+            source.RemoveEntry(first);
+            Assert.True(source.TryGetScreenPositionWithKey("Obstacle", out var pos));
+            Assert.Equal(2, pos.x);
+
+            source.SetEntry("Stim", At(3));
+            source.SetEntry("Stim", At(4));
+            Assert.True(source.TryGetScreenPositionWithKey("Stim", out pos));
+            Assert.Equal(4, pos.x);
+            source.RemoveEntry("Stim");
+            Assert.False(source.TryGetScreenPositionWithKey("Stim", out _));
+        }
     }
 }
