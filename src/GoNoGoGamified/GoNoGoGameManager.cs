@@ -72,7 +72,7 @@ namespace GoNoGoGamified
         };
 
         private bool isSetup;
-        private float speed => gameProperties.Speed;
+        private float speed => (float)gameProperties.Speed;
 
         private GoNoGoEnvironmentAsset environmentAsset;
         private GameEnvironment environment;
@@ -249,7 +249,7 @@ namespace GoNoGoGamified
             if (gngStageInfo.TerminationRulesGeneral.UseTimer)
             {
                 taskTimeOut = gngStageInfo.TerminationRulesGeneral.UseTimer
-                    ? gngStageInfo.TerminationRulesGeneral.TimerDuration
+                    ? (float)gngStageInfo.TerminationRulesGeneral.TimerDuration
                     : -1;
             }
             else
@@ -319,7 +319,7 @@ namespace GoNoGoGamified
             environmentAsset = envAsset;
             environment = Instantiate(envAsset.environmentPrefab, environmentContainer);
             environment.Setup();
-            environment.SetSpeed(gameProperties.Speed);
+            environment.SetSpeed((float)gameProperties.Speed);
             RefreshEnvironment();
         }
 
@@ -421,7 +421,7 @@ namespace GoNoGoGamified
         public override void Pause(bool b)
         {
             base.Pause(b);
-            environment.SetSpeed(b ? 0 : gameProperties.Speed);
+            environment.SetSpeed(b ? 0 : (float)gameProperties.Speed);
             obstacleManager.Pause(b);
             collectibleManager.Pause(b);
             player.Pause(b);
