@@ -189,4 +189,32 @@ namespace UnityEngine
         void TypeText(string text);
         void Submit();
     }
+
+    /// <summary>Typing into an input field (uGUI's and TextMeshPro's alike): backspace, validation, content type and character limit.</summary>
+    internal static class TextTyping
+    {
+        internal static string Type(string text, string typed, UI.InputField.ContentType contentType, bool multiLine, int characterLimit, Func<string, int, char, char> validate)
+        {
+            var t = text;
+            foreach (var c0 in typed)
+            {
+                if (c0 == '\b') { if (t.Length > 0) t = t.Substring(0, t.Length - 1); continue; }
+                var c = validate != null ? validate(t, t.Length, c0) : c0;
+                if (c == '\0' || !Accept(c, text, contentType, multiLine)) continue;
+                if (characterLimit > 0 && t.Length >= characterLimit) break;
+                t += c;
+            }
+            return t;
+        }
+        static bool Accept(char c, string text, UI.InputField.ContentType contentType, bool multiLine)
+        {
+            switch (contentType)
+            {
+                case UI.InputField.ContentType.IntegerNumber: case UI.InputField.ContentType.Pin: return char.IsDigit(c) || (c == '-' && text.Length == 0);
+                case UI.InputField.ContentType.DecimalNumber: return char.IsDigit(c) || c == '.' || c == ',' || (c == '-' && text.Length == 0);
+                case UI.InputField.ContentType.Alphanumeric: return char.IsLetterOrDigit(c);
+                default: return c != '\n' || multiLine;
+            }
+        }
+    }
 }

@@ -543,29 +543,12 @@ namespace UnityEngine.UI
             if (m_Placeholder != null) m_Placeholder.enabled = value.Length == 0;
             if (notify) m_OnValueChanged.Invoke(m_Text);
         }
-        bool Accept(char c)
-        {
-            switch (m_ContentType)
-            {
-                case ContentType.IntegerNumber: case ContentType.Pin: return char.IsDigit(c) || (c == '-' && m_Text.Length == 0);
-                case ContentType.DecimalNumber: return char.IsDigit(c) || c == '.' || c == ',' || (c == '-' && m_Text.Length == 0);
-                case ContentType.Alphanumeric: return char.IsLetterOrDigit(c);
-                default: return c != '\n' || multiLine;
-            }
-        }
         void ITextInputTarget.TypeText(string s)
         {
             if (m_ReadOnly || !IsInteractable()) return;
-            var t = m_Text;
-            foreach (var c0 in s)
-            {
-                if (c0 == '\b') { if (t.Length > 0) t = t.Substring(0, t.Length - 1); continue; }
-                var c = onValidateInput != null ? onValidateInput(t, t.Length, c0) : c0;
-                if (c == '\0' || !Accept(c)) continue;
-                if (m_CharacterLimit > 0 && t.Length >= m_CharacterLimit) break;
-                t += c;
-            }
-            SetText(t, true);
+            var validate = onValidateInput;
+            SetText(TextTyping.Type(m_Text, s, (UnityEngine.UI.InputField.ContentType)(int)m_ContentType, multiLine, m_CharacterLimit,
+                validate == null ? (Func<string, int, char, char>)null : (t, i, c) => validate(t, i, c)), true);
         }
         void ITextInputTarget.Submit()
         {
