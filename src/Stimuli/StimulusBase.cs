@@ -50,7 +50,7 @@ namespace Stimuli
                 randomizer.AssignRandomizer(randomizerGetter);
             }
 
-            foreach (IPropertyGroup child in group.GetChildGroups())
+            foreach (IPropertyGroup child in group.GetAllPropertyGroups())
             {
                 AssignRandomizers(child, randomizerGetter);
             }

@@ -363,9 +363,6 @@ namespace RALNOFEN.Parameters
             return string.Join("/", titles);
         }
 
-        /// <summary>The same as GetAllPropertyGroups (the name the stimulus code calls it by).</summary>
-        public static IEnumerable<IPropertyGroup> GetChildGroups(this IPropertyGroup group) => group.GetAllPropertyGroups();
-
         /// <summary>The nested property groups of this group (selections, inline groups and list items).</summary>
         public static IEnumerable<IPropertyGroup> GetAllPropertyGroups(this IPropertyGroup group, bool stopAtTerminators = false)
         {
