@@ -34,6 +34,8 @@ namespace RALNOFEN.Audio.Timekeeping { }
 namespace RALNOFEN.Audio.Utility { }
 namespace RALNOFEN.Audio.Writer { }
 namespace RALNOFEN.Analysis { }
+namespace GeneralBattery { }
+namespace UI.Popup { }
 namespace RALNOFEN.Analytics { }
 namespace RALNOFEN.Analytics.Standard { }
 namespace RALNOFEN.AppFramework { }

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using LightJson;
 using RALNOFEN.Parameters;
+using RALNOFEN.Parameters.Algorithms;
+using RALNOFEN.Scripting;
 
 namespace Stimuli
 {
@@ -81,6 +84,41 @@ namespace Stimuli
         public void PopulateModuleTypes(ICollection<ModuleType> moduleTypes)
         {
             (TaskConfiguration as BatteryStageInfo)?.PopulateModuleTypes(moduleTypes);
+        }
+
+        /// <summary>
+        /// Each controlled parameter of the assessment (its stimuli and task) with the step its
+        /// algorithm has set, by the parameter's path: what a trial record logs.
+        /// </summary>
+        public JsonObject GetLoggedParameters()
+        {
+            JsonObject parameters = new JsonObject();
+            foreach (ControlledParameterTemplate template in ControlledParameterTemplate.Gather(this))
+            {
+                parameters[template.Name] = template.StepValue;
+            }
+            return parameters;
+        }
+
+        /// <summary>
+        /// The controlled parameters as "path: step" lines, for the parameter panel shown while
+        /// testing.
+        /// </summary>
+        public string GetControlledParameterDisplay() =>
+            string.Join("\n", ControlledParameterTemplate.Gather(this).Select(t => $"{t.Name}: {t.StepValue}"));
+
+        /// <summary>
+        /// Writes the assessment's output fields into the script context and returns its results:
+        /// the task algorithm's final state (with its threshold, where it keeps one) and the steps
+        /// the controlled parameters ended on.
+        /// </summary>
+        public JsonArray PopulateOutputs(GlobalRuntimeContext context)
+        {
+            this.PopulateScriptContextOutputs(context);
+            IAlgorithm algorithm = (TaskConfiguration as ITaskConfiguration)?.GetAlgorithm();
+            JsonObject result = algorithm?.GetTrialMetaData() ?? new JsonObject();
+            result["Parameters"] = GetLoggedParameters();
+            return new JsonArray { result };
         }
     }
 }

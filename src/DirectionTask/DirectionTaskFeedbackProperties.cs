@@ -1,6 +1,6 @@
 using RALNOFEN.Analytics;
 using RALNOFEN.Localization;
-using RALNOFEN.Math;
+using RALNOFEN.Mathematics;
 using TaskPattern;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using RALNOFEN.Analytics;
-using RALNOFEN.Math;
+using RALNOFEN.Mathematics;
 using RALNOFEN.Parameters;
 using RALNOFEN.Scripting;
 using RALNOFEN.Utility;

@@ -1,7 +1,7 @@
 using System;
 using RALNOFEN.Analytics;
 using RALNOFEN.Localization;
-using RALNOFEN.Math;
+using RALNOFEN.Mathematics;
 using RALNOFEN.Parameters;
 using RALNOFEN.Scripting;
 using RALNOFEN.Utility;
