@@ -338,9 +338,9 @@ public static class BatteryManager
     }
 
     /// <summary>
-    /// Finds the panel and bootstrapper named after the stage type (XStageInfo: XModePanel,
-    /// XTaskModePanel, XEngine, XBootstrapper ...), walking up the type's bases, and begins the
-    /// stage (or assessment) on it.
+    /// Finds the panel and bootstrapper named after the stage type (XStageInfo: the newer
+    /// XNewTaskModePanel before XModePanel, XTaskModePanel, XEngine, XBootstrapper ...), walking
+    /// up the type's bases, and begins the stage (or assessment) on it.
     /// </summary>
     private static bool RunOnPanel(Type stageType, object task)
     {
@@ -348,8 +348,8 @@ public static class BatteryManager
         {
             string[] prefixes = NamePrefixes(type.Name);
 
-            ModePanel panel = prefixes
-                .SelectMany(p => new[] { p + "ModePanel", p + "TaskModePanel", p + "Engine", p + "TaskEngine" })
+            ModePanel panel = prefixes.Select(p => p + "NewTaskModePanel")
+                .Concat(prefixes.SelectMany(p => new[] { p + "ModePanel", p + "TaskModePanel", p + "Engine", p + "TaskEngine" }))
                 .Select(menuManager.GetModePanel)
                 .FirstOrDefault(x => x != null);
             Type bootstrapperType = prefixes

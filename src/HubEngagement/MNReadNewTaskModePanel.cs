@@ -47,7 +47,8 @@ namespace HubEngagement
                 enableAssessment = StageInfo.EnableAssessment,
                 TimingConfig = new MNReadNewTimingConfig()
                 {
-                    responseTimeoutTime = (float)StageInfo.ResponseTimeoutTime
+                    responseTimeoutTime = (float)StageInfo.ResponseTimeoutTime,
+                    trialTimeoutTime = (float)StageInfo.ResponseTimeoutTime
                 }
             };
         }

@@ -28,11 +28,15 @@ namespace MNRead
             // base builder, or this throws.
             var algorithmValue = ((InfiniteSequenceAlgorithm)Algorithm).GetValue() as InfiniteSequenceAlgorithmValue;
             var trialIndex = algorithmValue.SequenceIndex;
+            var response = (SequenceOutput(trialOutput) as CoreSequence.SimpleResponseTrialSequenceOutput<int>)?.Response;
 
-            // The result carries the sequence index as trialNum.
+            // The result carries the sequence index as trialNum, and the reading time (ms from
+            // the sentence's showing to the tap) unless the sentence was left until the timeout.
             return new MNReadTaskTrialResult()
             {
-                trialNum = trialIndex
+                trialNum = trialIndex,
+                timedOut = response != null && response.TimedOut,
+                responseTime = response == null || response.TimedOut ? -1 : response.ResponseTime - response.StartTime
             };
         }
 
@@ -71,7 +75,12 @@ namespace MNRead
                 return null;
             }
 
-            // The same trial object is reused; only its view configs are replaced.
+            // The same trial object is reused; only its configs are replaced.
+            currentTrial.Configure(new MNReadTaskTrialConfig()
+            {
+                itemConfig = _itemConfigurator.Stim,
+                timingConfig = _taskConfig.TimingConfig as GeneralTaskTimingConfig
+            });
             currentTrial.ResponseView()?.SetConfig(NextResponseViewConfig());
             currentTrial.StimulusView()?.SetConfig(NextStimulusViewConfig());
 

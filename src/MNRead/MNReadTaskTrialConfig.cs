@@ -9,7 +9,7 @@ namespace MNRead
     public class MNReadTaskTrialConfig : ITaskTrialConfig, ISingleCorrectResponseProvider<int>
     {
         public MNReadItemConfig itemConfig;
-        public MNReadTimingConfig timingConfig;
+        public GeneralTaskTimingConfig timingConfig;
 
         public int CorrectResponse { get; set; }
 

@@ -10,6 +10,7 @@ namespace MNRead
     {
 
         ShowElementStep showCueStep;
+        GetResponseStep<int> responseStep;
         MNReadTaskTrialConfig _config { get { return (MNReadTaskTrialConfig)trialConfig; } }
 
         protected override List<ITrialSequence> BuildSequences()
@@ -17,7 +18,10 @@ namespace MNRead
             // blankStep is shared by both sequences. The response sequence waits for it, so the
             // response view appears only after the stimulus is shown.
             var blankStep = new EmptyStep();
-            var responseStep = new GetResponseStep<int>("Response");
+            // A sentence left alone ends the trial as timed out after the trial timeout (seconds;
+            // none without a trial config or at 0).
+            responseStep = new GetResponseStep<int>("Response",
+                Mathf.RoundToInt((_config?.timingConfig?.trialTimeoutTime ?? 0f) * 1000f));
             showCueStep = new ShowElementStep("Stim", stimulusView);
 
             var stimSequence = new SimpleSequence("stim")
@@ -48,7 +52,7 @@ namespace MNRead
 
         protected override ITrialSequenceOutput ConstructOutput()
         {
-            return base.ConstructOutput();
+            return new SimpleResponseTrialSequenceOutput<int>() { Response = responseStep.GetResult() };
         }
     }
 }

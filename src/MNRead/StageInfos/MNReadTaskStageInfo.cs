@@ -25,6 +25,9 @@ namespace Stimuli
         [DisplayInputField("ResponseTimeoutTime")]
         public double ResponseTimeoutTime { get; set; }
 
+        [PropertyGroupTitle("Sentence File"), AppendSelection(typeof(MNReadTaskData))]
+        public MNReadTaskData TaskData { get; set; }
+
         public override string DisplayStageTypeText => "MNRead Task";
 
         public override string DisplayText => StageLabel;
