@@ -41,6 +41,16 @@ public class NewMNReadTaskController : TaskPattern.GeneralTaskController {
 		}
 	}
 
+	/// <summary>
+	/// The chart has no last sentence: a cancel stops it at the sentence on screen, which the
+	/// response view answers as aborted, so the task logs the stop and its summary and ends.
+	/// </summary>
+	protected override bool DoCancel() {
+		var view = TaskPattern.TaskTrialViews.ResponseView((tasksRunner?.CurrentTask as TaskPattern.GeneralTask)?.Trial) as TaskPattern.GeneralTaskResponseView;
+		view?.Abort(new TaskPattern.AbortRequest { requestType = TaskPattern.AbortRequestType.Immediately, reason = "Stopped" });
+		return view != null;
+	}
+
 	protected void OnFeedbackDone() {
 		ControllerDone();
 	}

@@ -105,7 +105,7 @@ public class NewMNReadTaskDataset : TaskPattern.ITaskDataset {
 	/// </summary>
 	private float CalculateNewFontSize() {
 		return Mathf.Max(
-			fontSize * (1 - (config.StimulusDisplayOptions as NewMNReadStimulusDisplayOptionsBase).PercentageDecrease / 100),
+			fontSize * (1 - (config.StimulusDisplayOptions as NewMNReadStimulusDisplayOptionsBase).PercentageDecrease / 100f),
 			5);
 	}
 }

@@ -64,7 +64,7 @@ public class NewMNReadTaskSummaryLogger : TaskPattern.GeneralTaskSummaryLogger
 			return;
 		}
 
-		var name = "GoNoGoSummary";
+		var name = "NewMNReadSummary";
 		var log = LogManager.GetBatteryLog();
 
 		log.LogJsonObject(name, _startTime, new LightJson.JsonObject {

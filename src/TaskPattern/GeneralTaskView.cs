@@ -357,6 +357,11 @@ namespace TaskPattern
         protected virtual void RequestAbort(AbortRequest abortRequest)
         {
         }
+
+        /// <summary>
+        /// A stop from outside the trial (the examiner's stop button): RequestAbort.
+        /// </summary>
+        public void Abort(AbortRequest abortRequest) => RequestAbort(abortRequest);
     }
 
     /// <summary>

@@ -1,37 +1,31 @@
 using System.IO;
-using RALNOFEN.IO;
+using System.Text;
+using Core.DownloadManager;
+using Downloadable;
 using RALNOFEN.Parameters;
 using UnityEngine;
 
 namespace Stimuli
 {
     /// <summary>
-    /// The sentence file of an MNRead stage. FilePath is a rooted FileName as it is, else that file
-    /// in the data folder's TaskJsons/MNRead; when it is not there yet and a file of that name
-    /// ships in Resources/MNRead, the shipped text is written there first, so a study can edit
-    /// its copy.
+    /// The sentence file of a reading stage, fetched from its URL with the battery's other files.
+    /// FilePath is the fetched file; when the URL was never fetched (a battery run on its own) and
+    /// a sentence file of the URL's name ships in Resources/MNRead, that file is put in the cache
+    /// in its place.
     /// </summary>
     [PropertyChoiceTitle("MNRead Sentence File", "MNReadTaskData")]
-    [StringFieldDisplay("FileName", "File Name", initialValue: "sentences.txt")]
-    public class MNReadTaskData : CommonPropertyGroup
+    public class MNReadTaskData : DownloadableBase
     {
-        private const string DataDirectory = "TaskJsons/MNRead";
-
-        [DisplayInputField("FileName")]
-        public string FileName { get; set; }
-
         public string FilePath
         {
             get
             {
-                if (Path.IsPathRooted(FileName)) return FileName;
-                string path = DataManagement.PathForDataFile(DataDirectory, FileName);
-                if (!File.Exists(path))
+                if (!IsDownloaded && !string.IsNullOrWhiteSpace(URL))
                 {
-                    var shipped = Resources.Load<TextAsset>("MNRead/" + Path.GetFileNameWithoutExtension(FileName));
-                    if (shipped != null) File.WriteAllText(path, shipped.text);
+                    var shipped = Resources.Load<TextAsset>("MNRead/" + Path.GetFileNameWithoutExtension(URL));
+                    if (shipped != null) CacheUtility.Store(null, URL, Encoding.UTF8.GetBytes(shipped.text));
                 }
-                return path;
+                return DownloadPath;
             }
         }
     }
