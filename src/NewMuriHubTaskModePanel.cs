@@ -35,7 +35,8 @@ public class NewMuriHubTaskModePanel : CoreTaskModePanel
                 trialTimeoutTime = StageInfo.TrialTimeoutTime
             },
 
-            fixedTrials = StageInfo.Trials
+            fixedTrials = StageInfo.Trials,
+            runPart = RunPart
         };
 	}
 
@@ -60,5 +61,24 @@ public class NewMuriHubTaskModePanel : CoreTaskModePanel
 
     public RALNOFEN.Scripting.GlobalRuntimeContext GetRuntimeContext() {
         return this.scriptContext;
+    }
+
+    /// <summary>
+    /// Runs the part whose panel has this name as a part of this stage, then shows the hub again;
+    /// partDone hears whether the part was quit. A part whose panel the scene lacks counts as quit.
+    /// </summary>
+    public void RunPart(string panelName, System.Action<bool> partDone) {
+        var menu = GetComponentInParent<MenuManager>(true);
+        var part = menu?.GetModePanel(panelName) as NewMuri.MuriTaskModePanel;
+        if (part == null) {
+            Debug.LogError($"[NewMuriHubTaskModePanel] No hub part panel {panelName}");
+            partDone(true);
+            return;
+        }
+        menu.ShowModePanel(part);
+        part.BeginHubPart(GetStageInfo(), GetRuntimeContext(), quit => {
+            menu.ShowModePanel(this);
+            partDone(quit);
+        });
     }
 }

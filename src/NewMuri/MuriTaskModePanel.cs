@@ -38,5 +38,39 @@ namespace NewMuri
 			if (RouteQuit()) return;
 			base.OnConfirmedQuit();
 		}
+
+		private System.Action<bool> _hubPartDone;
+
+		/// <summary>
+		/// Runs this task as a part of a hub stage: its config comes from the hub's settings
+		/// (CreateHubManagedTaskConfig), and quitting or finishing goes back to the hub, which
+		/// hears whether the part was quit, instead of to the battery.
+		/// </summary>
+		public void BeginHubPart(NewMuriHubTaskStageInfo hubStageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext, System.Action<bool> partDone)
+		{
+			_hubPartDone = partDone;
+			_isAborting = false;
+			BeginTask(hubStageInfo, scriptContext);
+			if (_controller is NewMuriHub.MuriRoutedController routed)
+				routed.QuitRoute = _ => { _isAborting = true; FinishTask(); };
+		}
+
+		/// <summary>
+		/// A hub part reports to the hub once; whatever its controller does after that is not
+		/// reported again.
+		/// </summary>
+		protected override void FinishTask()
+		{
+			if (!IsHubManaged())
+			{
+				base.FinishTask();
+				return;
+			}
+			var partDone = _hubPartDone;
+			bool quit = _isAborting;
+			_hubPartDone = null;
+			_isAborting = false;
+			partDone?.Invoke(quit);
+		}
 	}
 }
