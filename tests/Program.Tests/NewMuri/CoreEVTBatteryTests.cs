@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Linq;
+using LightJson;
+using Program.Tests.MNRead;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests.NewMuri
+{
+    /// <summary>
+    /// The shipped CoreEVT battery from the start scene of a new data folder (its module files
+    /// seeded there), answered by the choices' keys.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class CoreEVTBatteryTests
+    {
+        [Fact]
+        public void EachVoiceIsScoredByTheFeelingPickedAndOneLeftAloneTimesOut()
+        {
+            var scene = ShippedBattery.Start("CoreEVT");
+
+            // The voices are happy, sad, happy: H is right, then H is wrong, the third is left
+            // past the 5 s timeout.
+            int voices = 0;
+            for (int step = 0; step < 100 && BatteryManager.IsRunning; step++)
+            {
+                scene.Settle(2);
+                GameObject choice = ShippedBattery.Active("EVTChoice1");
+                if (choice == null || !choice.GetComponent<GeneralResponseButton>().IsInteractable) { ShippedBattery.Continue(); continue; }
+                if (++voices == 3) { Engine.RunFor(6); continue; }
+                Input.QueueKey(KeyCode.H);
+            }
+
+            Assert.True(BatteryManager.LastRunCompleted);
+            List<JsonObject> trials = ShippedBattery.Trials("CoreEVTTrial");
+            Assert.Equal(new[] { "happy1", "sad1", "happy1" }, trials.Select(x => x["Stimulus"]["Id"].AsString));
+            Assert.Equal(new[] { "H", "H", "" }, trials.Select(x => x["Response"].AsString));
+            Assert.Equal(new[] { true, false, false }, trials.Select(x => x["IsCorrect"].AsBoolean));
+            Assert.Equal(new[] { false, false, true }, trials.Select(x => x["TimedOut"].AsBoolean));
+            JsonObject summary = ShippedBattery.Summary("CoreEVT");
+            Assert.Equal(new[] { 3, 1, 1, 1 }, new[] { "TotalTrials", "NumCorrect", "NumIncorrect", "NoResponse" }.Select(x => summary[x].AsInteger));
+        }
+    }
+}
