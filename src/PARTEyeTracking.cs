@@ -96,11 +96,11 @@ public class PARTEyeTracking : MonoBehaviour
             }
         }
 
-        SessionSummaryLog.BatteryBegun += OnBatteryBegin;
-        SessionSummaryLog.BatteryEnded += OnBatteryEnd;
+        BatteryManager.BatteryBegun += OnBatteryBegin;
+        BatteryManager.BatteryEnded += OnBatteryEnd;
 
-        BaseBatteryStageRunner.BatteryStageBegun += OnBatteryStageBegin;
-        BaseBatteryStageRunner.BatteryStageEnded += OnBatteryStageEnd;
+        BatteryManager.BatteryStageBegun += OnBatteryStageBegin;
+        BatteryManager.BatteryStageEnded += OnBatteryStageEnd;
     }
 
     public void EndEyeTracking()
@@ -111,11 +111,11 @@ public class PARTEyeTracking : MonoBehaviour
         
         WantEyeTracking = false;
 
-        SessionSummaryLog.BatteryBegun -= OnBatteryBegin;
-        SessionSummaryLog.BatteryEnded -= OnBatteryEnd;
+        BatteryManager.BatteryBegun -= OnBatteryBegin;
+        BatteryManager.BatteryEnded -= OnBatteryEnd;
 
-        BaseBatteryStageRunner.BatteryStageBegun -= OnBatteryStageBegin;
-        BaseBatteryStageRunner.BatteryStageEnded -= OnBatteryStageEnd;
+        BatteryManager.BatteryStageBegun -= OnBatteryStageBegin;
+        BatteryManager.BatteryStageEnded -= OnBatteryStageEnd;
     }
 
     private void OnBatteryBegin(string batteryName, int _batteryNumber, double _batteryStartTime)

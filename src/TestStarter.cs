@@ -5,11 +5,12 @@ public class TestStarter : MonoBehaviour
 {
     public Activity starterActivity;
     /// <summary>
-    /// Begins the cycle once, and is skipped when starterActivity is null.
+    /// Begins the cycle once, through the activity's group so that the group ends it when the next
+    /// screen begins; skipped when starterActivity is null.
     /// </summary>
     void Start()
     {
-        starterActivity?.Begin(null, null, null);
+        starterActivity?.activityGroup.BeginActivity(starterActivity, null, null);
     }
 
 }

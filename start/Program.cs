@@ -14,19 +14,32 @@ namespace Start
         {
             string dataDirectory = null;
             string batteryName = null;
+            string sceneName = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--data" && i + 1 < args.Length) dataDirectory = args[++i];
                 else if (args[i] == "--battery" && i + 1 < args.Length) batteryName = args[++i];
+                else if (args[i] == "--scene" && i + 1 < args.Length) sceneName = args[++i];
                 else
                 {
-                    Console.Error.WriteLine("usage: Start [--data DIR] [--battery NAME]");
+                    Console.Error.WriteLine("usage: Start [--data DIR] [--battery NAME] [--scene NAME]");
                     return 2;
                 }
             }
 
             StartScene scene = StartScene.Build(dataDirectory ?? StartScene.FindDataDirectory());
             scene.Settle();
+
+            if (sceneName != null)
+            {
+                if (!UnityEngine.SceneManagement.SceneManager.Builders.ContainsKey(sceneName))
+                {
+                    Console.Error.WriteLine($"No scene named {sceneName}");
+                    return 1;
+                }
+                UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName);
+                scene.Settle();
+            }
 
             if (batteryName != null)
             {

@@ -81,6 +81,8 @@ namespace Start
             SystemInitializer.InitializationComplete = true;
 
             scene.BuildMenu();
+            EyeTrackerPart.Build();
+            UnityEngine.SceneManagement.SceneManager.RegisterScene(ActivityTestScene.Name, ActivityTestScene.Build);
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }

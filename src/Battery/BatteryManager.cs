@@ -46,6 +46,20 @@ public static class BatteryManager
     private static bool inLoop;
     private static string runningBatteryName;
     private static bool advancePending;
+    private static BatteryStageInfo runningStage;
+
+    /// <summary>
+    /// A battery began: its name, the battery number and its start time.
+    /// </summary>
+    public static event Action<string, int, double> BatteryBegun;
+
+    /// <summary>
+    /// A battery ended: its summary ("Battery": the name, "Completed").
+    /// </summary>
+    public static event Action<LightJson.JsonObject> BatteryEnded;
+
+    public static event Action<BatteryStageInfo> BatteryStageBegun;
+    public static event Action<BatteryStageInfo> BatteryStageEnded;
 
     public static bool IsRunning => frames.Count > 0;
 
@@ -85,6 +99,7 @@ public static class BatteryManager
 
         Debug.Log($"[BatteryManager] Running battery {batteryInfo.Name} ({batteryInfo.StageCount} stages)");
         LogManager.StartBatteryLog(batteryInfo.Name, batteryInfo.Serialize());
+        BatteryBegun?.Invoke(batteryInfo.Name, RALNOFEN.Users.SettingsMenu.BatteryNumber, RALNOFEN.Utility.Epoch.Time);
         Task<bool> task = completion.Task;
         AdvanceBatteryStage();
         return task;
@@ -149,6 +164,7 @@ public static class BatteryManager
 
     private static void StartNextStage()
     {
+        EndRunningStage();
         while (IsRunning)
         {
             Frame frame = frames[frames.Count - 1];
@@ -183,6 +199,8 @@ public static class BatteryManager
 
             try
             {
+                runningStage = stage;
+                BatteryStageBegun?.Invoke(stage);
                 RunStage(stage);
             }
             catch (Exception e)
@@ -193,6 +211,13 @@ public static class BatteryManager
             }
             return;
         }
+    }
+
+    private static void EndRunningStage()
+    {
+        BatteryStageInfo stage = runningStage;
+        runningStage = null;
+        if (stage != null) BatteryStageEnded?.Invoke(stage);
     }
 
     private static void RunStage(BatteryStageInfo stage)
@@ -228,6 +253,15 @@ public static class BatteryManager
             return;
         }
 
+        // A stage that does its own work (EyeTrackingStart, EyeTrackingStop) runs it, then the
+        // battery goes on.
+        MethodInfo execute = stage.GetType().GetMethod("Execute", Type.EmptyTypes);
+        if (execute != null)
+        {
+            RunExecute(stage, execute);
+            return;
+        }
+
         if (RunOnPanel(stage.GetType(), stage)) return;
 
         foreach (var pair in runners)
@@ -241,6 +275,44 @@ public static class BatteryManager
 
         Debug.LogError($"[BatteryManager] No panel or runner takes stage type {stage.GetType().Name}; it is passed over.");
         AdvanceBatteryStage();
+    }
+
+    /// <summary>
+    /// Execute() plain, or awaited when it gives a task; the battery goes on when it is done.
+    /// </summary>
+    private static void RunExecute(BatteryStageInfo stage, MethodInfo execute)
+    {
+        object result;
+        try
+        {
+            result = execute.Invoke(stage, null);
+        }
+        catch (TargetInvocationException e) when (e.InnerException != null)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            throw;
+        }
+
+        if (result is Task task)
+            AdvanceWhenDone(stage, task);
+        else
+            AdvanceBatteryStage();
+    }
+
+    private static async void AdvanceWhenDone(BatteryStageInfo stage, Task task)
+    {
+        try
+        {
+            await task;
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+            Debug.LogError($"[BatteryManager] Stage {stage.DisplayStageTypeText} failed; battery aborted.");
+            if (runningStage == stage) EndBattery(false);
+            return;
+        }
+        if (runningStage == stage) AdvanceBatteryStage();
     }
 
     private static void RunInstructions(InstructionsStageInfo stage)
@@ -450,6 +522,7 @@ public static class BatteryManager
     private static void EndBattery(bool completed)
     {
         string name = runningBatteryName;
+        EndRunningStage();
         frames.Clear();
         LastRunCompleted = completed;
         advancePending = false;
@@ -461,6 +534,7 @@ public static class BatteryManager
             ["Completed"] = completed
         });
         LogManager.FinishBatteryLog();
+        BatteryEnded?.Invoke(new LightJson.JsonObject { ["Battery"] = name, ["Completed"] = completed });
 
         if (menuManager != null)
         {

@@ -110,4 +110,13 @@ namespace LightJson
 		public override string ToString() => ToString(false);
 		public string ToString(bool pretty) => JsonWriter.Serialize(this, pretty);
 	}
+
+	/// <summary>
+	/// The package's other spelling of the formatting switch, ToString(buildFormatted: ...), which
+	/// the instance method's parameter name cannot also take.
+	/// </summary>
+	public static class JsonObjectFormatting
+	{
+		public static string ToString(this JsonObject json, bool buildFormatted) => json.ToString(prettyPrint: buildFormatted);
+	}
 }

@@ -1,4 +1,4 @@
-// Stands in for the eye tracker SDK's device interface (Tobii.Research): no tracker is ever found here.
+// Stands in for the eye tracker SDK's device interface (Tobii.Research): no tracker is found, unless the Unity layer's setting makes a simulated one.
 using System;
 
 namespace Tobii.Research
@@ -28,7 +28,7 @@ namespace Tobii.Research
     public sealed class ConnectionLostEventArgs : EventArgs { }
     public sealed class ConnectionRestoredEventArgs : EventArgs { }
 
-    /// <summary>A connected eye tracker; nothing here ever makes one.</summary>
+    /// <summary>A connected eye tracker; only the simulated device of the Unity layer is one.</summary>
     public interface IEyeTracker
     {
         event EventHandler<ConnectionLostEventArgs> ConnectionLost;

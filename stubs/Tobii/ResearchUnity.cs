@@ -1,4 +1,5 @@
-// Stands in for the eye tracker SDK's Unity layer (Tobii.Research.Unity): the scene's tracker reports no device.
+// Stands in for the eye tracker SDK's Unity layer (Tobii.Research.Unity): the scene's tracker reports no device, or, under the setting EYE_TRACKER_SIMULATED=1, a simulated one that gives a gaze sample each frame.
+using System;
 using Tobii.Research;
 using UnityEngine;
 
@@ -36,15 +37,81 @@ namespace Tobii.Research.Unity
         public static Vector3 ToVector3(this NormalizedPoint3D point) => new Vector3(point.X, point.Y, point.Z);
     }
 
-    /// <summary>The scene's eye tracker. No device is connected, so there is no interface and no gaze data.</summary>
+    /// <summary>
+    /// The scene's eye tracker. No device is connected, so there is no interface and no gaze
+    /// data; under the setting (the environment variable EYE_TRACKER_SIMULATED=1) a simulated
+    /// device is found, and each frame brings a new sample of both eyes looking at a point that
+    /// moves slowly over the display.
+    /// </summary>
     public class EyeTracker : MonoBehaviour
     {
+        public const string SimulatedDeviceSetting = "EYE_TRACKER_SIMULATED";
+
+        public static bool SimulatedDevice => Environment.GetEnvironmentVariable(SimulatedDeviceSetting) == "1";
+
         public static EyeTracker Instance { get; private set; }
-        public IEyeTracker EyeTrackerInterface => null;
+        public IEyeTracker EyeTrackerInterface { get; private set; }
         public bool Connected => EyeTrackerInterface != null;
-        public IGazeData LatestGazeData => null;
-        public IGazeData LatestProcessedGazeData => null;
-        protected virtual void Awake() { Instance = this; }
+        public IGazeData LatestGazeData { get; private set; }
+        public IGazeData LatestProcessedGazeData => LatestGazeData;
+
+        protected virtual void Awake()
+        {
+            Instance = this;
+            if (SimulatedDevice) EyeTrackerInterface = new SimulatedEyeTracker();
+        }
+
+        protected virtual void Update()
+        {
+            if (EyeTrackerInterface == null) return;
+            LatestGazeData = SimulatedGazeData.At(Time.time);
+        }
+
+        private sealed class SimulatedEyeTracker : IEyeTracker
+        {
+            public event EventHandler<ConnectionLostEventArgs> ConnectionLost;
+            public event EventHandler<ConnectionRestoredEventArgs> ConnectionRestored;
+        }
+
+        /// <summary>
+        /// Eyes 60 mm apart, 600 mm in front of a display 500 mm by 300 mm (user coordinates in
+        /// mm, origin at the display's centre); the gaze point on the display area runs from
+        /// (0,0) at the top left to (1,1) at the bottom right.
+        /// </summary>
+        private sealed class SimulatedGazeData : IGazeData
+        {
+            public IGazeDataEye Left { get; private set; }
+            public IGazeDataEye Right { get; private set; }
+            public Ray CombinedGazeRayScreen { get; private set; }
+
+            public static SimulatedGazeData At(float time)
+            {
+                var point = new Vector2(0.5f + 0.3f * Mathf.Cos(time), 0.5f + 0.2f * Mathf.Sin(2f * time));
+                var left = new Eye(new Vector3(-30f, 0f, 600f), point);
+                var right = new Eye(new Vector3(30f, 0f, 600f), point);
+                return new SimulatedGazeData { Left = left, Right = right, CombinedGazeRayScreen = left.GazeRayScreen };
+            }
+        }
+
+        private sealed class Eye : IGazeDataEye
+        {
+            public Eye(Vector3 origin, Vector2 point)
+            {
+                GazeOriginInUserCoordinates = origin;
+                GazePointOnDisplayArea = point;
+                GazePointInUserCoordinates = new Vector3((point.x - 0.5f) * 500f, (0.5f - point.y) * 300f, 0f);
+                GazeRayScreen = new Ray(new Vector3(point.x * Screen.width, (1f - point.y) * Screen.height, 0f), Vector3.forward);
+            }
+
+            public Vector3 GazeOriginInUserCoordinates { get; }
+            public Vector3 GazePointInUserCoordinates { get; }
+            public Vector2 GazePointOnDisplayArea { get; }
+            public Ray GazeRayScreen { get; }
+            public float PupilDiameter => 3f;
+            public bool GazeOriginValid => true;
+            public bool GazePointValid => true;
+            public bool PupilDiameterValid => true;
+        }
     }
 
     public class Calibration : MonoBehaviour

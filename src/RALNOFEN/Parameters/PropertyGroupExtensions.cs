@@ -35,6 +35,9 @@ namespace RALNOFEN.Parameters
             return string.IsNullOrEmpty(key) ? type.Name : key;
         }
 
+        /// <summary>The key this group's "Type" is written under (its PropertyChoiceTitle key).</summary>
+        public static string GetSelectionSerializationName(this IPropertyGroup group) => GetSerializationKey(group.GetType());
+
         public static string GetChoiceTitle(Type type) =>
             type.GetCustomAttribute<PropertyChoiceTitleAttribute>(false)?.Title ?? type.Name;
 

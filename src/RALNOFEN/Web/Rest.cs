@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using LightJson;
 
 namespace RALNOFEN.Web
@@ -9,13 +11,11 @@ namespace RALNOFEN.Web
     /// <summary>
     /// The result of a web request: status, body, and the error when it failed.
     /// </summary>
-    public class WebRequestResponseWithHandler
+    public class WebRequestResponseWithHandler : WebRequestResponse
     {
-        public long StatusCode { get; set; }
         public string Text { get; set; }
         /// <summary>The body as received (archives and images are not text).</summary>
         public byte[] Data { get; set; }
-        public string Error { get; set; }
 
         public bool HasError => Error != null;
 
@@ -88,6 +88,17 @@ namespace RALNOFEN.Web
         public static void PostRequest(string uri, IDictionary<string, string> headers, string body, string contentType, Action<WebRequestResponseWithHandler> callback)
         {
             callback?.Invoke(Send(HttpMethod.Post, uri, headers, body, contentType));
+        }
+
+        /// <summary>
+        /// Sends a JSON body by PUT off the calling thread. With toMainThread, the caller resumes
+        /// on the frame loop it called from; a cancelled token throws.
+        /// </summary>
+        public static async Task<WebRequestResponse> PutRequestAsync(string uri, IDictionary<string, string> headers, string body, bool toMainThread = true, CancellationToken cancellationToken = default)
+        {
+            WebRequestResponse response = await Task.Run(() => Send(HttpMethod.Put, uri, headers, body, "application/json"), cancellationToken).ConfigureAwait(toMainThread);
+            cancellationToken.ThrowIfCancellationRequested();
+            return response;
         }
     }
 }
