@@ -61,9 +61,9 @@ namespace Start
         }
 
         /// <summary>
-        /// Sets the data folder, points the server client at the stand-in server on this machine,
-        /// loads the stored batteries and assessments and builds the scene. The first screen (the
-        /// user menu) shows after the first frame.
+        /// Sets the data folder, points the web client at the stand-in server and meter on this
+        /// machine, loads the stored batteries and assessments and builds the scene. The first screen
+        /// (the user menu) shows after the first frame.
         /// </summary>
         public static StartScene Build(string dataDirectory, string serverDirectory = null)
         {
@@ -73,7 +73,7 @@ namespace Start
             Application.persistentDataPath = scene.DataDirectory;
 
             serverDirectory ??= FindServerDirectory();
-            Rest.MessageHandler = new StandInServer.StandInServerHandler(serverDirectory, scene.DataDirectory);
+            Rest.MessageHandler = new StandInMeter.StandInMeterHandler { InnerHandler = new StandInServer.StandInServerHandler(serverDirectory, scene.DataDirectory) };
 
             BatterySerialization.SetUser(null);
             BatterySerialization.DeserializeAll();

@@ -278,10 +278,12 @@ public static class BatteryManager
     }
 
     /// <summary>
-    /// Execute() plain, or awaited when it gives a task; the battery goes on when it is done.
+    /// Execute() plain, or awaited when it gives a task, on a screen cleared of the menu (the
+    /// stage has no panel); the battery goes on when it is done.
     /// </summary>
     private static void RunExecute(BatteryStageInfo stage, MethodInfo execute)
     {
+        if (menuManager != null) menuManager.HideCurrent();
         object result;
         try
         {

@@ -75,7 +75,7 @@ public class MenuManager : MonoBehaviour
         panel.FocusAcquired();
     }
 
-    private void HideCurrent()
+    public void HideCurrent()
     {
         if (CurrentSubFrame != null)
         {
