@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using JALVOTIA;
 using JALVOTIA.Core;
 using LightJson;
@@ -24,31 +23,6 @@ namespace Program.Tests.Back2
     [Collection("Unity frame loop")]
     public class NewBack2Tests
     {
-        /// <summary>
-        /// What the Back2 scene holds under its panel: the Back2 view elements and the bundled
-        /// item list.
-        /// </summary>
-        private static void AddBack2Elements()
-        {
-            var panel = UnityEngine.Object.FindObjectOfType<NewBack2TaskModePanel>(true);
-            var controllerElements = new GameObject("Back2Elements").AddComponent<Back2TaskControllerViewElements>();
-            controllerElements.transform.SetParent(panel.transform, false);
-            var taskElements = new GameObject("Back2Task").AddComponent<Back2TaskViewElements>();
-            taskElements.transform.SetParent(controllerElements.transform, false);
-            taskElements.StimulusViewElements = new GameObject("Back2Stimulus").AddComponent<Back2StimulusViewElements>();
-            taskElements.StimulusViewElements.transform.SetParent(taskElements.transform, false);
-            taskElements.ResponseViewElements = new GameObject("Back2Response").AddComponent<Back2ResponseViewElements>();
-            taskElements.ResponseViewElements.transform.SetParent(taskElements.transform, false);
-            controllerElements.TaskElements = taskElements;
-            controllerElements.datasetSourceAssetSet.taskDataDirectory = "Back2";
-            controllerElements.datasetSourceAssetSet.textAssets = new DatasetSourceAssetSet.KeyedTextAssets
-            {
-                { "default", Resources.Load<TextAsset>("Back2/default") }
-            };
-            typeof(CoreTaskModePanel).GetField("ControllerViewElements", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(panel, controllerElements);
-        }
-
         private static List<JsonObject> LogEntries()
         {
             return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
@@ -69,7 +43,6 @@ namespace Program.Tests.Back2
 
             StartScene scene = StartScene.Build(data);
             scene.Settle();
-            AddBack2Elements();
             if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
             PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("NewBack2"), scene.MenuManager, null);
