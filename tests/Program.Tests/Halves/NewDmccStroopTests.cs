@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using JALVOTIA;
 using JALVOTIA.Core;
 using LightJson;
@@ -23,31 +22,6 @@ namespace Program.Tests.Halves
     [Collection("Unity frame loop")]
     public class NewDmccStroopTests
     {
-        /// <summary>
-        /// What the Stroop scene holds under its panel: the Stroop view elements and the bundled
-        /// trial script and colour set.
-        /// </summary>
-        private static void AddStroopElements()
-        {
-            var panel = UnityEngine.Object.FindObjectOfType<NewDmccStroopTaskModePanel>(true);
-            var controllerElements = new GameObject("StroopElements").AddComponent<DmccStroopTaskControllerViewElements>();
-            controllerElements.transform.SetParent(panel.transform, false);
-            var taskElements = new GameObject("StroopTask").AddComponent<DmccStroopTaskViewElements>();
-            taskElements.transform.SetParent(controllerElements.transform, false);
-            taskElements.StimulusViewElements = new GameObject("StroopStimulus").AddComponent<DmccStroopStimulusViewElements>();
-            taskElements.StimulusViewElements.transform.SetParent(taskElements.transform, false);
-            taskElements.ResponseViewElements = new GameObject("StroopResponse").AddComponent<DmccStroopResponseViewElements>();
-            taskElements.ResponseViewElements.transform.SetParent(taskElements.transform, false);
-            controllerElements.TaskElements = taskElements;
-            controllerElements.datasetSourceAssetSet.taskDataDirectory = "DmccStroop";
-            controllerElements.datasetSourceAssetSet.textAssets = new DatasetSourceAssetSet.KeyedTextAssets
-            {
-                { "default", Resources.Load<TextAsset>("DmccStroop/default") }
-            };
-            typeof(CoreTaskModePanel).GetField("ControllerViewElements", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(panel, controllerElements);
-        }
-
         private static List<JsonObject> LogEntries()
         {
             return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
@@ -68,7 +42,6 @@ namespace Program.Tests.Halves
 
             StartScene scene = StartScene.Build(data);
             scene.Settle();
-            AddStroopElements();
             if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
             PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("NewDmccStroop"), scene.MenuManager, null);
