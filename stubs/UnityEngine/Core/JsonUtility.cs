@@ -135,18 +135,23 @@ namespace UnityEngine
             var tok = JToken.Parse(json);
             if (!(tok is JObject jo)) throw new ArgumentException("JSON must represent an object type.");
             if (target.GetType().IsValueType) { var boxed = target; ser.Populate(jo.CreateReader(), boxed); return boxed; }
-            ApplySpecial(jo, target);
+            ApplySpecial(jo, target, ser);
             ser.Populate(jo.CreateReader(), target);
             return target;
         }
-        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys.</summary>
-        static void ApplySpecial(JObject jo, object target)
+        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, and give it
+        /// "children": objects made under it in order (a component of the "$type" named, else a plain GameObject).</summary>
+        static void ApplySpecial(JObject jo, object target, JsonSerializer ser)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
             var fields = SceneFill.SerializedFields(target.GetType());
             if (jo.TryGetValue("name", out var n) && n.Type == JTokenType.String && !fields.Any(f => f.Name == "name")) go.name = (string)n;
             if (jo.TryGetValue("active", out var a) && a.Type == JTokenType.Boolean && !fields.Any(f => f.Name == "active")) go.SetActive((bool)a);
+            if (!(jo.TryGetValue("children", out var ch) && ch is JArray kids) || fields.Any(f => f.Name == "children")) return;
+            var prev = t_Owner; t_Owner = go;
+            try { foreach (var kid in kids.OfType<JObject>()) ser.Deserialize(kid.CreateReader(), kid.ContainsKey("$type") ? typeof(Component) : typeof(GameObject)); }
+            finally { t_Owner = prev; }
         }
 
         sealed class UnityObjectConverter : JsonConverter
@@ -191,7 +196,7 @@ namespace UnityEngine
                 t_Owner = (target as GameObject) ?? (target as Component)?.gameObject ?? t_Owner;
                 try
                 {
-                    ApplySpecial(jo, target);
+                    ApplySpecial(jo, target, serializer);
                     if (!(target is GameObject)) serializer.Populate(jo.CreateReader(), target);
                 }
                 finally { t_Owner = prev; }

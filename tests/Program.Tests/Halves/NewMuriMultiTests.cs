@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using JALVOTIA;
 using JALVOTIA.Core;
 using LightJson;
@@ -25,47 +24,6 @@ namespace Program.Tests.Halves
     [Collection("Unity frame loop")]
     public class NewMuriMultiTests
     {
-        /// <summary>
-        /// What the multi task's scene holds under its panel: its view elements, answer buttons
-        /// with an icon and a label, one stimulus set and the bundled trial file.
-        /// </summary>
-        private static void AddMultiElements()
-        {
-            var panel = UnityEngine.Object.FindObjectOfType<NewMuriMultiTaskModePanel>(true);
-            var controllerElements = new GameObject("MultiElements").AddComponent<MuriMultiTaskControllerViewElements>();
-            controllerElements.transform.SetParent(panel.transform, false);
-            var taskElements = new GameObject("MultiTask").AddComponent<MuriMultiTaskViewElements>();
-            taskElements.transform.SetParent(controllerElements.transform, false);
-            var stimulus = new GameObject("MultiStimulus").AddComponent<MuriMultiStimulusViewElements>();
-            stimulus.transform.SetParent(taskElements.transform, false);
-            var response = new GameObject("MultiResponse").AddComponent<MuriMultiResponseViewElements>();
-            response.transform.SetParent(taskElements.transform, false);
-            foreach (MuriMultiResponseButton answer in response.ResponseButtons)
-            {
-                answer.transform.SetParent(response.transform, false);
-                foreach (Button button in new[] { answer.Button, answer.BottomButton })
-                {
-                    var icon = new GameObject("Icon");
-                    icon.transform.SetParent(button.transform, false);
-                    icon.AddComponent<Image>();
-                    var text = new GameObject("Text");
-                    text.transform.SetParent(button.transform, false);
-                    text.AddComponent<TextMeshProUGUI>();
-                }
-            }
-            taskElements.StimulusViewElements = stimulus;
-            taskElements.ResponseViewElements = response;
-            controllerElements.TaskElements = taskElements;
-            controllerElements.stimulusSets.Add(ScriptableObject.CreateInstance<MuriMultiStimulusSet>());
-            controllerElements.datasetSourceAssetSet.taskDataDirectory = "MuriMulti";
-            controllerElements.datasetSourceAssetSet.textAssets = new DatasetSourceAssetSet.KeyedTextAssets
-            {
-                { "default", Resources.Load<TextAsset>("MuriMulti/default") }
-            };
-            typeof(CoreTaskModePanel).GetField("ControllerViewElements", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(panel, controllerElements);
-        }
-
         private static List<JsonObject> LogEntries()
         {
             return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
@@ -86,7 +44,6 @@ namespace Program.Tests.Halves
 
             StartScene scene = StartScene.Build(data);
             scene.Settle();
-            AddMultiElements();
             if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
             PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("NewMuriMulti"), scene.MenuManager, null);
