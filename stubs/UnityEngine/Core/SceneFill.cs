@@ -54,15 +54,20 @@ namespace UnityEngine
         }
 
         [ThreadStatic] static int t_Budget;
+        /// <summary>What the scene JSON of the object being filled says of the field whose component is being made.</summary>
+        [ThreadStatic] static Newtonsoft.Json.Linq.JObject t_Given;
+        [ThreadStatic] static Type t_GivenFor;
 
         /// <summary>A new component: fill null serialized fields, then apply Resources/Scene/&lt;Type&gt;.json.</summary>
         internal static void FillNew(Component c, int depth)
         {
             bool top = t_Budget <= 0;
             if (top) t_Budget = 3000;
+            Newtonsoft.Json.Linq.JObject given = null;
+            if (c.GetType() == t_GivenFor) { given = t_Given; t_Given = null; t_GivenFor = null; }
             try
             {
-                FillObject(c, depth, c.m_GameObject, true, 0);
+                FillObject(c, depth, c.m_GameObject, true, 0, given);
                 ApplySceneJson(c, c.m_GameObject);
             }
             finally { if (top) t_Budget = 0; }
@@ -81,9 +86,11 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<Type, Newtonsoft.Json.Linq.JObject> s_SceneJson = new Dictionary<Type, Newtonsoft.Json.Linq.JObject>();
-        /// <summary>The type a scene holds in a field, as its Scene JSON names it ("$type": a subclass of the field's type), else the field's type.</summary>
-        static Type SceneType(object target, string field, Type ft)
+        /// <summary>The type a scene holds in a field, as the JSON given for the target by its owner's scene JSON, or the
+        /// target's own Scene JSON, names it ("$type": a subclass of the field's type), else the field's type.</summary>
+        static Type SceneType(object target, string field, Type ft, Newtonsoft.Json.Linq.JObject given)
         {
+            if (given?[field] is Newtonsoft.Json.Linq.JObject named && named["$type"] != null) return NamedType(named, ft);
             Newtonsoft.Json.Linq.JObject json;
             lock (s_SceneJson)
                 if (!s_SceneJson.TryGetValue(target.GetType(), out json))
@@ -135,7 +142,7 @@ namespace UnityEngine
         }
 
         /// <summary>Unity's serializer init (strings, arrays, lists, [Serializable] classes) and, when refs, new objects for null reference fields.</summary>
-        internal static void FillObject(object target, int depth, GameObject owner, bool refs, int nest)
+        internal static void FillObject(object target, int depth, GameObject owner, bool refs, int nest, Newtonsoft.Json.Linq.JObject given = null)
         {
             if (nest > 8) return;
             foreach (var f in SerializedFields(target.GetType()))
@@ -147,7 +154,7 @@ namespace UnityEngine
                 if (v != null && !(isUnityObj && !Object.Alive((Object)v)))
                 {
                     if (!isUnityObj && !ft.IsValueType && ft != typeof(string) && !ft.IsArray && !(v is IList) && !f.IsDefined(typeof(SerializeReference), false))
-                        FillObject(v, depth, owner, refs, nest + 1);
+                        FillObject(v, depth, owner, refs, nest + 1, given?[f.Name] as Newtonsoft.Json.Linq.JObject);
                     continue;
                 }
                 if (ft.IsValueType) continue;
@@ -155,16 +162,16 @@ namespace UnityEngine
                 if (ft == typeof(string)) nv = "";
                 else if (ft.IsArray) nv = Array.CreateInstance(ft.GetElementType(), 0);
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) nv = Activator.CreateInstance(ft);
-                else if (isUnityObj) { if (refs) nv = MakeRef(SceneType(target, f.Name, ft), f.Name, owner, depth); }
+                else if (isUnityObj) { if (refs) nv = MakeRef(SceneType(target, f.Name, ft, given), f.Name, owner, depth, given?[f.Name] as Newtonsoft.Json.Linq.JObject); }
                 else if (!ft.IsAbstract && !ft.IsInterface && !f.IsDefined(typeof(SerializeReference), false) && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                 {
-                    try { nv = Activator.CreateInstance(ft, true); FillObject(nv, depth, owner, refs, nest + 1); } catch { nv = null; }
+                    try { nv = Activator.CreateInstance(ft, true); FillObject(nv, depth, owner, refs, nest + 1, given?[f.Name] as Newtonsoft.Json.Linq.JObject); } catch { nv = null; }
                 }
                 if (nv != null) try { f.SetValue(target, nv); } catch { }
             }
         }
 
-        static Object MakeRef(Type ft, string fieldName, GameObject owner, int depth)
+        static Object MakeRef(Type ft, string fieldName, GameObject owner, int depth, Newtonsoft.Json.Linq.JObject given)
         {
             if (IsPlaceholderType(ft)) return Placeholder(ft, fieldName);
             if (depth >= MaxDepth || t_Budget <= 0) return null;
@@ -174,7 +181,7 @@ namespace UnityEngine
                 t_Budget--;
                 var so = (ScriptableObject)Activator.CreateInstance(ft, true);
                 so.m_Name = fieldName;
-                FillObject(so, depth + 1, null, true, 0);
+                FillObject(so, depth + 1, null, true, 0, given);
                 ApplySceneJson(so, null);
                 Lifecycle.CallByName(so, "Awake", null); Lifecycle.CallByName(so, "OnEnable", null);
                 return so;
@@ -198,7 +205,10 @@ namespace UnityEngine
             if (ft == typeof(Transform) || ft == typeof(RectTransform)) return child.m_Transform;
             // A button made in the editor comes with its Image as target graphic.
             if (typeof(UI.Selectable).IsAssignableFrom(ft)) child.AddComponent<UI.Image>();
-            return child.AddComponent(ft);
+            var (prevGiven, prevFor) = (t_Given, t_GivenFor);
+            t_Given = given; t_GivenFor = ft;
+            try { return child.AddComponent(ft); }
+            finally { t_Given = prevGiven; t_GivenFor = prevFor; }
         }
         /// <summary>What the editor makes for a field of an abstract UI type.</summary>
         static readonly Dictionary<string, string> s_Concrete = new Dictionary<string, string>

@@ -23,36 +23,6 @@ namespace Program.Tests.EFMat
     [Collection("Unity frame loop")]
     public class EFMatFlankerTests
     {
-        /// <summary>
-        /// What the flanker panel's scene holds: the flanker kinds of the stimulus and response
-        /// elements, the remedial splash, the arrows stimulus set and the mock trial drawn with it.
-        /// </summary>
-        private static EFMatFlankerResponseViewElements FillPanel(EFMatFlankerTaskModePanel panel)
-        {
-            var viewElements = panel.GetComponentInChildren<EFMatCongruencyTaskControllerViewElements>(true);
-            var stimulus = new GameObject("FlankerStimulus").AddComponent<EFMatFlankerStimulusViewElements>();
-            var response = new GameObject("FlankerResponse").AddComponent<EFMatFlankerResponseViewElements>();
-            stimulus.transform.SetParent(viewElements.taskViewElements.transform, false);
-            response.transform.SetParent(viewElements.taskViewElements.transform, false);
-            viewElements.taskViewElements.stimulusViewElements = stimulus;
-            viewElements.taskViewElements.responseViewElements = response;
-            var remedialSplash = new GameObject("RemedialSplash").AddComponent<EFMatRemedialSplashViewElements>();
-            remedialSplash.transform.SetParent(viewElements.taskViewElements.transform, false);
-            viewElements.taskViewElements.remedialSplashViewElements = remedialSplash;
-
-            var arrows = ScriptableObject.CreateInstance<EFMatCongruencyStimulusSet>();
-            arrows.key = "arrows";
-            var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-            arrows.imagesA = new List<Sprite> { sprite };
-            arrows.imagesB = new List<Sprite> { sprite };
-            viewElements.stimulusSets = new List<EFMatCongruencyStimulusSet> { arrows };
-            var mockTrial = new GameObject("FlankerMockTrial").AddComponent<EFMatFlankerMockTrialViewElements>();
-            mockTrial.transform.SetParent(viewElements.transform, false);
-            mockTrial.stimulusSet = arrows;
-            viewElements.mockTrialViewElements = mockTrial;
-            return response;
-        }
-
         private static List<JsonObject> LogEntries()
         {
             return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
@@ -76,7 +46,7 @@ namespace Program.Tests.EFMat
             StartScene scene = StartScene.Build(data);
             scene.Settle();
             var panel = (EFMatFlankerTaskModePanel)scene.MenuManager.GetModePanel("EFMatFlankerTaskModePanel");
-            EFMatFlankerResponseViewElements response = FillPanel(panel);
+            var response = (EFMatFlankerResponseViewElements)panel.GetComponentInChildren<EFMatCongruencyTaskViewElements>(true).responseViewElements;
             if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
             PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("EFMatFlanker"), scene.MenuManager, null);

@@ -23,35 +23,6 @@ namespace Program.Tests.EFMat
     [Collection("Unity frame loop")]
     public class EFMatRuleSwitchTests
     {
-        /// <summary>
-        /// What the rule switch panel's scene holds: the rule switch kinds of the stimulus and
-        /// response elements, the remedial splash and a red/blue stimulus set.
-        /// </summary>
-        private static EFMatRuleSwitchResponseViewElements FillPanel(EFMatRuleSwitchTaskModePanel panel)
-        {
-            var viewElements = panel.GetComponentInChildren<EFMatCongruencyTaskControllerViewElements>(true);
-            var taskElements = viewElements.taskViewElements;
-            var stimulus = new GameObject("RuleSwitchStimulus").AddComponent<EFMatRuleSwitchStimulusViewElements>();
-            var response = new GameObject("RuleSwitchResponse").AddComponent<EFMatRuleSwitchResponseViewElements>();
-            var remedialSplash = new GameObject("RemedialSplash").AddComponent<EFMatRemedialSplashViewElements>();
-            stimulus.transform.SetParent(taskElements.transform, false);
-            response.transform.SetParent(taskElements.transform, false);
-            remedialSplash.transform.SetParent(taskElements.transform, false);
-            taskElements.stimulusViewElements = stimulus;
-            taskElements.responseViewElements = response;
-            taskElements.remedialSplashViewElements = remedialSplash;
-
-            var set = ScriptableObject.CreateInstance<EFMatCongruencyStimulusSet>();
-            set.key = "default";
-            var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-            set.shapesA = new List<Sprite> { sprite };
-            set.shapesB = new List<Sprite> { sprite };
-            set.colorsA = new List<Color> { Color.red };
-            set.colorsB = new List<Color> { Color.blue };
-            viewElements.stimulusSets = new List<EFMatCongruencyStimulusSet> { set };
-            return response;
-        }
-
         private static List<JsonObject> LogEntries()
         {
             return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
@@ -74,7 +45,7 @@ namespace Program.Tests.EFMat
             StartScene scene = StartScene.Build(data);
             scene.Settle();
             var panel = (EFMatRuleSwitchTaskModePanel)scene.MenuManager.GetModePanel("EFMatRuleSwitchTaskModePanel");
-            EFMatRuleSwitchResponseViewElements response = FillPanel(panel);
+            var response = (EFMatRuleSwitchResponseViewElements)panel.GetComponentInChildren<EFMatCongruencyTaskViewElements>(true).responseViewElements;
             if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
             PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("EFMatRuleSwitch"), scene.MenuManager, null);
