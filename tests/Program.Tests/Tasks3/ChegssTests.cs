@@ -21,9 +21,6 @@ namespace Program.Tests.Tasks3
         public void ChegssBatteryRunsItsBlocksAndLogsEachAnswer()
         {
             string data = TaskBattery.Start("Chegss", out StartScene scene);
-            SceneParts.FillMissing(Engine.FindGameObject("ChegssTaskModePanel", true));
-            // The module's downloaded folder, here without any media in it.
-            Directory.CreateDirectory(Path.Combine(data, "Modules", "ChegssTaskStimuli"));
 
             // The first picture (key A) on every trial, the eighth (the assessment's second, the
             // first with a timeout) left to time out; the words need A, B, A, so practice fails.
@@ -46,6 +43,7 @@ namespace Program.Tests.Tasks3
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
+            Assert.Empty(Engine.Exceptions);
 
             List<JsonObject> entries = TaskBattery.LogEntries();
             List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();

@@ -21,7 +21,6 @@ namespace Program.Tests.Tasks3
         public void MatchToSampleBatteryRunsItsBlocksAndLogsEachAnswer()
         {
             string data = TaskBattery.Start("MatchToSample", out StartScene scene);
-            SceneParts.FillMissing(Engine.FindGameObject("MatchToSampleTaskModePanel", true));
 
             // "Same" (key S) on every trial, the third left to time out; the dataset's trials are
             // same, different, same, different, so practice fails and remedial runs.
@@ -44,6 +43,7 @@ namespace Program.Tests.Tasks3
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
+            Assert.Empty(Engine.Exceptions);
 
             List<JsonObject> entries = TaskBattery.LogEntries();
             List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();

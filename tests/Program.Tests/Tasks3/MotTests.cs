@@ -19,8 +19,6 @@ namespace Program.Tests.Tasks3
         public void MotBatteryRunsPracticeRemedialAndAssessmentAndLogsEachAnswer()
         {
             string data = TaskBattery.Start("Mot", out StartScene scene);
-            // The ball prefab's "?" label lies below the depth the scene stand-in fills.
-            SceneParts.FillMissing(Engine.FindGameObject("MotBallPrefab", true));
 
             // "Target" on every trial but the first, which is left to time out: with the second
             // practice trial's non-target dot that fails practice, so remedial runs.
@@ -42,6 +40,7 @@ namespace Program.Tests.Tasks3
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
+            Assert.Empty(Engine.Exceptions);
 
             List<JsonObject> entries = TaskBattery.LogEntries();
             List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();
