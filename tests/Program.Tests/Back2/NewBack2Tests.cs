@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using JALVOTIA;
-using JALVOTIA.Core;
 using LightJson;
 using LightJson.Serialization;
 using NewBack2;
 using RALNOFEN.Users;
 using Serialization;
 using Start;
-using TaskPattern;
 using UnityEngine;
 using Xunit;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using EFMat;
 using EFMatCongruency;
 using EFMatFlanker;
 using LightJson;
@@ -11,7 +10,6 @@ using RALNOFEN.Users;
 using Serialization;
 using Start;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests.EFMat

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using JALVOTIA;
-using JALVOTIA.Core;
 using LightJson;
 using LightJson.Serialization;
 using NewDmccStroop;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using JALVOTIA;
 using LightJson;
 using LightJson.Serialization;
 using RALNOFEN.Users;
@@ -21,29 +20,6 @@ namespace Program.Tests.NewMuri
     [Collection("Unity frame loop")]
     public class NewMuriStarterTests
     {
-        /// <summary>
-        /// The tutorial screens MuriTutorialTros shows before each block, found by the name
-        /// "ElementsProvider" as a scene holds them; each is passed by its Continue button.
-        /// </summary>
-        private static void AddTutorialScreens()
-        {
-            var providerObject = new GameObject("ElementsProvider");
-            var provider = providerObject.AddComponent<TutorialElementsProvider>();
-            provider.elements = new TutorialElementsProvider.KeyedTutorialElements();
-            foreach (string key in new[] { "practice", "remedial", "task" })
-            {
-                var screenObject = new GameObject("Tutorial_" + key);
-                screenObject.transform.SetParent(providerObject.transform, false);
-                var screen = screenObject.AddComponent<JalvotiaTutorialScreenViewElements>();
-                var continueObject = new GameObject("Continue");
-                continueObject.transform.SetParent(screenObject.transform, false);
-                screen.Container = screenObject.transform;
-                screen.DefaultTapElement = continueObject.AddComponent<Button>();
-                screenObject.SetActive(false);
-                provider.elements.Add(key, screen);
-            }
-        }
-
         private static GameObject Active(string name) =>
             Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
 
@@ -74,7 +50,6 @@ namespace Program.Tests.NewMuri
 
             StartScene scene = StartScene.Build(data);
             scene.Settle();
-            AddTutorialScreens();
             if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
             PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("NewMuriStarter"), scene.MenuManager, null);
