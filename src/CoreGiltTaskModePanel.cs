@@ -36,10 +36,10 @@ public class CoreGiltTaskModePanel : NewMuri.MuriTaskModePanel
             enableNewTutorial = StageInfo.TutorialMode,
             TimingConfig = new CoreGilt.CoreGiltTimingConfig
             {
-                itiDuration = StageInfo.ITIDuration,
-                stimDisplayTime = StageInfo.StimulusDisplayTime,
-                responseTimeOutTime = StageInfo.ResponseTimeOutTime,
-                feedbackDuration = StageInfo.FeedbackDuration,
+                itiDuration = (float)StageInfo.ITIDuration,
+                stimDisplayTime = (float)StageInfo.StimulusDisplayTime,
+                responseTimeOutTime = (float)StageInfo.ResponseTimeOutTime,
+                feedbackDuration = (float)StageInfo.FeedbackDuration,
                 fixedStimDuration = StageInfo.FixedStimDuration,
                 unlimitedStimDuration = StageInfo.UnlimitedStimDuration,
                 unlimitedResponseDuration = StageInfo.UnlimitedResponseDuration
@@ -66,7 +66,7 @@ public class CoreGiltTaskModePanel : NewMuri.MuriTaskModePanel
             skipButtonKey = StageInfo.SkipButtonKey,
             StimulusOptions = StageInfo.StimulusOption,
             ResponseOptions = StageInfo.ResponseOption,
-            responseButtonSize = StageInfo.ResponseButtonSize,
+            responseButtonSize = (float)StageInfo.ResponseButtonSize,
             fontSize = StageInfo.FontSize,
             fontName = StageInfo.FontName,
             fontStyle = StageInfo.FontStyle

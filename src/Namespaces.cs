@@ -287,3 +287,11 @@ namespace CYVETIA.Core { }
 namespace ForagingTask.Gamified { }
 namespace RandomOnlineControl { }
 namespace GamifiedRunnerTask { }
+namespace UMI.Core { }
+namespace UMI.Plugins.GenerationalTaskPattern { }
+namespace UI.Admin { }
+namespace UI.Colours { }
+namespace UI.Pointers { }
+namespace UI.Text { }
+// The target of CoreGilt's `using Button = UI.Buttons.Button;`: the project's button, a uGUI Button.
+namespace UI.Buttons { public class Button : UnityEngine.UI.Button { } }

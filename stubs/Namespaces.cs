@@ -29,3 +29,4 @@ namespace Ashkatchap.Shared { internal static class NamespaceMarker { } }
 namespace Tobii.Research.Unity { internal static class NamespaceMarker { } }
 namespace AOT { internal static class NamespaceMarker { } }
 namespace MoreMountains.FeedbacksForThirdParty { internal static class NamespaceMarker { } }
+namespace AVProVideo { internal static class NamespaceMarker { } }

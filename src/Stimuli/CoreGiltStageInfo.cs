@@ -22,7 +22,7 @@ namespace Stimuli
     [IntFieldDisplay("NumErrorsToRegress", "NumErrorsToRegress", 2, 2, 10)]
     [IntFieldDisplay("ProgressionStepSize", "ProgressionStepSize", 1, 2, 10)]
     [IntFieldDisplay("RegressionStepSize", "RegressionStepSize", 1, 2, 10)]
-    public class CoreEVTSimpleStaircaseAlgorithmClass : AdaptiveDifficultyAlgorithm.SimpleStaircaseDifficultyAlgorithm
+    public class CoreEVTSimpleStaircaseAlgorithmClass : Algorithm.AdaptiveDifficultyAlgorithm.SimpleStaircaseDifficultyAlgorithm
     {
     }
 
@@ -30,7 +30,7 @@ namespace Stimuli
     /// Trials is entered as comma-separated text. The default lists the nine values 2 through 10.
     /// </summary>
     [StringFieldDisplay("Trials", "Trials", "2, 3, 4, 5, 6, 7, 8, 9, 10")]
-    public class CoreEVTFixedAlgorithm : AdaptiveDifficultyAlgorithm.FixedTrialsDifficultyAlgorithm
+    public class CoreEVTFixedAlgorithm : Algorithm.AdaptiveDifficultyAlgorithm.FixedTrialsDifficultyAlgorithm
     {
     }
 
@@ -46,7 +46,7 @@ namespace Stimuli
     [DoubleFieldDisplay("StartingRatio", "StartingRatio", 0.75, 0f, 1f)]
     [DoubleFieldDisplay("FallbackRatio", "FallbackRatio", 0.82, 0f, 1f)]
     [DoubleFieldDisplay("Beta", "Beta", 0.95, 0f, 1f)]
-    public class CoreEVTOnlineWeightedAlgorithm : AdaptiveDifficultyAlgorithm.OnlineWeightedAccuracyAlgorithm
+    public class CoreEVTOnlineWeightedAlgorithm : Algorithm.AdaptiveDifficultyAlgorithm.OnlineWeightedAccuracyAlgorithm
     {
     }
 
@@ -64,7 +64,7 @@ namespace Stimuli
     [DoubleFieldDisplay("ProgressionRatio", "ProgressionRatio", 0.75, 0f, 1f)]
     [DoubleFieldDisplay("FallbackRatio", "FallbackRatio", 0.82, 0f, 1f)]
     [DoubleFieldDisplay("Beta", "Beta", 0.95, 0f, 1f)]
-    public class CoreEVTRecencyWeightedAlgorithm : AdaptiveDifficultyAlgorithm.RecencyWeightedAccuracyAlgorithm
+    public class CoreEVTRecencyWeightedAlgorithm : Algorithm.AdaptiveDifficultyAlgorithm.RecencyWeightedAccuracyAlgorithm
     {
     }
 

@@ -11,6 +11,7 @@ using UnityEngine.UI;
 /// on (stamping the start time) or off, fading it between activeAlpha and inactiveAlpha. It lives
 /// in the global namespace because its callers share no other one.
 /// </summary>
+[RequireComponent(typeof(Button))]
 public class GeneralResponseButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
 {
     /// <summary>The value the button reports, e.g. its position among the choices.</summary>
