@@ -299,7 +299,8 @@ namespace Start
         public void Key(KeyCode key) => Input.QueueKey(key);
 
         /// <summary>
-        /// Types into the input field on screen (the selected one, else the first active one).
+        /// Types into the input field on screen (the selected one, else the first active one), else
+        /// as typed keys.
         /// </summary>
         public bool Type(string text)
         {
@@ -315,7 +316,9 @@ namespace Start
                 tmpField.text += text;
                 return true;
             }
-            return false;
+            // No input field: the text is typed as keys (Input.inputString), as an on-screen keyboard reads them.
+            Input.QueueText(text);
+            return true;
         }
 
         /// <summary>

@@ -104,7 +104,12 @@ namespace CoreSpan
             if (status == KeyboardStatus.Closed)
                 return;
 
-            foreach (char c in Input.inputString)
+            // A key press of Backspace or Return counts like its typed character.
+            string typed = Input.inputString;
+            if (Input.GetKeyDown(KeyCode.Backspace)) typed += "\b";
+            if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)) typed += "\n";
+
+            foreach (char c in typed)
             {
                 if (c == '\b')
                     PressBackspace();

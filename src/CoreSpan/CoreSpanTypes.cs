@@ -6,10 +6,12 @@ namespace CoreSpan
     /// <summary>
     /// Durations in seconds: each letter or number is shown for encodeTime with isiTime between
     /// them; feedback squares stay feedbackLingerDuration and the feedback ends after feedbackTime;
-    /// a timed-out response waits timedoutFeedbackTime.
+    /// a timed-out response waits timedoutFeedbackTime; the answer is awaited up to
+    /// responseTimeoutTime.
     /// </summary>
     public class CoreSpanTimingConfig : GeneralTaskTimingConfig
     {
+        public float responseTimeoutTime = 600f;
         public float encodeTime = 2f;
         public float isiTime = 1f;
         public float feedbackTime = 2f;
