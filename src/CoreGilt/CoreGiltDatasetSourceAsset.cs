@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using KDictionary;
 using UnityEngine;
-using Random = System.Random;
 
 namespace CoreGilt
 {
@@ -81,7 +80,6 @@ namespace CoreGilt
         private Dictionary<string, CoreGiltStimuliConfig> stimsById;
         private List<CoreGiltJsonTrial> trials;
         private readonly Dictionary<int, Queue<CoreGiltJsonTrial>> shuffledByDifficulty = new Dictionary<int, Queue<CoreGiltJsonTrial>>();
-        private readonly Random random = new Random();
 
         /// <summary>Only valid after Initialize.</summary>
         public int NumTrials => trials.Count;
@@ -147,7 +145,7 @@ namespace CoreGilt
             if (!shuffledByDifficulty.TryGetValue(difficulty, out Queue<CoreGiltJsonTrial> queue) || queue.Count == 0)
             {
                 List<CoreGiltJsonTrial> atDifficulty = trials.Where(x => stimsById[x.stimulusId].difficulty == difficulty)
-                    .OrderBy(x => random.Next()).ToList();
+                    .OrderBy(x => UnityEngine.Random.value).ToList();
                 if (atDifficulty.Count == 0)
                 {
                     return null;

@@ -134,18 +134,37 @@ namespace CoreNBack
         }
 
         /// <summary>
-        /// Places the targets and lures at random among the positions that can hold them, then
-        /// fills each position in turn so that it is what it was chosen to be.
+        /// A lure may not be placeable where the pictures before it leave none to repeat, so a
+        /// block is drawn again (a bounded number of times) until it holds all the lures asked.
         /// </summary>
         protected override CoreNBackDatasetItem GenerateNextTrial(int difficultyLevel)
         {
-            int n = Math.Max(1, difficultyLevel);
+            CoreNBackDatasetItem best = null;
+            for (int attempt = 0; attempt < 50; attempt++)
+            {
+                CoreNBackDatasetItem block = DrawBlock(Math.Max(1, difficultyLevel));
+                int lures = block.trialTypes.Count(x => x == CoreNBackTrialType.Lure);
+                if (best == null || lures > best.trialTypes.Count(x => x == CoreNBackTrialType.Lure)) best = block;
+                if (lures >= _config.numLures) break;
+            }
+            return best;
+        }
+
+        /// <summary>
+        /// Places the targets and lures at random among the positions that can hold them, then
+        /// fills each position in turn so that it is what it was chosen to be.
+        /// </summary>
+        private CoreNBackDatasetItem DrawBlock(int n)
+        {
             int count = Math.Max(1, _config.numTrials);
             int items = Math.Max(3, _config.numItemsInStimSet);
             var types = new CoreNBackTrialType[count];
             List<int> open = Enumerable.Range(n, Math.Max(0, count - n)).OrderBy(x => UnityEngine.Random.value).ToList();
             foreach (int i in open.Take(_config.numTargets)) types[i] = CoreNBackTrialType.Target;
-            foreach (int i in open.Skip(_config.numTargets).Take(_config.numLures)) types[i] = CoreNBackTrialType.Lure;
+            // At 1-back a lure repeats the picture two back, which only differs from the one back
+            // when that one is no target.
+            foreach (int i in open.Skip(_config.numTargets).Where(i => n > 1 || (i >= 2 && types[i - 1] != CoreNBackTrialType.Target)).Take(_config.numLures))
+                types[i] = CoreNBackTrialType.Lure;
 
             var stimuli = new int[count];
             for (int i = 0; i < count; i++)
