@@ -81,25 +81,30 @@ namespace Start
             SystemInitializer.InitializationComplete = true;
 
             scene.BuildMenu();
+            GoNoGoGameScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }
 
         /// <summary>
-        /// A new data folder starts with what ships (the standard batteries and assessments), as an
-        /// installed program's first run does.
+        /// A new data folder starts with what ships (the standard batteries and assessments, and the
+        /// download cache of files they need), as an installed program's first run does.
         /// </summary>
         private static void SeedShippedData(string dataDirectory)
         {
             string shipped = FindDataDirectory();
             if (Path.GetFullPath(shipped) == dataDirectory) return;
-            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments" })
+            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments", "Cache" })
             {
                 string from = Path.Combine(shipped, folder);
                 string to = Path.Combine(dataDirectory, folder);
                 if (!Directory.Exists(from) || Directory.Exists(to)) continue;
-                Directory.CreateDirectory(to);
-                foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                {
+                    string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(file, target);
+                }
             }
         }
 

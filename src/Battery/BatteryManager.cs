@@ -359,7 +359,8 @@ public static class BatteryManager
 
             if (panel == null && bootstrapperType != null)
             {
-                panel = menuManager.GetModePanel(typeof(TaskModePanel));
+                // A task stage deriving from another task's stage runs on that task's panel.
+                panel = BasePanel(type.BaseType) ?? menuManager.GetModePanel(typeof(TaskModePanel));
             }
             if (panel == null) continue;
 
@@ -387,6 +388,19 @@ public static class BatteryManager
             .Where(m => m.GetParameters().Skip(1).All(p =>
                 p.ParameterType == typeof(GlobalRuntimeContext) || p.ParameterType == typeof(GeneralTaskBootstrapper)))
             .OrderByDescending(m => m.GetParameters().Length);
+
+    private static ModePanel BasePanel(Type stageType)
+    {
+        for (Type type = stageType; type != null && type != typeof(object); type = type.BaseType)
+        {
+            ModePanel panel = NamePrefixes(type.Name)
+                .SelectMany(p => new[] { p + "ModePanel", p + "TaskModePanel" })
+                .Select(menuManager.GetModePanel)
+                .FirstOrDefault(x => x != null);
+            if (panel != null) return panel;
+        }
+        return null;
+    }
 
     private static string[] NamePrefixes(string typeName)
     {

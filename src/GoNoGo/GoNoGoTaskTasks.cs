@@ -100,6 +100,22 @@ namespace GoNoGo
 
         protected bool IsSimpleRT => GoNoGoTaskConfig.TaskParameters is SimpleRTTaskParameters;
 
+        /// <summary>
+        /// The tutorial is built only when the stage asks for it, for this class and the
+        /// variants that build their own tutorial.
+        /// </summary>
+        public override void BuildTasks()
+        {
+            Tasks = new List<ITask>();
+            CreateDataSource();
+            if (GoNoGoTaskConfig.UseTutorial)
+            {
+                CreateTutorialTask();
+            }
+            CreatePracticeTask();
+            CreateAssessmentTask();
+        }
+
         protected override void CreateDataSource()
         {
             GoNoGoTaskDataSource dataSource = IsSimpleRT ? new GoNoGoSimpleRTTaskDataSource() : new GoNoGoTaskDataSource();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering, animation and physics components: values only (Renderer, SpriteRenderer, Animator, ParticleSystem, Collider2D, Rigidbody2D, Physics2D, AssetBundle ...).
+// Stand-in for Unity's rendering, animation and physics components: values only (Renderer, SpriteRenderer, Animator, ParticleSystem, Collider2D, Rigidbody2D, Physics2D ...).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -297,25 +297,6 @@ namespace UnityEngine
     public partial class ParticleSystemRenderer : Renderer { }
 
     /// <summary>No bundles exist on this machine: loads give null.</summary>
-    public partial class AssetBundle : Object
-    {
-        public static AssetBundle LoadFromFile(string path) { Debug.LogWarning("AssetBundle: cannot load " + path); return null; }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest(); r.Complete(); return r; }
-        public static AssetBundle LoadFromMemory(byte[] binary) => null;
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest(); r.Complete(); return r; }
-        public T LoadAsset<T>(string name) where T : Object => null;
-        public Object LoadAsset(string name) => null;
-        public Object LoadAsset(string name, Type type) => null;
-        public AssetBundleRequest LoadAssetAsync<T>(string name) { var r = new AssetBundleRequest(); r.Complete(); return r; }
-        public T[] LoadAllAssets<T>() where T : Object => new T[0];
-        public Object[] LoadAllAssets() => new Object[0];
-        public string[] GetAllAssetNames() => new string[0];
-        public bool Contains(string name) => false;
-        public void Unload(bool unloadAllLoadedObjects) { }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
-    }
-    public partial class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle => null; }
-    public partial class AssetBundleRequest : ResourceRequest { public Object[] allAssets => new Object[0]; }
 
     public static partial class Gizmos
     {
