@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GoNoGoGamified;
+using LightJson;
+using LightJson.Serialization;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests.GoNoGoGamified
+{
+    /// <summary>
+    /// The GoNoGoGamified battery from data/StandardBatteries, run through BatteryManager on the
+    /// start scene: its stage plays in the game scene, answered by tapping the game's collectibles.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class GoNoGoGamifiedBatteryTests
+    {
+        private static GameObject Active(string name) =>
+            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
+
+        private static Collectible ShownCollectible() =>
+            Engine.GameObjects.Select(x => x.GetComponent<Collectible>()).FirstOrDefault(x => x != null && x.gameObject.activeInHierarchy);
+
+        [Fact]
+        public void GamifiedBatteryLogsTappedGoAndWithheldNoGoAsCorrect()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "gonogogame-" + Guid.NewGuid().ToString("N"));
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            PlayerData.LogIn("Admin");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("GoNoGoGamified"), scene.MenuManager, null);
+
+            // The items come green, red, green, red: tap the first, leave the second and third, tap
+            // the fourth.
+            var taps = new[] { true, false, false, true };
+            int shown = 0;
+            Collectible last = null;
+            for (int step = 0; step < 2000 && BatteryManager.IsRunning; step++)
+            {
+                Engine.RunFor(0.1);
+                Collectible collectible = ShownCollectible();
+                if (collectible != null && collectible != last)
+                {
+                    if (shown < taps.Length && taps[shown]) Input.QueueClick(collectible.transform.Find("button").gameObject);
+                    shown++;
+                }
+                last = collectible;
+                GameObject next = Active("continueButton");
+                if (next != null) Input.QueueClick(next);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.Equal(4, shown);
+
+            string[] logs = Directory.GetFiles(Path.Combine(data, "Logs", "Admin", "GoNoGoTrial"), "*.json");
+            List<JsonObject> trials = logs.SelectMany(x => JsonReader.Parse(File.ReadAllText(x))["Data"].AsJsonArray)
+                .Select(x => x.AsJsonObject).Where(x => x["CollectibleResponse"].IsJsonObject).ToList();
+            Assert.Equal(new[] { true, true, false, false }, trials.Select(e => e["CollectibleResponse"]["IsCorrect"].AsBoolean));
+            Assert.Equal(new[] { false, true, true, false }, trials.Select(e => e["CollectibleResponse"]["TimedOut"].AsBoolean));
+            Directory.Delete(data, true);
+        }
+    }
+}
