@@ -200,3 +200,69 @@ public class VisionSessionResultsGroup: CommonPropertyGroup, IVisionResults
         }
     }
 }
+
+/// <summary>
+/// Shows a vision results stage: its label, message and results (the medal counts, the overall
+/// medal, or each game mode's level and score before and after), with its continue button; with
+/// AutoAdvance it goes on by itself after AutoAdvanceTime seconds. Counts whose key names a
+/// script variable are read from the battery's context.
+/// </summary>
+public class TaskResultsScreen : RALNOFEN.UI.Panels.ModePanel
+{
+    [UnityEngine.SerializeField] private UnityEngine.UI.Text titleText;
+    [UnityEngine.SerializeField] private UnityEngine.UI.Text messageText;
+    [UnityEngine.SerializeField] private UnityEngine.UI.Text resultsText;
+    [UnityEngine.SerializeField] private UnityEngine.UI.Button continueButton;
+
+    private bool finished = true;
+
+    private void Awake()
+    {
+        continueButton.onClick.AddListener(Finish);
+    }
+
+    public void BeginTask(VisionResultsStageInfo stageInfo, RALNOFEN.Scripting.GlobalRuntimeContext scriptContext)
+    {
+        stageInfo.InitializeParameters(scriptContext);
+        finished = false;
+        titleText.text = stageInfo.StageLabel ?? "";
+        messageText.text = stageInfo.Message ?? "";
+        resultsText.text = Describe(stageInfo.Results);
+        UnityEngine.UI.Text label = continueButton.GetComponentInChildren<UnityEngine.UI.Text>(true);
+        if (label == null)
+        {
+            label = new UnityEngine.GameObject("Text").AddComponent<UnityEngine.UI.Text>();
+            label.transform.SetParent(continueButton.transform, false);
+        }
+        label.text = string.IsNullOrEmpty(stageInfo.ContinueButtonLabel) ? "Continue" : stageInfo.ContinueButtonLabel;
+        if (stageInfo.AutoAdvance)
+        {
+            Invoke(nameof(Finish), (float)stageInfo.AutoAdvanceTime);
+        }
+    }
+
+    private static string Medals(int gold, int silver, int bronze, int miss) =>
+        $"Gold: {gold}  Silver: {silver}  Bronze: {bronze}  Miss: {miss}";
+
+    private static string Describe(IVisionResults results) => results switch
+    {
+        VisionTaskResultsGroup task => Medals(task.GoldCount, task.SilverCount, task.BronzeCount, task.MissCount),
+        VisionGameModeResultsGroup mode => Medals(mode.GoldCount, mode.SilverCount, mode.BronzeCount, mode.MissCount) +
+                                           $"\nOverall medal: {mode.OverallMedal}",
+        VisionSessionResultsGroup session => string.Join("\n", (session.GameModeResults ?? new List<VisionSessionResultsGroup.PerGameModeResults>())
+            .Select(x => $"{x.GameModeName}: {x.OverallMedal}, level {x.OldLevel} to {x.NewLevel}, score {x.OldScore} to {x.NewScore}")),
+        _ => ""
+    };
+
+    private void Finish()
+    {
+        if (finished) return;
+        finished = true;
+        CancelInvoke(nameof(Finish));
+        BatteryManager.AdvanceBatteryStage();
+    }
+
+    public override void FocusAcquired() { }
+
+    public override void FocusLost() { }
+}

@@ -123,7 +123,7 @@ namespace RALNOFEN.Parameters
             else if (property.IsDefined(typeof(DisplayInputFieldKeyAttribute), true) ||
                      property.IsDefined(typeof(DisplayOutputFieldKeyAttribute), true))
             {
-                property.SetValue(group, data[property.Name].IsString ? data[property.Name].AsString : "");
+                property.SetValue(group, data[property.Name].IsString ? data[property.Name].AsString : DefaultOutputKey(group, property));
             }
             else if (property.GetCustomAttribute<AppendSelectionAttribute>(true) is { } selection)
             {
@@ -175,6 +175,16 @@ namespace RALNOFEN.Parameters
         /// The display attribute that declares a field of this group. A FieldMirrorDisplay is
         /// answered by the display its parents declare for the mirrored name.
         /// </summary>
+        /// <summary>
+        /// An output's key defaults to the value its field's string display gives (the variable
+        /// name the output is stored under); other keys default to none.
+        /// </summary>
+        private static string DefaultOutputKey(IPropertyGroup group, PropertyInfo property) =>
+            property.GetCustomAttribute<DisplayOutputFieldKeyAttribute>(true) is { } output &&
+            FindDisplay(group, output.FieldName) is StringFieldDisplayAttribute display
+                ? display.GetDefaultValue() as string ?? ""
+                : "";
+
         public static FieldDisplayAttribute FindDisplay(IPropertyGroup group, string fieldName)
         {
             FieldDisplayAttribute display = GetDisplays(group.GetType()).FirstOrDefault(d => d.FieldName == fieldName);

@@ -235,8 +235,10 @@ namespace UnityEngine
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)
             {
-                var o = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, o, new Dictionary<Object, Object>());
+                // An asset that copies itself (a Material) is copied that way; others field by field.
+                var copyCtor = original.GetType().GetConstructor(new[] { original.GetType() });
+                var o = copyCtor != null ? (Object)copyCtor.Invoke(new object[] { original }) : (Object)Activator.CreateInstance(original.GetType(), true);
+                if (copyCtor == null) CopyFields(original, o, new Dictionary<Object, Object>());
                 o.m_Name = original.name;
                 return o;
             }
