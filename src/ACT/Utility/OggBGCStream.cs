@@ -86,7 +86,7 @@ namespace ACT.Utility
                     int samplesRead;
                     // Sums squares per channel over interleaved frames. Indexing buffer[i + j]
                     // relies on each read returning whole frames.
-                    while ((samplesRead = vorbisReader.ReadSamples(buffer, 0, bufferSize)) > 0)
+                    while ((samplesRead = vorbisReader.ReadSamples(buffer, 0, buffer.Length)) > 0)
                     {
                         for (var i = 0; i < samplesRead;)
                         {

@@ -132,6 +132,25 @@ namespace ACT.WordList
                 : Enumerable.Empty<string>();
         }
 
+        /// <summary>
+        /// The pairs of a word-pair order. WordPairs/ORDER/ holds one recording a word, named
+        /// NN_WORD.ogg; in name order each two make a pair, the cue and then the word that goes
+        /// with it. Empty when the order is missing.
+        /// </summary>
+        public List<ACTWordPair> GetWordPairs(string orderName)
+        {
+            string dir = ModuleDirectory == null || string.IsNullOrEmpty(orderName) ? null : Path.Combine(ModuleDirectory, "WordPairs", orderName);
+            if (dir == null || !Directory.Exists(dir))
+            {
+                return new List<ACTWordPair>();
+            }
+
+            string[] files = Directory.GetFiles(dir, "*.ogg").OrderBy(x => x, StringComparer.Ordinal).ToArray();
+            return Enumerable.Range(0, files.Length / 2)
+                .Select(i => new ACTWordPair(files[2 * i], files[2 * i + 1]))
+                .ToList();
+        }
+
         public IBGCStream GetStoryTrack(string name) => LoadTrack("Stories", name);
 
         public IBGCStream GetQuestionTrack(string name) => LoadTrack("Questions", name);
@@ -143,6 +162,9 @@ namespace ACT.WordList
                 ? Directory.GetFiles(dir, "*.ogg").Select(Path.GetFileNameWithoutExtension).OrderBy(x => x)
                 : Enumerable.Empty<string>();
         }
+
+        /// <summary>A file's recording, decoded as it plays.</summary>
+        internal static IBGCStream OpenTrack(string path) => new OggBGCStream(File.OpenRead(path));
 
         /// <summary>The named recording, decoded as it plays; null when it is missing.</summary>
         private IBGCStream LoadTrack(string folder, string name)
@@ -159,7 +181,39 @@ namespace ACT.WordList
                 return null;
             }
 
-            return new OggBGCStream(File.OpenRead(path));
+            return OpenTrack(path);
+        }
+    }
+
+    /// <summary>
+    /// A word pair: the cue heard first and the word that goes with it (each its recording's
+    /// name after NN_), with their recordings.
+    /// </summary>
+    public class ACTWordPair
+    {
+        public ACTWordPair(string cuePath, string targetPath)
+        {
+            CuePath = cuePath;
+            TargetPath = targetPath;
+        }
+
+        public string CuePath { get; }
+
+        public string TargetPath { get; }
+
+        public string Cue => WordOf(CuePath);
+
+        public string Target => WordOf(TargetPath);
+
+        public IBGCStream CueTrack => ACTLibrary.OpenTrack(CuePath);
+
+        public IBGCStream TargetTrack => ACTLibrary.OpenTrack(TargetPath);
+
+        private static string WordOf(string path)
+        {
+            string name = Path.GetFileNameWithoutExtension(path);
+            int separator = name.IndexOf('_');
+            return separator < 0 ? name : name.Substring(separator + 1);
         }
     }
 }

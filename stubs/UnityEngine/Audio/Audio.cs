@@ -1,4 +1,4 @@
-// Stand-in for Unity audio: AudioClip (keeps samples), AudioSource (plays for the clip's length of simulated time), AudioListener, AudioSettings, Microphone (no devices), AudioMixer.
+// Stand-in for Unity audio: AudioClip (keeps samples), AudioSource (plays for the clip's length of simulated time), AudioListener, AudioSettings, AudioMixer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -195,17 +195,6 @@ namespace UnityEngine
         public static void GetDSPBufferSize(out int bufferLength, out int numBuffers) { bufferLength = s_Config.dspBufferSize; numBuffers = 4; }
         public delegate void AudioConfigurationChangeHandler(bool deviceWasChanged);
         public static event AudioConfigurationChangeHandler OnAudioConfigurationChanged;
-    }
-
-    /// <summary>A machine without microphones: no devices; Start gives null.</summary>
-    public sealed partial class Microphone
-    {
-        public static string[] devices => new string[0];
-        public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) { Debug.LogWarning("Microphone: no recording device."); return null; }
-        public static void End(string deviceName) { }
-        public static bool IsRecording(string deviceName) => false;
-        public static int GetPosition(string deviceName) => 0;
-        public static void GetDeviceCaps(string deviceName, out int minFreq, out int maxFreq) { minFreq = 0; maxFreq = 0; }
     }
 }
 
