@@ -57,6 +57,7 @@ namespace Program.Tests.GoNoGoGamified
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.Empty(Engine.Exceptions);
             Assert.Equal(4, shown);
 
             string[] logs = Directory.GetFiles(Path.Combine(data, "Logs", "Admin", "GoNoGoTrial"), "*.json");

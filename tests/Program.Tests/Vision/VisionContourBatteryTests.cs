@@ -59,6 +59,7 @@ namespace Program.Tests.Vision
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.Empty(Engine.Exceptions);
             Assert.Equal("Gold: 1  Silver: 0  Bronze: 0  Miss: 3", results);
 
             List<JsonObject> first = Entries(data, "GaborContourTask").TakeWhile(x => !x["Event"].IsString).ToList();
