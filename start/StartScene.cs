@@ -61,9 +61,9 @@ namespace Start
         }
 
         /// <summary>
-        /// Sets the data folder, points the server client at the stand-in server on this machine,
-        /// loads the stored batteries and assessments and builds the scene. The first screen (the
-        /// user menu) shows after the first frame.
+        /// Sets the data folder, points the web client at the stand-in server and meter on this
+        /// machine, loads the stored batteries and assessments and builds the scene. The first screen
+        /// (the user menu) shows after the first frame.
         /// </summary>
         public static StartScene Build(string dataDirectory, string serverDirectory = null)
         {
@@ -73,7 +73,7 @@ namespace Start
             Application.persistentDataPath = scene.DataDirectory;
 
             serverDirectory ??= FindServerDirectory();
-            Rest.MessageHandler = new StandInServer.StandInServerHandler(serverDirectory, scene.DataDirectory);
+            Rest.MessageHandler = new StandInMeter.StandInMeterHandler { InnerHandler = new StandInServer.StandInServerHandler(serverDirectory, scene.DataDirectory) };
 
             BatterySerialization.SetUser(null);
             BatterySerialization.DeserializeAll();
@@ -81,29 +81,33 @@ namespace Start
             SystemInitializer.InitializationComplete = true;
 
             scene.BuildMenu();
+            EyeTrackerPart.Build();
+            UnityEngine.SceneManagement.SceneManager.RegisterScene(ActivityTestScene.Name, ActivityTestScene.Build);
             GoNoGoGameScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }
 
         /// <summary>
-        /// A new data folder starts with what ships (the standard batteries and assessments, and the
-        /// download cache of files they need), as an installed program's first run does.
+        /// A new data folder starts with what ships (the standard batteries and assessments, the
+        /// module files a shipped battery needs, the download cache of the files its stages name),
+        /// as an installed program's first run does.
         /// </summary>
         private static void SeedShippedData(string dataDirectory)
         {
             string shipped = FindDataDirectory();
             if (Path.GetFullPath(shipped) == dataDirectory) return;
-            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments", "Cache" })
+            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments", "Modules", "Cache" })
             {
                 string from = Path.Combine(shipped, folder);
                 string to = Path.Combine(dataDirectory, folder);
                 if (!Directory.Exists(from) || Directory.Exists(to)) continue;
+                Directory.CreateDirectory(to);
                 foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
                 {
-                    string target = Path.Combine(to, Path.GetRelativePath(from, file));
-                    Directory.CreateDirectory(Path.GetDirectoryName(target));
-                    File.Copy(file, target);
+                    string copy = Path.Combine(to, Path.GetRelativePath(from, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.Copy(file, copy);
                 }
             }
         }
