@@ -83,19 +83,21 @@ namespace Start
             scene.BuildMenu();
             EyeTrackerPart.Build();
             UnityEngine.SceneManagement.SceneManager.RegisterScene(ActivityTestScene.Name, ActivityTestScene.Build);
+            GoNoGoGameScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }
 
         /// <summary>
         /// A new data folder starts with what ships (the standard batteries and assessments, the
-        /// module files a shipped battery needs), as an installed program's first run does.
+        /// module files a shipped battery needs, the download cache of the files its stages name),
+        /// as an installed program's first run does.
         /// </summary>
         private static void SeedShippedData(string dataDirectory)
         {
             string shipped = FindDataDirectory();
             if (Path.GetFullPath(shipped) == dataDirectory) return;
-            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments", "Modules" })
+            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments", "Modules", "Cache" })
             {
                 string from = Path.Combine(shipped, folder);
                 string to = Path.Combine(dataDirectory, folder);
