@@ -289,3 +289,5 @@ namespace CYVETIA.Core { }
 namespace ForagingTask.Gamified { }
 namespace RandomOnlineControl { }
 namespace GamifiedRunnerTask { }
+namespace EFMAT.RALNOFENLogging { }
+namespace VBTools.Datasets { }

@@ -14,7 +14,7 @@ namespace VoiceTask
     /// </summary>
     public class VoiceTaskResponseViewElements : GeneralTaskResponseViewElements
     {
-        [SerializeField] private VoiceTaskFeedbackItemImageElement feedback;
+        [SerializeField] private DirectionTask.DirectionTaskFeedbackItemImageElements feedback;
         [SerializeField] private GameObject buttonPrefab;
         [SerializeField] private Transform verticalLayoutGroup;
         [SerializeField] private Transform horizontalLayoutGroup;
