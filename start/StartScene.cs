@@ -86,20 +86,25 @@ namespace Start
         }
 
         /// <summary>
-        /// A new data folder starts with what ships (the standard batteries and assessments), as an
-        /// installed program's first run does.
+        /// A new data folder starts with what ships (the standard batteries and assessments, the
+        /// modules' files), as an installed program's first run does.
         /// </summary>
         private static void SeedShippedData(string dataDirectory)
         {
             string shipped = FindDataDirectory();
             if (Path.GetFullPath(shipped) == dataDirectory) return;
-            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments" })
+            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments", "Modules" })
             {
                 string from = Path.Combine(shipped, folder);
                 string to = Path.Combine(dataDirectory, folder);
                 if (!Directory.Exists(from) || Directory.Exists(to)) continue;
                 Directory.CreateDirectory(to);
-                foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                {
+                    string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(file, target);
+                }
             }
         }
 
@@ -286,11 +291,13 @@ namespace Start
         }
 
         /// <summary>
-        /// Clicks a GameObject found by path or unique name; false when none is active.
+        /// Clicks a GameObject found by path or unique name, else the button labelled so (copies of
+        /// one prefab share a name); false when none is active.
         /// </summary>
         public bool Click(string pathOrName)
         {
-            GameObject target = Engine.FindGameObject(pathOrName, false);
+            GameObject target = Engine.FindGameObject(pathOrName, false)
+                ?? UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.isActiveAndEnabled && x.GetComponentInChildren<Text>()?.text == pathOrName)?.gameObject;
             if (target == null) return false;
             Input.QueueClick(target);
             return true;

@@ -48,7 +48,7 @@ namespace VoiceTask
 
             VoiceTaskObstacleResult obstacleResult = new(selectedValue, isCorrect, timedOut);
             return new VoiceTaskTrialResult(voiceTaskTrialOutput.correctAnswer, selectedValue, obstacleResult,
-               resp.responseTimeEpoch, trialInput.TrialNumber);
+               resp.responseTimeEpoch, trialInput.TrialNumber) { timedOut = timedOut };
         }
 
         /// <summary>

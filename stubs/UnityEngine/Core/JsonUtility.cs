@@ -193,9 +193,17 @@ namespace UnityEngine
                 {
                     ApplySpecial(jo, target);
                     if (!(target is GameObject)) serializer.Populate(jo.CreateReader(), target);
+                    // A GameObject whose "$type" names a component (a prefab's root) carries it, filled from the JSON.
+                    else if (SceneFill.NamedType(jo, typeof(Component)) is Type component && component != typeof(Component))
+                        serializer.Populate(jo.CreateReader(), ((GameObject)target).GetComponent(component) ?? AddComponent((GameObject)target, component));
                 }
                 finally { t_Owner = prev; }
                 return target;
+            }
+            static Component AddComponent(GameObject g, Type t)
+            {
+                if (typeof(UI.Selectable).IsAssignableFrom(t)) g.AddComponent<UI.Image>();
+                return g.AddComponent(t);
             }
             static Object Create(Type t, JObject jo, string path)
             {
