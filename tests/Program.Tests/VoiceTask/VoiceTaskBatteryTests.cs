@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LightJson;
+using LightJson.Serialization;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Program.Tests.VoiceTask
+{
+    /// <summary>
+    /// The Bkb battery from data/StandardBatteries (a BKB stage on the shipped BKB module), run
+    /// through BatteryManager on the start scene of a new data folder.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class VoiceTaskBatteryTests
+    {
+        private static GameObject Active(string name) =>
+            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
+
+        private static List<Button> WordButtons() =>
+            Engine.GameObjects.Where(x => x.name == "WordButton(Clone)" && x.activeInHierarchy)
+                .Select(x => x.GetComponent<Button>()).Where(x => x.interactable).ToList();
+
+        private static List<JsonObject> Entries(string logType) =>
+            Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
+                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
+                .Where(x => x != null && x["Header"]["LogType"].AsString == logType)
+                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject)).ToList();
+
+        private static StartScene RunBkb(string data)
+        {
+            Engine.Reset();
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("Bkb"), scene.MenuManager, null);
+            return scene;
+        }
+
+        private static string ModuleFile(string data, string name) => Path.Combine(data, "Modules", "BKB", "BKB", name);
+
+        [Fact]
+        public void RightWrongAndTimedOutWordsAreLoggedAndSummed()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "bkb-" + Guid.NewGuid().ToString("N"));
+            RunBkb(data);
+            var targets = new HashSet<string>(JsonReader.Parse(File.ReadAllText(ModuleFile(data, "trialDataset.json")))["trials"].AsJsonArray
+                .SelectMany(x => x["trialCollection"].AsJsonArray).Select(x => x["target"].AsString));
+
+            // Trial 1 is answered with its target word, trial 2 with a foil, trial 3 is left to time out.
+            var marks = new List<string>();
+            int trial = 0;
+            bool wasShown = false;
+            for (int step = 0; step < 3000 && BatteryManager.IsRunning; step++)
+            {
+                Engine.RunFor(0.05);
+                List<Button> words = WordButtons();
+                bool shown = words.Count > 0;
+                if (shown && !wasShown && trial < 3)
+                {
+                    Assert.Equal(4, words.Count);
+                    Button answer = trial == 0 ? words.Single(x => targets.Contains(x.GetComponentInChildren<Text>().text))
+                        : trial == 1 ? words.First(x => !targets.Contains(x.GetComponentInChildren<Text>().text)) : null;
+                    if (answer != null) Input.QueueClick(answer.gameObject);
+                    trial++;
+                }
+                wasShown = shown;
+                foreach (string mark in new[] { "correctCheck", "incorrectCheck" })
+                {
+                    if (Active(mark) != null && marks.LastOrDefault() != mark + trial) marks.Add(mark + trial);
+                }
+                GameObject next = Active("continueButton");
+                if (next != null) Input.QueueClick(next);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.Equal(new[] { "correctCheck1", "incorrectCheck2", "incorrectCheck3" }, marks);
+
+            List<JsonObject> records = Entries("BKB Trial");
+            Assert.Equal("Start", records.First()["Event"].AsString);
+            Assert.Equal("End", records.Last()["Event"].AsString);
+            List<JsonObject> trials = records.Where(e => e.ContainsKey("Trial")).ToList();
+            Assert.Equal(new[] { true, false, false }, trials.Select(e => e["IsCorrect"].AsBoolean));
+            Assert.Equal(new[] { false, false, true }, trials.Select(e => e["TimedOut"].AsBoolean));
+            foreach (JsonObject e in trials)
+            {
+                string[] options = e["OptionsShown"].AsJsonArray.Select(x => x.AsString).ToArray();
+                Assert.Equal(e["LexicalContent"]["Target"].AsString, options[e["CorrectOptionIndex"].AsInteger]);
+                Assert.Equal(e["ResponseIndex"].AsInteger < 0 ? "" : options[e["ResponseIndex"].AsInteger], e["ResponseWord"].AsString);
+                Assert.Equal(3, e["LexicalContent"]["Foils"].AsJsonArray.Count);
+            }
+            Assert.Equal(trials[0]["LexicalContent"]["Target"].AsString, trials[0]["ResponseWord"].AsString);
+            Assert.DoesNotContain(trials[1]["ResponseWord"].AsString, targets);
+            Assert.True(trials[0]["ReactionTimeMS"].AsNumber > 0);
+            Assert.Equal(-1, trials[2]["ReactionTimeMS"].AsNumber);
+            Assert.Equal(-1, trials[2]["ResponseIndex"].AsInteger);
+
+            JsonObject summary = Entries("Battery").Single(e => e["Name"].AsString == "Voice Summary")["Data"].AsJsonObject;
+            Assert.Equal(3, summary["TotalTrials"].AsInteger);
+            Assert.Equal(1, summary["TotalCorrect"].AsInteger);
+            Assert.Equal(2, summary["TotalIncorrect"].AsInteger);
+            Assert.Equal(1, summary["TotalTimeouts"].AsInteger);
+            Directory.Delete(data, true);
+        }
+
+        [Fact]
+        public void ATrialBlockWithoutItsTrialSetShowsJsonErrorAndItsOkEndsTheStage()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "bkb-" + Guid.NewGuid().ToString("N"));
+            Engine.Reset();
+            StartScene.Build(data);
+            File.WriteAllText(ModuleFile(data, "trialBlocks.json"), "{ \"trialBlock\": [ { \"audioIds\": [\"0101\"] } ] }");
+            RunBkb(data);
+
+            Input.QueueClick(Active("continueButton"));
+            Assert.True(Engine.RunUntil(() => Active("confirmButton") != null, 30));
+            GameObject header = Active("headerText");
+            Assert.Equal("Json error", header.GetComponent<Text>().text);
+            Assert.NotNull(Active("VoiceTaskModePanel"));
+            Input.QueueClick(Active("confirmButton"));
+            Engine.RunFor(0.5);
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.False(BatteryManager.LastRunCompleted);
+            Assert.Null(Active("VoiceTaskModePanel"));
+            Directory.Delete(data, true);
+        }
+    }
+}
