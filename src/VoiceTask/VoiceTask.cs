@@ -172,7 +172,7 @@ namespace VoiceTask
             VoiceTaskTrialLogger trialLogger = GetListenTrialLogger();
             VoiceTaskSummaryLogger summaryLogger = GetListenSummaryLogger();
             trialLogger.EndTrialLogger();
-            summaryLogger.Finalize(TaskAccumulator.Output());
+            summaryLogger.Finalize((ITaskAccumulatorOutput)TaskAccumulator.Output());
         }
         #endregion
     }

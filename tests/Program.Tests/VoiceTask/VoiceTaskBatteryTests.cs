@@ -20,9 +20,6 @@ namespace Program.Tests.VoiceTask
     [Collection("Unity frame loop")]
     public class VoiceTaskBatteryTests
     {
-        private static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
         private static List<Button> WordButtons() =>
             Engine.GameObjects.Where(x => x.name == "WordButton(Clone)" && x.activeInHierarchy)
                 .Select(x => x.GetComponent<Button>()).Where(x => x.interactable).ToList();
@@ -74,9 +71,9 @@ namespace Program.Tests.VoiceTask
                 wasShown = shown;
                 foreach (string mark in new[] { "correctCheck", "incorrectCheck" })
                 {
-                    if (Active(mark) != null && marks.LastOrDefault() != mark + trial) marks.Add(mark + trial);
+                    if (Ui.Find(mark) != null && marks.LastOrDefault() != mark + trial) marks.Add(mark + trial);
                 }
-                GameObject next = Active("continueButton");
+                GameObject next = Ui.Find("continueButton");
                 if (next != null) Input.QueueClick(next);
             }
 
@@ -120,17 +117,39 @@ namespace Program.Tests.VoiceTask
             File.WriteAllText(ModuleFile(data, "trialBlocks.json"), "{ \"trialBlock\": [ { \"audioIds\": [\"0101\"] } ] }");
             RunBkb(data);
 
-            Input.QueueClick(Active("continueButton"));
-            Assert.True(Engine.RunUntil(() => Active("confirmButton") != null, 30));
-            GameObject header = Active("headerText");
+            Input.QueueClick(Ui.Find("continueButton"));
+            Assert.True(Engine.RunUntil(() => Ui.Find("confirmButton") != null, 30));
+            GameObject header = Ui.Find("headerText");
             Assert.Equal("Json error", header.GetComponent<Text>().text);
-            Assert.NotNull(Active("VoiceTaskModePanel"));
-            Input.QueueClick(Active("confirmButton"));
+            Assert.NotNull(Ui.Find("VoiceTaskModePanel"));
+            Input.QueueClick(Ui.Find("confirmButton"));
             Engine.RunFor(0.5);
 
             Assert.False(BatteryManager.IsRunning);
             Assert.False(BatteryManager.LastRunCompleted);
-            Assert.Null(Active("VoiceTaskModePanel"));
+            Assert.Null(Ui.Find("VoiceTaskModePanel"));
+            Directory.Delete(data, true);
+        }
+
+        [Fact]
+        public void AStageWithoutTrialBlocksEndsWithAnEmptySummary()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "bkb-" + Guid.NewGuid().ToString("N"));
+            Engine.Reset();
+            StartScene.Build(data);
+            File.Delete(ModuleFile(data, "trialBlocks.json"));
+            RunBkb(data);
+
+            for (int step = 0; step < 200 && BatteryManager.IsRunning; step++)
+            {
+                if (Ui.Find("continueButton") is GameObject next) Input.QueueClick(next);
+                Engine.RunFor(0.05);
+            }
+
+            Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.DoesNotContain(Entries("BKB Trial"), e => e.ContainsKey("Trial"));
+            JsonObject summary = Entries("Battery").Single(e => e["Name"].AsString == "Voice Summary")["Data"].AsJsonObject;
+            Assert.Equal(0, summary["TotalTrials"].AsInteger);
             Directory.Delete(data, true);
         }
     }
