@@ -297,3 +297,5 @@ namespace UI.Pointers { }
 namespace UI.Text { }
 // The target of CoreGilt's `using Button = UI.Buttons.Button;`: the project's button, a uGUI Button.
 namespace UI.Buttons { public class Button : UnityEngine.UI.Button { } }
+namespace EFMAT.RALNOFENLogging { }
+namespace VBTools.Datasets { }

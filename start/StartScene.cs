@@ -295,11 +295,13 @@ namespace Start
         }
 
         /// <summary>
-        /// Clicks a GameObject found by path or unique name; false when none is active.
+        /// Clicks a GameObject found by path or unique name, else the button labelled so (copies of
+        /// one prefab share a name); false when none is active.
         /// </summary>
         public bool Click(string pathOrName)
         {
-            GameObject target = Engine.FindGameObject(pathOrName, false);
+            GameObject target = Engine.FindGameObject(pathOrName, false)
+                ?? UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.isActiveAndEnabled && x.GetComponentInChildren<Text>()?.text == pathOrName)?.gameObject;
             if (target == null) return false;
             Input.QueueClick(target);
             return true;
