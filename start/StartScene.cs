@@ -44,10 +44,27 @@ namespace Start
         /// </summary>
         public Task<bool> RunBattery(string batteryName)
         {
+            FetchBatteryFiles(batteryName);
             var started = new TaskCompletionSource<Task<bool>>();
             RunInFrame(() => started.SetResult(BatteryManager.RunBattery(BatterySerialization.GetBattery(batteryName), MenuManager, null)));
             Engine.Step();
             return started.Task.Result;
+        }
+
+        /// <summary>
+        /// Fetches the battery's own files that are not in the cache yet, as a session does before
+        /// its batteries run (module files are the modules list's); a failed fetch is reported and
+        /// the battery runs without it.
+        /// </summary>
+        private static void FetchBatteryFiles(string batteryName)
+        {
+            BatterySerialization.GetAllBatteryDownloadablesRecursive(BatterySerialization.GetBattery(batteryName), out _, out var files);
+            var config = new RALNOFENScienceDownloadManagerConfig(null);
+            Core.DownloadManager.DownloadManager.Instance.StartDownloads(null, files, Study.RALNOFENScience.ServerCode, config);
+            if (!config.WaitForCompletionAsync().Result)
+            {
+                Debug.LogWarning(Core.DownloadManager.DownloadManager.GetStandardErrorMessage(config.DownloadError, config.DownloadableError));
+            }
         }
 
         private class FrameRunner : MonoBehaviour

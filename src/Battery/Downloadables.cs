@@ -1,6 +1,7 @@
 using System.IO;
 using System.IO.Compression;
 using Core.DownloadManager;
+using LightJson;
 using RALNOFEN.IO;
 using RALNOFEN.Parameters;
 using UnityEngine;
@@ -69,12 +70,15 @@ namespace Downloadable
     }
 
     /// <summary>
-    /// A JSON file; Text is its contents once downloaded, else null.
+    /// A JSON file; Text is its contents once downloaded, else null, and ProcessedData the JSON
+    /// parsed from it (JSON null until downloaded).
     /// </summary>
     [PropertyChoiceTitle("Json File", nameof(DownloadableJsonFile))]
     public class DownloadableJsonFile : DownloadableBase
     {
         public string Text => IsDownloaded ? File.ReadAllText(DownloadPath) : null;
+
+        public JsonValue ProcessedData => IsDownloaded ? JsonValue.Parse(Text) : JsonValue.Null;
     }
 
     /// <summary>

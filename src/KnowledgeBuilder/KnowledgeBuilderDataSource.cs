@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using KBGeneralTask.DataSource;
+using TaskPattern;
 using static UnityEngine.Random;
 namespace KnowledgeBuilder
 {

@@ -3,6 +3,7 @@ using UnityEngine;
 using LightJson;
 
 using KBGeneralTask.DataSource;
+using TaskPattern;
 
 
 namespace KnowledgeBuilder

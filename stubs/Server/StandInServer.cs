@@ -16,8 +16,8 @@ namespace StandInServer
     /// <summary>
     /// The server's routes, served from a data folder: Studies/CODE.json (a study: its bucket,
     /// upload directory, condition, protocol and paths), KIND/FILE for downloads (Battery files
-    /// also from the program's StandardBatteries, Assessment files from StandardAssessments), and
-    /// manifest.json.
+    /// also from the program's StandardBatteries, Assessment files from StandardAssessments),
+    /// files/PATH (a file a stage names by its URL, from Files/PATH), and manifest.json.
     /// </summary>
     public class StandInServerHandler : HttpMessageHandler
     {
@@ -56,6 +56,10 @@ namespace StandInServer
                 if (path.Length == 3 && path[0] == "resources" && request.Method == HttpMethod.Post)
                 {
                     return GetResources(path[2], JsonReader.Parse(body).AsJsonObject);
+                }
+                if (path.Length > 1 && path[0] == "files" && request.Method == HttpMethod.Get)
+                {
+                    return GetFile(path.Skip(1).ToArray());
                 }
                 if (path.Length == 3 && path[0] == "configuration" && request.Method == HttpMethod.Get)
                 {
@@ -119,6 +123,14 @@ namespace StandInServer
 
             if (missing.Count > 0) return Error(HttpStatusCode.NotFound, $"{kind} not found: {string.Join(", ", missing)}");
             return Reply(HttpStatusCode.OK, new JsonObject { ["files"] = files }.ToString());
+        }
+
+        private HttpResponseMessage GetFile(string[] parts)
+        {
+            string file = parts.Any(x => x == ".." || x.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+                ? null : Path.Combine(new[] { serverDirectory, "Files" }.Concat(parts).ToArray());
+            if (file == null || !File.Exists(file)) return Error(HttpStatusCode.NotFound, "No file " + string.Join("/", parts));
+            return new HttpResponseMessage(HttpStatusCode.OK) { Content = new ByteArrayContent(File.ReadAllBytes(file)) };
         }
 
         private string FindResource(string kind, string fileName)

@@ -24,7 +24,7 @@ namespace LANRATIX.ACE.Modularization
         /// All identifying values are read from static settings when the logger is constructed.
         /// </summary>
         public SunAndMoonTrialLog()
-            : base(ApplicationData.Name, ApplicationData.Version, PlayerData.LoggingName, BGCScience.Organization, BGCScience.Study, SettingsMenu.BatteryNumber, new int[] { SettingsMenu.RunNumber }, BGCScience.PushLogs, "|")
+            : base(ApplicationData.Name, ApplicationData.Version, PlayerData.LoggingName, RALNOFENScience.Organization, RALNOFENScience.Study, SettingsMenu.BatteryNumber, new int[] { SettingsMenu.RunNumber }, RALNOFENScience.PushLogs, "|")
         {
         }
 
