@@ -17,7 +17,7 @@ namespace KnowledgeBuilder
     }
 
     /// <summary>
-    /// The answer buttons in A to D order; each shows its choice in the text below it.
+    /// The answer buttons in A to D order; each shows its choice in the text it holds.
     /// </summary>
     public class KBChoicesElements : MonoBehaviour
     {
