@@ -14,6 +14,7 @@ using RALNOFEN.UI.Dialogs;
 using RALNOFEN.Scripting;
 using Random = UnityEngine.Random;
 using RALNOFEN.Debugging;
+using Debug = UnityEngine.Debug;
 using RALNOFEN.Analysis;
 using LightJson;
 using RALNOFEN.Media.Video;

@@ -139,7 +139,7 @@ namespace UnityEngine
             ser.Populate(jo.CreateReader(), target);
             return target;
         }
-        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys.</summary>
+        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, and add components with "addComponents".</summary>
         static void ApplySpecial(JObject jo, object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -147,6 +147,10 @@ namespace UnityEngine
             var fields = SceneFill.SerializedFields(target.GetType());
             if (jo.TryGetValue("name", out var n) && n.Type == JTokenType.String && !fields.Any(f => f.Name == "name")) go.name = (string)n;
             if (jo.TryGetValue("active", out var a) && a.Type == JTokenType.Boolean && !fields.Any(f => f.Name == "active")) go.SetActive((bool)a);
+            // "addComponents": the other components of the type names that the scene's object carries.
+            if (jo.TryGetValue("addComponents", out var add) && add is JArray names && !fields.Any(f => f.Name == "addComponents"))
+                foreach (var t in names.Select(x => SceneFill.NamedType(new JObject { ["$type"] = x }, typeof(Component))).Where(t => t != typeof(Component) && !t.IsAbstract))
+                    if (go.GetComponent(t) == null) go.AddComponent(t);
         }
 
         sealed class UnityObjectConverter : JsonConverter
