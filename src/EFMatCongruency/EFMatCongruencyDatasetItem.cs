@@ -98,8 +98,9 @@ namespace EFMatCongruency
             Shapes = 0,
             Colors,
             MAX,
-            // The rule-switch sequence generator's name for Shapes.
-            Shape = Shapes
+            // The rule-switch sequence generator's and rule switch stage's names.
+            Shape = Shapes,
+            Color = Colors
         }
 
     }

@@ -1,4 +1,7 @@
+using LightJson;
+using RALNOFEN.Parameters;
 using RALNOFEN.Scripting;
+using SequenceGeneratorAlgorithm;
 using EFMat;
 using EFMatCongruency;
 using Stimuli;
@@ -88,6 +91,46 @@ namespace EFMatRuleSwitch
             BeginEFMatTask(baseStageInfo, scriptContext);
 
             ShowQuitPanel();
+        }
+
+        /// <summary>
+        /// The older rule switch stage runs here as an EFMat rule switch stage: its label, stimuli,
+        /// pre-task time and the colour and shape assessments it counts sets for, in the order of
+        /// its first assessment. It names no tutorial, practice or remedial block, so none runs;
+        /// the other timings are the EFMat stage's defaults.
+        /// </summary>
+        public void BeginTask(RuleSwitchStageInfo stageInfo, GlobalRuntimeContext scriptContext)
+        {
+            var mapped = new EFMatRuleSwitchTaskStageInfo();
+            mapped.Deserialize(new JsonObject
+            {
+                ["StageLabel"] = stageInfo.StageLabel,
+                ["StimType"] = (int)stageInfo.StimType,
+                ["PreTaskTime"] = stageInfo.PreTaskTime,
+                ["EnableColorTutorial"] = false,
+                ["EnableColorPractice"] = false,
+                ["EnableColorRemedial"] = false,
+                ["EnableColorAssessment"] = stageInfo.ColorAssessmentSets > 0,
+                ["EnableShapeTutorial"] = false,
+                ["EnableShapePractice"] = false,
+                ["EnableShapeRemedial"] = false,
+                ["EnableShapeAssessment"] = stageInfo.ShapeAssessmentSets > 0,
+                ["EnableMixedTutorial"] = false,
+                ["EnableMixedPractice"] = false,
+                ["EnableMixedRemedial"] = false,
+                ["MixedAssessmentSets"] = stageInfo.MixedAssessmentSets,
+                ["ColorAssessmentSets"] = stageInfo.ColorAssessmentSets,
+                ["ShapeAssessmentSets"] = stageInfo.ShapeAssessmentSets,
+                ["SequenceGenerator"] = new JsonObject
+                {
+                    ["Type"] = PropertyGroupExtensions.GetSerializationKey(typeof(EFMatRuleSwitchStandardSequenceGenerator)),
+                    ["FirstAssessment"] = (int)stageInfo.FirstAssessment,
+                    ["MixedAssessmentSets"] = stageInfo.MixedAssessmentSets,
+                    ["ColorAssessmentSets"] = stageInfo.ColorAssessmentSets,
+                    ["ShapeAssessmentSets"] = stageInfo.ShapeAssessmentSets
+                }
+            });
+            BeginTask(mapped, scriptContext);
         }
     }
 }

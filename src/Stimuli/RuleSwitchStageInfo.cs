@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using RALNOFEN.Study;
 using RALNOFEN.Parameters;
+using RuleSwitchEngine = EFMatCongruency.EFMatCongruencyDatasetItem;
 
 namespace Stimuli
 {
