@@ -45,7 +45,6 @@ namespace RALNOFEN.Collections { }
 namespace RALNOFEN.ColorUtility { }
 namespace RALNOFEN.Commands { }
 namespace RALNOFEN.Core { }
-namespace RALNOFEN.CorsiBlocks { }
 namespace RALNOFEN.Data { }
 namespace RALNOFEN.Datalogging { }
 namespace RALNOFEN.Datalogging.Records { }
@@ -130,7 +129,6 @@ namespace RALNOFEN.Settings { }
 namespace RALNOFEN.Splines { }
 namespace RALNOFEN.Stage { }
 namespace RALNOFEN.Stages { }
-namespace RALNOFEN.StateMachine { }
 namespace RALNOFEN.StateManagement { }
 namespace RALNOFEN.Stimuli { }
 namespace RALNOFEN.Tasks { }

@@ -18,6 +18,7 @@ using RALNOFEN.Audio;
 using RALNOFEN.DataStructures.Generic;
 using Math = System.Math;
 using RALNOFEN.Mathematics;
+using CorrectnessChecker = EFMatCorsi.EFMatCorsiCorrectnessChecker;
 
 namespace Cognitive.CorsiBlocks
 {

@@ -122,7 +122,7 @@ namespace UnityEngine
             }
         }
 
-        static bool IsPlaceholderType(Type t) => t == typeof(Sprite) || t == typeof(Texture2D) || t == typeof(Texture) || t == typeof(AudioClip) || t == typeof(Font) || t == typeof(Material) || t == typeof(Audio.AudioMixer);
+        static bool IsPlaceholderType(Type t) => t == typeof(Sprite) || t == typeof(Texture2D) || t == typeof(Texture) || t == typeof(AudioClip) || t == typeof(Font) || t == typeof(Material) || t == typeof(Audio.AudioMixer) || t == typeof(AnimationClip);
         internal static Object Placeholder(Type t, string name)
         {
             if (t == typeof(Sprite)) { var s = Sprite.Create(new Texture2D(2, 2) { name = name }, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f)); s.name = name; return s; }
@@ -131,6 +131,7 @@ namespace UnityEngine
             if (t == typeof(Font)) return new Font(name);
             if (t == typeof(Material)) return new Material((Shader)null) { name = name };
             if (t == typeof(Audio.AudioMixer)) return new Audio.AudioMixer { name = name };
+            if (t == typeof(AnimationClip)) return new AnimationClip { name = name };
             return null;
         }
 
