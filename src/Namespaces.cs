@@ -285,3 +285,7 @@ namespace CYVETIA.Core { }
 namespace ForagingTask.Gamified { }
 namespace RandomOnlineControl { }
 namespace GamifiedRunnerTask { }
+namespace Battery.Managers { }
+namespace Stimuli.Implementation.Testing { }
+namespace IO.Discovery.Video { }
+namespace PLAssessment.Editor { }

@@ -220,9 +220,10 @@ public static class BatteryManager
             return;
         }
 
-        // Local assessments: a stage that holds an assessment runs it by its task type.
-        PropertyInfo assessment = stage.GetType().GetProperty("AssessmentInfo");
-        if (assessment != null && assessment.PropertyType == typeof(AssessmentInfo))
+        // Local assessments (and local PL assessments): a stage that holds an assessment runs it
+        // by its task type.
+        PropertyInfo assessment = stage.GetType().GetProperties().FirstOrDefault(p => typeof(AssessmentInfo).IsAssignableFrom(p.PropertyType));
+        if (assessment != null)
         {
             RunAssessment((AssessmentInfo)assessment.GetValue(stage));
             return;

@@ -16,7 +16,6 @@ using RALNOFEN.Datalogging;
 using RALNOFEN.Datalogging.Records;
 using RALNOFEN.LogicGraph.Nodes;
 using RALNOFEN.LogicGraph.Nodes.BuiltIn;
-using Environment;
 using Stimuli;
 using IO.Discovery.Video;
 using Stimuli.Implementation.Testing;
