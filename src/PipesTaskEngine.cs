@@ -18,6 +18,7 @@ using RALNOFEN.Scripting;
 using LightJson;
 using System.Collections;
 using RALNOFEN.Settings;
+using SpatialReleaseStimulus = Stimuli.SpatialRelease.SpatialReleasePipesStimulus;
 
 public class PipesTaskEngine : ModePanel
 {

@@ -86,20 +86,24 @@ namespace Start
         }
 
         /// <summary>
-        /// A new data folder starts with what ships (the standard batteries and assessments), as an
-        /// installed program's first run does.
+        /// A new data folder starts with what ships (the standard batteries and assessments, and
+        /// the modules that ship), as an installed program's first run does.
         /// </summary>
         private static void SeedShippedData(string dataDirectory)
         {
             string shipped = FindDataDirectory();
             if (Path.GetFullPath(shipped) == dataDirectory) return;
-            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments" })
+            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments", "Modules" })
             {
                 string from = Path.Combine(shipped, folder);
                 string to = Path.Combine(dataDirectory, folder);
                 if (!Directory.Exists(from) || Directory.Exists(to)) continue;
-                Directory.CreateDirectory(to);
-                foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                {
+                    string copy = Path.Combine(to, Path.GetRelativePath(from, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.Copy(file, copy);
+                }
             }
         }
 

@@ -10,7 +10,7 @@ namespace Stimuli
     /// panel of its task configuration's type.
     /// </summary>
     [PropertyChoiceTitle("Assessment", "Assessment")]
-    public class AssessmentInfo : CommonPropertyGroup
+    public partial class AssessmentInfo : CommonPropertyGroup
     {
         [DisplayInputField("Name")]
         public string Name { get; set; }

@@ -1,4 +1,5 @@
 using RALNOFEN.Parameters;
+using Serialization;
 
 //Generic battery stage
 namespace Stimuli
@@ -29,5 +30,24 @@ namespace Stimuli
         }
 
         public override string DisplayStageTypeText => "Pipes";
+
+        /// <summary>
+        /// The shipped Pipes assessment, which this stage runs under its label.
+        /// </summary>
+        public const string StandardAssessmentName = "Pipes";
+
+        /// <summary>
+        /// The assessment the stage runs (a copy of the standard Pipes assessment, named by the
+        /// stage's label); null when that assessment is not installed.
+        /// </summary>
+        public AssessmentInfo AssessmentInfo
+        {
+            get
+            {
+                AssessmentInfo assessment = AssessmentSerialization.GetSharedAssessment(StandardAssessmentName)?.Clone();
+                if (assessment != null && !string.IsNullOrEmpty(StageLabel)) assessment.Name = StageLabel;
+                return assessment;
+            }
+        }
     }
 }

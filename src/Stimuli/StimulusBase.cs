@@ -139,6 +139,12 @@ namespace RALNOFEN.Audio
 
         public string errorReport = "";
 
+        /// <summary>The exceptions the last build met (their messages are in errorReport).</summary>
+        public List<Exception> cachedExceptions = new List<Exception>();
+
+        /// <summary>Whether the last BuildSet has finished (each slot built or failed).</summary>
+        public bool AllSoundsReady { get; private set; } = true;
+
         public StimulusCollectionRenderer(StimulusCollection collection)
         {
             sounds = (collection?.Stimuli ?? new List<StimulusBase>()).Select(s => s.ConstructSound()).ToList();
@@ -147,10 +153,13 @@ namespace RALNOFEN.Audio
         /// <summary>Builds slots 0..n-1, slot i as a target interval when taskSet[i] is true.</summary>
         public void BuildSet(bool[] taskSet)
         {
+            AllSoundsReady = false;
+            cachedExceptions.Clear();
             for (int i = 0; i < taskSet.Length; i++)
             {
                 SeriesBuildMethod(taskSet[i], i);
             }
+            AllSoundsReady = true;
         }
 
         /// <summary>Builds the stream of one slot.</summary>
@@ -172,6 +181,7 @@ namespace RALNOFEN.Audio
             catch (Exception e)
             {
                 errorReport = e.Message;
+                cachedExceptions.Add(e);
                 Debug.LogError($"Stimulus rendering failed: {e}");
             }
         }
@@ -188,6 +198,9 @@ namespace RALNOFEN.Audio
             clip.Reset();
             return clip;
         }
+
+        /// <summary>The built slots' streams, in slot order, each from its start.</summary>
+        public IEnumerable<IBGCStream> GetClips() => clips.OrderBy(x => x.Key).Select(x => GetClip(x.Key));
 
         public global::Stimuli.VoiceStimulus.VoiceRenderer GetVoiceRenderer() =>
             sounds.OfType<global::Stimuli.VoiceStimulus.VoiceRenderer>().FirstOrDefault();

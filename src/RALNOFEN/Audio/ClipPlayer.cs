@@ -6,8 +6,8 @@ namespace RALNOFEN.Audio
     /// <summary>
     /// Plays a stream through the AudioSource on its GameObject (one is added when missing). A
     /// finite stream is rendered into an AudioClip of its length; an endless one into a looping
-    /// clip of LoopSeconds. With disableWhenDone the component disables itself when playback
-    /// ends, as Stop(true) does.
+    /// clip of LoopSeconds; with loop a finite clip repeats too. With disableWhenDone the component
+    /// disables itself when playback ends, as Stop(true) does.
     /// </summary>
     public class RALNOFENClipPlayer : MonoBehaviour
     {
@@ -36,7 +36,7 @@ namespace RALNOFEN.Audio
             }
         }
 
-        public void PlayStream(IBGCStream stream, bool disableWhenDone = true)
+        public void PlayStream(IBGCStream stream, bool disableWhenDone = true, bool loop = false)
         {
             if (stream == null)
             {
@@ -67,7 +67,7 @@ namespace RALNOFEN.Audio
             AudioClip clip = AudioClip.Create("Stream", frames, stream.Channels, (int)stream.SamplingRate, false);
             clip.SetData(samples, 0);
             AudioSource source = Source;
-            source.loop = endless;
+            source.loop = endless || loop;
             source.clip = clip;
             source.Play();
             started = true;

@@ -74,6 +74,16 @@ namespace Stimuli.SpatialRelease
         public Talker talker;
         public TalkerLanguage language;
         public bool enabled;
+
+        public LightJson.JsonObject Serialize() => new LightJson.JsonObject
+        {
+            ["Callsign"] = callsign.ToString(),
+            ["Number"] = number.ToString(),
+            ["Color"] = color.ToString(),
+            ["Talker"] = talker.ToString(),
+            ["Language"] = language.ToString(),
+            ["Enabled"] = enabled
+        };
     }
 
     public interface ISpatialReleaseLanguageUser

@@ -139,7 +139,7 @@ namespace UnityEngine
             ser.Populate(jo.CreateReader(), target);
             return target;
         }
-        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, and add components with "addComponents".</summary>
+        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, add components with "addComponents" and mark a prefab asset with "prefab".</summary>
         static void ApplySpecial(JObject jo, object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -147,6 +147,8 @@ namespace UnityEngine
             var fields = SceneFill.SerializedFields(target.GetType());
             if (jo.TryGetValue("name", out var n) && n.Type == JTokenType.String && !fields.Any(f => f.Name == "name")) go.name = (string)n;
             if (jo.TryGetValue("active", out var a) && a.Type == JTokenType.Boolean && !fields.Any(f => f.Name == "active")) go.SetActive((bool)a);
+            // "prefab": the object stands for a prefab asset (kept inactive; its copies are active).
+            if (jo.TryGetValue("prefab", out var pf) && pf.Type == JTokenType.Boolean && (bool)pf && !fields.Any(f => f.Name == "prefab")) { go.m_PrefabAsset = true; go.SetActive(false); }
             // "addComponents": the other components of the type names that the scene's object carries.
             if (jo.TryGetValue("addComponents", out var add) && add is JArray names && !fields.Any(f => f.Name == "addComponents"))
                 foreach (var t in names.Select(x => SceneFill.NamedType(new JObject { ["$type"] = x }, typeof(Component))).Where(t => t != typeof(Component) && !t.IsAbstract))
