@@ -139,7 +139,7 @@ namespace UnityEngine
             ser.Populate(jo.CreateReader(), target);
             return target;
         }
-        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, add components with "addComponents" and mark a prefab asset with "prefab".</summary>
+        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, add components with "addComponents" and child objects with "children", and mark a prefab asset with "prefab".</summary>
         static void ApplySpecial(JObject jo, object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -153,6 +153,14 @@ namespace UnityEngine
             if (jo.TryGetValue("addComponents", out var add) && add is JArray names && !fields.Any(f => f.Name == "addComponents"))
                 foreach (var t in names.Select(x => SceneFill.NamedType(new JObject { ["$type"] = x }, typeof(Component))).Where(t => t != typeof(Component) && !t.IsAbstract))
                     if (go.GetComponent(t) == null) go.AddComponent(t);
+            // "children": child objects the scene's object holds, each given as above.
+            if (jo.TryGetValue("children", out var children) && children is JArray list && !fields.Any(f => f.Name == "children"))
+                foreach (var child in list.OfType<JObject>())
+                {
+                    var c = new GameObject(child.TryGetValue("name", out var cn) && cn.Type == JTokenType.String ? (string)cn : "GameObject") { m_FillDepth = go.m_FillDepth + 1 };
+                    c.transform.SetParent(go.transform, false);
+                    ApplySpecial(child, c);
+                }
         }
 
         sealed class UnityObjectConverter : JsonConverter
