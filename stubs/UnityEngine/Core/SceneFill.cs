@@ -1,4 +1,4 @@
-// Stand-in for what a Unity scene would hold: fills a new component's serialized fields (Unity's serializer rules), applies src/Resources/Scene/<Type>.json; and Instantiate's deep copy.
+// Stand-in for what a Unity scene would hold: fills a new component's serialized fields (Unity's serializer rules; a field of a type a parent carries refers to it), applies src/Resources/Scene/<Type>.json; and Instantiate's deep copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -185,6 +185,11 @@ namespace UnityEngine
             bool isGo = ft == typeof(GameObject);
             bool isComp = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
             if (!isGo && !isComp) return null;
+            // A field of a project component type that the object or one of its parents carries
+            // refers to that one (a view's engine, a screen's panel), as in a scene.
+            if (isComp && !IsStandIn(ft))
+                for (var t = owner.m_Transform; t != null; t = t.m_Parent)
+                    if (t.m_GameObject.GetComponent(ft) is Component up) return up;
             if (isComp && IsSingleton(ft))
             {
                 var existing = Object.FindObjectOfType(ft) ?? Engine.AllGameObjects().Select(g => g.GetComponent(ft)).FirstOrDefault(c => c != null);
