@@ -197,15 +197,12 @@ namespace Stimuli
     }
 
     /// <summary>
-    /// Lengths from the minimum to the maximum, a few trials at each: a length passes with one of
-    /// its last two right; below the threshold the length moves up even when all are wrong.
+    /// The length rules' shared settings: the range of sequence lengths and the trials at each.
     /// </summary>
-    [PropertyChoiceTitle("Standard", "Default")]
     [IntFieldDisplay("MinSequenceLength", "Minimum Sequence Length", 2, 2, 10)]
     [IntFieldDisplay("MaxSequenceLength", "Maximum Sequence Length", 10, 2, 10)]
     [IntFieldDisplay("MaxTrialsPerSequenceLength", "Trials Per Sequence Length", 2, 1, 12)]
-    [IntFieldDisplay("SequenceLengthThreshold", "Automatic Advance Below Length", 5, 2, 10)]
-    public class CorsiBlocksStandardAlgorithm : StimulusPropertyGroup, ICorsiBlocksAlgorithm
+    public abstract class CorsiBlocksLengthAlgorithm : StimulusPropertyGroup, ICorsiBlocksAlgorithm
     {
         [DisplayInputField("MinSequenceLength")]
         public int MinSequenceLength { get; set; }
@@ -215,7 +212,16 @@ namespace Stimuli
 
         [DisplayInputField("MaxTrialsPerSequenceLength")]
         public int MaxTrialsPerSequenceLength { get; set; }
+    }
 
+    /// <summary>
+    /// Lengths from the minimum to the maximum, a few trials at each: a length passes with one of
+    /// its last two right; below the threshold the length moves up even when all are wrong.
+    /// </summary>
+    [PropertyChoiceTitle("Standard", "Default")]
+    [IntFieldDisplay("SequenceLengthThreshold", "Automatic Advance Below Length", 5, 2, 10)]
+    public class CorsiBlocksStandardAlgorithm : CorsiBlocksLengthAlgorithm
+    {
         [DisplayInputField("SequenceLengthThreshold")]
         public int SequenceLengthThreshold { get; set; }
     }
@@ -225,21 +231,9 @@ namespace Stimuli
     /// ends when the lives are gone or the maximum is passed.
     /// </summary>
     [PropertyChoiceTitle("Lives", "Lives")]
-    [IntFieldDisplay("MinSequenceLength", "Minimum Sequence Length", 2, 2, 10)]
-    [IntFieldDisplay("MaxSequenceLength", "Maximum Sequence Length", 10, 2, 10)]
-    [IntFieldDisplay("MaxTrialsPerSequenceLength", "Trials Per Sequence Length", 2, 1, 12)]
     [IntFieldDisplay("MaxLives", "Lives", 2, 1, 10)]
-    public class CorsiBlocksLivesAlgorithm : StimulusPropertyGroup, ICorsiBlocksAlgorithm
+    public class CorsiBlocksLivesAlgorithm : CorsiBlocksLengthAlgorithm
     {
-        [DisplayInputField("MinSequenceLength")]
-        public int MinSequenceLength { get; set; }
-
-        [DisplayInputField("MaxSequenceLength")]
-        public int MaxSequenceLength { get; set; }
-
-        [DisplayInputField("MaxTrialsPerSequenceLength")]
-        public int MaxTrialsPerSequenceLength { get; set; }
-
         [DisplayInputField("MaxLives")]
         public int MaxLives { get; set; }
     }
