@@ -139,8 +139,9 @@ namespace UnityEngine
             ser.Populate(jo.CreateReader(), target);
             return target;
         }
-        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, and give it
-        /// "children": objects made under it in order (a component of the "$type" named, else a plain GameObject).</summary>
+        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, add components
+        /// with "addComponents", mark a prefab asset with "prefab", and give it "children": objects made under it in order
+        /// (a component of the "$type" named, else a plain GameObject).</summary>
         static void ApplySpecial(JObject jo, object target, JsonSerializer ser)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -148,6 +149,12 @@ namespace UnityEngine
             var fields = SceneFill.SerializedFields(target.GetType());
             if (jo.TryGetValue("name", out var n) && n.Type == JTokenType.String && !fields.Any(f => f.Name == "name")) go.name = (string)n;
             if (jo.TryGetValue("active", out var a) && a.Type == JTokenType.Boolean && !fields.Any(f => f.Name == "active")) go.SetActive((bool)a);
+            // "prefab": the object stands for a prefab asset (kept inactive; its copies are active).
+            if (jo.TryGetValue("prefab", out var pf) && pf.Type == JTokenType.Boolean && (bool)pf && !fields.Any(f => f.Name == "prefab")) { go.m_PrefabAsset = true; go.SetActive(false); }
+            // "addComponents": the other components of the type names that the scene's object carries.
+            if (jo.TryGetValue("addComponents", out var add) && add is JArray names && !fields.Any(f => f.Name == "addComponents"))
+                foreach (var t in names.Select(x => SceneFill.NamedType(new JObject { ["$type"] = x }, typeof(Component))).Where(t => t != typeof(Component) && !t.IsAbstract))
+                    if (go.GetComponent(t) == null) go.AddComponent(t);
             if (!(jo.TryGetValue("children", out var ch) && ch is JArray kids) || fields.Any(f => f.Name == "children")) return;
             var prev = t_Owner; t_Owner = go;
             try { foreach (var kid in kids.OfType<JObject>()) ser.Deserialize(kid.CreateReader(), kid.ContainsKey("$type") ? typeof(Component) : typeof(GameObject)); }
@@ -213,7 +220,7 @@ namespace UnityEngine
             static Object Create(Type t, JObject jo, string path)
             {
                 string name = jo.TryGetValue("name", out var n) && n.Type == JTokenType.String ? (string)n : path.Split('.').Last();
-                if (t == typeof(GameObject)) { var g = new GameObject(name); if (t_Owner != null) g.transform.SetParent(t_Owner.transform, false); return g; }
+                if (t == typeof(GameObject)) { var g = new GameObject(name) { m_FillDepth = t_Owner != null ? t_Owner.m_FillDepth + 1 : 0 }; if (t_Owner != null) g.transform.SetParent(t_Owner.transform, false); return g; }
                 if (typeof(Component).IsAssignableFrom(t))
                 {
                     if (t.IsAbstract) return null;
