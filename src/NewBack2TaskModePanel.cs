@@ -12,10 +12,10 @@ public class NewBack2TaskModePanel : NewMuri.MuriTaskModePanel
         return new NewBack2.Back2TaskController();
     }
     /// <summary>
-    /// This is an as-cast, so it is null when baseStageInfo is some other type, and any member read
-    /// through it then throws NullReferenceException.
+    /// The stage as a NewBack2TaskStageInfo; under the hub, a default one of that type
+    /// (HubPartStageInfo), whose settings the hub's own override.
     /// </summary>
-    protected NewBack2TaskStageInfo StageInfo => baseStageInfo as NewBack2TaskStageInfo;
+    protected NewBack2TaskStageInfo StageInfo => baseStageInfo as NewBack2TaskStageInfo ?? HubPartStageInfo<NewBack2TaskStageInfo>();
 
     protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
     {
@@ -64,9 +64,9 @@ public class NewBack2TaskModePanel : NewMuri.MuriTaskModePanel
     {
         // Same as above, but overrides any returned from the Task Stage Info popup with dedicated MuRI Hub Settings
         var hubInfo = baseStageInfo as NewMuriHubTaskStageInfo;
-        // Trial lists, dataset and phase switches come from the hub, but timing and the tutorial
-        // mode still come from StageInfo. enableAssessment, keyboard keys, feedback settings and
-        // button opacities are not set here and keep the config type's defaults.
+        // Trial lists, dataset and phase switches come from the hub, but timing, the tutorial
+        // mode, the keyboard keys and the feedback settings still come from StageInfo.
+        // enableAssessment and button opacities are not set here and keep the config type's defaults.
         return new NewBack2.Back2TaskConfig
         {
             LoggingMeta = _loggingMeta,
@@ -84,6 +84,13 @@ public class NewBack2TaskModePanel : NewMuri.MuriTaskModePanel
                 noResponseRequiredTimeOutTime = StageInfo.NoResponseRequiredTimeoutTime,
                 fixedStimDuration = StageInfo.FixedStimDuration
             },
+            KeyboardConfig = new JALVOTIA.Core.GeneralTaskResponseKeyboardInputConfig
+            {
+                keyboardInputsEnabled = StageInfo.UsingKeyboardInputs,
+                keyListString = StageInfo.KeyboardInputs,
+                keyLabelsEnabled = StageInfo.UsingKeyboardTextLabels
+            },
+            feedbackSettings = StageInfo.FeedbackSettings,
             fixedTrials = hubInfo.Back2Trials,
             fixedPracticeTrials = hubInfo.Back2PracticeTrials,
             datasetId = hubInfo.Back2DatasetId,

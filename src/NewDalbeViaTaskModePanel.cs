@@ -17,12 +17,12 @@ public class NewDalbeViaTaskModePanel : SquaredTaskModePanel
 
 
 	/// <summary>
-	/// The "as" cast gives null when the stage is not a NewDalbeViaTaskStageInfo. Every
-	/// StageInfo read below depends on the stage being that type.
+	/// The stage as a NewDalbeViaTaskStageInfo; under the hub, a default one of that type
+	/// (HubPartStageInfo), whose settings the hub's own override.
 	/// </summary>
 	protected NewDalbeViaTaskStageInfo StageInfo {
 		get {
-			return baseStageInfo as NewDalbeViaTaskStageInfo;
+			return baseStageInfo as NewDalbeViaTaskStageInfo ?? HubPartStageInfo<NewDalbeViaTaskStageInfo>();
 		}
 	}
 

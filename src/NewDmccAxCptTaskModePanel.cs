@@ -16,9 +16,10 @@ public class NewDmccAxCptTaskModePanel : NewMuri.MuriTaskModePanel
     /// </summary>
     protected DmccAxCptTaskControllerViewElements AxcptControllerViewElements => (NewDmccAxCpt.DmccAxCptTaskControllerViewElements)ControllerViewElements;
     /// <summary>
-    /// An as-cast, so it is null for any other stage info type and member access then throws.
+    /// The stage as a NewDmccAxCptTaskStageInfo; under the hub, a default one of that type
+    /// (HubPartStageInfo), whose settings the hub's own override.
     /// </summary>
-    protected Stimuli.NewDmccAxCptTaskStageInfo StageInfo => baseStageInfo as Stimuli.NewDmccAxCptTaskStageInfo;
+    protected Stimuli.NewDmccAxCptTaskStageInfo StageInfo => baseStageInfo as Stimuli.NewDmccAxCptTaskStageInfo ?? HubPartStageInfo<Stimuli.NewDmccAxCptTaskStageInfo>();
 
     protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
     {
@@ -79,8 +80,8 @@ public class NewDmccAxCptTaskModePanel : NewMuri.MuriTaskModePanel
         // Same as above, but overrides any returned from the Task Stage Info popup with dedicated MuRI Hub Settings
         var hubInfo = baseStageInfo as NewMuriHubTaskStageInfo;
         // The dataset is pinned to "default" with no trial JSON file, whatever either settings
-        // source holds. Feedback duration, fixed stimulus duration and feedback settings still
-        // come from StageInfo. The tutorial mode, assessment, the second-phase switches, fonts,
+        // source holds. The assessment switch, feedback duration, fixed stimulus duration and
+        // feedback settings still come from StageInfo. The tutorial mode, the second-phase switches, fonts,
         // button texts, opacities and keyboard keep the config type's defaults, though
         // fixedPracticeTrials2 is set.
         return new NewDmccAxCpt.DmccAxCptTaskConfig
@@ -92,6 +93,7 @@ public class NewDmccAxCptTaskModePanel : NewMuri.MuriTaskModePanel
             enableTutorial = hubInfo.AxCptEnableTutorial,
             enablePractice = hubInfo.AxCptEnablePractice,
             enableRemedial = hubInfo.AxCptEnableRemedial,
+            enableAssessment = StageInfo.EnableAssessment,
             TimingConfig = new NewDmccAxCpt.DmccAxCptTimingConfig
             {
                 cueDuration = (float)hubInfo.AxCptCueDuration,

@@ -12,10 +12,10 @@ public class NewDmccCuedTaskSwitchingTaskModePanel : NewMuri.MuriTaskModePanel
         return new NewDmccCuedTaskSwitching.DmccCuedTaskSwitchingTaskController();
     }
     /// <summary>
-    /// This is an as-cast, so it is null when baseStageInfo is another type, and reading through it
-    /// then throws.
+    /// The stage as a NewDmccCuedTaskSwitchingTaskStageInfo; under the hub, a default one of that
+    /// type (HubPartStageInfo), whose settings the hub's own override.
     /// </summary>
-    protected NewDmccCuedTaskSwitchingTaskStageInfo StageInfo => baseStageInfo as NewDmccCuedTaskSwitchingTaskStageInfo;
+    protected NewDmccCuedTaskSwitchingTaskStageInfo StageInfo => baseStageInfo as NewDmccCuedTaskSwitchingTaskStageInfo ?? HubPartStageInfo<NewDmccCuedTaskSwitchingTaskStageInfo>();
 
     protected override JALVOTIA.Core.ICoreTaskConfig CreateTaskConfig()
     {

@@ -56,7 +56,7 @@ public class NewDmccStroopTaskModePanel : NewMuri.MuriTaskModePanel
     {
         // Same as above, but overrides any returned from the Task Stage Info popup with dedicated MuRI Hub Settings
         var hubInfo = baseStageInfo as NewMuriHubTaskStageInfo;
-        // This path reads only the hub object, never StageInfo. datasetId, trialJsonFile,
+        // This path reads only the hub object, never StageInfo; the dataset is "default". trialJsonFile,
         // blankDuration, the layout and key-label flags, trial count, algorithm and time
         // constraint are not set and keep the config type's defaults.
         return new NewDmccStroop.DmccStroopTaskConfig
@@ -73,7 +73,8 @@ public class NewDmccStroopTaskModePanel : NewMuri.MuriTaskModePanel
                 trialTimeoutTime = (float)hubInfo.StroopTrialTimeoutTime
             },
             fixedTrials = hubInfo.StroopTrials,
-            fixedPracticeTrials = hubInfo.StroopPracticeTrials
+            fixedPracticeTrials = hubInfo.StroopPracticeTrials,
+            datasetId = "default"
         };
     }
 

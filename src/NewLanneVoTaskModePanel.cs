@@ -17,12 +17,12 @@ public class NewLanneVoTaskModePanel : SquaredTaskModePanel
 	}
 
 	/// <summary>
-	/// The "as" cast gives null when the stage is not a NewLanneVoTaskStageInfo. Every
-	/// StageInfo read below depends on the stage being that type.
+	/// The stage as a NewLanneVoTaskStageInfo; under the hub, a default one of that type
+	/// (HubPartStageInfo), whose settings the hub's own override.
 	/// </summary>
 	protected NewLanneVoTaskStageInfo StageInfo {
 		get {
-			return baseStageInfo as NewLanneVoTaskStageInfo;
+			return baseStageInfo as NewLanneVoTaskStageInfo ?? HubPartStageInfo<NewLanneVoTaskStageInfo>();
 		}
 	}
 

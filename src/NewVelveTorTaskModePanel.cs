@@ -17,12 +17,12 @@ public class NewVelveTorTaskModePanel : SquaredTaskModePanel
 	}
 
 	/// <summary>
-	/// The "as" cast gives null when the stage is not a NewVelveTorTaskStageInfo. Every
-	/// StageInfo read below depends on the stage being that type.
+	/// The stage as a NewVelveTorTaskStageInfo; under the hub, a default one of that type
+	/// (HubPartStageInfo), whose settings the hub's own override.
 	/// </summary>
 	protected NewVelveTorTaskStageInfo StageInfo {
 		get {
-			return baseStageInfo as NewVelveTorTaskStageInfo;
+			return baseStageInfo as NewVelveTorTaskStageInfo ?? HubPartStageInfo<NewVelveTorTaskStageInfo>();
 		}
 	}
 
@@ -74,8 +74,8 @@ public class NewVelveTorTaskModePanel : SquaredTaskModePanel
 	}
 
 	/// <summary>
-	/// The flags and trial lists come from the StroopSquared-prefixed hub fields. datasetId and
-	/// trialJsonFile are not set here, so they keep the config type's defaults.
+	/// The flags and trial lists come from the StroopSquared-prefixed hub fields; the dataset is
+	/// "default", and trialJsonFile keeps the config type's default.
 	/// </summary>
 	protected override ICoreTaskConfig CreateHubManagedTaskConfig()
 	{
@@ -98,7 +98,8 @@ public class NewVelveTorTaskModePanel : SquaredTaskModePanel
 				keyLabelsEnabled = StageInfo.UsingKeyboardTextLabels
 			},
 			fixedTrials = stageInfo.StroopSquaredTrials,
-			fixedPracticeTrials = stageInfo.StroopSquaredPracticeTrials
+			fixedPracticeTrials = stageInfo.StroopSquaredPracticeTrials,
+			datasetId = "default"
 		};
 	}
 

@@ -19,6 +19,13 @@ namespace NewMuri
 		protected virtual ICoreTaskConfig CreateHubManagedTaskConfig() => null;
 
 		/// <summary>
+		/// Under the hub, a part's own stage settings, which the hub's prefixed settings override:
+		/// the defaults of the part's stage type, as the hub stage holds no stage of that type.
+		/// </summary>
+		protected T HubPartStageInfo<T>() where T : GeneralBatteryStageInfo =>
+			IsHubManaged() ? (T)RALNOFEN.Parameters.PropertyGroupExtensions.DeserializeChoice(new[] { typeof(T) }, null) : null;
+
+		/// <summary>
 		/// True only when the controller is a MuriRoutedController that reports it is routed; only
 		/// then is the quit handed to it.
 		/// </summary>
