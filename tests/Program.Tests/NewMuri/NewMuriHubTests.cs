@@ -15,21 +15,23 @@ namespace Program.Tests.NewMuri
     public class NewMuriHubTests
     {
         [Fact]
-        public void TheHubRunsAStartedPartToItsEndAndPassesOverOneLeftUnstarted()
+        public void TheHubRunsEachStartedPartToItsEndAndPassesOverOneLeftUnstarted()
         {
             var scene = ShippedBattery.Start("NewMuriHub");
 
-            // The first part is started and its two probes answered Yes (right, then wrong); the
-            // second part's Start is left past the hub's 10 s timeout.
-            int parts = 0, probes = 0;
-            for (int step = 0; step < 200 && BatteryManager.IsRunning; step++)
+            // Every part but the last is started; the first part's two probes are answered Yes
+            // (right, then wrong), the other parts' trials are left to time out, and the last
+            // part's Start is left past the hub's 10 s timeout.
+            string[] parts = { "Sternberg", "StroopSquared", "SimonSquared", "Flanker", "Back2", "Stroop", "AxCpt", "CuedTaskSwitching" };
+            int probes = 0;
+            for (int step = 0; step < 2000 && BatteryManager.IsRunning; step++)
             {
                 scene.Settle(2);
                 GameObject start = ShippedBattery.Active("StartPart");
                 GameObject yes = ShippedBattery.Active("YesButton");
                 if (start != null && start.GetComponent<UnityEngine.UI.Button>().IsInteractable())
                 {
-                    if (++parts == 2) Engine.RunFor(11);
+                    if (ShippedBattery.Active("partLabel").GetComponent<TMPro.TMP_Text>().text == "Switching Rules") Engine.RunFor(11);
                     else Input.QueueClick(start);
                 }
                 else if (yes != null && yes.GetComponent<UnityEngine.UI.Button>().IsInteractable() && probes < 2)
@@ -37,19 +39,24 @@ namespace Program.Tests.NewMuri
                     probes++;
                     Input.QueueClick(yes);
                 }
-                else ShippedBattery.Continue();
+                else if (!ShippedBattery.Continue()) Engine.RunFor(0.5);
             }
 
             Assert.True(BatteryManager.LastRunCompleted);
             List<JsonObject> hub = ShippedBattery.Trials("MuriHubTrial");
-            Assert.Equal(new[] { "Sternberg", "Sternberg" }, hub.Select(x => x["Part"].AsString));
-            Assert.Equal(new[] { true, false }, hub.Select(x => x["Completed"].AsBoolean));
-            Assert.Equal(new[] { false, true }, hub.Select(x => x["TimedOut"].AsBoolean));
-            List<JsonObject> part = ShippedBattery.Trials("NewDmccSternberg");
-            Assert.Equal(new[] { 0, 0 }, part.Select(x => x["Response"].AsInteger));
-            Assert.Equal(new[] { true, false }, part.Select(x => x["IsCorrect"].AsBoolean));
+            Assert.Equal(parts, hub.Select(x => x["Part"].AsString));
+            Assert.Equal(parts.Select((x, i) => i < parts.Length - 1), hub.Select(x => x["Completed"].AsBoolean));
+            Assert.True(hub.Last()["TimedOut"].AsBoolean);
+            List<JsonObject> sternberg = ShippedBattery.Trials("NewDmccSternberg");
+            Assert.Equal(new[] { 0, 0 }, sternberg.Select(x => x["Response"].AsInteger));
+            Assert.Equal(new[] { true, false }, sternberg.Select(x => x["IsCorrect"].AsBoolean));
+            // Each started part wrote its own trial log of the hub's trial list, its trials timed out.
+            foreach (var (log, count) in new[] { ("NewVelveTorTrial", 2), ("NewLanneVo", 2), ("NewDalbeVia", 2), ("NewDmccStroop", 3) })
+                Assert.Equal(Enumerable.Repeat(true, count), ShippedBattery.Trials(log).Select(x => x["TimedOut"].AsBoolean));
+            Assert.Equal(new[] { "1", "2", "3", "4" }, ShippedBattery.Entries("Back2").Select(x => x["item_id"].AsString));
+            Assert.Equal(4, ShippedBattery.Trials("NewDmccAxCpt").Count);
             JsonObject summary = ShippedBattery.Summary("MuriHub");
-            Assert.Equal(new[] { 2, 1, 0, 1 }, new[] { "TotalParts", "NumCompleted", "NumQuit", "NoResponse" }.Select(x => summary[x].AsInteger));
+            Assert.Equal(new[] { 8, 7, 0, 1 }, new[] { "TotalParts", "NumCompleted", "NumQuit", "NoResponse" }.Select(x => summary[x].AsInteger));
         }
     }
 }
