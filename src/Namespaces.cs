@@ -286,6 +286,7 @@ namespace Cloud.Util { }
 namespace JsonEx { }
 namespace ModuleControllerPassDataBetweenSites { }
 namespace CYVETIA.Core { }
+namespace RandomOnlineControl.Interfaces { }
 namespace ForagingTask.Gamified { }
 namespace RandomOnlineControl { }
 namespace GamifiedRunnerTask { }

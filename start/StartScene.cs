@@ -83,6 +83,7 @@ namespace Start
             scene.BuildMenu();
             EyeTrackerPart.Build();
             UnityEngine.SceneManagement.SceneManager.RegisterScene(ActivityTestScene.Name, ActivityTestScene.Build);
+            UnityEngine.SceneManagement.SceneManager.RegisterScene(GamifiedRunnerTaskScene.Name, GamifiedRunnerTaskScene.Build);
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }

@@ -19,5 +19,10 @@ namespace DirectionTask
             AudioStimulus = audioStimulus;
             ImageStimulus = imageStimulus;
         }
+
+        public DirectionTaskItemConfig(DirectionTaskDataset.Input.StimulusDirection stimDirection, IBGCStream audioStimulus)
+            : this(stimDirection, audioStimulus, null)
+        {
+        }
     }
 }

@@ -20,6 +20,14 @@ namespace DirectionTask
             TimingConfig = timingConfig;
             AssessmentInfo = assessmentInfo;
         }
+
+        /// <summary>
+        /// A stimulus alone, as the runner's tutorial plays it (no timing or assessment).
+        /// </summary>
+        public DirectionTaskStimulusViewConfig(DirectionTaskItemConfig itemConfig)
+            : this(itemConfig, null, null)
+        {
+        }
         
         /// <summary>
         /// Returns the audio stimulus if set, otherwise the image, otherwise default(T). T must

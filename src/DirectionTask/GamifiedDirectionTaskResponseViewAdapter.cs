@@ -18,6 +18,7 @@ namespace DirectionTask
 
         protected override void AddListeners()
         {
+            base.AddListeners();
             // Stimulus time comes from AddListenerCustom and response time from
             // AddListenerCustom2; swapping them swaps both times.
             TaskEventManager.Instance.TriggerEvent(TaskEvent.AddListenerCustom, new System.Action<double>(SetStimTime));

@@ -16,6 +16,7 @@ using UnityEngine;
 using VoiceTask;
 using UnityEngine.SceneManagement;
 using Debug = UnityEngine.Debug;
+using GameManager = GamifiedTask.GameManager;
 
 namespace GamifiedRunnerTask
 {

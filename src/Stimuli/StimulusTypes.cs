@@ -20,16 +20,13 @@ namespace Stimuli
         double ISimulusDuration.GetStimulusDuration(bool target) => 0.001 * Value;
     }
 
-    /// <summary>Same value for target and standard intervals unless a standard value is given (StandardValue &gt; 0).</summary>
+    /// <summary>The value for target intervals; its standard behavior gives the standard intervals' (the same value, or a standard value of its own).</summary>
     [PropertyChoiceTitle("Fixed", "")]
     [DoubleFieldDisplay("Value", "Stimulus Duration", 500, 0, 100000, "ms")]
-    [DoubleFieldDisplay("StandardValue", "Standard Stimulus Duration", 0, 0, 100000, "ms")]
-    public class FixedStimulusDuration : SimpleValueStore<double>, ISimulusDuration
+    [DoubleFieldDisplay("StandardValue", "Standard Stimulus Duration", 500, 0, 100000, "ms")]
+    public class FixedStimulusDuration : SimpleDoubleValueStore, ISimulusDuration
     {
-        [DisplayInputField("StandardValue")] public double StandardValue { get; set; }
-
-        double ISimulusDuration.GetStimulusDuration(bool target) =>
-            0.001 * (target || StandardValue <= 0 ? Value : StandardValue);
+        double ISimulusDuration.GetStimulusDuration(bool target) => 0.001 * GetValue(target);
     }
 
     [PropertyChoiceTitle("Roving", "")]
@@ -70,6 +67,70 @@ namespace Stimuli
     public class ControlledStimulusDuration : ControlledDoubleProperty, ISimulusDuration
     {
         double ISimulusDuration.GetStimulusDuration(bool target) => 0.001 * GetValue(target);
+    }
+
+    /// <summary>
+    /// Like a band, but each carrier's frequency is drawn between the bounds (uniformly, on a log
+    /// scale unless the distribution is linear); its amplitude follows the amplitude distribution,
+    /// and the amplitude factor draws each carrier's level at random around it.
+    /// </summary>
+    [PropertyChoiceTitle("Noise", "")]
+    [DoubleFieldDisplay("LowerBound", "Noise Lower Bound", 20, 20, 20000, "Hz")]
+    [DoubleFieldDisplay("UpperBound", "Noise Upper Bound", 16000, 20, 20000, "Hz")]
+    [IntFieldDisplay("CarrierCount", "Carrier Count", 1000, 1, 100000, "carriers")]
+    public class NoiseCarrierDistribution : FM.BandCarrierDistribution, FM.ICarrierDistribution
+    {
+        public Transforms.FrequencyDistribution FrequencyDistribution { get; set; } = Transforms.FrequencyDistribution.UniformExponential;
+
+        public AmplitudeDistribution AmplitudeDistribution { get; set; } = AmplitudeDistribution.Flat;
+
+        public AmplitudeFactor AmplitudeFactor { get; set; } = AmplitudeFactor.None;
+
+        protected override double Frequency(int i, System.Random random)
+        {
+            switch (FrequencyDistribution)
+            {
+                case Transforms.FrequencyDistribution.Linear:
+                case Transforms.FrequencyDistribution.UniformLinear:
+                    return LowerBound + (UpperBound - LowerBound) * random.NextDouble();
+                default:
+                    return LowerBound * Math.Pow(UpperBound / LowerBound, random.NextDouble());
+            }
+        }
+
+        /// <summary>
+        /// The band's carriers, each level drawn within the amplitude factor's range (4 dB for
+        /// Factor4D), the whole rescaled to unit power.
+        /// </summary>
+        IEnumerable<ComplexCarrierTone> FM.ICarrierDistribution.GetCarrierTones(bool target)
+        {
+            System.Random random = Randomizer;
+            double rangeDB = AmplitudeFactor == AmplitudeFactor.Factor4D ? 4.0 : 0.0;
+            var tones = new List<ComplexCarrierTone>(CarrierCount);
+            double power = 0;
+            for (int i = 0; i < CarrierCount; i++)
+            {
+                double amplitude = Math.Pow(10, rangeDB * (random.NextDouble() - 0.5) / 20);
+                power += amplitude * amplitude;
+                tones.Add(new ComplexCarrierTone(Frequency(i, random),
+                    RALNOFEN.Mathematics.Complex64.FromPolarCoordinates(amplitude, 2 * Math.PI * random.NextDouble())));
+            }
+            double scale = power > 0 ? 1.0 / Math.Sqrt(power) : 0;
+            return tones.Select(t => new ComplexCarrierTone(t.frequency, t.amplitude * scale));
+        }
+    }
+
+    /// <summary>How the carriers' amplitudes follow their frequency: Flat gives all the same.</summary>
+    public enum AmplitudeDistribution
+    {
+        Flat = 0
+    }
+
+    /// <summary>The range within which each carrier's level is drawn: none, or 4 dB.</summary>
+    public enum AmplitudeFactor
+    {
+        None = 0,
+        Factor4D
     }
 }
 
@@ -222,28 +283,6 @@ namespace Stimuli.FM
             {
                 yield return new ComplexCarrierTone(Frequency(i, random),
                     RALNOFEN.Mathematics.Complex64.FromPolarCoordinates(amplitude, 2 * Math.PI * random.NextDouble()));
-            }
-        }
-    }
-
-    /// <summary>Like a band, but each carrier's frequency is drawn uniformly (on a log scale) between the bounds.</summary>
-    [PropertyChoiceTitle("Noise", "")]
-    [DoubleFieldDisplay("LowerBound", "Noise Lower Bound", 20, 20, 20000, "Hz")]
-    [DoubleFieldDisplay("UpperBound", "Noise Upper Bound", 16000, 20, 20000, "Hz")]
-    [IntFieldDisplay("CarrierCount", "Carrier Count", 1000, 1, 100000, "carriers")]
-    public class NoiseCarrierDistribution : BandCarrierDistribution
-    {
-        public Transforms.FrequencyDistribution FrequencyDistribution { get; set; } = Transforms.FrequencyDistribution.UniformExponential;
-
-        protected override double Frequency(int i, System.Random random)
-        {
-            switch (FrequencyDistribution)
-            {
-                case Transforms.FrequencyDistribution.Linear:
-                case Transforms.FrequencyDistribution.UniformLinear:
-                    return LowerBound + (UpperBound - LowerBound) * random.NextDouble();
-                default:
-                    return LowerBound * Math.Pow(UpperBound / LowerBound, random.NextDouble());
             }
         }
     }

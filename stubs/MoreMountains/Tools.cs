@@ -114,6 +114,14 @@ namespace MoreMountains.Tools
         }
     }
 
+    /// <summary>A listener starts and stops hearing its events of type T.</summary>
+    public static class MMEventRegister
+    {
+        public static void MMEventStartListening<T>(this MMEventListener<T> caller) where T : struct => MMEventManager.AddListener(caller);
+
+        public static void MMEventStopListening<T>(this MMEventListener<T> caller) where T : struct => MMEventManager.RemoveListener(caller);
+    }
+
     /// <summary>Bounds of the object from its renderer or collider, else a point at its position.</summary>
     public class MMObjectBounds : MonoBehaviour
     {
