@@ -113,7 +113,7 @@ MMEventListener<RALNOFENPlayerSpawnEvent>
 	{
 		// The early return skips the whole of Update, including the stimulus trigger below. A null
 		// stage info is treated as Tap mode.
-		if (RunnerStageInfo != null && RunnerStageInfo.InputMode != GamifiedRunnerTaskInputMode.Tap)
+		if (RunnerStageInfo != null && RunnerStageInfo.InputMode != InputMode.Tap)
 			return;
 
 		if (Input.GetMouseButtonDown(0))
@@ -200,7 +200,7 @@ MMEventListener<RALNOFENPlayerSpawnEvent>
 	{
 		base.SetupTask(stageInfo, taskConfig);
 
-		if (RunnerStageInfo.InputMode != GamifiedRunnerTaskInputMode.Tap)
+		if (RunnerStageInfo.InputMode != InputMode.Tap)
 			LevelManager.Instance.ManageControlScheme(LevelManager.Controls.Swipe);
 
 		LevelManager.Instance.ApplyConfiguration(RunnerProperties);
@@ -469,7 +469,7 @@ MMEventListener<RALNOFENPlayerSpawnEvent>
 
 	public override string GetInputString()
 	{
-		if (RunnerStageInfo.InputMode != GamifiedRunnerTaskInputMode.Tap)
+		if (RunnerStageInfo.InputMode != InputMode.Tap)
 		{
 			return "Swipe";
 		}

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using LightJson;
-using LightJson.Serialization;
 using RALNOFEN.Users;
 using Serialization;
 using Start;
 using UnityEngine;
 using Xunit;
+using static Program.Tests.Direction.DirectionTaskBatteryTests;
 
 namespace Program.Tests.DirectionRunner
 {
@@ -20,15 +20,6 @@ namespace Program.Tests.DirectionRunner
     [Collection("Unity frame loop")]
     public class DirectionRunnerBatteryTests
     {
-        private static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
-        private static List<JsonObject> Entries(string logType) =>
-            Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Header"]["LogType"].AsString == logType)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject)).ToList();
-
         [Fact]
         public void KeysBeforeEachObstacleAreScoredAndLogged()
         {

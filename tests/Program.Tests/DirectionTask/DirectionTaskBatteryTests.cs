@@ -19,10 +19,10 @@ namespace Program.Tests.Direction
     [Collection("Unity frame loop")]
     public class DirectionTaskBatteryTests
     {
-        private static GameObject Active(string name) =>
+        internal static GameObject Active(string name) =>
             Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
 
-        private static List<JsonObject> Entries(string logType) =>
+        internal static List<JsonObject> Entries(string logType) =>
             Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
                 .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
                 .Where(x => x != null && x["Header"]["LogType"].AsString == logType)
