@@ -35,9 +35,10 @@ namespace Program.Tests.DirectionRunner
             PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("DirectionRunner"), scene.MenuManager, null);
 
-            // Up (right), down (wrong), left (ignored in Up/Down: the runner stays centred, wrong),
-            // up (right), each pressed as its obstacle comes within 7 units of the runner.
-            KeyCode[] keys = { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.UpArrow };
+            // Up (right); left, which Up/Down ignores, then down (wrong); none (the runner stays
+            // centred: wrong, timed out); up (right). Each is pressed as its obstacle comes within
+            // 7 units of the runner.
+            KeyCode[][] keys = { new[] { KeyCode.UpArrow }, new[] { KeyCode.LeftArrow, KeyCode.DownArrow }, new KeyCode[0], new[] { KeyCode.UpArrow } };
             var answered = new HashSet<GameObject>();
             var medals = new List<string>();
             bool sceneLoaded = false, medalShown = false;
@@ -56,7 +57,7 @@ namespace Program.Tests.DirectionRunner
                     .OrderBy(x => x.transform.position.z).FirstOrDefault();
                 if (obstacle != null && obstacle.transform.position.z - runner.transform.position.z < 7 && answered.Count < keys.Length)
                 {
-                    Input.QueueKey(keys[answered.Count]);
+                    foreach (KeyCode key in keys[answered.Count]) Input.QueueKey(key);
                     answered.Add(obstacle);
                 }
 
