@@ -46,17 +46,41 @@ namespace Stimuli.STM
 				cosTime[i] = Math.Cos(angle);
 			}
 
-			var mono = new double[frames];
-			foreach (ComplexCarrierTone tone in tones)
+			// The envelope depends on a carrier only through its ripple phase, so the carriers are
+			// summed in groups of one 1/256 cycle of phase and each group's sum gets its envelope.
+			const int groups = 256;
+			var byGroup = tones.GroupBy(tone =>
 			{
-				double spectralPhase = 2 * Math.PI * spectralRate * Math.Log(tone.frequency / lowest, 2);
+				double cycles = spectralRate * Math.Log(tone.frequency / lowest, 2);
+				return (int)Math.Round((cycles - Math.Floor(cycles)) * groups) % groups;
+			});
+			var mono = new double[frames];
+			var groupSum = new double[frames];
+			foreach (var group in byGroup)
+			{
+				Array.Clear(groupSum, 0, frames);
+				foreach (ComplexCarrierTone tone in group)
+				{
+					// cos and sin of the carrier's phase by rotation, one step a sample.
+					double omega = 2 * Math.PI * tone.frequency / Stimulus.SamplingRate;
+					double stepCos = Math.Cos(omega), stepSin = Math.Sin(omega);
+					double cos = 1, sin = 0;
+					for (int i = 0; i < frames; i++)
+					{
+						groupSum[i] += tone.amplitude.Real * cos - tone.amplitude.Imaginary * sin;
+						double next = cos * stepCos - sin * stepSin;
+						sin = sin * stepCos + cos * stepSin;
+						cos = next;
+					}
+				}
+
+				double spectralPhase = 2 * Math.PI * group.Key / groups;
 				double sinSpectral = Math.Sin(spectralPhase);
 				double cosSpectral = Math.Cos(spectralPhase);
-				double omega = 2 * Math.PI * tone.frequency / Stimulus.SamplingRate;
 				for (int i = 0; i < frames; i++)
 				{
 					double ripple = sinSpectral * cosTime[i] + cosSpectral * sinTime[i];
-					mono[i] += Stimulus.ModulationDepth.GetEnvelope(ripple, target) * tone.amplitude.RealRotation(omega * i);
+					mono[i] += Stimulus.ModulationDepth.GetEnvelope(ripple, target) * groupSum[i];
 				}
 			}
 
