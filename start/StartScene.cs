@@ -100,6 +100,7 @@ namespace Start
             scene.BuildMenu();
             EyeTrackerPart.Build();
             UnityEngine.SceneManagement.SceneManager.RegisterScene(ActivityTestScene.Name, ActivityTestScene.Build);
+            UnityEngine.SceneManagement.SceneManager.RegisterScene(GamifiedRunnerTaskScene.Name, GamifiedRunnerTaskScene.Build);
             GoNoGoGameScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
