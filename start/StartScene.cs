@@ -319,7 +319,8 @@ namespace Start
         }
 
         /// <summary>
-        /// The active texts and buttons with their paths, one a line.
+        /// The active texts, buttons and pictures (by their sprite's name) with their paths, one a
+        /// line.
         /// </summary>
         public string Screen()
         {
@@ -345,6 +346,11 @@ namespace Start
                 if (tmp != null && tmp.isActiveAndEnabled && !string.IsNullOrEmpty(tmp.text))
                 {
                     lines.Add($"[text] {path}: {OneLine(tmp.text)}");
+                }
+                var image = go.GetComponent<Image>();
+                if (image != null && image.isActiveAndEnabled && image.sprite != null)
+                {
+                    lines.Add($"[image] {path}: {image.sprite.name}");
                 }
                 var input = go.GetComponent<InputField>();
                 if (input != null && input.isActiveAndEnabled)
