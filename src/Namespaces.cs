@@ -287,3 +287,5 @@ namespace CYVETIA.Core { }
 namespace ForagingTask.Gamified { }
 namespace RandomOnlineControl { }
 namespace GamifiedRunnerTask { }
+namespace DorbeDex.Garrerix.Audio { }
+namespace DorbeDex.Assessments.Scene { }

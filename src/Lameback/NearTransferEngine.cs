@@ -10,6 +10,7 @@ namespace Lameback
 
     using Stimuli;
     using Stimuli.LetterNumber;
+    using DorbeDex.Assessments;
 
     /// <summary>
     /// Runs the n-back near-transfer test with one of five stimulus sets (three sprite sets, tones

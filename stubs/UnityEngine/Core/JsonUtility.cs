@@ -193,6 +193,9 @@ namespace UnityEngine
                 {
                     ApplySpecial(jo, target);
                     if (!(target is GameObject)) serializer.Populate(jo.CreateReader(), target);
+                    // A GameObject (a prefab) whose "$type" names a component carries that component.
+                    else if (SceneFill.NamedType(jo, typeof(Component)) is Type ct && ct != typeof(Component) && !ct.IsAbstract)
+                        serializer.Populate(jo.CreateReader(), ((GameObject)target).GetComponent(ct) ?? ((GameObject)target).AddComponent(ct));
                 }
                 finally { t_Owner = prev; }
                 return target;
