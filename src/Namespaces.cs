@@ -34,6 +34,8 @@ namespace RALNOFEN.Audio.Timekeeping { }
 namespace RALNOFEN.Audio.Utility { }
 namespace RALNOFEN.Audio.Writer { }
 namespace RALNOFEN.Analysis { }
+namespace GeneralBattery { }
+namespace UI.Popup { }
 namespace RALNOFEN.Analytics { }
 namespace RALNOFEN.Analytics.Standard { }
 namespace RALNOFEN.AppFramework { }
@@ -289,3 +291,13 @@ namespace RandomOnlineControl { }
 namespace GamifiedRunnerTask { }
 namespace DorbeDex.Garrerix.Audio { }
 namespace DorbeDex.Assessments.Scene { }
+namespace UMI.Core { }
+namespace UMI.Plugins.GenerationalTaskPattern { }
+namespace UI.Admin { }
+namespace UI.Colours { }
+namespace UI.Pointers { }
+namespace UI.Text { }
+// The target of CoreGilt's `using Button = UI.Buttons.Button;`: the project's button, a uGUI Button.
+namespace UI.Buttons { public class Button : UnityEngine.UI.Button { } }
+namespace EFMAT.RALNOFENLogging { }
+namespace VBTools.Datasets { }

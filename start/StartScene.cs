@@ -44,10 +44,27 @@ namespace Start
         /// </summary>
         public Task<bool> RunBattery(string batteryName)
         {
+            FetchBatteryFiles(batteryName);
             var started = new TaskCompletionSource<Task<bool>>();
             RunInFrame(() => started.SetResult(BatteryManager.RunBattery(BatterySerialization.GetBattery(batteryName), MenuManager, null)));
             Engine.Step();
             return started.Task.Result;
+        }
+
+        /// <summary>
+        /// Fetches the battery's own files that are not in the cache yet, as a session does before
+        /// its batteries run (module files are the modules list's); a failed fetch is reported and
+        /// the battery runs without it.
+        /// </summary>
+        private static void FetchBatteryFiles(string batteryName)
+        {
+            BatterySerialization.GetAllBatteryDownloadablesRecursive(BatterySerialization.GetBattery(batteryName), out _, out var files);
+            var config = new RALNOFENScienceDownloadManagerConfig(null);
+            Core.DownloadManager.DownloadManager.Instance.StartDownloads(null, files, Study.RALNOFENScience.ServerCode, config);
+            if (!config.WaitForCompletionAsync().Result)
+            {
+                Debug.LogWarning(Core.DownloadManager.DownloadManager.GetStandardErrorMessage(config.DownloadError, config.DownloadableError));
+            }
         }
 
         private class FrameRunner : MonoBehaviour
@@ -61,9 +78,9 @@ namespace Start
         }
 
         /// <summary>
-        /// Sets the data folder, points the server client at the stand-in server on this machine,
-        /// loads the stored batteries and assessments and builds the scene. The first screen (the
-        /// user menu) shows after the first frame.
+        /// Sets the data folder, points the web client at the stand-in server and meter on this
+        /// machine, loads the stored batteries and assessments and builds the scene. The first screen
+        /// (the user menu) shows after the first frame.
         /// </summary>
         public static StartScene Build(string dataDirectory, string serverDirectory = null)
         {
@@ -73,7 +90,7 @@ namespace Start
             Application.persistentDataPath = scene.DataDirectory;
 
             serverDirectory ??= FindServerDirectory();
-            Rest.MessageHandler = new StandInServer.StandInServerHandler(serverDirectory, scene.DataDirectory);
+            Rest.MessageHandler = new StandInMeter.StandInMeterHandler { InnerHandler = new StandInServer.StandInServerHandler(serverDirectory, scene.DataDirectory) };
 
             BatterySerialization.SetUser(null);
             BatterySerialization.DeserializeAll();
@@ -81,25 +98,34 @@ namespace Start
             SystemInitializer.InitializationComplete = true;
 
             scene.BuildMenu();
+            EyeTrackerPart.Build();
+            UnityEngine.SceneManagement.SceneManager.RegisterScene(ActivityTestScene.Name, ActivityTestScene.Build);
+            GoNoGoGameScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }
 
         /// <summary>
-        /// A new data folder starts with what ships (the standard batteries and assessments), as an
-        /// installed program's first run does.
+        /// A new data folder starts with what ships (the standard batteries and assessments, the
+        /// module files a shipped battery needs, the download cache of the files its stages name),
+        /// as an installed program's first run does.
         /// </summary>
         private static void SeedShippedData(string dataDirectory)
         {
             string shipped = FindDataDirectory();
             if (Path.GetFullPath(shipped) == dataDirectory) return;
-            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments" })
+            foreach (string folder in new[] { "StandardBatteries", "StandardAssessments", "Modules", "Cache" })
             {
                 string from = Path.Combine(shipped, folder);
                 string to = Path.Combine(dataDirectory, folder);
                 if (!Directory.Exists(from) || Directory.Exists(to)) continue;
                 Directory.CreateDirectory(to);
-                foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                {
+                    string copy = Path.Combine(to, Path.GetRelativePath(from, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.Copy(file, copy);
+                }
             }
         }
 
@@ -286,11 +312,13 @@ namespace Start
         }
 
         /// <summary>
-        /// Clicks a GameObject found by path or unique name; false when none is active.
+        /// Clicks a GameObject found by path or unique name, else the button labelled so (copies of
+        /// one prefab share a name); false when none is active.
         /// </summary>
         public bool Click(string pathOrName)
         {
-            GameObject target = Engine.FindGameObject(pathOrName, false);
+            GameObject target = Engine.FindGameObject(pathOrName, false)
+                ?? UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.isActiveAndEnabled && x.GetComponentInChildren<Text>()?.text == pathOrName)?.gameObject;
             if (target == null) return false;
             Input.QueueClick(target);
             return true;
@@ -299,7 +327,8 @@ namespace Start
         public void Key(KeyCode key) => Input.QueueKey(key);
 
         /// <summary>
-        /// Types into the input field on screen (the selected one, else the first active one).
+        /// Types into the input field on screen (the selected one, else the first active one), else
+        /// as typed keys.
         /// </summary>
         public bool Type(string text)
         {
@@ -315,7 +344,9 @@ namespace Start
                 tmpField.text += text;
                 return true;
             }
-            return false;
+            // No input field: the text is typed as keys (Input.inputString), as an on-screen keyboard reads them.
+            Input.QueueText(text);
+            return true;
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace Program.Tests.Tasks13
         private static void Answer(StartScene scene, string problem, string answer)
         {
             Await(problem);
-            Assert.True(scene.Type(answer));
+            scene.Type(answer);
             scene.Key(KeyCode.Return);
             Frames.Run(2);
         }
@@ -76,7 +76,8 @@ namespace Program.Tests.Tasks13
             Answer(scene, "4 x 3", "12");
             Answer(scene, "1 + 5", "6");
             Next(Panel + "introViewElements/continueButton");
-            Assert.True(Frames.RunUntil(() => scene.Type("1000"), 5));
+            Assert.True(Frames.RunUntil(() => Ui.Find("answerField") != null, 5));
+            scene.Type("1000");
             scene.Key(KeyCode.Return);
             Await("Finished", 60);
             Next("continueButton");
