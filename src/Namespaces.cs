@@ -47,7 +47,6 @@ namespace RALNOFEN.Collections { }
 namespace RALNOFEN.ColorUtility { }
 namespace RALNOFEN.Commands { }
 namespace RALNOFEN.Core { }
-namespace RALNOFEN.CorsiBlocks { }
 namespace RALNOFEN.Data { }
 namespace RALNOFEN.Datalogging { }
 namespace RALNOFEN.Datalogging.Records { }
@@ -132,7 +131,6 @@ namespace RALNOFEN.Settings { }
 namespace RALNOFEN.Splines { }
 namespace RALNOFEN.Stage { }
 namespace RALNOFEN.Stages { }
-namespace RALNOFEN.StateMachine { }
 namespace RALNOFEN.StateManagement { }
 namespace RALNOFEN.Stimuli { }
 namespace RALNOFEN.Tasks { }
@@ -301,3 +299,7 @@ namespace UI.Text { }
 namespace UI.Buttons { public class Button : UnityEngine.UI.Button { } }
 namespace EFMAT.RALNOFENLogging { }
 namespace VBTools.Datasets { }
+namespace Battery.Managers { }
+namespace Stimuli.Implementation.Testing { }
+namespace IO.Discovery.Video { }
+namespace PLAssessment.Editor { }

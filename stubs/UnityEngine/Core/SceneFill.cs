@@ -1,4 +1,4 @@
-// Stand-in for what a Unity scene would hold: fills a new component's serialized fields (Unity's serializer rules), applies src/Resources/Scene/<Type>.json; and Instantiate's deep copy.
+// Stand-in for what a Unity scene would hold: fills a new component's serialized fields (Unity's serializer rules; a field of a type a parent carries refers to it), applies src/Resources/Scene/<Type>.json; and Instantiate's deep copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -129,7 +129,7 @@ namespace UnityEngine
             }
         }
 
-        static bool IsPlaceholderType(Type t) => t == typeof(Sprite) || t == typeof(Texture2D) || t == typeof(Texture) || t == typeof(AudioClip) || t == typeof(Font) || t == typeof(Material) || t == typeof(Audio.AudioMixer);
+        static bool IsPlaceholderType(Type t) => t == typeof(Sprite) || t == typeof(Texture2D) || t == typeof(Texture) || t == typeof(AudioClip) || t == typeof(Font) || t == typeof(Material) || t == typeof(Audio.AudioMixer) || t == typeof(AnimationClip);
         internal static Object Placeholder(Type t, string name)
         {
             if (t == typeof(Sprite)) { var s = Sprite.Create(new Texture2D(2, 2) { name = name }, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f)); s.name = name; return s; }
@@ -138,6 +138,7 @@ namespace UnityEngine
             if (t == typeof(Font)) return new Font(name);
             if (t == typeof(Material)) return new Material((Shader)null) { name = name };
             if (t == typeof(Audio.AudioMixer)) return new Audio.AudioMixer { name = name };
+            if (t == typeof(AnimationClip)) return new AnimationClip { name = name };
             return null;
         }
 
@@ -191,6 +192,11 @@ namespace UnityEngine
             bool isGo = ft == typeof(GameObject);
             bool isComp = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
             if (!isGo && !isComp) return null;
+            // A field of a project component type that the object or one of its parents carries
+            // refers to that one (a view's engine, a screen's panel), as in a scene.
+            if (isComp && !IsStandIn(ft))
+                for (var t = owner.m_Transform; t != null; t = t.m_Parent)
+                    if (t.m_GameObject.GetComponent(ft) is Component up) return up;
             if (isComp && IsSingleton(ft))
             {
                 var existing = Object.FindObjectOfType(ft) ?? Engine.AllGameObjects().Select(g => g.GetComponent(ft)).FirstOrDefault(c => c != null);
