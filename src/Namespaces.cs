@@ -288,6 +288,8 @@ namespace RandomOnlineControl.Interfaces { }
 namespace ForagingTask.Gamified { }
 namespace RandomOnlineControl { }
 namespace GamifiedRunnerTask { }
+namespace DorbeDex.Garrerix.Audio { }
+namespace DorbeDex.Assessments.Scene { }
 namespace UMI.Core { }
 namespace UMI.Plugins.GenerationalTaskPattern { }
 namespace UI.Admin { }
