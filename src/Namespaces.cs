@@ -297,3 +297,8 @@ namespace UI.Pointers { }
 namespace UI.Text { }
 // The target of CoreGilt's `using Button = UI.Buttons.Button;`: the project's button, a uGUI Button.
 namespace UI.Buttons { public class Button : UnityEngine.UI.Button { } }
+namespace DorbeDex.Common { }
+namespace DorbeDex.Common.BrandingGlobal { }
+namespace DorbeDex.Garrerix.Content { }
+namespace DorbeDex.Garrerix.Environment { }
+namespace DorbeDex.Assessments.Scene { }

@@ -34,7 +34,7 @@ namespace DorbeDex.Assessments {
 
     }
     [Serializable]
-    public class AudioVisualStimulusSet : StimulusSet<AudioStimulus> {
+    public class AudioVisualStimulusSet : StimulusSet<AudioVisualStimulus> {
 
     }
 }

@@ -1,3 +1,5 @@
+using Stimuli;
+
 namespace DorbeDex.Garrerix
 {
 public static class LevelControl

@@ -4,6 +4,7 @@ using DorbeDex.Garrerix;
 using DorbeDex.Garrerix.Stats;
 using DorbeDex.Garrerix.UI;
 using DorbeDex.Garrerix.Content;
+using Stimuli;
 using Random = System.Random;
 using UnityEngine;
 using UnityEngine.EventSystems;

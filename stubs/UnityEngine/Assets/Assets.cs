@@ -260,7 +260,19 @@ namespace UnityEngine
                 if (type == typeof(Sprite)) { var t = new Texture2D(2, 2) { name = name }; t.LoadImage(File.ReadAllBytes(file)); var s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f)); s.name = name; return s; }
             }
             if (AudioExt.Contains(ext) && (type == typeof(AudioClip) || type == typeof(Object))) return AudioClip.FromFile(file, name);
+            if (ext == ".prefab" && (type == typeof(GameObject) || type == typeof(Object))) return LoadPrefab(file, name);
             return null;
+        }
+
+        /// <summary>
+        /// A prefab: its GameObject as scene JSON (tag, layer, components, children), kept inactive as a prefab asset;
+        /// its copies by Instantiate are active.
+        /// </summary>
+        static GameObject LoadPrefab(string file, string name)
+        {
+            var go = new GameObject(name) { m_ActiveSelf = false, m_PrefabAsset = true };
+            try { JsonUtility.FromJsonOverwrite(File.ReadAllText(file), go); } catch (Exception e) { Debug.LogError("Resources.Load " + file + ": " + e.Message); }
+            return go;
         }
 
         public static Object Load(string path) => Load(path, typeof(Object));

@@ -132,15 +132,18 @@ namespace UnityEngine
 
     public partial class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
+        [SerializeField] bool m_IsTrigger;
+        [SerializeField] Vector2 m_Offset;
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
+        public Vector2 offset { get => m_Offset; set => m_Offset = value; }
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, transform.lossyScale);
         public bool OverlapPoint(Vector2 p) { var b = bounds; return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y; }
     }
     public partial class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        [SerializeField] Vector2 m_Size = Vector2.one;
+        public Vector2 size { get => m_Size; set => m_Size = value; }
         public override Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.Scale(size, transform.lossyScale));
     }
     public partial class CircleCollider2D : Collider2D
@@ -187,7 +190,7 @@ namespace UnityEngine
         public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
-    /// <summary>Overlap queries over the scene's 2D colliders' bounds; nothing is simulated.</summary>
+    /// <summary>Overlap queries over the scene's 2D colliders' bounds (the step that moves bodies is in Core/Physics2DStep.cs).</summary>
     public static partial class Physics2D
     {
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
@@ -207,9 +210,6 @@ namespace UnityEngine
     public partial struct LayerMask
     {
         public int value { get; set; }
-        public static int GetMask(params string[] names) => 0;
-        public static int NameToLayer(string name) => name == "Default" ? 0 : name == "UI" ? 5 : -1;
-        public static string LayerToName(int layer) => layer == 0 ? "Default" : layer == 5 ? "UI" : "";
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     }

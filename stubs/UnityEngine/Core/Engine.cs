@@ -73,7 +73,7 @@ namespace UnityEngine
             lock (s_GameObjects) s_GameObjects.Clear();
             lock (s_Assets) s_Assets.Clear();
             s_Behaviours.Clear(); s_PendingDestroy.Clear(); s_Scheduled.Clear();
-            Coroutines.Clear(); Invoker.Clear(); Input.Reset(); Time.Reset(); Exceptions.Clear();
+            Coroutines.Clear(); Invoker.Clear(); Input.Reset(); Time.Reset(); Physics2D.ResetSimulation(); Exceptions.Clear();
             SyncContext.Clear();
             SceneManagement.SceneManager.ResetScenes();
             Application.ResetQuit();
@@ -92,9 +92,17 @@ namespace UnityEngine
                 Time.s_UnscaledDelta = FrameStep; Time.s_Delta = FrameStep * Time.timeScale;
                 Time.s_Unscaled += FrameStep; Time.s_Time += Time.s_Delta;
                 Input.BeginFrame();
-                Time.inFixedTimeStep = true; Time.s_Fixed = Time.s_Time;
-                ForEachBehaviour(b => b.m_Started, "FixedUpdate");
-                Time.inFixedTimeStep = false;
+                // Fixed steps of fixedDeltaTime as many as the game time passed holds (none while paused), each
+                // FixedUpdate then the 2D physics step; a long frame is cut to maximumDeltaTime, as Unity does.
+                if (Time.s_Time - Time.s_Fixed > Time.maximumDeltaTime) Time.s_Fixed = Time.s_Time - Time.maximumDeltaTime;
+                while (Time.s_Fixed + Time.fixedDeltaTime <= Time.s_Time + 1e-9)
+                {
+                    Time.s_Fixed += Time.fixedDeltaTime;
+                    Time.inFixedTimeStep = true;
+                    ForEachBehaviour(b => b.m_Started, "FixedUpdate");
+                    Guard(() => Physics2D.Simulate(Time.fixedDeltaTime));
+                    Time.inFixedTimeStep = false;
+                }
                 foreach (var b in s_Behaviours.ToArray()) if (!b.m_Started && b.m_Awoken && b.isActiveAndEnabled) Lifecycle.RunStart(b);
                 Input.DeliverUiEvents();
                 ForEachBehaviour(b => b.m_Started, "Update");

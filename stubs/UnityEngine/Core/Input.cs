@@ -105,10 +105,12 @@ namespace UnityEngine
             return (c[0] + c[2]) * 0.5f;
         }
 
-        /// <summary>Before Update: the queued click reaches the UI; typed text and Return reach the selected input field.</summary>
+        /// <summary>Before Update: the queued click reaches the UI and a collider's OnMouse handlers; typed text and Return reach the selected input field.</summary>
         internal static void DeliverUiEvents()
         {
+            var clicked = s_PendingClick;
             if (s_PendingClick != null) { LastClickHandled = EventSystems.ExecuteEvents.Click(s_PendingClick); s_PendingClick = null; }
+            Physics2D.SendMouseEvents(clicked);
             var sel = EventSystems.EventSystem.current != null ? EventSystems.EventSystem.current.currentSelectedGameObject : null;
             if (sel == null || !sel.activeInHierarchy) return;
             foreach (var t in sel.GetComponents<ITextInputTarget>())

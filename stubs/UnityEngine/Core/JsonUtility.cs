@@ -139,18 +139,33 @@ namespace UnityEngine
             ser.Populate(jo.CreateReader(), target);
             return target;
         }
-        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, and give it
+        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, give its object a
+        /// "tag" and a "layer" (by name), "components" (each of the "$type" named, with its fields) and
         /// "children": objects made under it in order (a component of the "$type" named, else a plain GameObject).</summary>
         static void ApplySpecial(JObject jo, object target, JsonSerializer ser)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
             var fields = SceneFill.SerializedFields(target.GetType());
-            if (jo.TryGetValue("name", out var n) && n.Type == JTokenType.String && !fields.Any(f => f.Name == "name")) go.name = (string)n;
-            if (jo.TryGetValue("active", out var a) && a.Type == JTokenType.Boolean && !fields.Any(f => f.Name == "active")) go.SetActive((bool)a);
-            if (!(jo.TryGetValue("children", out var ch) && ch is JArray kids) || fields.Any(f => f.Name == "children")) return;
+            bool Given(string key, JTokenType type, out JToken value) => jo.TryGetValue(key, out value) && value.Type == type && !fields.Any(f => f.Name == key);
+            if (Given("name", JTokenType.String, out var n)) go.name = (string)n;
+            if (Given("tag", JTokenType.String, out var tag)) go.tag = (string)tag;
+            if (Given("layer", JTokenType.String, out var layer)) go.layer = LayerMask.NameToLayer((string)layer);
+            if (Given("active", JTokenType.Boolean, out var a)) go.SetActive((bool)a);
             var prev = t_Owner; t_Owner = go;
-            try { foreach (var kid in kids.OfType<JObject>()) ser.Deserialize(kid.CreateReader(), kid.ContainsKey("$type") ? typeof(Component) : typeof(GameObject)); }
+            try
+            {
+                if (Given("components", JTokenType.Array, out var comps))
+                    foreach (var cj in comps.OfType<JObject>())
+                    {
+                        var t = SceneFill.NamedType(cj, typeof(Component));
+                        if (t.IsAbstract) continue;
+                        var c = go.GetComponent(t) ?? go.AddComponent(t);
+                        ser.Populate(cj.CreateReader(), c);
+                    }
+                if (Given("children", JTokenType.Array, out var kids))
+                    foreach (var kid in kids.OfType<JObject>()) ser.Deserialize(kid.CreateReader(), kid.ContainsKey("$type") ? typeof(Component) : typeof(GameObject));
+            }
             finally { t_Owner = prev; }
         }
 
@@ -172,8 +187,8 @@ namespace UnityEngine
                     var s = (string)tok;
                     if (typeof(Component).IsAssignableFrom(objectType) || objectType == typeof(GameObject))
                     {
-                        // A name not yet in the scene (its object is renamed later) keeps what the field holds.
-                        var g = Engine.FindGameObject(s, true);
+                        // A name not in the scene is a prefab in Resources; else (its object is renamed later) the field keeps what it holds.
+                        var g = Engine.FindGameObject(s, true) ?? Resources.Load(s, typeof(GameObject)) as GameObject;
                         return g == null ? existingValue : objectType == typeof(GameObject) ? (object)g : g.GetComponent(objectType);
                     }
                     return Resources.Load(s, objectType) ?? SceneFill.Placeholder(objectType, s);

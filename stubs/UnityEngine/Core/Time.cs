@@ -8,7 +8,8 @@ namespace UnityEngine
         internal static int s_Frame;
         public static float time => (float)s_Time;
         public static double timeAsDouble => s_Time;
-        public static float deltaTime => s_Delta;
+        /// <summary>In FixedUpdate (a fixed step) the fixed step, as in Unity.</summary>
+        public static float deltaTime => inFixedTimeStep ? fixedDeltaTime : s_Delta;
         public static float smoothDeltaTime => s_Delta;
         public static float unscaledTime => (float)s_Unscaled;
         public static double unscaledTimeAsDouble => s_Unscaled;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DorbeDex.LameBack;
-using DorbeDex.LameBack.Algorithms;
+using Lameback;
 using TMPro;
 using RALNOFEN.Utility;
 using RALNOFEN.MonoLegacy;
@@ -22,7 +21,7 @@ using DorbeDex.Assessments;
 using DorbeDex.Assessments.Enumerators;
 using DorbeDex.Assessments.Scene;
 using CoreTutorial;
-using StimulusType = DorbeDex.LameBack.Algorithms.StimulusType;
+using StimulusType = Lameback.StimulusType;
 
 namespace DorbeDex.Garrerix.NBack {
 	/// <summary>

@@ -1,13 +1,13 @@
 using DorbeDex.Assessments.Enumerators;
 using DorbeDex.Assessments.Scene;
-using DorbeDex.LameBack.Algorithms;
+using Lameback;
 using DorbeDex.Garrerix.Attributes;
 using DorbeDex.Garrerix.Audio;
 using DorbeDex.Garrerix.Collection;
 using DorbeDex.Garrerix.Scene;
 using UnityEngine;
 using RALNOFEN.Utility;
-using StimulusType = DorbeDex.LameBack.Algorithms.StimulusType;
+using StimulusType = Lameback.StimulusType;
 
 namespace DorbeDex.Garrerix.NBack {
 	/// <summary>
