@@ -84,6 +84,7 @@ namespace Start
             EyeTrackerPart.Build();
             UnityEngine.SceneManagement.SceneManager.RegisterScene(ActivityTestScene.Name, ActivityTestScene.Build);
             GoNoGoGameScene.Register();
+            RecollectNBackGameScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }

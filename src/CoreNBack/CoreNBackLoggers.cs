@@ -27,7 +27,7 @@ namespace CoreNBack
                 BeginTrialLogger();
             }
             var result = (CoreNBackTaskTrialResult)taskTrialResult;
-            TrialLog.LogJsonObject(new JsonObject
+            var entry = new JsonObject
             {
                 { "Event", "Trial" },
                 { "Block", result.item.blockIndex },
@@ -43,7 +43,14 @@ namespace CoreNBack
                 { "ResponseStartTime", result.responseStartTime },
                 { "ResponseTime", result.responseTime },
                 { "ReactionTime", CalculateReactionTime(result.responseStartTime, result.responseTime, !result.pressed, 1f) }
-            });
+            };
+            AddFields(entry, result);
+            TrialLog.LogJsonObject(entry);
+        }
+
+        /// <summary>What a variant of the task adds to each trial's entry.</summary>
+        protected virtual void AddFields(JsonObject entry, CoreNBackTaskTrialResult result)
+        {
         }
 
         public void EndTrialLogger()

@@ -91,6 +91,7 @@ namespace CoreNBack
             });
             currentTrial.ResponseView()?.SetConfig(new CoreNBackResponseViewConfig
             {
+                itemConfig = _nbackItemConfigurator.Stim,
                 timingConfig = _timingConfig,
                 showFeedbackSquare = _nbackTaskConfig.showFeedbackSquare,
                 showStandardFeedback = ShowStandardFeedback

@@ -88,33 +88,42 @@ namespace CoreNBack
 
             if (TaskConfig.tutorialMode)
             {
-                Build(new CoreNBackTutorialTaskBuilder());
+                Build(TutorialBuilder());
                 return;
             }
             switch (TaskConfig.taskOnlyType)
             {
                 case CoreNBackTaskConfig.TaskOnlyType.Practice:
-                    Build(new CoreNBackPracticeTaskBuilder());
+                    Build(PracticeBuilder());
                     return;
                 case CoreNBackTaskConfig.TaskOnlyType.PracticeAndRemedial:
-                    Build(new CoreNBackPracticeTaskBuilder());
-                    Build(new CoreNBackRemedialTaskBuilder());
+                    Build(PracticeBuilder());
+                    Build(RemedialBuilder());
                     return;
                 case CoreNBackTaskConfig.TaskOnlyType.Assessment:
-                    Build(new CoreNBackAssessmentTaskBuilder());
+                    Build(AssessmentBuilder());
                     return;
             }
 
             if (TaskConfig.enablePractice)
             {
-                Build(new CoreNBackPracticeTaskBuilder());
+                Build(PracticeBuilder());
                 if (TaskConfig.enableRemedial)
                 {
-                    Build(new CoreNBackRemedialTaskBuilder());
+                    Build(RemedialBuilder());
                 }
             }
-            Build(new CoreNBackAssessmentTaskBuilder());
+            Build(AssessmentBuilder());
         }
+
+        /// <summary>The builder of each block kind; a game that plays the task builds its own.</summary>
+        protected virtual CoreNBackAssessmentTaskBuilder AssessmentBuilder() => new CoreNBackAssessmentTaskBuilder();
+
+        protected virtual CoreNBackAssessmentTaskBuilder PracticeBuilder() => new CoreNBackPracticeTaskBuilder();
+
+        protected virtual CoreNBackAssessmentTaskBuilder RemedialBuilder() => new CoreNBackRemedialTaskBuilder();
+
+        protected virtual CoreNBackAssessmentTaskBuilder TutorialBuilder() => new CoreNBackTutorialTaskBuilder();
 
         /// <summary>Each builder gets its own copy of the config, since it writes the dataset into it.</summary>
         private void Build(CoreNBackAssessmentTaskBuilder builder)

@@ -24,7 +24,7 @@ namespace CoreNBack
             }) as CoreNBackTaskController;
         }
 
-        private CoreNBackTaskConfig CreateTaskConfig()
+        protected CoreNBackTaskConfig CreateTaskConfig()
         {
             var stageInfo = baseStageInfo as CoreNBackTaskStageInfo;
             return new CoreNBackTaskConfig

@@ -159,6 +159,8 @@ namespace CoreNBack
 
     public class CoreNBackResponseViewConfig : ITaskViewConfig
     {
+        /// <summary>The trial's picture, for a response view that shows it itself (the n-back game).</summary>
+        public CoreNBackItemConfig itemConfig;
         public CoreNBackTimingConfig timingConfig;
         public bool showFeedbackSquare;
         public bool showStandardFeedback;

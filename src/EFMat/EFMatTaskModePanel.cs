@@ -43,6 +43,14 @@ public class EFMatTaskModePanel : ModePanel
             return;
         }
 
+        StartController();
+    }
+
+    /// <summary>
+    /// Runs the controller here; a game variant runs it in its game scene instead.
+    /// </summary>
+    protected virtual void StartController()
+    {
         _controller.Begin(ControllerDone);
     }
 
