@@ -4,7 +4,8 @@ namespace DorbeDex.Garrerix.Audio
 {
     /// <summary>
     /// Plays one-off sounds at a place, each on its own short-lived audio source. Play follows the
-    /// game's time (a paused game holds it back); PlayUnscaled plays in real time, as menus do.
+    /// game's time scale (its pitch, and nothing while time stands still); PlayUnscaled plays at
+    /// its own pitch whatever the time scale, as menus do.
     /// </summary>
     public static class SoundEffectsSystem
     {
