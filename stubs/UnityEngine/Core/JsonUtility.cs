@@ -139,33 +139,32 @@ namespace UnityEngine
             ser.Populate(jo.CreateReader(), target);
             return target;
         }
-        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, give its object a
-        /// "tag" and a "layer" (by name), "components" (each of the "$type" named, with its fields) and
-        /// "children": objects made under it in order (a component of the "$type" named, else a plain GameObject).</summary>
+        /// <summary>Scene JSON may name or (de)activate a GameObject/Component with "name" / "active" keys, add components
+        /// with "addComponents", mark a prefab asset with "prefab", and give it "children": objects made under it in order
+        /// (a component of the "$type" named, else a plain GameObject).</summary>
         static void ApplySpecial(JObject jo, object target, JsonSerializer ser)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
             var fields = SceneFill.SerializedFields(target.GetType());
-            bool Given(string key, JTokenType type, out JToken value) => jo.TryGetValue(key, out value) && value.Type == type && !fields.Any(f => f.Name == key);
-            if (Given("name", JTokenType.String, out var n)) go.name = (string)n;
-            if (Given("tag", JTokenType.String, out var tag)) go.tag = (string)tag;
-            if (Given("layer", JTokenType.String, out var layer)) go.layer = LayerMask.NameToLayer((string)layer);
-            if (Given("active", JTokenType.Boolean, out var a)) go.SetActive((bool)a);
+            if (jo.TryGetValue("name", out var n) && n.Type == JTokenType.String && !fields.Any(f => f.Name == "name")) go.name = (string)n;
+            if (jo.TryGetValue("active", out var a) && a.Type == JTokenType.Boolean && !fields.Any(f => f.Name == "active")) go.SetActive((bool)a);
+            // "prefab": the object stands for a prefab asset (kept inactive; its copies are active).
+            if (jo.TryGetValue("prefab", out var pf) && pf.Type == JTokenType.Boolean && (bool)pf && !fields.Any(f => f.Name == "prefab")) { go.m_PrefabAsset = true; go.SetActive(false); }
+            // "addComponents": the other components the scene's object carries: type names, or objects of a "$type" with
+            // their fields.
+            if (jo.TryGetValue("addComponents", out var add) && add is JArray entries && !fields.Any(f => f.Name == "addComponents"))
+                foreach (var entry in entries)
+                {
+                    var given = entry as JObject ?? new JObject { ["$type"] = entry };
+                    var t = SceneFill.NamedType(given, typeof(Component));
+                    if (t == typeof(Component) || t.IsAbstract) continue;
+                    var c = go.GetComponent(t) ?? go.AddComponent(t);
+                    if (entry is JObject) ser.Populate(given.CreateReader(), c);
+                }
+            if (!(jo.TryGetValue("children", out var ch) && ch is JArray kids) || fields.Any(f => f.Name == "children")) return;
             var prev = t_Owner; t_Owner = go;
-            try
-            {
-                if (Given("components", JTokenType.Array, out var comps))
-                    foreach (var cj in comps.OfType<JObject>())
-                    {
-                        var t = SceneFill.NamedType(cj, typeof(Component));
-                        if (t.IsAbstract) continue;
-                        var c = go.GetComponent(t) ?? go.AddComponent(t);
-                        ser.Populate(cj.CreateReader(), c);
-                    }
-                if (Given("children", JTokenType.Array, out var kids))
-                    foreach (var kid in kids.OfType<JObject>()) ser.Deserialize(kid.CreateReader(), kid.ContainsKey("$type") ? typeof(Component) : typeof(GameObject));
-            }
+            try { foreach (var kid in kids.OfType<JObject>()) ser.Deserialize(kid.CreateReader(), kid.ContainsKey("$type") ? typeof(Component) : typeof(GameObject)); }
             finally { t_Owner = prev; }
         }
 
@@ -213,14 +212,22 @@ namespace UnityEngine
                 {
                     ApplySpecial(jo, target, serializer);
                     if (!(target is GameObject)) serializer.Populate(jo.CreateReader(), target);
+                    // A GameObject whose "$type" names a component (a prefab's root) carries it, filled from the JSON.
+                    else if (SceneFill.NamedType(jo, typeof(Component)) is Type component && component != typeof(Component))
+                        serializer.Populate(jo.CreateReader(), ((GameObject)target).GetComponent(component) ?? AddComponent((GameObject)target, component));
                 }
                 finally { t_Owner = prev; }
                 return target;
             }
+            static Component AddComponent(GameObject g, Type t)
+            {
+                if (typeof(UI.Selectable).IsAssignableFrom(t)) g.AddComponent<UI.Image>();
+                return g.AddComponent(t);
+            }
             static Object Create(Type t, JObject jo, string path)
             {
                 string name = jo.TryGetValue("name", out var n) && n.Type == JTokenType.String ? (string)n : path.Split('.').Last();
-                if (t == typeof(GameObject)) { var g = new GameObject(name); if (t_Owner != null) g.transform.SetParent(t_Owner.transform, false); return g; }
+                if (t == typeof(GameObject)) { var g = new GameObject(name) { m_FillDepth = t_Owner != null ? t_Owner.m_FillDepth + 1 : 0 }; if (t_Owner != null) g.transform.SetParent(t_Owner.transform, false); return g; }
                 if (typeof(Component).IsAssignableFrom(t))
                 {
                     if (t.IsAbstract) return null;
