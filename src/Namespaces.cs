@@ -304,3 +304,8 @@ namespace Battery.Managers { }
 namespace Stimuli.Implementation.Testing { }
 namespace IO.Discovery.Video { }
 namespace PLAssessment.Editor { }
+namespace DorbeDex.Common { }
+namespace DorbeDex.Common.BrandingGlobal { }
+namespace DorbeDex.Garrerix.Content { }
+namespace DorbeDex.Garrerix.Environment { }
+namespace DorbeDex.Assessments.Scene { }

@@ -26,4 +26,10 @@ namespace DorbeDex.Assessments {
         Material material { get; set; }
         AudioSource audioSource { get; }
     }
+
+    /// <summary>A trial's stimulus with what it is to the stimulus n back.</summary>
+    public class StimulusData {
+        public Stimulus stimulus;
+        public StimulusType type;
+    }
 }
