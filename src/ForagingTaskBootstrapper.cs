@@ -62,7 +62,7 @@ public class ForagingTaskBootstrapper : GeneralTaskBootstrapper
 
 	protected override void InitializeAlgorithm()
 	{
-		this.stageInfo = GtpHelper.CastToConcreteType<ForagingTaskStageInfo>(this.assessmentInfo.TaskConfiguration);
+		this.stageInfo = GtpHelper.CastToConcreteType<ForagingTaskStageInfo>(this.cvr);
 		// Saved state is read only when saving is on and reset is off. Otherwise a null JsonValue
 		// is used, so the restore below is skipped.
 		JsonValue savedState =

@@ -175,6 +175,10 @@ namespace CoreTP.Dataset.List { }
 namespace TaskPattern.Serialize { }
 namespace TaskPattern.FileDataInfo { }
 namespace Stimuli { }
+namespace Stimuli.Loops { }
+namespace Stimuli.Noises { }
+namespace Stimuli.Response { }
+namespace TaskCollection.PerceptualDeltaLearning { }
 namespace SimpleStimulusResponse.Task.View { }
 namespace SimpleStimulusResponse.Task.Scoring { }
 namespace SimpleStimulusResponse.Task.Sequencing { }

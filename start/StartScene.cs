@@ -102,6 +102,7 @@ namespace Start
             UnityEngine.SceneManagement.SceneManager.RegisterScene(ActivityTestScene.Name, ActivityTestScene.Build);
             UnityEngine.SceneManagement.SceneManager.RegisterScene(GamifiedRunnerTaskScene.Name, GamifiedRunnerTaskScene.Build);
             GoNoGoGameScene.Register();
+            ForagingGameScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }

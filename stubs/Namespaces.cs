@@ -27,6 +27,7 @@ namespace LeTai.Asset.TranslucentImage { internal static class NamespaceMarker {
 namespace LTX.Stubs { internal static class NamespaceMarker { } }
 namespace Ashkatchap.Shared { internal static class NamespaceMarker { } }
 namespace Tobii.Research.Unity { internal static class NamespaceMarker { } }
+namespace Tobii.Gaming { internal static class NamespaceMarker { } }
 namespace AOT { internal static class NamespaceMarker { } }
 namespace MoreMountains.FeedbacksForThirdParty { internal static class NamespaceMarker { } }
 namespace AVProVideo { internal static class NamespaceMarker { } }

@@ -5,7 +5,7 @@ using RALNOFEN.Categorical;
 using RALNOFEN.ColorUtility;
 using RALNOFEN.Extensions;
 using RALNOFEN.IO_Utility;
-using RALNOFEN.Math.Distribution;
+using RALNOFEN.Mathematics;
 using RALNOFEN.MathUtility;
 using RALNOFEN.Parameters;
 using RALNOFEN.Parameters.Algorithms;
@@ -54,7 +54,8 @@ namespace ForagingTask
 
         /// <summary>
         /// Correctness and timeout are recorded as separate flags, so a timed-out trial still gets
-        /// whatever the evaluator returns for its selection.
+        /// whatever the evaluator returns for its selection. The game reports a timeout as the
+        /// choice -1.
         /// </summary>
         protected override ITaskTrialResult EvaluateTrial(ITaskTrial trial, ITaskTrialOutput trialOutput)
         {
@@ -65,7 +66,7 @@ namespace ForagingTask
 
             int selected = responderOutput.selectedInt;
             return new ForagingTaskTrialResult(
-                new ForagingTaskObstacleResult(GetIsCorrect(selected), responderOutput.timedOut),
+                new ForagingTaskObstacleResult(GetIsCorrect(selected), responderOutput.timedOut || selected == -1),
                 responderOutput.responseTimeEpoch, foragingTaskTrial.TrialNumber);
         }
 

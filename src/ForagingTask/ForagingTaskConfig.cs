@@ -1,3 +1,4 @@
+using JALVOTIA;
 using RALNOFEN.Extensions;
 using RALNOFEN.Parameters.Algorithms;
 using RALNOFEN.Parameters.Dataset;

@@ -1,3 +1,4 @@
+using JALVOTIA;
 using UnityEngine;
 using MoreMountains.Tools;
 using NewMuri;

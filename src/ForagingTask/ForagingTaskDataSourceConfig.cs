@@ -1,3 +1,4 @@
+using JALVOTIA;
 using TaskPattern;
 using LightJson;
 using NewMuri;

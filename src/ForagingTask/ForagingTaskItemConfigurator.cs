@@ -89,7 +89,7 @@ namespace ForagingTask
         {
             if (nextTrial != null)
             {
-                VoiceStimulus.VoiceRenderer voiceRenderer = _stimRenderer.GetVoiceRenderer();
+                global::Stimuli.VoiceStimulus.VoiceRenderer voiceRenderer = _stimRenderer.GetVoiceRenderer();
                 // Only the correct word's audio is played; the other responses are choices only.
                 string audioID = nextTrial.responses[nextTrial.correctIndex].audioId;
                 IBGCStream voice = voiceRenderer.GetVoice(VoiceTaskJsonDataSet.GetAudioPath(audioID));

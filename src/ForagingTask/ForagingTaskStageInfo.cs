@@ -71,7 +71,7 @@ namespace ForagingTask
     [BoolDisplay("EnableTutorial", "EnableTutorial", true)]
     [StringFieldDisplay("DatasetId", "Dataset ID", "default")]
     [BoolDisplay("UseClues", "Use clues", false)]
-    public class ForagingTaskStageInfo : Stimuli.GeneralBatteryStageInfo, IGamifiedTaskStageInfo
+    public class ForagingTaskStageInfo : Stimuli.GeneralBatteryStageInfo, IGamifiedTaskStageInfo, Stimuli.ITaskConfiguration
     {
         /// <summary>
         /// Each DisplayInputField key must match a BoolDisplay or StringFieldDisplay key on the

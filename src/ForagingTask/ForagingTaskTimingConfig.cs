@@ -4,10 +4,10 @@ using TaskPattern;
 namespace ForagingTask
 {
     /// <summary>
-    /// Declares no members; ForagingTask casts timing settings to this type.
+    /// ForagingTask casts timing settings to this type. cueTime is in seconds, as trialTimeoutTime.
     /// </summary>
     public class ForagingTaskTimingConfig : GeneralTaskTimingConfig
     {
-        
+        public float cueTime;
     }
 }

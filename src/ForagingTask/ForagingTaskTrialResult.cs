@@ -23,6 +23,8 @@ namespace ForagingTask
             int trialNumber)
         {
             ObstacleResult = obstacleResult;
+            isCorrect = obstacleResult.IsCorrect;
+            timedOut = obstacleResult.TimedOut;
             TrialNumber = trialNumber;
             TimeOfUserResponse = timeOfUserResponse;
         }

@@ -91,18 +91,20 @@ namespace GamifiedForagingTask
             foreach (var item in response)
             {
                 var word = item.GetWord();
-                // Cuts the word out of its recording by its start and end times, with Hamming
-                // windows on both ends. For example, start 1.2 and end 1.8 give a 0.6 s segment.
+                IBGCStream stream = voiceRenderer.GetVoice(item.GetAudioPath());
+                // Cuts the word out of its recording by its start and end times (ms; the offset
+                // in samples), with Hamming windows on both ends. For example, start 1200 and end
+                // 1800 give a 0.6 s segment.
                 var segmentor = new Stimuli.Transforms.SegmentorTransform {
+                    ApplyToTargetInterval = true,
                     randomStart = false,
-                    offset = word.start_time,
+                    offset = (int) System.Math.Round(word.start_time * stream.SamplingRate / 1000D),
                     StimulusDuration = new Stimuli.FixedSimpleStimulusDuration() { Value = word.end_time - word.start_time },
                     WindowingFunctionStart = new Stimuli.Transforms.HammingWindow(),
                     WindowingFunctionEnd = new Stimuli.Transforms.HammingWindow()
                 };
 
-                IBGCStream stream = voiceRenderer.GetVoice(item.GetAudioPath());
-                stream = segmentor.ApplyTransform(stream).UpChannel(2);
+                stream = segmentor.ApplyTransform(stream, true).UpChannel(2);
 
                 // A fresh noise clip is built for each line and truncated to that word's duration.
                 // A null noise clip is allowed.
@@ -113,6 +115,9 @@ namespace GamifiedForagingTask
                 streams.Add(new SegmentStream() { stimuliStream = stream, noiseStream = noiseStream });
             }
             CreateLines(streams.Count, 0, streams);
+            // Each line's clue is its word.
+            for (int i = 0; i < response.Length; i++)
+                lines[i].SetClue(response[i].word);
         }
 
         private void CreateLines(float lineNum, float startAngle, List<SegmentStream> streams)

@@ -43,6 +43,11 @@ namespace JALVOTIA
         }
 
         /// <summary>
+        /// The keyed asset, or the saved copy of it, with no custom file.
+        /// </summary>
+        public string GetJsonText(string key) => GetJsonText(key, null);
+
+        /// <summary>
         /// Lookup order is the custom file, then the saved copy named jsonFileName, then the
         /// bundled text. Files live under persistentDataPath/TaskJsons/taskDataDirectory.
         /// </summary>
