@@ -102,6 +102,7 @@ namespace Start
             UnityEngine.SceneManagement.SceneManager.RegisterScene(ActivityTestScene.Name, ActivityTestScene.Build);
             UnityEngine.SceneManagement.SceneManager.RegisterScene(GamifiedRunnerTaskScene.Name, GamifiedRunnerTaskScene.Build);
             GoNoGoGameScene.Register();
+            RecollectNBackGameScene.Register();
             ForagingGameScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
@@ -352,7 +353,8 @@ namespace Start
         }
 
         /// <summary>
-        /// The active texts and buttons with their paths, one a line.
+        /// The active texts, buttons and pictures (by their sprite's name) with their paths, one a
+        /// line.
         /// </summary>
         public string Screen()
         {
@@ -378,6 +380,11 @@ namespace Start
                 if (tmp != null && tmp.isActiveAndEnabled && !string.IsNullOrEmpty(tmp.text))
                 {
                     lines.Add($"[text] {path}: {OneLine(tmp.text)}");
+                }
+                var image = go.GetComponent<Image>();
+                if (image != null && image.isActiveAndEnabled && image.sprite != null)
+                {
+                    lines.Add($"[image] {path}: {image.sprite.name}");
                 }
                 var input = go.GetComponent<InputField>();
                 if (input != null && input.isActiveAndEnabled)

@@ -151,10 +151,17 @@ namespace UnityEngine
             if (jo.TryGetValue("active", out var a) && a.Type == JTokenType.Boolean && !fields.Any(f => f.Name == "active")) go.SetActive((bool)a);
             // "prefab": the object stands for a prefab asset (kept inactive; its copies are active).
             if (jo.TryGetValue("prefab", out var pf) && pf.Type == JTokenType.Boolean && (bool)pf && !fields.Any(f => f.Name == "prefab")) { go.m_PrefabAsset = true; go.SetActive(false); }
-            // "addComponents": the other components of the type names that the scene's object carries.
-            if (jo.TryGetValue("addComponents", out var add) && add is JArray names && !fields.Any(f => f.Name == "addComponents"))
-                foreach (var t in names.Select(x => SceneFill.NamedType(new JObject { ["$type"] = x }, typeof(Component))).Where(t => t != typeof(Component) && !t.IsAbstract))
-                    if (go.GetComponent(t) == null) go.AddComponent(t);
+            // "addComponents": the other components the scene's object carries: type names, or objects of a "$type" with
+            // their fields.
+            if (jo.TryGetValue("addComponents", out var add) && add is JArray entries && !fields.Any(f => f.Name == "addComponents"))
+                foreach (var entry in entries)
+                {
+                    var given = entry as JObject ?? new JObject { ["$type"] = entry };
+                    var t = SceneFill.NamedType(given, typeof(Component));
+                    if (t == typeof(Component) || t.IsAbstract) continue;
+                    var c = go.GetComponent(t) ?? go.AddComponent(t);
+                    if (entry is JObject) ser.Populate(given.CreateReader(), c);
+                }
             if (!(jo.TryGetValue("children", out var ch) && ch is JArray kids) || fields.Any(f => f.Name == "children")) return;
             var prev = t_Owner; t_Owner = go;
             try { foreach (var kid in kids.OfType<JObject>()) ser.Deserialize(kid.CreateReader(), kid.ContainsKey("$type") ? typeof(Component) : typeof(GameObject)); }
@@ -179,8 +186,8 @@ namespace UnityEngine
                     var s = (string)tok;
                     if (typeof(Component).IsAssignableFrom(objectType) || objectType == typeof(GameObject))
                     {
-                        // A name not yet in the scene (its object is renamed later) keeps what the field holds.
-                        var g = Engine.FindGameObject(s, true);
+                        // A name not in the scene is a prefab in Resources; else (its object is renamed later) the field keeps what it holds.
+                        var g = Engine.FindGameObject(s, true) ?? Resources.Load(s, typeof(GameObject)) as GameObject;
                         return g == null ? existingValue : objectType == typeof(GameObject) ? (object)g : g.GetComponent(objectType);
                     }
                     return Resources.Load(s, objectType) ?? SceneFill.Placeholder(objectType, s);
