@@ -25,8 +25,6 @@ namespace TaskPattern.ScriptableObjects { }
 namespace TaskPattern.ScriptableObjects.Flow.Runners { }
 namespace RALNOFEN.Unity.Layout { }
 namespace RALNOFEN.Audio.AmplitudeCompression { }
-namespace RALNOFEN.Audio.Midi { }
-namespace RALNOFEN.Audio.Midi.Synth { }
 namespace RALNOFEN.Audio.Music { }
 namespace RALNOFEN.Audio.NAudioWrappers { }
 namespace RALNOFEN.Audio.Providers { }

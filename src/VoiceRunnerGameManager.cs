@@ -18,7 +18,7 @@ using System.Collections.Generic;
 using RALNOFEN.Localization.EasyLocalization;
 using VoiceTask;
 
-public class VoiceRunnerGameManager : GameManager,
+public class VoiceRunnerGameManager : GamifiedTask.GameManager,
 MMEventListener<RALNOFENPlayerSpawnEvent>
 {
 

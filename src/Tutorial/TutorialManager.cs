@@ -199,7 +199,7 @@ namespace Tutorial
         /// Finishing and skipping both abort the current task immediately. Only the reason string
         /// tells them apart.
         /// </summary>
-        public virtual void TutorialDone(bool skipped){
+        public virtual void TutorialDone(bool skipped = false){
             Debug.Log("Tutorial TutorialDone " + skipped);
             string reason = skipped ? "Skipped tutorial" : "Tutorial done";
             gameManager.AbortCurrentTask(new AbortRequest

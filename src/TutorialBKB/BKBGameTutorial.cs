@@ -35,7 +35,7 @@ namespace TutorialBKB
 
         private IBGCStream currentStimulus;
         
-        public override void Initialize(string json, GameManager gameManager) {
+        public override void Initialize(string json, GamifiedTask.GameManager gameManager) {
             base.Initialize(json, gameManager);
             var voiceRunnerGameManager = (VoiceRunnerGameManager)gameManager;
             player = voiceRunnerGameManager.GetPlayer();

@@ -22,6 +22,13 @@ namespace VoiceTask
         }
 
         /// <summary>
+        /// A stimulus played on its own (a tutorial step's sentence), with no trial timing.
+        /// </summary>
+        public VoiceTaskStimulusViewConfig(VoiceTaskItemConfig itemConfig) : this(itemConfig, null, null)
+        {
+        }
+
+        /// <summary>
         /// Null when the item has no audio.
         /// </summary>
         public IBGCStream[] GetStimulus()

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using MoreMountains.InfiniteRunnerEngine;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Random = UnityEngine.Random;

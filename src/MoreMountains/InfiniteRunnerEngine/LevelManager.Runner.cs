@@ -84,5 +84,8 @@ namespace MoreMountains.InfiniteRunnerEngine
 		{
 			scoreCalculator.AddScore(success);
 		}
+
+		/// <summary>How far the scenery has turned from dead (0) to alive (1), as the score stands.</summary>
+		public virtual float GetEnvironmentChangeParam() => scoreCalculator.GetEnvironmentChangeParam();
 	}
 }
