@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using _TelmeMexCore.VoiceTaskDataSystem;
 using _Tasks._EFMat.Shared.GTP;
@@ -15,7 +16,9 @@ using VoiceTask;
 /// <summary>
 /// Bootstraps the BKB and BUC listening tasks, run as a stage or as a local assessment's task
 /// configuration: reads the datasets of the stage's module and the stage's trial blocks, builds
-/// the task config and the controller on the panel's view elements.
+/// the task config and the controller on the panel's view elements. A gamified stage (the voice
+/// runner) builds the gamified tasks, whose views hand the trials to the game, and begins in its
+/// game scene through GameSceneManager; a quit unloads the scene.
 /// </summary>
 public class VoiceTaskBootstrapper : GeneralTaskBootstrapper
 {
@@ -100,10 +103,33 @@ public class VoiceTaskBootstrapper : GeneralTaskBootstrapper
 
     protected override ITaskController CreateController()
     {
-        return new VoiceTaskController().Configure(new VoiceTaskControllerConfig
+        var controllerConfig = new VoiceTaskControllerConfig
         {
             viewElements = (VoiceTaskControllerViewElements)cvq,
             taskConfig = CreateTaskConfig()
-        });
+        };
+        return new VoiceTaskController
+            {
+                tasksBuilder = stageInfo is IGamifiedTaskStageInfo
+                    ? new GamifiedVoiceTaskTasks { ViewElements = controllerConfig.viewElements, TaskConfig = controllerConfig.taskConfig }
+                    : null
+            }
+            .Configure(controllerConfig);
+    }
+
+    protected override void StartController()
+    {
+        if (stageInfo is IGamifiedTaskStageInfo gamified)
+            GameSceneManager.BeginTask(gamified, taskConfig, controller, FinishTask, modePanel.OnConfirmedQuit);
+        else
+            base.StartController();
+    }
+
+    public override void AbortTask(Action finishCallback)
+    {
+        if (stageInfo is IGamifiedTaskStageInfo)
+            GameSceneManager.AbortTask(finishCallback);
+        else
+            base.AbortTask(finishCallback);
     }
 }

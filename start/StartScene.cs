@@ -101,6 +101,7 @@ namespace Start
             EyeTrackerPart.Build();
             UnityEngine.SceneManagement.SceneManager.RegisterScene(ActivityTestScene.Name, ActivityTestScene.Build);
             UnityEngine.SceneManagement.SceneManager.RegisterScene(GamifiedRunnerTaskScene.Name, GamifiedRunnerTaskScene.Build);
+            UnityEngine.SceneManagement.SceneManager.RegisterScene(GamifiedRunnerTaskSceneVoice.Name, GamifiedRunnerTaskSceneVoice.Build);
             GoNoGoGameScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
@@ -314,12 +315,14 @@ namespace Start
 
         /// <summary>
         /// Clicks a GameObject found by path or unique name, else the button labelled so (copies of
-        /// one prefab share a name); false when none is active.
+        /// one prefab share a name), else the latest text that reads so (a word on a game's
+        /// obstacle); false when none is active.
         /// </summary>
         public bool Click(string pathOrName)
         {
             GameObject target = Engine.FindGameObject(pathOrName, false)
-                ?? UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.isActiveAndEnabled && x.GetComponentInChildren<Text>()?.text == pathOrName)?.gameObject;
+                ?? UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.isActiveAndEnabled && x.GetComponentInChildren<Text>()?.text == pathOrName)?.gameObject
+                ?? UnityEngine.Object.FindObjectsOfType<Text>().LastOrDefault(x => x.isActiveAndEnabled && x.text == pathOrName)?.gameObject;
             if (target == null) return false;
             Input.QueueClick(target);
             return true;

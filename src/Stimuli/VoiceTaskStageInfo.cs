@@ -1,3 +1,5 @@
+using DirectionTask;
+using DirectionTask.Input;
 using RALNOFEN.Parameters;
 using Stimuli.BKBSentences;
 
@@ -21,7 +23,7 @@ namespace Stimuli
     [DoubleFieldDisplay("CircleOffset", "Circle Offset", 0.0, -0.5, 0.5)]
     [DoubleFieldDisplay("SizeOffset", "Size Offset", 0.0, -1.0, 1.0)]
     [DoubleFieldDisplay("ItemRotation", "Item Rotation", 0.0, -360.0, 360.0, "deg")]
-    public abstract class VoiceTaskStageInfo : GeneralBatteryStageInfo
+    public abstract class VoiceTaskStageInfo : GeneralBatteryStageInfo, IRunnerStageInfo
     {
         [DisplayInputField("FeedbackDuration")]
         public double FeedbackDuration { get; set; }
@@ -69,5 +71,13 @@ namespace Stimuli
         public double ItemRotation { get; set; }
 
         public override string DisplayName => StageLabel;
+
+        /// <summary>
+        /// In the voice runner a word is answered by tapping it on the obstacle, which asks no
+        /// direction of its own.
+        /// </summary>
+        InputMode IRunnerStageInfo.InputMode => InputMode.Tap;
+
+        IStimulusDirection IRunnerStageInfo.StimulusDirection => new NoneStimulusDirection();
     }
 }

@@ -111,6 +111,8 @@ namespace UnityEngine
         static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
         public static Shader Find(string name) => new Shader { m_Name = name };
         public static int PropertyToID(string name) { lock (s_Ids) { if (!s_Ids.TryGetValue(name, out var id)) s_Ids[name] = id = s_Ids.Count + 1; return id; } }
+        /// <summary>The property name an id was made from, so a value set by id is read by name.</summary>
+        internal static string PropertyName(int id) { lock (s_Ids) { foreach (var kv in s_Ids) if (kv.Value == id) return kv.Key; } return "#" + id; }
     }
 
     /// <summary>A material keeps its property values (colors, floats, textures) by name.</summary>
@@ -124,7 +126,7 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public int renderQueue { get; set; } = 2000;
-        static string N(int id) => "#" + id;
+        static string N(int id) => Shader.PropertyName(id);
         public bool HasProperty(string name) => m_Props.ContainsKey(name);
         public bool HasProperty(int id) => m_Props.ContainsKey(N(id));
         public void SetColor(string name, Color c) => m_Props[name] = c;

@@ -11,11 +11,13 @@ namespace UnityEngine
     public partial class Renderer : Component
     {
         Material m_Material;
+        // The slots after the first, when the renderer has more than one.
+        [SerializeField] Material[] m_MoreMaterials = new Material[0];
         public bool enabled { get; set; } = true;
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Material material { get => m_Material ??= new Material((Shader)null); set => m_Material = value; }
         public Material sharedMaterial { get => material; set => m_Material = value; }
-        public Material[] materials { get => new[] { material }; set => m_Material = value?.FirstOrDefault(); }
+        public Material[] materials { get => new[] { material }.Concat(m_MoreMaterials).ToArray(); set { m_Material = value?.FirstOrDefault(); m_MoreMaterials = value?.Skip(1).ToArray() ?? new Material[0]; } }
         public Material[] sharedMaterials { get => materials; set => materials = value; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";

@@ -40,7 +40,7 @@ namespace UnityEngine
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
         public void SetTextureOffset(string name, Vector2 v) => m_Props[name + "_ST_o"] = v;
-        public void SetTextureOffset(int id, Vector2 v) => m_Props["#" + id + "_ST_o"] = v;
+        public void SetTextureOffset(int id, Vector2 v) => SetTextureOffset(Shader.PropertyName(id), v);
         public Vector2 GetTextureOffset(string name) => m_Props.TryGetValue(name + "_ST_o", out var v) && v is Vector2 x ? x : Vector2.zero;
         public void SetTextureScale(string name, Vector2 v) => m_Props[name + "_ST_s"] = v;
         public Vector2 GetTextureScale(string name) => m_Props.TryGetValue(name + "_ST_s", out var v) && v is Vector2 x ? x : Vector2.one;

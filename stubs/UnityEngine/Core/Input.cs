@@ -102,7 +102,10 @@ namespace UnityEngine
             if (!Object.Alive(go)) return Vector3.zero;
             var rt = go.transform as RectTransform; if (rt == null) return go.transform.position;
             var c = new Vector3[4]; rt.GetWorldCorners(c);
-            return (c[0] + c[2]) * 0.5f;
+            // On a world-space canvas the point is where its camera shows it.
+            var canvas = go.GetComponentInParent<Canvas>()?.rootCanvas;
+            var cam = canvas != null && canvas.renderMode == RenderMode.WorldSpace ? (canvas.worldCamera ?? Camera.main) : null;
+            return cam != null ? cam.WorldToScreenPoint((c[0] + c[2]) * 0.5f) : (c[0] + c[2]) * 0.5f;
         }
 
         /// <summary>Before Update: the queued click reaches the UI; typed text and Return reach the selected input field.</summary>
