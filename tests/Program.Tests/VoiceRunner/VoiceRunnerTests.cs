@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LightJson;
+using LightJson.Serialization;
+using RALNOFEN.Audio.Midi;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Program.Tests.Direction.DirectionTaskBatteryTests;
+
+namespace Program.Tests.VoiceRunner
+{
+    [Collection("Unity frame loop")]
+    public class VoiceRunnerTests
+    {
+        private static readonly System.Reflection.FieldInfo HealthGradient = typeof(Listen.Environment.GroundMeshGenerator)
+            .GetField("healthGradient", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+        /// <summary>
+        /// The BkbGamified battery from data/StandardBatteries (a BKB Gamified stage of three
+        /// trials on the shipped BKB module) through BatteryManager on a new data folder: the
+        /// target word tapped on the first obstacle, a foil on the second, the third left alone.
+        /// </summary>
+        [Fact]
+        public void TappedWordsAreScoredLoggedAndTurnTheScenery()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "bkb-runner-" + Guid.NewGuid().ToString("N"));
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            BatteryManager.RunBattery(BatterySerialization.GetBattery("BkbGamified"), scene.MenuManager, null);
+            var targets = new HashSet<string>(JsonReader.Parse(File.ReadAllText(Path.Combine(data, "Modules", "BKB", "BKB", "trialDataset.json")))["trials"].AsJsonArray
+                .SelectMany(x => x["trialCollection"].AsJsonArray).Select(x => x["target"].AsString));
+
+            var answered = new List<GameObject>();
+            var clicked = new List<string>();
+            var groundColors = new List<Color>();
+            Gradient health = null;
+            bool sceneLoaded = false;
+            for (int step = 0; step < 20000 && BatteryManager.IsRunning; step++)
+            {
+                Engine.Step();
+                if (Ui.Find("continueButton") is GameObject next) Input.QueueClick(next);
+                GameObject runner = Active("ListenRunner");
+                if (runner == null) continue;
+                sceneLoaded = true;
+                GameObject ground = Active("Ground");
+                health ??= (Gradient)HealthGradient.GetValue(ground.GetComponent<Listen.Environment.GroundMeshGenerator>());
+                groundColors.Add(ground.GetComponent<MeshRenderer>().material.GetColor("_Color"));
+
+                // A word is tapped as its obstacle comes within 4 units, its sentence playing.
+                GameObject obstacle = Engine.GameObjects
+                    .Where(x => x.name == "ObstacleBKB(Clone)" && x.activeInHierarchy && !answered.Contains(x))
+                    .FirstOrDefault(x => x.transform.position.z - runner.transform.position.z < 4);
+                if (obstacle == null) continue;
+                answered.Add(obstacle);
+                Text[] words = obstacle.GetComponentsInChildren<Text>();
+                Assert.Equal(4, words.Length);
+                Text word = answered.Count == 1 ? words.Single(x => targets.Contains(x.text))
+                    : answered.Count == 2 ? words.First(x => !targets.Contains(x.text)) : null;
+                if (word == null) continue;
+                Input.QueueClick(word.gameObject);
+                clicked.Add(word.text);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.True(sceneLoaded);
+            Assert.Null(Active("ListenRunner"));
+            Assert.Equal(3, answered.Count);
+
+            List<JsonObject> trials = Entries("BKB Trial").Where(e => e.ContainsKey("Trial")).ToList();
+            Assert.Equal(new[] { true, false, false }, trials.Select(e => e["IsCorrect"].AsBoolean));
+            Assert.Equal(new[] { false, false, true }, trials.Select(e => e["TimedOut"].AsBoolean));
+            Assert.Equal(clicked.Append(""), trials.Select(e => e["ResponseWord"].AsString));
+            Assert.Equal(-1, trials[2]["ResponseIndex"].AsInteger);
+            JsonObject summary = Entries("Battery").Single(e => e["Name"].AsString == "Voice Summary")["Data"].AsJsonObject;
+            Assert.Equal(3, summary["TotalTrials"].AsInteger);
+            Assert.Equal(1, summary["TotalCorrect"].AsInteger);
+            Assert.Equal(1, summary["TotalTimeouts"].AsInteger);
+
+            // The score (0.2 a right answer, down to 0) reached the ground: the colours it held
+            // for a while went from the dead one to the first answer's and back.
+            var held = new List<Color>();
+            for (int i = 0, run = 1; i < groundColors.Count; i++, run++)
+            {
+                if (i + 1 < groundColors.Count && groundColors[i + 1] == groundColors[i]) continue;
+                if (run >= 30 && (held.Count == 0 || held.Last() != groundColors[i])) held.Add(groundColors[i]);
+                run = 0;
+            }
+            Assert.Equal(new[] { health.Evaluate(0), health.Evaluate(0.2f), health.Evaluate(0) }, held.Skip(held.Count - 3), new ColorComparer());
+            Directory.Delete(data, true);
+        }
+
+        private class ColorComparer : IEqualityComparer<Color>
+        {
+            public bool Equals(Color a, Color b) => Mathf.Abs(a.r - b.r) < 1e-3f && Mathf.Abs(a.g - b.g) < 1e-3f && Mathf.Abs(a.b - b.b) < 1e-3f;
+            public int GetHashCode(Color c) => 0;
+        }
+
+        /// <summary>
+        /// MidiInstrumentPlayer synthesizes A4 on the flute for its note's length (2 s): the clip
+        /// it plays holds that many samples at 440 Hz, and the note stops when its time is up.
+        /// </summary>
+        [Fact]
+        public void ANotePlaysAsAClipOfTheNotesLength()
+        {
+            Engine.Reset();
+            var player = new GameObject("Note").AddComponent<MidiInstrumentPlayer>();
+            Engine.Step();
+            player.PlayNoteWithParameters(ReservedSoundSet.Flute, 69, 100);
+
+            AudioSource source = player.GetComponent<AudioSource>();
+            Assert.True(source.isPlaying);
+            Assert.Equal(2f, source.clip.length, 3);
+            var samples = new float[source.clip.samples];
+            source.clip.GetData(samples, 0);
+            int rises = Enumerable.Range(44100, 44100).Count(i => samples[i - 1] < 0 && samples[i] >= 0);
+            Assert.InRange(rises, 438, 442);
+
+            Engine.RunFor(2.1);
+            Assert.False(source.isPlaying);
+        }
+    }
+}
