@@ -286,6 +286,8 @@ namespace RandomOnlineControl.Interfaces { }
 namespace ForagingTask.Gamified { }
 namespace RandomOnlineControl { }
 namespace GamifiedRunnerTask { }
+namespace DorbeDex.Garrerix.Audio { }
+namespace DorbeDex.Assessments.Scene { }
 namespace UMI.Core { }
 namespace UMI.Plugins.GenerationalTaskPattern { }
 namespace UI.Admin { }
@@ -300,3 +302,8 @@ namespace Battery.Managers { }
 namespace Stimuli.Implementation.Testing { }
 namespace IO.Discovery.Video { }
 namespace PLAssessment.Editor { }
+namespace DorbeDex.Common { }
+namespace DorbeDex.Common.BrandingGlobal { }
+namespace DorbeDex.Garrerix.Content { }
+namespace DorbeDex.Garrerix.Environment { }
+namespace DorbeDex.Assessments.Scene { }

@@ -103,6 +103,7 @@ namespace Start
             UnityEngine.SceneManagement.SceneManager.RegisterScene(GamifiedRunnerTaskScene.Name, GamifiedRunnerTaskScene.Build);
             UnityEngine.SceneManagement.SceneManager.RegisterScene(GamifiedRunnerTaskSceneVoice.Name, GamifiedRunnerTaskSceneVoice.Build);
             GoNoGoGameScene.Register();
+            RecollectNBackGameScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }
@@ -354,7 +355,8 @@ namespace Start
         }
 
         /// <summary>
-        /// The active texts and buttons with their paths, one a line.
+        /// The active texts, buttons and pictures (by their sprite's name) with their paths, one a
+        /// line.
         /// </summary>
         public string Screen()
         {
@@ -380,6 +382,11 @@ namespace Start
                 if (tmp != null && tmp.isActiveAndEnabled && !string.IsNullOrEmpty(tmp.text))
                 {
                     lines.Add($"[text] {path}: {OneLine(tmp.text)}");
+                }
+                var image = go.GetComponent<Image>();
+                if (image != null && image.isActiveAndEnabled && image.sprite != null)
+                {
+                    lines.Add($"[image] {path}: {image.sprite.name}");
                 }
                 var input = go.GetComponent<InputField>();
                 if (input != null && input.isActiveAndEnabled)
