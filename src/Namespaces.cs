@@ -284,6 +284,8 @@ namespace Cloud.Util { }
 namespace JsonEx { }
 namespace ModuleControllerPassDataBetweenSites { }
 namespace CYVETIA.Core { }
+namespace TrialSequenceCore { }
+namespace Stimuli.TrackStimuli { }
 namespace RandomOnlineControl.Interfaces { }
 namespace ForagingTask.Gamified { }
 namespace RandomOnlineControl { }

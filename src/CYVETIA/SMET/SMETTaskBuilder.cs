@@ -4,7 +4,6 @@ using CYVETIA;
 using Stimuli;
 using CoreSequence;
 using EFMat.Asynkron;
-using EFMat.GeneralTask;
 using Stimuli.TrackStimuli;
 using TaskPattern;
 using TrialSequenceCore;

@@ -1,6 +1,5 @@
 using Stimuli;
 using CoreSequence;
-using EFMat.GeneralTask;
 using LitJson;
 using TaskPattern;
 using TrialSequenceCore;
