@@ -103,6 +103,7 @@ namespace Start
             UnityEngine.SceneManagement.SceneManager.RegisterScene(GamifiedRunnerTaskScene.Name, GamifiedRunnerTaskScene.Build);
             GoNoGoGameScene.Register();
             RecollectNBackGameScene.Register();
+            AdhdProgressionPersistentScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }

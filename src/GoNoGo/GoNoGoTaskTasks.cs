@@ -273,8 +273,24 @@ namespace GoNoGo
         protected override bool DoBegin()
         {
             // Completion arrives later through the runner's callback.
-            tasksRunner.Run(ControllerDone);
+            tasksRunner.Run(RunnerDone);
             return false;
+        }
+
+        /// <summary>
+        /// The last task's output goes to the stage context's notification center, when there is
+        /// one, and the controller ends when its feedback is done; else it ends at once.
+        /// </summary>
+        protected void RunnerDone()
+        {
+            var contextId = GlobalServiceProvider.GetContextId<Stimuli.GoNoGoTaskStageInfo>();
+            if (GlobalServiceProvider.TryGetResourceFromContext(contextId, "notificationCenter", out CYVETIA.Core.NotificationCenter notificationCenter))
+            {
+                notificationCenter.AddOneTimeListener("feedbackDone", _ => ControllerDone());
+                notificationCenter.PostNotification("stageDoneShowFeedback", tasksRunner.CurrentTask?.TaskOutput(), _ => ControllerDone());
+                return;
+            }
+            ControllerDone();
         }
     }
 

@@ -147,10 +147,26 @@ namespace PolyRules
             List<ITask> tasks = tasksBuilder.Tasks;
             if (taskIndex >= tasks.Count)
             {
-                ControllerDone();
+                RunnerDone(finished);
                 return;
             }
             tasks[taskIndex++].Begin(RunNextTask);
+        }
+
+        /// <summary>
+        /// The last task's output goes to the stage context's notification center, when there is
+        /// one, and the controller ends when its feedback is done; else it ends at once.
+        /// </summary>
+        private void RunnerDone(ITask last)
+        {
+            var contextId = GlobalServiceProvider.GetContextId<Stimuli.PolyRulesTaskStageInfo>();
+            if (GlobalServiceProvider.TryGetResourceFromContext(contextId, "notificationCenter", out CYVETIA.Core.NotificationCenter notificationCenter))
+            {
+                notificationCenter.AddOneTimeListener("feedbackDone", _ => ControllerDone());
+                notificationCenter.PostNotification("stageDoneShowFeedback", last?.TaskOutput(), _ => ControllerDone());
+                return;
+            }
+            ControllerDone();
         }
     }
 }
