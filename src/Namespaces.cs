@@ -286,6 +286,8 @@ namespace Cloud.Util { }
 namespace JsonEx { }
 namespace ModuleControllerPassDataBetweenSites { }
 namespace CYVETIA.Core { }
+namespace TrialSequenceCore { }
+namespace Stimuli.TrackStimuli { }
 namespace RandomOnlineControl.Interfaces { }
 namespace ForagingTask.Gamified { }
 namespace RandomOnlineControl { }

@@ -105,6 +105,7 @@ namespace Start
             GoNoGoGameScene.Register();
             RecollectNBackGameScene.Register();
             ForagingGameScene.Register();
+            AdhdProgressionPersistentScene.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }
