@@ -19,13 +19,19 @@ namespace Start
 
         public static void Register() => SceneManager.RegisterScene(Name, Build);
 
-        private static void Build()
+        private static void Build() => Build<ForagingGameManager>().SetActive(true);
+
+        /// <summary>
+        /// The game's root with the game manager T and what it uses, left inactive for the caller
+        /// to finish and activate.
+        /// </summary>
+        internal static GameObject Build<T>() where T : ForagingGameManager
         {
             // Built inactive, so the player and the prefab are complete before Awake and OnEnable.
             var root = new GameObject("ForagingGame");
             root.SetActive(false);
             root.AddComponent<AudioSource>();
-            root.AddComponent<ForagingGameManager>();
+            root.AddComponent<T>();
 
             GameObject player = root.transform.Find("player").gameObject;
             var particles = new GameObject("Particles");
@@ -43,7 +49,7 @@ namespace Start
             // The target word's player comes last: the stand-in points clip player fields of the
             // objects below at a parent's, and the noise and the lines have their own.
             root.AddComponent<RALNOFENClipPlayer>();
-            root.SetActive(true);
+            return root;
         }
     }
 }

@@ -104,6 +104,7 @@ namespace Start
             GoNoGoGameScene.Register();
             RecollectNBackGameScene.Register();
             ForagingGameScene.Register();
+            ForagingGameSceneRunner.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }

@@ -36,12 +36,12 @@ namespace GamifiedForagingTask
             // Reaching the obstacle is what starts each stimulus on the approach path.
             foragingObstacle.OnReachedDistance.AddListener(() => { this.StartCoroutine(this.DoShowPath()); });
             foragingObstacle.gameObject.SetActive(false);
-            GamifiedRunnerTask.ScoreCalculator.onScoreChange.Invoke(0);
+            GamifiedRunnerTask.ScoreCalculator.InvokeScoreChange(0);
         }
 
         private IEnumerator DoShowPath()
         {
-            this.bGCClipPlayer.PlayStream(this.audioStimulus);
+            this.ralnoFenClipPlayer.PlayStream(this.audioStimulus);
             float duration = (float) this.audioStimulus.Duration();
             this.particleElements.PlayStimulus(duration);
             // The runner stands still while the stimulus plays.
@@ -140,7 +140,7 @@ namespace GamifiedForagingTask
             // Keeps the score in 0..1, e.g. 0.9 plus a ScoreWin of 0.2 gives 1.0, and losses stop
             // at 0.
             this.scoreValue = Mathf.Clamp01(this.scoreValue);
-            GamifiedRunnerTask.ScoreCalculator.onScoreChange.Invoke(this.scoreValue);
+            GamifiedRunnerTask.ScoreCalculator.InvokeScoreChange(this.scoreValue);
         }
     }
 }

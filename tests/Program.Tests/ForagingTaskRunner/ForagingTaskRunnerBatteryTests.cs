@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GamifiedForagingTask;
+using GamifiedRunnerTask;
+using LightJson;
+using MoreMountains.InfiniteRunnerEngine;
+using RALNOFEN.Users;
+using Serialization;
+using Start;
+using UnityEngine;
+using Xunit;
+using static Program.Tests.Direction.DirectionTaskBatteryTests;
+
+namespace Program.Tests.ForagingRunner
+{
+    /// <summary>
+    /// The ForagingTaskRunner battery from data/StandardBatteries (the foraging task played as the
+    /// runner game: ScoreWin 0.25, ScoreLose 0.1, 3 trials), run through BatteryManager on the start
+    /// scene of a new data folder.
+    /// </summary>
+    [Collection("Unity frame loop")]
+    public class ForagingTaskRunnerBatteryTests
+    {
+        /// <summary>
+        /// The target word of each trial of the shipped dataset (src/Resources/ForagingTask).
+        /// </summary>
+        private static readonly string[] Targets = { "dog", "ball", "milk" };
+
+        private static Dictionary<string, ForagingLine> Clues() =>
+            UnityEngine.Object.FindObjectsOfType<ForagingLine>()
+                .Select(x => (line: x, clue: x.GetComponentInChildren<TMPro.TMP_Text>()))
+                .Where(x => x.clue != null && x.clue.gameObject.activeInHierarchy)
+                .ToDictionary(x => x.clue.text, x => x.line);
+
+        [Fact]
+        public void WrongThenRightAnswersAreLoggedAndScoredWithinZeroToOne()
+        {
+            Engine.Reset();
+            string data = Path.Combine(Path.GetTempPath(), "foraging-runner-" + Guid.NewGuid().ToString("N"));
+            StartScene scene = StartScene.Build(data);
+            scene.Settle();
+            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
+            PlayerData.LogIn("Tester");
+            var scores = new List<float>();
+            Action<float> record = scores.Add;
+            ScoreCalculator.onScoreChange += record;
+            try
+            {
+                BatteryManager.RunBattery(BatterySerialization.GetBattery("ForagingTaskRunner"), scene.MenuManager, null);
+                Assert.True(Frames.RunUntil(() => Active("continueButton") != null));
+                Ui.Click(Active("continueButton"));
+
+                // The fastest the runner went before each trial's word had played and its clues showed:
+                // it runs at the obstacle, except after a wrong answer, when it stands.
+                var approachSpeeds = new List<float>();
+                for (int trial = 0; trial < Targets.Length; trial++)
+                {
+                    float fastest = 0;
+                    Assert.True(Frames.RunUntil(() =>
+                    {
+                        if (LevelManager.Instance != null) fastest = Math.Max(fastest, LevelManager.Instance.Speed);
+                        return Clues().Count == 4;
+                    }, 20), $"trial {trial + 1}: no clues");
+                    approachSpeeds.Add(fastest);
+                    Assert.Equal(0f, LevelManager.Instance.Speed);
+                    Assert.Equal(0f, UnityEngine.Object.FindObjectOfType<ForagingObstacle>().transform.localPosition.z);
+
+                    Dictionary<string, ForagingLine> lines = Clues();
+                    ForagingLine chosen = trial == 0 ? lines.First(x => x.Key != Targets[0]).Value : lines[Targets[trial]];
+                    Ui.Click(chosen.gameObject);
+                    Assert.True(Frames.RunUntil(() => chosen == null, 15), $"trial {trial + 1} did not end");
+                }
+                Assert.Equal(new[] { 10f, 0f, 10f }, approachSpeeds);
+
+                Assert.True(Frames.RunUntil(() => !BatteryManager.IsRunning || Active("continueButton") != null, 10));
+                Ui.Click(Active("continueButton"));
+                Assert.True(Frames.RunUntil(() => !BatteryManager.IsRunning, 10));
+            }
+            finally
+            {
+                ScoreCalculator.onScoreChange -= record;
+            }
+            Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.Equal(new[] { 0f, 0f, 0.25f, 0.5f }, scores);
+
+            List<JsonObject> trials = Entries("ForagingTrial").Where(e => e.ContainsKey("Trial")).ToList();
+            Assert.Equal(new[] { false, true, true }, trials.Select(e => e["IsCorrect"].AsBoolean));
+            JsonObject summary = Entries("Battery").Single(e => e["Data"].AsJsonObject?.ContainsKey("TotalTimeouts") == true)["Data"].AsJsonObject;
+            Assert.Equal(3, summary["TotalTrials"].AsInteger);
+            Assert.Equal(2, summary["TotalCorrect"].AsInteger);
+            Directory.Delete(data, true);
+        }
+    }
+}
