@@ -24,12 +24,12 @@ namespace Program.Tests.Foraging
         /// <summary>
         /// The target word of each trial of the shipped dataset (src/Resources/ForagingTask).
         /// </summary>
-        private static readonly string[] Targets = { "dog", "ball", "milk", "door" };
+        internal static readonly string[] Targets = { "dog", "ball", "milk", "door" };
 
         /// <summary>
         /// The lines of the trial by their clue word, once the target has played and the clues show.
         /// </summary>
-        private static Dictionary<string, ForagingLine> Lines() =>
+        internal static Dictionary<string, ForagingLine> Lines() =>
             UnityEngine.Object.FindObjectsOfType<ForagingLine>()
                 .Where(x => x.gameObject.activeInHierarchy)
                 .Select(x => (line: x, clue: x.GetComponentInChildren<TMPro.TMP_Text>()))

@@ -12,6 +12,7 @@ using Start;
 using UnityEngine;
 using Xunit;
 using static Program.Tests.Direction.DirectionTaskBatteryTests;
+using static Program.Tests.Foraging.ForagingTaskBatteryTests;
 
 namespace Program.Tests.ForagingRunner
 {
@@ -23,17 +24,6 @@ namespace Program.Tests.ForagingRunner
     [Collection("Unity frame loop")]
     public class ForagingTaskRunnerBatteryTests
     {
-        /// <summary>
-        /// The target word of each trial of the shipped dataset (src/Resources/ForagingTask).
-        /// </summary>
-        private static readonly string[] Targets = { "dog", "ball", "milk" };
-
-        private static Dictionary<string, ForagingLine> Clues() =>
-            UnityEngine.Object.FindObjectsOfType<ForagingLine>()
-                .Select(x => (line: x, clue: x.GetComponentInChildren<TMPro.TMP_Text>()))
-                .Where(x => x.clue != null && x.clue.gameObject.activeInHierarchy)
-                .ToDictionary(x => x.clue.text, x => x.line);
-
         [Fact]
         public void WrongThenRightAnswersAreLoggedAndScoredWithinZeroToOne()
         {
@@ -55,19 +45,19 @@ namespace Program.Tests.ForagingRunner
                 // The fastest the runner went before each trial's word had played and its clues showed:
                 // it runs at the obstacle, except after a wrong answer, when it stands.
                 var approachSpeeds = new List<float>();
-                for (int trial = 0; trial < Targets.Length; trial++)
+                for (int trial = 0; trial < 3; trial++)
                 {
                     float fastest = 0;
                     Assert.True(Frames.RunUntil(() =>
                     {
                         if (LevelManager.Instance != null) fastest = Math.Max(fastest, LevelManager.Instance.Speed);
-                        return Clues().Count == 4;
+                        return Lines().Count == 4;
                     }, 20), $"trial {trial + 1}: no clues");
                     approachSpeeds.Add(fastest);
                     Assert.Equal(0f, LevelManager.Instance.Speed);
                     Assert.Equal(0f, UnityEngine.Object.FindObjectOfType<ForagingObstacle>().transform.localPosition.z);
 
-                    Dictionary<string, ForagingLine> lines = Clues();
+                    Dictionary<string, ForagingLine> lines = Lines();
                     ForagingLine chosen = trial == 0 ? lines.First(x => x.Key != Targets[0]).Value : lines[Targets[trial]];
                     Ui.Click(chosen.gameObject);
                     Assert.True(Frames.RunUntil(() => chosen == null, 15), $"trial {trial + 1} did not end");
