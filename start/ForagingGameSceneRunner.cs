@@ -22,11 +22,9 @@ namespace Start
 
         private static void Build()
         {
-            var hud = new GameObject("HUD");
-            var scoreObject = new GameObject("Score");
-            scoreObject.transform.SetParent(hud.transform, false);
-            scoreObject.SetActive(false);
-            ScoreCalculator score = scoreObject.AddComponent<ScoreCalculator>();
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            ScoreCalculator score = GamifiedRunnerTaskScene.BuildScore(new GameObject("HUD"), prefabs);
 
             var levelObject = new GameObject("LevelManager");
             levelObject.SetActive(false);
