@@ -106,6 +106,7 @@ namespace Start
             RecollectNBackGameScene.Register();
             ForagingGameScene.Register();
             AdhdProgressionPersistentScene.Register();
+            ForagingGameSceneRunner.Register();
             scene.frameRunner = new GameObject("FrameRunner").AddComponent<FrameRunner>();
             return scene;
         }
