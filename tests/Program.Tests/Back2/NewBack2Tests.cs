@@ -20,29 +20,10 @@ namespace Program.Tests.Back2
     [Collection("Unity frame loop")]
     public class NewBack2Tests
     {
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
         [Fact]
         public void Back2BatteryRunsPracticeRemedialAndAssessmentAndLogsEachItem()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "back2-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewBack2.json"),
-                Path.Combine(data, "StandardBatteries", "NewBack2.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewBack2"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("NewBack2");
 
             // Practice (items 3 and 4) is answered Same twice, so the second is wrong and remedial
             // runs them again; in the assessment the first two items are left to time out, item 3
@@ -73,7 +54,7 @@ namespace Program.Tests.Back2
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> entries = LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trialEntries = entries.Where(x => x.ContainsKey(Back2ColumnNames.ITEM_ID)).ToList();
             // Each block writes its own log: practice and remedial hold items 3 and 4, the
             // assessment all six; remedial ran because the practice's Same for item 4 was wrong.
@@ -87,7 +68,7 @@ namespace Program.Tests.Back2
                 .Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(3, summaries.Count);
             Assert.All(summaries, x => Assert.Equal(0, x["Stats"][Back2ColumnNames.AVERAGE_RT_CORRECT].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

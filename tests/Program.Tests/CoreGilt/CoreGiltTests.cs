@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using CoreGilt;
 using LightJson;
-using Program.Tests.Tasks3;
 using Start;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,7 +34,7 @@ namespace Program.Tests.CoreGilt
         [Fact]
         public void CoreGiltBatteryLogsEachAnswerSkipAndTimeoutAndSummarisesPerDifficulty()
         {
-            string data = TaskBattery.Start("CoreGilt", out StartScene scene);
+            StartScene scene = ShippedBattery.Start("CoreGilt", seed: 7);
 
             // Practice: a Submit before any choice (ignored) then the right letter, a wrong letter,
             // the skip key. Remedial (which follows any practice): a timeout, then right twice.
@@ -79,15 +78,13 @@ namespace Program.Tests.CoreGilt
                     }
                     continue;
                 }
-                GameObject next = new[] { "Continue", "continueButton" }
-                    .Select(x => Engine.GameObjects.FirstOrDefault(g => g.name == x && g.activeInHierarchy)).FirstOrDefault(x => x != null);
-                if (next != null) Input.QueueClick(next);
+                ShippedBattery.Continue();
             }
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> entries = TaskBattery.LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trials = entries.Where(x => x["Event"].AsString == "Trial").ToList();
             Assert.Equal(expected.Select(x => x.response), trials.Select(x => x["Response"].AsString));
             Assert.Equal(expected.Select(x => x.correct), trials.Select(x => x["IsCorrect"].AsBoolean));
@@ -107,7 +104,7 @@ namespace Program.Tests.CoreGilt
             Assert.Equal(0.2, assessment["ThresholdByLine60"].AsNumber, 6);
             Assert.Equal(0.2, assessment["ThresholdByLine80"].AsNumber, 6);
             Assert.Equal(1 / System.Math.Pow(10, 0.25), assessment["ThresholdByLetter60"].AsNumber, 6);
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

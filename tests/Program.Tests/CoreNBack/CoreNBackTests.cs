@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using CoreNBack;
 using LightJson;
-using Program.Tests.Tasks3;
 using Start;
 using TMPro;
 using UnityEngine;
@@ -31,7 +30,7 @@ namespace Program.Tests.CoreNBack
         [Fact]
         public void CoreNBackBatteryLogsHitsMissesAndLureFalseAlarms()
         {
-            string data = TaskBattery.Start("CoreNBack", out StartScene scene);
+            StartScene scene = ShippedBattery.Start("CoreNBack", seed: 7);
             GameObject stim = Engine.FindGameObject("NBackStim", true);
             TMP_Text level = Engine.FindGameObject("NBackLevel", true).GetComponent<TMP_Text>();
 
@@ -77,7 +76,7 @@ namespace Program.Tests.CoreNBack
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> entries = TaskBattery.LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trials = entries.Where(x => x["Event"].AsString == "Trial").ToList();
             Assert.Equal(types, trials.Select(x => x["TrialType"].AsString));
             Assert.Equal(pressed, trials.Select(x => x["Pressed"].AsBoolean));
@@ -98,7 +97,7 @@ namespace Program.Tests.CoreNBack
             Assert.Equal(assessed.Count(i => types[i] == "Lure"), assessment["Lures"].AsInteger);
             Assert.Equal(2, assessment["HighestDifficulty"].AsInteger);
             Assert.Equal(1, summaries[0]["FalseAlarms"].AsInteger);
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

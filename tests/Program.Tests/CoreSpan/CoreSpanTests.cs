@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using CoreSpan;
 using LightJson;
-using Program.Tests.Tasks3;
 using Start;
 using TMPro;
 using UnityEngine;
@@ -24,7 +23,7 @@ namespace Program.Tests.CoreSpan
         [Fact]
         public void CoreSpanBatteryTakesTypedAnswersIgnoresBackspacesPastTheLimitAndLogsEachTrial()
         {
-            string data = TaskBattery.Start("CoreSpan", out StartScene scene);
+            StartScene scene = ShippedBattery.Start("CoreSpan", seed: 7);
             var keyboard = Engine.FindGameObject("SpanKeyboard", true).GetComponent<CoreSpanLetterNumberKeyboard>();
             TMP_Text stimText = Engine.FindGameObject("SpanStimDisplay", true).GetComponentInChildren<TMP_Text>(true);
 
@@ -78,7 +77,7 @@ namespace Program.Tests.CoreSpan
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> trials = TaskBattery.LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            List<JsonObject> trials = ShippedBattery.Entries().Where(x => x["Event"].AsString == "Trial").ToList();
             // Practice 7F3 and G5D2 (its letters wrong, so remedial P1C follows), then the
             // assessment's spans of 2, 3 and 4: right, timed out, wrong.
             Assert.Equal(new[] { "7F3", "G5D2", "P1C" }, trials.Take(3).Select(x => x["Sequence"].AsString));
@@ -91,12 +90,12 @@ namespace Program.Tests.CoreSpan
             Assert.Equal(new[] { false, false, false, false, true, false }, trials.Select(x => x["TimedOut"].AsBoolean));
             Assert.All(trials, x => Assert.Equal(Sorted(x["Sequence"].AsString, true) + Sorted(x["Sequence"].AsString, false), x["CorrectResponse"].AsString));
 
-            List<JsonObject> summaries = TaskBattery.LogEntries().Where(x => x["Name"].AsString == "CoreSpan" && x["Data"].IsJsonObject)
+            List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == "CoreSpan" && x["Data"].IsJsonObject)
                 .Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(new[] { 2, 1, 3 }, summaries.Select(x => x["TotalTrials"].AsInteger));
             Assert.Equal(1, summaries[2]["NoResponse"].AsInteger);
             Assert.Equal(2, summaries[2]["LongestCorrectSpan"].AsInteger);
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -8,7 +8,6 @@ using Serialization;
 using Start;
 using UnityEngine;
 using Xunit;
-using static Program.Tests.Direction.DirectionTaskBatteryTests;
 
 namespace Program.Tests.DirectionRunner
 {
@@ -23,17 +22,7 @@ namespace Program.Tests.DirectionRunner
         [Fact]
         public void KeysBeforeEachObstacleAreScoredAndLogged()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "direction-runner-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "DirectionRunner.json"),
-                Path.Combine(data, "StandardBatteries", "DirectionRunner.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("DirectionRunner"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("DirectionRunner");
 
             // Up (right); left, which Up/Down ignores, then down (wrong); none (the runner stays
             // centred: wrong, timed out); up (right). Each is pressed as its obstacle comes within
@@ -45,9 +34,9 @@ namespace Program.Tests.DirectionRunner
             for (int step = 0; step < 20000 && BatteryManager.IsRunning; step++)
             {
                 Engine.Step();
-                GameObject runner = Active("ListenRunner");
+                GameObject runner = Ui.Active("ListenRunner");
                 sceneLoaded |= runner != null;
-                GameObject next = Active("continueButton");
+                GameObject next = Ui.Active("continueButton");
                 if (next != null) Input.QueueClick(next);
                 if (runner == null) continue;
 
@@ -61,7 +50,7 @@ namespace Program.Tests.DirectionRunner
                     answered.Add(obstacle);
                 }
 
-                GameObject largeMedal = Active("LargeMedal");
+                GameObject largeMedal = Ui.Active("LargeMedal");
                 if (largeMedal != null && !medalShown) medals.Add(largeMedal.GetComponent<UnityEngine.UI.Image>().sprite.name);
                 medalShown = largeMedal != null;
             }
@@ -69,10 +58,10 @@ namespace Program.Tests.DirectionRunner
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
             Assert.True(sceneLoaded);
-            Assert.Null(Active("ListenRunner"));
+            Assert.Null(Ui.Active("ListenRunner"));
             Assert.Equal(4, answered.Count);
 
-            List<JsonObject> records = Entries("DirectionUpDownTrial");
+            List<JsonObject> records = ShippedBattery.Entries("DirectionUpDownTrial");
             Assert.Equal("Start", records.First()["Event"].AsString);
             Assert.Equal("End", records.Last()["Event"].AsString);
             List<JsonObject> trials = records.Where(e => e.ContainsKey("Trial")).ToList();
@@ -81,7 +70,7 @@ namespace Program.Tests.DirectionRunner
             Assert.Equal(new[] { false, false, true, false }, trials.Select(e => e["TimedOut"].AsBoolean));
             Assert.All(trials, e => Assert.Equal(500, e["PostStimInterval"].AsNumber));
 
-            JsonObject summary = Entries("Battery").Single(e => e["Name"].AsString == "DirectionUpDownSummary")["Data"].AsJsonObject;
+            JsonObject summary = ShippedBattery.Summary("DirectionUpDownSummary");
             Assert.Equal(4, summary["TotalTrials"].AsInteger);
             Assert.Equal(2, summary["TotalCorrect"].AsInteger);
             Assert.Equal(2, summary["TotalIncorrect"].AsInteger);
@@ -90,7 +79,7 @@ namespace Program.Tests.DirectionRunner
             // Half right earns the second-best medal; the last streak's is awarded as the task
             // ends, in the frame the scene unloads.
             Assert.Equal("Silver", medals.First());
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -19,29 +19,10 @@ namespace Program.Tests.Direction
     [Collection("Unity frame loop")]
     public class DirectionTaskBatteryTests
     {
-        internal static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
-        internal static List<JsonObject> Entries(string logType) =>
-            Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Header"]["LogType"].AsString == logType)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject)).ToList();
-
         [Fact]
         public void RightWrongAndTimedOutTrialsAreLoggedAndSummed()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "direction-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "DirectionTask.json"),
-                Path.Combine(data, "StandardBatteries", "DirectionTask.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("DirectionTask"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("DirectionTask");
 
             // Trial 1 is answered up (right), trial 2 down (wrong), trial 3 is left to time out;
             // left, hidden in Up/Down, is never on screen.
@@ -51,23 +32,23 @@ namespace Program.Tests.Direction
             for (int step = 0; step < 3000 && BatteryManager.IsRunning; step++)
             {
                 Engine.RunFor(0.05);
-                Assert.Null(Active("leftResponse"));
+                Assert.Null(Ui.Active("leftResponse"));
                 // The response container opens when the trial's wait between trials is over.
-                bool shown = Active("DirectionResponse") != null && Active("upResponse") != null && Active("downResponse") != null;
+                bool shown = Ui.Active("DirectionResponse") != null && Ui.Active("upResponse") != null && Ui.Active("downResponse") != null;
                 if (shown && !wasShown && trial < answers.Length)
                 {
-                    if (answers[trial] != null) Input.QueueClick(Active(answers[trial]));
+                    if (answers[trial] != null) Input.QueueClick(Ui.Active(answers[trial]));
                     trial++;
                 }
                 wasShown = shown;
-                GameObject next = Active("continueButton");
+                GameObject next = Ui.Active("continueButton");
                 if (next != null && !shown) Input.QueueClick(next);
             }
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
 
-            List<JsonObject> records = Entries("DirectionUpDownTrial");
+            List<JsonObject> records = ShippedBattery.Entries("DirectionUpDownTrial");
             Assert.Equal("Start", records.First()["Event"].AsString);
             Assert.Equal("End", records.Last()["Event"].AsString);
             List<JsonObject> trials = records.Where(e => e.ContainsKey("Trial")).ToList();
@@ -77,12 +58,12 @@ namespace Program.Tests.Direction
             Assert.All(trials, e => Assert.Equal("Up", e["StimDirection"].AsString));
             Assert.Equal(-1, trials[2]["ReactionTimeMS"].AsNumber);
 
-            JsonObject summary = Entries("Battery").Single(e => e["Name"].AsString == "DirectionUpDownSummary")["Data"].AsJsonObject;
+            JsonObject summary = ShippedBattery.Summary("DirectionUpDownSummary");
             Assert.Equal(3, summary["TotalTrials"].AsInteger);
             Assert.Equal(1, summary["TotalCorrect"].AsInteger);
             Assert.Equal(2, summary["TotalIncorrect"].AsInteger);
             Assert.Equal(1, summary["TotalTimeouts"].AsInteger);
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -21,34 +21,10 @@ namespace Program.Tests.Dmcc
     [Collection("Unity frame loop")]
     public class NewDmccAxCptTests
     {
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
-        private static Button ActiveButton(string name) =>
-            Engine.GameObjects.Where(x => x.name == name && x.activeInHierarchy)
-                .Select(x => x.GetComponent<Button>())
-                .FirstOrDefault(x => x != null && x.interactable);
-
         [Fact]
         public void AxCptBatteryRunsPracticeRemedialAndAssessmentAndLogsBothAnswers()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "axcpt-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewDmccAxCpt.json"),
-                Path.Combine(data, "StandardBatteries", "NewDmccAxCpt.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewDmccAxCpt"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("NewDmccAxCpt");
 
             // Every cue is answered Other and every probe AX, so only AX trials score a correct
             // probe; the second answer is given by the Other key (F), and the sixth is left to
@@ -57,7 +33,7 @@ namespace Program.Tests.Dmcc
             for (int step = 0; step < 4000 && BatteryManager.IsRunning; step++)
             {
                 Engine.Run(3);
-                Button other = ActiveButton("LeftButton");
+                Button other = Ui.ActiveButton("LeftButton");
                 if (other != null)
                 {
                     bool cue = answers.Count % 2 == 0;
@@ -67,7 +43,7 @@ namespace Program.Tests.Dmcc
                         case 5: answers.Add(-1); Engine.RunFor(2.5); break;
                         default:
                             answers.Add(cue ? 0 : 1);
-                            Input.QueueClick(cue ? other.gameObject : ActiveButton("RightButton").gameObject);
+                            Input.QueueClick(cue ? other.gameObject : Ui.ActiveButton("RightButton").gameObject);
                             break;
                     }
                     Engine.Run(3);
@@ -80,7 +56,7 @@ namespace Program.Tests.Dmcc
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> trialEntries = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            List<JsonObject> trialEntries = ShippedBattery.Entries().Where(x => x["Event"].AsString == "Trial").ToList();
             // Practice runs trials 0 and 1; the BY probe answered AX fails it, so remedial runs
             // them again, then the assessment runs trials 0 to 3.
             Assert.Equal(8, trialEntries.Count);
@@ -96,14 +72,14 @@ namespace Program.Tests.Dmcc
             }
             Assert.Single(trialEntries, x => x["ProbeTimedOut"].AsBoolean);
 
-            List<JsonObject> summaries = LogEntries().Where(x => x["Name"].AsString == "NewDmccAxCpt" && x["Data"].IsJsonObject)
+            List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == "NewDmccAxCpt" && x["Data"].IsJsonObject)
                 .Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(3, summaries.Count);
             Assert.Equal(8, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(8, summaries.Sum(x => x["CueCorrect"].AsInteger));
             Assert.Equal(trialEntries.Count(x => x["IsProbeCorrect"].AsBoolean), summaries.Sum(x => x["ProbeCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["ProbeNoResponse"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -20,29 +20,10 @@ namespace Program.Tests.Dmcc
     [Collection("Unity frame loop")]
     public class NewDmccCuedTaskSwitchingTests
     {
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
         [Fact]
         public void CuedTaskSwitchingBatteryRunsPracticeRemedialAndAssessmentAndLogsEachAnswer()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "cued-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewDmccCuedTaskSwitching.json"),
-                Path.Combine(data, "StandardBatteries", "NewDmccCuedTaskSwitching.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewDmccCuedTaskSwitching"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("NewDmccCuedTaskSwitching");
 
             // The left button is clicked, except that the second answer is left by its key (F),
             // wrong for practice's second trial, the sixth is right by its key (J), and the fourth
@@ -72,7 +53,7 @@ namespace Program.Tests.Dmcc
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> trialEntries = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            List<JsonObject> trialEntries = ShippedBattery.Entries().Where(x => x["Event"].AsString == "Trial").ToList();
             // Practice has trials 0 and 1; the second is wrong, so remedial runs them again, then
             // the assessment runs all four.
             Assert.Equal(8, trialEntries.Count);
@@ -85,13 +66,13 @@ namespace Program.Tests.Dmcc
             }
             Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
 
-            List<JsonObject> summaries = LogEntries().Where(x => x["Name"].AsString == "NewDmccCuedTaskSwitching" && x["Data"].IsJsonObject)
+            List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == "NewDmccCuedTaskSwitching" && x["Data"].IsJsonObject)
                 .Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(3, summaries.Count);
             Assert.Equal(8, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(trialEntries.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -5,7 +5,6 @@ using DorbeDex.Garrerix;
 using DorbeDex.Garrerix.NBack;
 using Lameback;
 using LightJson;
-using Program.Tests.Tasks3;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -29,7 +28,7 @@ namespace Program.Tests.DorbeDex
         [Fact]
         public void GemRunLogsCaughtTargetCaughtLureAndPassedTarget()
         {
-            string data = TaskBattery.Start("RecollectNBackGamified", out StartScene scene);
+            StartScene scene = ShippedBattery.Start("RecollectNBackGamified", seed: 7);
 
             // Jump into the first target and the first lure, let the second target pass, and leave
             // every other gem.
@@ -61,7 +60,7 @@ namespace Program.Tests.DorbeDex
             Assert.Empty(Engine.Exceptions);
             Assert.True(caughtTarget && caughtLure && passedTarget);
 
-            List<JsonObject> entries = TaskBattery.LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trials = entries.Where(x => x["Event"] == "Trial").ToList();
             Assert.Equal(12, trials.Count);
             Assert.Equal(expected, trials.Select(x => x["ResponseType"].AsString));
@@ -73,7 +72,7 @@ namespace Program.Tests.DorbeDex
             Assert.Equal(1, summary["FalseAlarms"].AsInteger);
             Assert.Equal(trials.Count(x => x["TrialType"] == "Target") - 1, summary["Misses"].AsInteger);
             Assert.Equal(2, summary["EndingDifficulty"].AsInteger);
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

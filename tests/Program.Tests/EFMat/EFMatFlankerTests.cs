@@ -21,32 +21,14 @@ namespace Program.Tests.EFMat
     [Collection("Unity frame loop")]
     public class EFMatFlankerTests
     {
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
         /// <summary>
         /// Starts the EFMatFlanker battery for a new user on the start scene.
         /// </summary>
-        private static (StartScene, EFMatFlankerResponseViewElements) StartBattery(string data)
+        private static (StartScene, EFMatFlankerResponseViewElements) StartBattery()
         {
-            Engine.Reset();
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "EFMatFlanker.json"),
-                Path.Combine(data, "StandardBatteries", "EFMatFlanker.json"));
-            UnityEngine.Random.InitState(5);
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
+            StartScene scene = ShippedBattery.Build(seed: 5);
             var panel = (EFMatFlankerTaskModePanel)scene.MenuManager.GetModePanel("EFMatFlankerTaskModePanel");
             var response = (EFMatFlankerResponseViewElements)panel.GetComponentInChildren<EFMatCongruencyTaskViewElements>(true).responseViewElements;
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("EFMatFlanker"), scene.MenuManager, null);
             return (scene, response);
         }
@@ -54,8 +36,7 @@ namespace Program.Tests.EFMat
         [Fact]
         public void FlankerBatteryRunsToItsEndAndScoresEachAnswer()
         {
-            string data = Path.Combine(Path.GetTempPath(), "efmat-flanker-" + Guid.NewGuid().ToString("N"));
-            var (scene, response) = StartBattery(data);
+            var (scene, response) = StartBattery();
 
             // The scene's elements all stand active; a button answers only while its view listens,
             // so each round clicks the left response and every continue button.
@@ -74,7 +55,7 @@ namespace Program.Tests.EFMat
             Assert.True(BatteryManager.LastRunCompleted);
             Assert.Empty(Engine.Exceptions);
 
-            List<JsonObject> entries = LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trials = entries.Where(x => x["Event"].AsString == "Trial").ToList();
             // Always answering left fails practice, so practice and remedial (eight trials each)
             // and the assessment's four fixed trials run.
@@ -90,14 +71,13 @@ namespace Program.Tests.EFMat
             Assert.Equal(new[] { 8, 8, 4 }, summaries.Select(x => x["TotalTrials"].AsInteger));
             Assert.Equal(trials.Count(x => x["IsCorrect"].AsBoolean),
                 summaries.Sum(x => x["CongruentHits"].AsInteger + x["IncongruentHits"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
 
         [Fact]
         public void QuitDuringTheTaskAbortsTheBattery()
         {
-            string data = Path.Combine(Path.GetTempPath(), "efmat-flanker-" + Guid.NewGuid().ToString("N"));
-            var (scene, response) = StartBattery(data);
+            var (scene, response) = StartBattery();
             scene.Settle(2);
             Assert.True(scene.Click("instructionsPanel/continueButton"));
             scene.Settle(2);
@@ -111,8 +91,8 @@ namespace Program.Tests.EFMat
             Assert.False(BatteryManager.IsRunning);
             Assert.False(BatteryManager.LastRunCompleted);
             Assert.Empty(Engine.Exceptions);
-            Assert.DoesNotContain(LogEntries(), x => x["Event"].AsString == "Trial" || x["Name"].AsString == "Flanker");
-            Directory.Delete(data, true);
+            Assert.DoesNotContain(ShippedBattery.Entries(), x => x["Event"].AsString == "Trial" || x["Name"].AsString == "Flanker");
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -22,31 +22,12 @@ namespace Program.Tests.EFMat
     [Collection("Unity frame loop")]
     public class EFMatRuleSwitchTests
     {
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
         [Fact]
         public void RuleSwitchBatteryRunsToItsEndAndScoresByColour()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "efmat-ruleswitch-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "EFMatRuleSwitch.json"),
-                Path.Combine(data, "StandardBatteries", "EFMatRuleSwitch.json"));
-            UnityEngine.Random.InitState(5);
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
+            StartScene scene = ShippedBattery.Build(seed: 5);
             var panel = (EFMatRuleSwitchTaskModePanel)scene.MenuManager.GetModePanel("EFMatRuleSwitchTaskModePanel");
             var response = (EFMatRuleSwitchResponseViewElements)panel.GetComponentInChildren<EFMatCongruencyTaskViewElements>(true).responseViewElements;
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("EFMatRuleSwitch"), scene.MenuManager, null);
 
             // The scene's elements all stand active; a button answers only while its view listens,
@@ -66,7 +47,7 @@ namespace Program.Tests.EFMat
             Assert.True(BatteryManager.LastRunCompleted);
             Assert.Empty(Engine.Exceptions);
 
-            List<JsonObject> entries = LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trials = entries.Where(x => x["Event"].AsString == "Trial").ToList();
             // Answering red to blue targets fails practice, so practice and remedial (two trials
             // each) and the colour assessment's four run.
@@ -82,7 +63,7 @@ namespace Program.Tests.EFMat
             List<JsonObject> summaries = entries.Where(x => x["Name"].AsString == "RuleSwitch").Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(new[] { 2, 2, 4 }, summaries.Select(x => x["TotalTrials"].AsInteger));
             Assert.Equal(trials.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["ColorHits"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -9,7 +9,6 @@ using Serialization;
 using Start;
 using UnityEngine;
 using Xunit;
-using static Program.Tests.Direction.DirectionTaskBatteryTests;
 
 namespace Program.Tests.Foraging
 {
@@ -39,15 +38,9 @@ namespace Program.Tests.Foraging
         [Fact]
         public void RightWrongLeftEarlyAndTimedOutTrialsAreLoggedAndSummed()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "foraging-" + Guid.NewGuid().ToString("N"));
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("ForagingTask"), scene.MenuManager, null);
-            Assert.True(Frames.RunUntil(() => Active("continueButton") != null));
-            Ui.Click(Active("continueButton"));
+            StartScene scene = ShippedBattery.Start("ForagingTask");
+            Assert.True(Frames.RunUntil(() => Ui.Active("continueButton") != null));
+            Ui.Click(Ui.Active("continueButton"));
 
             for (int trial = 0; trial < Targets.Length; trial++)
             {
@@ -82,12 +75,12 @@ namespace Program.Tests.Foraging
                 Assert.True(Frames.RunUntil(() => right == null, 15), $"trial {trial + 1} did not end");
             }
 
-            Assert.True(Frames.RunUntil(() => !BatteryManager.IsRunning || Active("continueButton") != null, 10));
-            Ui.Click(Active("continueButton"));
+            Assert.True(Frames.RunUntil(() => !BatteryManager.IsRunning || Ui.Active("continueButton") != null, 10));
+            Ui.Click(Ui.Active("continueButton"));
             Assert.True(Frames.RunUntil(() => !BatteryManager.IsRunning, 10));
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
 
-            List<JsonObject> records = Entries("ForagingTrial");
+            List<JsonObject> records = ShippedBattery.Entries("ForagingTrial");
             Assert.Equal("Start", records.First()["Event"].AsString);
             Assert.Equal("End", records.Last()["Event"].AsString);
             List<JsonObject> trials = records.Where(e => e.ContainsKey("Trial")).ToList();
@@ -97,12 +90,12 @@ namespace Program.Tests.Foraging
             Assert.All(trials.Take(3), e => Assert.True(e["ReactionTimeMS"].AsNumber > 0));
             Assert.Equal(-1, trials[3]["ReactionTimeMS"].AsNumber);
 
-            JsonObject summary = Entries("Battery").Single(e => e["Data"].AsJsonObject?.ContainsKey("TotalTimeouts") == true)["Data"].AsJsonObject;
+            JsonObject summary = ShippedBattery.Entries("Battery").Single(e => e["Data"].AsJsonObject?.ContainsKey("TotalTimeouts") == true)["Data"].AsJsonObject;
             Assert.Equal(4, summary["TotalTrials"].AsInteger);
             Assert.Equal(2, summary["TotalCorrect"].AsInteger);
             Assert.Equal(2, summary["TotalIncorrect"].AsInteger);
             Assert.Equal(1, summary["TotalTimeouts"].AsInteger);
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

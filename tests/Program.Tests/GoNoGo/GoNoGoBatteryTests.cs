@@ -20,33 +20,15 @@ namespace Program.Tests.GoNoGo
     [Collection("Unity frame loop")]
     public class GoNoGoBatteryTests
     {
-        private static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
         /// <summary>True while a collectible shape is on screen.</summary>
         private static bool ShapeShown() =>
             Engine.GameObjects.Select(x => x.GetComponent<GoNoGoTaskViewCollectibleStim>())
                 .Any(x => x != null && x.gameObject.activeInHierarchy && x.shape != null && x.shape.gameObject.activeInHierarchy);
 
-        private static List<JsonObject> LogFiles() =>
-            Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null).ToList();
-
         [Fact]
         public void GoNoGoBatteryScoresTapsOnGoAndWithheldNoGoAsCorrect()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "gonogo-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "GoNoGo.json"),
-                Path.Combine(data, "StandardBatteries", "GoNoGo.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("GoNoGo"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("GoNoGo");
 
             var panel = (TaskModePanel)scene.MenuManager.GetModePanel("GoNoGoTaskModePanel");
             var response = ((GoNoGoTaskControllerViewElements)panel.controllerViewElements).TaskViewElements.ResponseViewElements;
@@ -66,7 +48,7 @@ namespace Program.Tests.GoNoGo
                     shown++;
                 }
                 wasShown = isShown;
-                GameObject next = Active("Continue") ?? Active("continueButton");
+                GameObject next = Ui.Active("Continue") ?? Ui.Active("continueButton");
                 if (next != null && !isShown) Input.QueueClick(next);
             }
 
@@ -74,20 +56,16 @@ namespace Program.Tests.GoNoGo
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
             Assert.Equal(4, shown);
 
-            List<JsonObject> logs = LogFiles();
-            List<JsonObject> trials = logs.Where(x => x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .Where(e => e != null && e["CollectibleResponse"].IsJsonObject).ToList();
+            List<JsonObject> entries = ShippedBattery.Entries();
+            List<JsonObject> trials = entries.Where(e => e["CollectibleResponse"].IsJsonObject).ToList();
             Assert.Equal(new[] { true, true, false, false }, trials.Select(e => e["CollectibleResponse"]["IsCorrect"].AsBoolean));
 
             // The summary in the battery log: the missed go and the tapped no-go are both misses.
-            JsonObject summary = logs.Where(x => x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .Single(e => e != null && e["Name"].AsString == "GoNoGo" && e["Data"].IsJsonObject)["Data"].AsJsonObject;
+            JsonObject summary = entries.Single(e => e["Name"].AsString == "GoNoGo" && e["Data"].IsJsonObject)["Data"].AsJsonObject;
             Assert.Equal(4, summary["TotalTrials"].AsInteger);
             Assert.Equal(2, summary["Hits"].AsInteger);
             Assert.Equal(2, summary["Misses"].AsInteger);
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -20,31 +20,10 @@ namespace Program.Tests.GoNoGo
     [Collection("Unity frame loop")]
     public class PolyRulesBatteryTests
     {
-        private static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
-        private static List<JsonObject> LogEntries() =>
-            Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .Where(e => e != null).ToList();
-
         [Fact]
         public void PolyRulesBatteryLogsEachAnswerAndTheTimeout()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "polyrules-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "PolyRules.json"),
-                Path.Combine(data, "StandardBatteries", "PolyRules.json"));
-            UnityEngine.Random.InitState(5);
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("PolyRules"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("PolyRules", seed: 5);
 
             var panel = (TaskModePanel)scene.MenuManager.GetModePanel("PolyRulesTaskModePanel");
             var response = ((PolyRulesTaskControllerViewElements)panel.controllerViewElements).TaskViewElements.ResponseViewElements;
@@ -69,7 +48,7 @@ namespace Program.Tests.GoNoGo
                     Input.QueueClick((shown == 1 ? response.ResponseView1 : response.ResponseView2).button.gameObject);
                     clickAt = -1;
                 }
-                GameObject next = Active("Continue") ?? Active("continueButton");
+                GameObject next = Ui.Active("Continue") ?? Ui.Active("continueButton");
                 if (next != null) Input.QueueClick(next);
             }
 
@@ -77,7 +56,7 @@ namespace Program.Tests.GoNoGo
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
             Assert.Equal(3, shown);
 
-            List<JsonObject> entries = LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trials = entries.Where(e => e["Trial"].IsNumber).ToList();
             Assert.Equal(3, trials.Count);
             Assert.Equal(new[] { false, false, true }, trials.Select(e => e["TimedOut"].AsBoolean));
@@ -92,7 +71,7 @@ namespace Program.Tests.GoNoGo
             JsonObject summary = entries.Single(e => e["Name"].AsString == "PolyRules" && e["Data"].IsJsonObject)["Data"].AsJsonObject;
             Assert.Equal(3, summary["TotalTrials"].AsInteger);
             Assert.Equal(trials.Count(e => e["IsCorrect"].AsBoolean), summary["TotalCorrect"].AsInteger);
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -20,21 +20,13 @@ namespace Program.Tests.GoNoGoGamified
     [Collection("Unity frame loop")]
     public class GoNoGoGamifiedBatteryTests
     {
-        private static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
         private static Collectible ShownCollectible() =>
             Engine.GameObjects.Select(x => x.GetComponent<Collectible>()).FirstOrDefault(x => x != null && x.gameObject.activeInHierarchy);
 
         [Fact]
         public void GamifiedBatteryLogsTappedGoAndWithheldNoGoAsCorrect()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "gonogogame-" + Guid.NewGuid().ToString("N"));
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            PlayerData.LogIn("Admin");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("GoNoGoGamified"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("GoNoGoGamified", "Admin");
 
             // The items come green, red, green, red: tap the first, leave the second and third, tap
             // the fourth.
@@ -51,7 +43,7 @@ namespace Program.Tests.GoNoGoGamified
                     shown++;
                 }
                 last = collectible;
-                GameObject next = Active("continueButton");
+                GameObject next = Ui.Active("continueButton");
                 if (next != null) Input.QueueClick(next);
             }
 
@@ -60,12 +52,10 @@ namespace Program.Tests.GoNoGoGamified
             Assert.Empty(Engine.Exceptions);
             Assert.Equal(4, shown);
 
-            string[] logs = Directory.GetFiles(Path.Combine(data, "Logs", "Admin", "GoNoGoTrial"), "*.json");
-            List<JsonObject> trials = logs.SelectMany(x => JsonReader.Parse(File.ReadAllText(x))["Data"].AsJsonArray)
-                .Select(x => x.AsJsonObject).Where(x => x["CollectibleResponse"].IsJsonObject).ToList();
+            List<JsonObject> trials = ShippedBattery.Entries("GoNoGoTrial").Where(x => x["CollectibleResponse"].IsJsonObject).ToList();
             Assert.Equal(new[] { true, true, false, false }, trials.Select(e => e["CollectibleResponse"]["IsCorrect"].AsBoolean));
             Assert.Equal(new[] { false, true, true, false }, trials.Select(e => e["CollectibleResponse"]["TimedOut"].AsBoolean));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -20,29 +20,10 @@ namespace Program.Tests.Halves
     [Collection("Unity frame loop")]
     public class NewDmccStroopTests
     {
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
         [Fact]
         public void StroopBatteryRunsPracticeRemedialAndAssessmentAndLogsEachAnswer()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "stroop-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewDmccStroop.json"),
-                Path.Combine(data, "StandardBatteries", "NewDmccStroop.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewDmccStroop"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("NewDmccStroop");
 
             // The first button ("red") is clicked, except that the third and fourth answers are
             // given by the keys of red and blue, and the fifth trial is left to time out.
@@ -72,7 +53,7 @@ namespace Program.Tests.Halves
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> entries = LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();
             // Practice has trials 0 and 1; the second is wrong, so remedial runs them again,
             // then the assessment runs all four.
@@ -91,7 +72,7 @@ namespace Program.Tests.Halves
             Assert.Equal(8, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(trialEntries.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -21,29 +21,10 @@ namespace Program.Tests.Halves
     [Collection("Unity frame loop")]
     public class NewMuriMultiTests
     {
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
         [Fact]
         public void MultiBatteryRunsPracticeAndAssessmentAndLogsEachAnswer()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "multi-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewMuriMulti.json"),
-                Path.Combine(data, "StandardBatteries", "NewMuriMulti.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewMuriMulti"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("NewMuriMulti");
 
             for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
             {
@@ -65,7 +46,7 @@ namespace Program.Tests.Halves
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> trialEntries = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            List<JsonObject> trialEntries = ShippedBattery.Entries().Where(x => x["Event"].AsString == "Trial").ToList();
             // One practice trial (trial 0), then the four assessment trials; answer 1 is right
             // for trials 0 and 2.
             Assert.Equal(5, trialEntries.Count);
@@ -73,12 +54,12 @@ namespace Program.Tests.Halves
             Assert.Equal(3, trialEntries.Count(x => x["IsCorrect"].AsBoolean));
             Assert.DoesNotContain(trialEntries, x => x["TimedOut"].AsBoolean);
 
-            List<JsonObject> summaries = LogEntries().Where(x => x["Name"].AsString == "NewMuriMulti" && x["Data"].IsJsonObject)
+            List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == "NewMuriMulti" && x["Data"].IsJsonObject)
                 .Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(2, summaries.Count);
             Assert.Equal(5, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(3, summaries.Sum(x => x["NumCorrect"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -22,23 +22,6 @@ namespace Program.Tests.HalvesB
     [Collection("Unity frame loop")]
     public class NewDalbeViaTests
     {
-        private static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
-        private static Button ActiveButton(string name) =>
-            Engine.GameObjects.Where(x => x.name == name && x.activeInHierarchy)
-                .Select(x => x.GetComponent<Button>())
-                .FirstOrDefault(x => x != null && x.interactable);
-
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
         /// <summary>
         /// A stage's trial list picks file trials by index in its own order, repeats included;
         /// indices that are out of range or not numbers are skipped, and a selector doesn't reorder
@@ -63,17 +46,7 @@ namespace Program.Tests.HalvesB
         [Fact]
         public void FlankerBatteryScoresTheMiddleArrowAndLogsEachTrial()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "dalbevia-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewDalbeVia.json"),
-                Path.Combine(data, "StandardBatteries", "NewDalbeVia.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewDalbeVia"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("NewDalbeVia");
 
             // The button the middle arrow points to, except the first trial (answered wrongly) and
             // the fourth (left to time out).
@@ -82,8 +55,8 @@ namespace Program.Tests.HalvesB
             for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
             {
                 scene.Settle(2);
-                Button choiceA = ActiveButton("ChoiceA");
-                GameObject stimulus = Active("StimulusText");
+                Button choiceA = Ui.ActiveButton("ChoiceA");
+                GameObject stimulus = Ui.Active("StimulusText");
                 if (choiceA != null && stimulus != null)
                 {
                     trials++;
@@ -91,18 +64,17 @@ namespace Program.Tests.HalvesB
                     stimuli.Add(row);
                     bool left = row[row.Length / 2] == '<';
                     if (trials == 4) { Engine.RunFor(6); continue; }
-                    Input.QueueClick((left ^ trials == 1 ? choiceA : ActiveButton("ChoiceB")).gameObject);
+                    Input.QueueClick((left ^ trials == 1 ? choiceA : Ui.ActiveButton("ChoiceB")).gameObject);
                     continue;
                 }
-                GameObject next = new[] { "Continue", "continueButton" }.Select(Active).FirstOrDefault(x => x != null);
-                if (next != null) Input.QueueClick(next);
+                ShippedBattery.Continue();
             }
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
             // Practice (trials 4 and 5 of the file) then the assessment (trials 0-3).
-            List<JsonObject> trialEntries = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            List<JsonObject> trialEntries = ShippedBattery.Entries().Where(x => x["Event"].AsString == "Trial").ToList();
             Assert.Equal(6, trialEntries.Count);
             Assert.Equal(new[] { "<<<<<", "<<><<", "<<<<<", ">>>>>", ">><>>", "<<><<" }, stimuli);
             Assert.Equal(new[] { 5, 6, 1, 2, 3, 4 }, trialEntries.OrderBy(x => x["ResponseStartTime"].AsNumber).Select(x => x["TrialN"].AsInteger));
@@ -116,14 +88,14 @@ namespace Program.Tests.HalvesB
             Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
 
             // One summary a block in the battery log.
-            List<JsonObject> summaries = LogEntries().Where(x => x["Name"].AsString == "NewDalbeVia" && x["Data"].IsJsonObject)
+            List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == "NewDalbeVia" && x["Data"].IsJsonObject)
                 .Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(2, summaries.Count);
             Assert.Equal(6, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(4, summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NumIncorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

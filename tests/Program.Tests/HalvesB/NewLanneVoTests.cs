@@ -24,33 +24,12 @@ namespace Program.Tests.HalvesB
         private static T SceneElements<T>() where T : Component =>
             Engine.GameObjects.Select(x => x.GetComponent<T>()).First(x => x != null);
 
-        private static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
         [Fact]
         public void SimonBatteryScoresTheArrowDirectionAndLogsEachTrial()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "lannevo-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewLanneVo.json"),
-                Path.Combine(data, "StandardBatteries", "NewLanneVo.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
+            StartScene scene = ShippedBattery.Build();
             var stimulus = SceneElements<LanneVoStimulusViewElements>();
             var response = SceneElements<LanneVoResponseViewElements>();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("NewLanneVo"), scene.MenuManager, null);
 
             // The button of the arrow's direction, except the first trial (answered wrongly) and
@@ -72,15 +51,14 @@ namespace Program.Tests.HalvesB
                     scene.Settle(2);
                     continue;
                 }
-                GameObject next = new[] { "Continue", "continueButton" }.Select(Active).FirstOrDefault(x => x != null);
-                if (next != null) Input.QueueClick(next);
+                ShippedBattery.Continue();
             }
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
             // Practice (trials 4 and 5 of the file) then the assessment (trials 0-3).
-            List<JsonObject> trialEntries = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            List<JsonObject> trialEntries = ShippedBattery.Entries().Where(x => x["Event"].AsString == "Trial").ToList();
             Assert.Equal(6, trialEntries.Count);
             Assert.Equal(new[] { "LanneVoArrowLeft", "LanneVoArrowLeft", "LanneVoArrowLeft", "LanneVoArrowRight", "LanneVoArrowRight", "LanneVoArrowLeft" }, arrows);
             Assert.Equal(new[] { 5, 6, 1, 2, 3, 4 }, trialEntries.OrderBy(x => x["ResponseStartTime"].AsNumber).Select(x => x["TrialN"].AsInteger));
@@ -94,12 +72,12 @@ namespace Program.Tests.HalvesB
             Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
 
             // One summary a block in the battery log.
-            List<JsonObject> summaries = LogEntries().Where(x => x["Name"].AsString == "NewLanneVo" && x["Data"].IsJsonObject)
+            List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == "NewLanneVo" && x["Data"].IsJsonObject)
                 .Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(2, summaries.Count);
             Assert.Equal(6, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -24,36 +24,15 @@ namespace Program.Tests.HalvesB
         private static T SceneElements<T>() where T : Component =>
             Engine.GameObjects.Select(x => x.GetComponent<T>()).First(x => x != null);
 
-        private static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
         private static bool SameColour(Color a, Color b) =>
             Mathf.Abs(a.r - b.r) < 0.01f && Mathf.Abs(a.g - b.g) < 0.01f && Mathf.Abs(a.b - b.b) < 0.01f;
 
         [Fact]
         public void StroopBatteryScoresTheInkColourAndLogsEachTrial()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "velvetor-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewVelveTor.json"),
-                Path.Combine(data, "StandardBatteries", "NewVelveTor.json"));
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
+            StartScene scene = ShippedBattery.Build();
             var stimulus = SceneElements<VelveTorStimulusViewElements>();
             var response = SceneElements<VelveTorResponseViewElements>();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
             BatteryManager.RunBattery(BatterySerialization.GetBattery("NewVelveTor"), scene.MenuManager, null);
 
             // The key of the button of the word's ink colour, except the first trial (answered wrongly) and
@@ -76,15 +55,14 @@ namespace Program.Tests.HalvesB
                     Engine.RunUntil(() => !response.itemA.button.IsInteractable, 2);
                     continue;
                 }
-                GameObject next = new[] { "Continue", "continueButton" }.Select(Active).FirstOrDefault(x => x != null);
-                if (next != null) Input.QueueClick(next);
+                ShippedBattery.Continue();
             }
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
             // Practice (trials 4 and 5 of the file) then the assessment (trials 0-3).
-            List<JsonObject> trialEntries = LogEntries().Where(x => x["Event"].AsString == "Trial").ToList();
+            List<JsonObject> trialEntries = ShippedBattery.Entries().Where(x => x["Event"].AsString == "Trial").ToList();
             Assert.Equal(6, trialEntries.Count);
             Assert.Equal(new[] { "RED", "BLUE", "RED", "RED", "BLUE", "BLUE" }, words);
             Assert.Equal(new[] { 5, 6, 1, 2, 3, 4 }, trialEntries.OrderBy(x => x["ResponseStartTime"].AsNumber).Select(x => x["TrialN"].AsInteger));
@@ -98,12 +76,12 @@ namespace Program.Tests.HalvesB
             Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
 
             // One summary a block in the battery log.
-            List<JsonObject> summaries = LogEntries().Where(x => x["Name"].AsString == "NewVelveTor")
+            List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == "NewVelveTor")
                 .Where(x => x["Data"].IsJsonObject).Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(2, summaries.Count);
             Assert.Equal(6, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -41,6 +41,12 @@ namespace Program.Tests
         /// <summary>An active GameObject by path ("Root/Child") or unique name; null when none.</summary>
         public static GameObject Find(string pathOrName) => Engine.FindGameObject(pathOrName, false);
         public static GameObject FindIncludingInactive(string pathOrName) => Engine.FindGameObject(pathOrName, true);
+        /// <summary>The first active GameObject of this name (copies of one prefab share a name); null when none.</summary>
+        public static GameObject Active(string name) => Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
+        /// <summary>The first interactable Button on an active GameObject of this name; null when none.</summary>
+        public static UnityEngine.UI.Button ActiveButton(string name) =>
+            Engine.GameObjects.Where(x => x.name == name && x.activeInHierarchy)
+                .Select(x => x.GetComponent<UnityEngine.UI.Button>()).FirstOrDefault(x => x != null && x.interactable);
 
         /// <summary>Clicks the object (its Button's onClick, else its pointer handlers) and runs two frames; returns whether the click reached a handler.</summary>
         public static bool Click(string pathOrName)

@@ -20,22 +20,6 @@ namespace Program.Tests.Integrations
     [Collection("Unity frame loop")]
     public class EyeTrackingBatteryTests
     {
-        private static GameObject Active(string path) => Engine.FindGameObject(path, false);
-
-        private static StartScene Build()
-        {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "eyetracking-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "EyeTracking.json"),
-                Path.Combine(data, "StandardBatteries", "EyeTracking.json"));
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            return scene;
-        }
-
         private static string[] EyeTrackingLogs() =>
             Directory.Exists(LogManager.UserLogDirectory)
                 ? Directory.GetFiles(LogManager.UserLogDirectory, "EyeTracking_*.json", SearchOption.AllDirectories)
@@ -47,12 +31,12 @@ namespace Program.Tests.Integrations
             Environment.SetEnvironmentVariable(Tobii.Research.Unity.EyeTracker.SimulatedDeviceSetting, "1");
             try
             {
-                StartScene scene = Build();
+                StartScene scene = ShippedBattery.Build();
                 Task<bool> run = scene.RunBattery("EyeTracking");
 
-                Assert.True(Engine.RunUntil(() => Active("instructionsPanel/continueButton") != null, 10));
+                Assert.True(Engine.RunUntil(() => Ui.Find("instructionsPanel/continueButton") != null, 10));
                 Engine.RunFor(1);
-                Input.QueueClick(Active("instructionsPanel/continueButton"));
+                Input.QueueClick(Ui.Find("instructionsPanel/continueButton"));
                 Assert.True(Engine.RunUntil(() => run.IsCompleted, 10));
                 Assert.True(run.Result, string.Join("\n", Engine.Exceptions));
                 Assert.False(PARTEyeTracking.instance.IsLogging);
@@ -84,18 +68,18 @@ namespace Program.Tests.Integrations
         [Fact]
         public void WithoutADeviceTheErrorDialogWaitsAndTheBatteryGoesOnWithoutALog()
         {
-            StartScene scene = Build();
+            StartScene scene = ShippedBattery.Build();
             Task<bool> run = scene.RunBattery("EyeTracking");
 
-            Assert.True(Engine.RunUntil(() => Active("ModalDialog/confirmButton") != null, 5));
+            Assert.True(Engine.RunUntil(() => Ui.Find("ModalDialog/confirmButton") != null, 5));
             Engine.RunFor(1);
-            Assert.Null(Active("instructionsPanel/continueButton"));
-            Assert.Null(Active("userIDMenu/createNewUserButton"));
+            Assert.Null(Ui.Find("instructionsPanel/continueButton"));
+            Assert.Null(Ui.Find("userIDMenu/createNewUserButton"));
             Assert.Contains("Failed to find the eye tracking device.", Ui.Texts());
 
-            Input.QueueClick(Active("ModalDialog/confirmButton"));
-            Assert.True(Engine.RunUntil(() => Active("instructionsPanel/continueButton") != null, 5));
-            Input.QueueClick(Active("instructionsPanel/continueButton"));
+            Input.QueueClick(Ui.Find("ModalDialog/confirmButton"));
+            Assert.True(Engine.RunUntil(() => Ui.Find("instructionsPanel/continueButton") != null, 5));
+            Input.QueueClick(Ui.Find("instructionsPanel/continueButton"));
             Assert.True(Engine.RunUntil(() => run.IsCompleted, 5));
 
             Assert.True(run.Result, string.Join("\n", Engine.Exceptions));

@@ -23,18 +23,10 @@ namespace Program.Tests.KnowledgeBuilderQuiz
 
         private static string Text(string path) => Ui.Find(Panel + path).GetComponent<TMPro.TMP_Text>().text;
 
-        private static List<JsonObject> Entries(string logName) =>
-            Directory.GetFiles(Path.Combine(LogManager.UserLogDirectory, logName), "*.json")
-                .SelectMany(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-
         [Fact]
         public void AnAllRightRoundLeadsToLevelTwoAndEachAnswerIsLogged()
         {
-            StartScene scene = StartScene.Build(Path.Combine(Frames.Reset(), "data"));
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
+            StartScene scene = ShippedBattery.Build();
             Task<bool> run = scene.RunBattery("KnowledgeBuilder");
             scene.Settle();
             JsonArray questions = JsonReader.Parse(File.ReadAllText(Path.Combine(StartScene.FindServerDirectory(), "Files", "KnowledgeBuilder", "kbquestions.json"))).AsJsonArray;
@@ -66,14 +58,14 @@ namespace Program.Tests.KnowledgeBuilderQuiz
             Assert.True(run.IsCompleted && run.Result, string.Join("\n", Frames.Exceptions));
 
             Assert.Equal(new[] { "1", "1", "2", "2" }, asked.Select(x => x["level"].AsString));
-            List<JsonObject> trials = Entries("KnowledgeBuilderTrial");
+            List<JsonObject> trials = ShippedBattery.Entries("KnowledgeBuilderTrial");
             Assert.Equal(asked.Select(x => x["question"].AsString), trials.Select(x => x["Question"].AsString));
             Assert.Equal(new[] { 1, 1, 2, 2 }, trials.Select(x => x["Round"].AsInteger));
             Assert.Equal(new[] { 1, 1, 2, 2 }, trials.Select(x => x["Level"].AsInteger));
             Assert.Equal(right, trials.Select(x => x["Correct"].AsBoolean));
             Assert.Equal(asked.Select(x => x["topic"].AsString), trials.Select(x => x["Topic"].AsString));
             Assert.Equal(chosen, trials.Select(x => x["Choice"].AsString));
-            JsonObject summary = Entries("Battery").Single(x => x["Name"].AsString == "KnowledgeBuilderSummary")["Data"].AsJsonObject;
+            JsonObject summary = ShippedBattery.Summary("KnowledgeBuilderSummary");
             Assert.Equal(2, summary["Rounds"].AsInteger);
             Assert.Equal(2, summary["FinalLevel"].AsInteger);
             Assert.Equal(75, summary["PercentCorrect"].AsNumber);

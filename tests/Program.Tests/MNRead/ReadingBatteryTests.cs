@@ -25,10 +25,10 @@ namespace Program.Tests.MNRead
             for (int step = 0; step < 100 && BatteryManager.IsRunning; step++)
             {
                 scene.Settle(2);
-                GameObject read = ShippedBattery.Active("responseAButton");
+                GameObject read = Ui.Find("responseAButton");
                 if (read == null) { ShippedBattery.Continue(); continue; }
                 if (++sentences == 2) { Engine.RunFor(11); continue; }
-                if (sentences == 3) Ui.Click(ShippedBattery.Active("responseBButton"));
+                if (sentences == 3) Ui.Click(Ui.Find("responseBButton"));
                 Input.QueueClick(read);
             }
 
@@ -55,9 +55,9 @@ namespace Program.Tests.MNRead
             for (int step = 0; step < 100 && BatteryManager.IsRunning; step++)
             {
                 scene.Settle(2);
-                GameObject done = ShippedBattery.Active(panel + "<ResponseViewElements>k__BackingField/button");
+                GameObject done = Ui.Find(panel + "<ResponseViewElements>k__BackingField/button");
                 if (done == null) { ShippedBattery.Continue(); continue; }
-                sizes.Add(ShippedBattery.Active(panel + "<StimulusViewElements>k__BackingField/StimulusText").GetComponent<TMPro.TMP_Text>().fontSize);
+                sizes.Add(Ui.Find(panel + "<StimulusViewElements>k__BackingField/StimulusText").GetComponent<TMPro.TMP_Text>().fontSize);
                 if (sizes.Count < 5) { Input.QueueClick(done); continue; }
                 Ui.Click("MenuManager/NewMNReadTaskModePanel/quitPanelViewElements/btnQuit");
                 Ui.Click("confirmButton");

@@ -42,7 +42,7 @@ namespace Program.Tests.ModePanelTasks
         [Fact]
         public void OneSequenceRightAndOneWrongAreBothInTheTrialLog()
         {
-            ReadingSpeedTests.RunShipped("CorsiBlocks");
+            ShippedBattery.Start("CorsiBlocks").Settle();
             Ui.Click("continueButton");
             Frames.RunSeconds(6);
             Ui.Click("playButton");
@@ -65,13 +65,13 @@ namespace Program.Tests.ModePanelTasks
             Assert.True(BatteryManager.LastRunCompleted);
             Assert.Empty(Frames.Exceptions);
 
-            List<JsonObject> trials = ReadingSpeedTests.Logs("SimpleCorsiTrial").Single()["Data"].AsJsonArray.Select(x => x.AsJsonObject).ToList();
+            List<JsonObject> trials = ShippedBattery.Files("SimpleCorsiTrial").Single()["Data"].AsJsonArray.Select(x => x.AsJsonObject).ToList();
             Assert.Equal(new[] { true, false }, trials.Select(x => x["perfect_answer"].AsBoolean));
             Assert.Equal(trials[0]["target_sequence"].AsString, trials[0]["response_sequence"].AsString);
             Assert.Equal(new string(trials[1]["target_sequence"].AsString.Reverse().ToArray()), trials[1]["response_sequence"].AsString);
 
             // The taps during the cues reached nothing: only the four answers and two submits.
-            List<JsonObject> actions = ReadingSpeedTests.Logs("SimpleCorsiAction").Single()["Data"].AsJsonArray.Select(x => x.AsJsonObject).ToList();
+            List<JsonObject> actions = ShippedBattery.Files("SimpleCorsiAction").Single()["Data"].AsJsonArray.Select(x => x.AsJsonObject).ToList();
             Assert.Equal(new[] { 1, 1, 9, 1, 1, 9 }, actions.Select(x => x["action"].AsInteger));
         }
     }

@@ -19,31 +19,10 @@ namespace Program.Tests.ModePanelTasks
     [Collection("Unity frame loop")]
     public class ReadingSpeedTests
     {
-        internal static StartScene RunShipped(string battery)
-        {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "program-tests", battery + "-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", battery + ".json"),
-                Path.Combine(data, "StandardBatteries", battery + ".json"));
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery(battery), scene.MenuManager, null);
-            scene.Settle();
-            return scene;
-        }
-
-        /// <summary>The log files under the user's log folder, by log type.</summary>
-        internal static List<JsonObject> Logs(string logType) =>
-            Directory.GetFiles(Path.Combine(LogManager.UserLogDirectory, logType), "*.json")
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject).ToList();
-
         [Fact]
         public void ThreeChunksLogThreeTrialsAndTheWordsPerMinute()
         {
-            RunShipped("ReadingSpeed");
+            ShippedBattery.Start("ReadingSpeed").Settle();
             Ui.Click("continueButton");
             string text = Ui.Texts().First(x => x.StartsWith("The"));
             Assert.Equal("The old fox", text);
@@ -62,12 +41,12 @@ namespace Program.Tests.ModePanelTasks
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
-            JsonArray events = Logs("ReadingSpeedTaskEvents").Single()["Data"].AsJsonArray;
+            JsonArray events = ShippedBattery.Files("ReadingSpeedTaskEvents").Single()["Data"].AsJsonArray;
             List<JsonObject> trials = events.Select(x => x.AsJsonObject).Where(x => x["Event"].AsString == "Trial").ToList();
             Assert.Equal(new[] { "The old fox", "walked slowly through", "the quiet forest." }, trials.Select(x => x["Words"].AsString));
             Assert.Equal("End", events.Last()["Event"].AsString);
 
-            JsonObject summary = Logs("Battery").Single()["Data"].AsJsonArray
+            JsonObject summary = ShippedBattery.Files("Battery").Single()["Data"].AsJsonArray
                 .Select(x => x.AsJsonObject).Single(x => x["Name"].AsString == "ReadingSpeed")["Data"].AsJsonObject;
             Assert.Equal(9, summary["WordCount"].AsInteger);
             double minutes = (events.Last()["t"].AsNumber - events.First()["t"].AsNumber) / 60000;

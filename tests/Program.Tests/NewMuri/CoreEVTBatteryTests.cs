@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using LightJson;
-using Program.Tests.MNRead;
 using UnityEngine;
 using Xunit;
 
@@ -25,7 +24,7 @@ namespace Program.Tests.NewMuri
             for (int step = 0; step < 100 && BatteryManager.IsRunning; step++)
             {
                 scene.Settle(2);
-                GameObject choice = ShippedBattery.Active("EVTChoice1");
+                GameObject choice = Ui.Find("EVTChoice1");
                 if (choice == null || !choice.GetComponent<GeneralResponseButton>().IsInteractable) { ShippedBattery.Continue(); continue; }
                 if (++voices == 3) { Engine.RunFor(6); continue; }
                 Input.QueueKey(KeyCode.H);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using LightJson;
-using Program.Tests.MNRead;
 using UnityEngine;
 using Xunit;
 
@@ -27,11 +26,11 @@ namespace Program.Tests.NewMuri
             for (int step = 0; step < 2000 && BatteryManager.IsRunning; step++)
             {
                 scene.Settle(2);
-                GameObject start = ShippedBattery.Active("StartPart");
-                GameObject yes = ShippedBattery.Active("YesButton");
+                GameObject start = Ui.Find("StartPart");
+                GameObject yes = Ui.Find("YesButton");
                 if (start != null && start.GetComponent<UnityEngine.UI.Button>().IsInteractable())
                 {
-                    if (ShippedBattery.Active("partLabel").GetComponent<TMPro.TMP_Text>().text == "Switching Rules") Engine.RunFor(11);
+                    if (Ui.Find("partLabel").GetComponent<TMPro.TMP_Text>().text == "Switching Rules") Engine.RunFor(11);
                     else Input.QueueClick(start);
                 }
                 else if (yes != null && yes.GetComponent<UnityEngine.UI.Button>().IsInteractable() && probes < 2)

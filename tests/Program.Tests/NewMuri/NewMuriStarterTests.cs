@@ -20,39 +20,11 @@ namespace Program.Tests.NewMuri
     [Collection("Unity frame loop")]
     public class NewMuriStarterTests
     {
-        private static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
-        private static Button ActiveButton(string name) =>
-            Engine.GameObjects.Where(x => x.name == name && x.activeInHierarchy)
-                .Select(x => x.GetComponent<Button>())
-                .FirstOrDefault(x => x != null && x.interactable);
-
         /// <summary>Every entry of the logged-in user's log files.</summary>
-        private static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject))
-                .ToList();
-        }
-
         [Fact]
         public void StarterBatteryRunsToItsEndAndLogsEachAnswer()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "muri-starter-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", "NewMuriStarter.json"),
-                Path.Combine(data, "StandardBatteries", "NewMuriStarter.json"));
-            UnityEngine.Random.InitState(11);
-
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewMuriStarter"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("NewMuriStarter", seed: 11);
 
             // Choice A, then B, in turn; the fourth trial is left to time out.
             int trials = 0;
@@ -60,7 +32,7 @@ namespace Program.Tests.NewMuri
             for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
             {
                 scene.Settle(2);
-                Button choice = ActiveButton(trials % 2 == 0 ? "ChoiceA" : "ChoiceB");
+                Button choice = Ui.ActiveButton(trials % 2 == 0 ? "ChoiceA" : "ChoiceB");
                 if (choice != null)
                 {
                     trials++;
@@ -76,14 +48,13 @@ namespace Program.Tests.NewMuri
                     }
                     continue;
                 }
-                GameObject next = new[] { "Continue", "continueButton" }.Select(Active).FirstOrDefault(x => x != null);
-                if (next != null) Input.QueueClick(next);
+                ShippedBattery.Continue();
             }
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> entries = LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();
             // The timed-out practice trial fails practice, so practice, remedial and assessment
             // run five trials each.
@@ -105,7 +76,7 @@ namespace Program.Tests.NewMuri
             Assert.Equal(trialEntries.Count, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(trialEntries.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -22,12 +22,6 @@ namespace Program.Tests.Tasks13
     [Collection("Unity frame loop")]
     public class EFMatCountermandingTests
     {
-        private static List<JsonObject> LogEntries(string folder) =>
-            Directory.GetFiles(Path.Combine(LogManager.UserLogDirectory, folder), "*.json")
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .OrderBy(x => x["Data"].AsJsonArray[0]["Time"].AsNumber)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject)).ToList();
-
         /// <summary>The alien on screen: its side and its picture.</summary>
         private static (string side, string alien)? Alien() =>
             Engine.GameObjects.Where(x => x.activeInHierarchy && (x.name == "leftAlien" || x.name == "rightAlien"))
@@ -37,12 +31,7 @@ namespace Program.Tests.Tasks13
         [Fact]
         public void CountermandingBatteryScoresTheSideByTheAliensColour()
         {
-            string data = Path.Combine(Path.GetTempPath(), "efmat-countermanding-" + Guid.NewGuid().ToString("N"));
-            Engine.Reset();
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
+            StartScene scene = ShippedBattery.Build();
             scene.RunBattery("EFMatCountermanding");
 
             int aliens = 0;
@@ -71,7 +60,7 @@ namespace Program.Tests.Tasks13
             Assert.True(BatteryManager.LastRunCompleted);
             Assert.Empty(Engine.Exceptions);
 
-            List<JsonObject> trials = LogEntries("EFMatCountermanding").Where(x => x["Event"].AsString == "Trial").ToList();
+            List<JsonObject> trials = ShippedBattery.Trials("EFMatCountermanding");
             Assert.Equal(aliens, trials.Count);
             Assert.All(trials, row => Assert.Equal(
                 row["Response"].AsString == (row["Stimulus"].AsString == "Target" ? row["Side"].AsString : row["Side"].AsString == "Left" ? "Right" : "Left"),
@@ -88,12 +77,12 @@ namespace Program.Tests.Tasks13
             // Target practice passes (2), the target assessment (4) holds the timeout; the blue
             // practice fails (2), so its remedial (2) runs before the blue assessment (4); then the
             // mixed practice (4) and assessment (8).
-            List<JsonObject> summaries = LogEntries("Battery").Where(x => x["Name"].AsString == "Countermanding")
+            List<JsonObject> summaries = ShippedBattery.Entries("Battery").Where(x => x["Name"].AsString == "Countermanding")
                 .Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(new[] { 2, 4, 2, 2, 4, 4, 8 }, summaries.Select(x => x["TotalTrials"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["TargetNoResponse"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NonTargetMisses"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -22,13 +22,6 @@ namespace Program.Tests.Tasks13
     {
         private const string Panel = "EFMatFluencyTaskModePanel/controllerViewElements/";
 
-        private static List<JsonObject> LogEntries(string folder) =>
-            Directory.GetFiles(Path.Combine(LogManager.UserLogDirectory, folder), "*.json")
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .OrderBy(x => x["Data"].AsJsonArray[0]["Time"].AsNumber)
-                .Select(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject).ToList())
-                .SelectMany(x => x).ToList();
-
         /// <summary>Waits for the text on screen (at most the seconds given).</summary>
         private static void Await(string text, double seconds = 5) =>
             Assert.True(Frames.RunUntil(() => Ui.Texts().Contains(text), seconds), text + " not shown: " + string.Join(" | ", Ui.Texts()));
@@ -50,12 +43,7 @@ namespace Program.Tests.Tasks13
         [Fact]
         public void FluencyBatteryScoresTypedAnswersAndEndsWithItsTimer()
         {
-            string data = Path.Combine(Path.GetTempPath(), "efmat-fluency-" + Guid.NewGuid().ToString("N"));
-            Engine.Reset();
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
+            StartScene scene = ShippedBattery.Build();
             scene.RunBattery("EFMatFluency");
             scene.Settle();
 
@@ -87,7 +75,7 @@ namespace Program.Tests.Tasks13
             Assert.True(BatteryManager.LastRunCompleted);
             Assert.Empty(Engine.Exceptions);
 
-            List<JsonObject> trials = LogEntries("EFMatFluency").Where(x => x["Event"].AsString == "Trial").ToList();
+            List<JsonObject> trials = ShippedBattery.Trials("EFMatFluency");
             Assert.Equal(new[] { "4 x 3", "1 + 5", "4 x 3", "1 + 5" }, trials.Take(4).Select(x => x["Item"].AsString));
             Assert.Equal(new[] { true, false, true, true }, trials.Take(4).Select(x => x["IsCorrect"].AsBoolean));
             Assert.True(trials[1]["TimedOut"].AsBoolean);
@@ -103,11 +91,11 @@ namespace Program.Tests.Tasks13
             Assert.Equal(4, assessment.Count);
             Assert.All(assessment.Skip(1), x => Assert.True(x["TimedOut"].AsBoolean));
 
-            List<JsonObject> summaries = LogEntries("Battery").Where(x => x["Name"].AsString == "Fluency")
+            List<JsonObject> summaries = ShippedBattery.Entries("Battery").Where(x => x["Name"].AsString == "Fluency")
                 .Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(new[] { 1, 2, 0 }, summaries.Select(x => x["TotalCorrect"].AsInteger));
             Assert.Equal(new[] { 2, 2, 4 }, summaries.Select(x => x["TotalTrials"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -22,10 +22,6 @@ namespace Program.Tests.Tasks13
     [Collection("Unity frame loop")]
     public class NearTransferTests
     {
-        private static List<JsonObject> LogEntries(string folder) =>
-            Directory.GetFiles(Path.Combine(LogManager.UserLogDirectory, folder), "*.json")
-                .SelectMany(x => JsonReader.Parse(File.ReadAllText(x))["Data"].AsJsonArray.Select(e => e.AsJsonObject)).ToList();
-
         /// <summary>The picture on the n-back's display, or null between pictures.</summary>
         private static string Picture()
         {
@@ -37,12 +33,7 @@ namespace Program.Tests.Tasks13
         [Fact]
         public void NBackBatteryLogsEachAnswerByTheItemNBack()
         {
-            string data = Path.Combine(Path.GetTempPath(), "nback-" + Guid.NewGuid().ToString("N"));
-            Engine.Reset();
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
+            StartScene scene = ShippedBattery.Build();
             scene.RunBattery("NBack");
 
             var slides = new List<string>();
@@ -97,7 +88,7 @@ namespace Program.Tests.Tasks13
 
             // One log row a trial: practice (4) and a block at level 1 (8), which passes with two
             // errors, then a block at level 2 (8), the highest, which ends the test.
-            List<JsonObject> trials = LogEntries("NearTransfer");
+            List<JsonObject> trials = ShippedBattery.Entries("NearTransfer");
             Assert.Equal(pressed.Count, trials.Count);
             Assert.Equal(new[] { 1, 1, 2 }, trials.GroupBy(x => x["block"].AsInteger).Select(g => g.First()["n_level"].AsInteger));
             Assert.Equal(new[] { 4, 8, 8 }, trials.GroupBy(x => x["block"].AsInteger).Select(g => g.Count()));
@@ -111,7 +102,7 @@ namespace Program.Tests.Tasks13
             Assert.Single(block2, x => x["stim_type"].AsString == "Target" && x["timed_out"].AsBoolean);
             Assert.Single(block2, x => x["stim_type"].AsString != "Target" && !x["timed_out"].AsBoolean);
             Assert.Equal(2, block2.Count(x => !x["is_correct"].AsBoolean));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -15,12 +15,10 @@ namespace Program.Tests.Tasks3
     [Collection("Unity frame loop")]
     public class ChegssTests
     {
-        private static bool Active(string name) => Engine.GameObjects.Any(x => x.name == name && x.activeInHierarchy);
-
         [Fact]
         public void ChegssBatteryRunsItsBlocksAndLogsEachAnswer()
         {
-            string data = TaskBattery.Start("Chegss", out StartScene scene);
+            StartScene scene = ShippedBattery.Start("Chegss", seed: 7);
 
             // The first picture (key A) on every trial, the eighth (the assessment's second, the
             // first with a timeout) left to time out; the words need A, B, A, so practice fails.
@@ -29,23 +27,21 @@ namespace Program.Tests.Tasks3
             {
                 scene.Settle(2);
                 GameObject choice = Engine.FindGameObject("ChegssChoice1", true);
-                if (Active("ChegssResponseContainer") && choice.GetComponent<GeneralResponseButton>().IsInteractable)
+                if (Ui.Active("ChegssResponseContainer") != null && choice.GetComponent<GeneralResponseButton>().IsInteractable)
                 {
                     trials++;
                     if (trials == 8) Engine.RunFor(6);
                     else Input.QueueKey(KeyCode.A);
                     continue;
                 }
-                GameObject next = new[] { "Continue", "continueButton" }
-                    .Select(x => Engine.GameObjects.FirstOrDefault(g => g.name == x && g.activeInHierarchy)).FirstOrDefault(x => x != null);
-                if (next != null) Input.QueueClick(next);
+                ShippedBattery.Continue();
             }
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
             Assert.Empty(Engine.Exceptions);
 
-            List<JsonObject> entries = TaskBattery.LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();
             // Three practice, three remedial and the three assessment trials the stage allows.
             Assert.Equal(9, trialEntries.Count);
@@ -69,7 +65,7 @@ namespace Program.Tests.Tasks3
             Assert.Equal(trialEntries.Count, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(trialEntries.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

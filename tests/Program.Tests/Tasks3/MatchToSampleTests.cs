@@ -15,12 +15,10 @@ namespace Program.Tests.Tasks3
     [Collection("Unity frame loop")]
     public class MatchToSampleTests
     {
-        private static bool Active(string name) => Engine.GameObjects.Any(x => x.name == name && x.activeInHierarchy);
-
         [Fact]
         public void MatchToSampleBatteryRunsItsBlocksAndLogsEachAnswer()
         {
-            string data = TaskBattery.Start("MatchToSample", out StartScene scene);
+            StartScene scene = ShippedBattery.Start("MatchToSample", seed: 7);
 
             // "Same" (key S) on every trial, the third left to time out; the dataset's trials are
             // same, different, same, different, so practice fails and remedial runs.
@@ -29,23 +27,21 @@ namespace Program.Tests.Tasks3
             {
                 scene.Settle(2);
                 GameObject choice = Engine.FindGameObject("MtsChoice1", true);
-                if (Active("MtsResponseContainer") && choice.GetComponent<GeneralResponseButton>().IsInteractable)
+                if (Ui.Active("MtsResponseContainer") != null && choice.GetComponent<GeneralResponseButton>().IsInteractable)
                 {
                     trials++;
                     if (trials == 3) Engine.RunFor(6);
                     else Input.QueueKey(KeyCode.S);
                     continue;
                 }
-                GameObject next = new[] { "Continue", "continueButton" }
-                    .Select(x => Engine.GameObjects.FirstOrDefault(g => g.name == x && g.activeInHierarchy)).FirstOrDefault(x => x != null);
-                if (next != null) Input.QueueClick(next);
+                ShippedBattery.Continue();
             }
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
             Assert.Empty(Engine.Exceptions);
 
-            List<JsonObject> entries = TaskBattery.LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();
             // Four practice, four remedial and the four assessment trials the stage allows.
             Assert.Equal(12, trialEntries.Count);
@@ -68,7 +64,7 @@ namespace Program.Tests.Tasks3
             Assert.Equal(trialEntries.Count, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(trialEntries.Count(x => x["IsCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Program.Tests.Tasks3
         [Fact]
         public void MotBatteryRunsPracticeRemedialAndAssessmentAndLogsEachAnswer()
         {
-            string data = TaskBattery.Start("Mot", out StartScene scene);
+            StartScene scene = ShippedBattery.Start("Mot", seed: 7);
 
             // "Target" on every trial but the first, which is left to time out: with the second
             // practice trial's non-target dot that fails practice, so remedial runs.
@@ -42,7 +42,7 @@ namespace Program.Tests.Tasks3
             Assert.True(BatteryManager.LastRunCompleted);
             Assert.Empty(Engine.Exceptions);
 
-            List<JsonObject> entries = TaskBattery.LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();
             // Two practice, two remedial and the four assessment trials.
             Assert.Equal(8, trialEntries.Count);
@@ -64,7 +64,7 @@ namespace Program.Tests.Tasks3
             Assert.Equal(trialEntries.Count, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(trialEntries.Count(x => x["ResponseCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
-            Directory.Delete(data, true);
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -23,13 +23,10 @@ namespace Program.Tests.Tasks3
         private static List<GameObject> Active(string name) =>
             Engine.GameObjects.Where(x => x.name == name && x.activeInHierarchy).ToList();
 
-        private static Button ActiveButton(string name) =>
-            Active(name).Select(x => x.GetComponent<Button>()).FirstOrDefault(x => x != null && x.interactable);
-
         [Fact]
         public void UfovBatteryRunsPracticeRemedialAndAssessmentAndLogsEachAnswer()
         {
-            string data = TaskBattery.Start("Ufov", out StartScene scene);
+            StartScene scene = ShippedBattery.Start("Ufov", seed: 7);
 
             // Focus "long" and spoke 7 on every trial, the fifth left to time out. Practice's
             // targets are spokes 0, 2 and 6, so practice fails and remedial runs.
@@ -37,7 +34,7 @@ namespace Program.Tests.Tasks3
             for (int step = 0; step < 600 && BatteryManager.IsRunning; step++)
             {
                 scene.Settle(2);
-                Button focus = ActiveButton("FocusLong");
+                Button focus = Ui.ActiveButton("FocusLong");
                 if (focus != null)
                 {
                     trials++;
@@ -54,14 +51,14 @@ namespace Program.Tests.Tasks3
                     continue;
                 }
                 GameObject next = new[] { "UfovTapToStart", "UfovReadyButton", "Continue", "continueButton" }
-                    .Select(x => Active(x).FirstOrDefault()).FirstOrDefault(x => x != null);
+                    .Select(Ui.Active).FirstOrDefault(x => x != null);
                 if (next != null) Input.QueueClick(next);
             }
 
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> entries = TaskBattery.LogEntries();
+            List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trialEntries = entries.Where(x => x["Event"].AsString == "Trial").ToList();
             // Three practice, three remedial and the four assessment trials.
             Assert.Equal(10, trialEntries.Count);
@@ -85,43 +82,7 @@ namespace Program.Tests.Tasks3
             Assert.Equal(trialEntries.Count, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(trialEntries.Count(x => x["ResponseCorrect"].AsBoolean), summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
-            Directory.Delete(data, true);
-        }
-    }
-
-    /// <summary>Starts a battery of data/StandardBatteries on a fresh start scene, logged in as Tester.</summary>
-    internal static class TaskBattery
-    {
-        public static string Start(string battery, out StartScene scene)
-        {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "tasks3-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
-            File.Copy(Path.Combine(StartScene.FindDataDirectory(), "StandardBatteries", battery + ".json"),
-                Path.Combine(data, "StandardBatteries", battery + ".json"));
-            UnityEngine.Random.InitState(7);
-
-            scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery(battery), scene.MenuManager, null);
-            return data;
-        }
-
-        /// <summary>
-        /// Every entry of the logged-in user's log files, the files in the order they were begun
-        /// (by their first entry's time).
-        /// </summary>
-        public static List<JsonObject> LogEntries()
-        {
-            return Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Data"].IsJsonArray)
-                .Select(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject).ToList())
-                .OrderBy(x => x.Count > 0 && x[0]["Time"].IsNumber ? x[0]["Time"].AsNumber : 0)
-                .SelectMany(x => x)
-                .ToList();
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }

@@ -20,22 +20,11 @@ namespace Program.Tests.Vision
     [Collection("Unity frame loop")]
     public class VisionContourBatteryTests
     {
-        private static GameObject Active(string name) =>
-            Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
-
-        private static List<JsonObject> Entries(string data, string category) =>
-            Directory.GetFiles(Path.Combine(data, "Logs", "Admin", category), "*.json").OrderBy(x => x)
-                .SelectMany(x => JsonReader.Parse(File.ReadAllText(x))["Data"].AsJsonArray).Select(x => x.AsJsonObject).ToList();
-
         [Fact]
         public void ContourBatteryScoresTapsOnTheCircleAndFeedsResultsAndProgression()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "contour-" + Guid.NewGuid().ToString("N"));
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            PlayerData.LogIn("Admin");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("VisionContour"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("VisionContour", "Admin");
+            string data = scene.DataDirectory;
 
             // First task: tap the circle in trial 1, a gabor off it in trial 2, nothing after.
             int trial = 0;
@@ -44,7 +33,7 @@ namespace Program.Tests.Vision
             for (int step = 0; step < 3000 && BatteryManager.IsRunning; step++)
             {
                 Engine.RunFor(0.1);
-                GameObject contour = Active("Contour 1");
+                GameObject contour = Ui.Active("Contour 1");
                 if (contour != null && contour != lastContour)
                 {
                     trial++;
@@ -52,8 +41,8 @@ namespace Program.Tests.Vision
                     if (trial == 2) Input.QueueClick(Engine.GameObjects.First(x => x.name.StartsWith("Gabor ") && x.activeInHierarchy));
                 }
                 lastContour = contour;
-                results ??= Active("resultsText")?.GetComponent<UnityEngine.UI.Text>().text;
-                GameObject next = Active("continueButton");
+                results ??= Ui.Active("resultsText")?.GetComponent<UnityEngine.UI.Text>().text;
+                GameObject next = Ui.Active("continueButton");
                 if (next != null) Input.QueueClick(next);
             }
 
@@ -62,14 +51,14 @@ namespace Program.Tests.Vision
             Assert.Empty(Engine.Exceptions);
             Assert.Equal("Gold: 1  Silver: 0  Bronze: 0  Miss: 3", results);
 
-            List<JsonObject> first = Entries(data, "GaborContourTask").TakeWhile(x => !x["Event"].IsString).ToList();
+            List<JsonObject> first = ShippedBattery.Entries("GaborContourTask").TakeWhile(x => !x["Event"].IsString).ToList();
             Assert.Equal(new[] { true, true, false, false }, first.Select(x => x["Tapped"].AsBoolean));
             Assert.Equal(new[] { true, false, false, false }, first.Select(x => x["Found"].AsBoolean));
             Assert.Equal(new[] { "Gold", "Miss", "Miss", "Miss" }, first.Select(x => x["Medal"].AsString));
             // Found goes a level harder, a miss back.
             Assert.Equal(new[] { 0.0, 0.1, 0.0, 0.0 }, first.Select(x => x["Value"].AsNumber));
 
-            List<JsonObject> progression = Entries(data, "ContourProgression");
+            List<JsonObject> progression = ShippedBattery.Entries("ContourProgression");
             Assert.Contains(progression, x => x["Event"].AsString == "FinishTaskStage");
             Assert.Contains(progression, x => x["Event"].AsString == "SessionFinishing");
             Assert.Equal(new[] { "VisionGameModeResultsGroup", "VisionSessionResultsGroup" },

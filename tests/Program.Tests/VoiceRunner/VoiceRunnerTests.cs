@@ -11,7 +11,6 @@ using Start;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Program.Tests.Direction.DirectionTaskBatteryTests;
 
 namespace Program.Tests.VoiceRunner
 {
@@ -29,13 +28,8 @@ namespace Program.Tests.VoiceRunner
         [Fact]
         public void TappedWordsAreScoredLoggedAndTurnTheScenery()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "bkb-runner-" + Guid.NewGuid().ToString("N"));
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("BkbGamified"), scene.MenuManager, null);
+            StartScene scene = ShippedBattery.Start("BkbGamified");
+            string data = scene.DataDirectory;
             var targets = new HashSet<string>(JsonReader.Parse(File.ReadAllText(Path.Combine(data, "Modules", "BKB", "BKB", "trialDataset.json")))["trials"].AsJsonArray
                 .SelectMany(x => x["trialCollection"].AsJsonArray).Select(x => x["target"].AsString));
 
@@ -48,10 +42,10 @@ namespace Program.Tests.VoiceRunner
             {
                 Engine.Step();
                 if (Ui.Find("continueButton") is GameObject next) Input.QueueClick(next);
-                GameObject runner = Active("ListenRunner");
+                GameObject runner = Ui.Active("ListenRunner");
                 if (runner == null) continue;
                 sceneLoaded = true;
-                GameObject ground = Active("Ground");
+                GameObject ground = Ui.Active("Ground");
                 health ??= (Gradient)HealthGradient.GetValue(ground.GetComponent<Listen.Environment.GroundMeshGenerator>());
                 groundColors.Add(ground.GetComponent<MeshRenderer>().material.GetColor("_Color"));
 
@@ -73,15 +67,15 @@ namespace Program.Tests.VoiceRunner
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
             Assert.True(sceneLoaded);
-            Assert.Null(Active("ListenRunner"));
+            Assert.Null(Ui.Active("ListenRunner"));
             Assert.Equal(3, answered.Count);
 
-            List<JsonObject> trials = Entries("BKB Trial").Where(e => e.ContainsKey("Trial")).ToList();
+            List<JsonObject> trials = ShippedBattery.Entries("BKB Trial").Where(e => e.ContainsKey("Trial")).ToList();
             Assert.Equal(new[] { true, false, false }, trials.Select(e => e["IsCorrect"].AsBoolean));
             Assert.Equal(new[] { false, false, true }, trials.Select(e => e["TimedOut"].AsBoolean));
             Assert.Equal(clicked.Append(""), trials.Select(e => e["ResponseWord"].AsString));
             Assert.Equal(-1, trials[2]["ResponseIndex"].AsInteger);
-            JsonObject summary = Entries("Battery").Single(e => e["Name"].AsString == "Voice Summary")["Data"].AsJsonObject;
+            JsonObject summary = ShippedBattery.Summary("Voice Summary");
             Assert.Equal(3, summary["TotalTrials"].AsInteger);
             Assert.Equal(1, summary["TotalCorrect"].AsInteger);
             Assert.Equal(1, summary["TotalTimeouts"].AsInteger);

@@ -24,30 +24,12 @@ namespace Program.Tests.VoiceTask
             Engine.GameObjects.Where(x => x.name == "WordButton(Clone)" && x.activeInHierarchy)
                 .Select(x => x.GetComponent<Button>()).Where(x => x.interactable).ToList();
 
-        private static List<JsonObject> Entries(string logType) =>
-            Directory.GetFiles(LogManager.UserLogDirectory, "*.json", SearchOption.AllDirectories)
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject)
-                .Where(x => x != null && x["Header"]["LogType"].AsString == logType)
-                .SelectMany(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject)).ToList();
-
-        private static StartScene RunBkb(string data)
-        {
-            Engine.Reset();
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("Bkb"), scene.MenuManager, null);
-            return scene;
-        }
-
         private static string ModuleFile(string data, string name) => Path.Combine(data, "Modules", "BKB", "BKB", name);
 
         [Fact]
         public void RightWrongAndTimedOutWordsAreLoggedAndSummed()
         {
-            string data = Path.Combine(Path.GetTempPath(), "bkb-" + Guid.NewGuid().ToString("N"));
-            RunBkb(data);
+            string data = ShippedBattery.Start("Bkb").DataDirectory;
             var targets = new HashSet<string>(JsonReader.Parse(File.ReadAllText(ModuleFile(data, "trialDataset.json")))["trials"].AsJsonArray
                 .SelectMany(x => x["trialCollection"].AsJsonArray).Select(x => x["target"].AsString));
 
@@ -81,7 +63,7 @@ namespace Program.Tests.VoiceTask
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
             Assert.Equal(new[] { "correctCheck1", "incorrectCheck2", "incorrectCheck3" }, marks);
 
-            List<JsonObject> records = Entries("BKB Trial");
+            List<JsonObject> records = ShippedBattery.Entries("BKB Trial");
             Assert.Equal("Start", records.First()["Event"].AsString);
             Assert.Equal("End", records.Last()["Event"].AsString);
             List<JsonObject> trials = records.Where(e => e.ContainsKey("Trial")).ToList();
@@ -100,7 +82,7 @@ namespace Program.Tests.VoiceTask
             Assert.Equal(-1, trials[2]["ReactionTimeMS"].AsNumber);
             Assert.Equal(-1, trials[2]["ResponseIndex"].AsInteger);
 
-            JsonObject summary = Entries("Battery").Single(e => e["Name"].AsString == "Voice Summary")["Data"].AsJsonObject;
+            JsonObject summary = ShippedBattery.Summary("Voice Summary");
             Assert.Equal(3, summary["TotalTrials"].AsInteger);
             Assert.Equal(1, summary["TotalCorrect"].AsInteger);
             Assert.Equal(2, summary["TotalIncorrect"].AsInteger);
@@ -115,7 +97,7 @@ namespace Program.Tests.VoiceTask
             Engine.Reset();
             StartScene.Build(data);
             File.WriteAllText(ModuleFile(data, "trialBlocks.json"), "{ \"trialBlock\": [ { \"audioIds\": [\"0101\"] } ] }");
-            RunBkb(data);
+            ShippedBattery.Start("Bkb", data: data);
 
             Input.QueueClick(Ui.Find("continueButton"));
             Assert.True(Engine.RunUntil(() => Ui.Find("confirmButton") != null, 30));
@@ -138,7 +120,7 @@ namespace Program.Tests.VoiceTask
             Engine.Reset();
             StartScene.Build(data);
             File.Delete(ModuleFile(data, "trialBlocks.json"));
-            RunBkb(data);
+            ShippedBattery.Start("Bkb", data: data);
 
             for (int step = 0; step < 200 && BatteryManager.IsRunning; step++)
             {
@@ -147,8 +129,8 @@ namespace Program.Tests.VoiceTask
             }
 
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
-            Assert.DoesNotContain(Entries("BKB Trial"), e => e.ContainsKey("Trial"));
-            JsonObject summary = Entries("Battery").Single(e => e["Name"].AsString == "Voice Summary")["Data"].AsJsonObject;
+            Assert.DoesNotContain(ShippedBattery.Entries("BKB Trial"), e => e.ContainsKey("Trial"));
+            JsonObject summary = ShippedBattery.Summary("Voice Summary");
             Assert.Equal(0, summary["TotalTrials"].AsInteger);
             Directory.Delete(data, true);
         }
