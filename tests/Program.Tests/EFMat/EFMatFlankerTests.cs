@@ -1,12 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using EFMatCongruency;
 using EFMatFlanker;
 using LightJson;
-using LightJson.Serialization;
-using RALNOFEN.Users;
 using Serialization;
 using Start;
 using UnityEngine;

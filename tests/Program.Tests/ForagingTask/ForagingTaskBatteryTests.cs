@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using GamifiedForagingTask;
 using LightJson;
-using RALNOFEN.Users;
-using Serialization;
 using Start;
 using UnityEngine;
 using Xunit;

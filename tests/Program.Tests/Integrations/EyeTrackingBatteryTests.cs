@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using LightJson;
 using LightJson.Serialization;
-using RALNOFEN.Users;
 using Start;
 using UnityEngine;
 using Xunit;

@@ -1,12 +1,6 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using LightJson;
-using LightJson.Serialization;
-using RALNOFEN.Users;
-using Serialization;
-using Start;
 using UnityEngine;
 using Xunit;
 

@@ -1,11 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using LightJson;
-using LightJson.Serialization;
-using RALNOFEN.Users;
-using Serialization;
 using Start;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,8 +5,6 @@ using System.Linq;
 using LightJson;
 using LightJson.Serialization;
 using RALNOFEN.Audio.Midi;
-using RALNOFEN.Users;
-using Serialization;
 using Start;
 using UnityEngine;
 using UnityEngine.UI;

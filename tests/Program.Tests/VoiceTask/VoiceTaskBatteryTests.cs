@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using LightJson;
 using LightJson.Serialization;
-using RALNOFEN.Users;
-using Serialization;
 using Start;
 using UnityEngine;
 using UnityEngine.UI;
