@@ -51,9 +51,7 @@ namespace Start
             hud.SetActive(false);
             ScoreCalculator score = BuildScore(hud, prefabs);
             RunnerTimer timer = BuildTimer(hud);
-            var endScreen = Child(canvas, "EndScreenPopUp");
-            Child(endScreen, "Text").AddComponent<Text>().text = "Well done!";
-            endScreen.SetActive(false);
+            GameObject endScreen = BuildEndScreen(canvas);
 
             var start = new GameObject("StartingPosition");
             StartingPosition startingPosition = start.AddComponent<StartingPosition>();
@@ -65,14 +63,7 @@ namespace Start
             Wire(spawner, "prefabs", new GameObject[0]);
             var obstacleSpawnPoint = new GameObject("ObstacleSpawnPoint");
 
-            var levelObject = new GameObject("LevelManager");
-            levelObject.SetActive(false);
-            LevelManager level = levelObject.AddComponent<LevelManager>();
-            levelObject.AddComponent<InputManager>();
-            Wire(level, "playerPrefab", Runner(prefabs));
-            Wire(level, "startingPosition", startingPosition);
-            Wire(level, "scoreCalculator", score);
-            Wire(level, "runnerTimer", timer);
+            LevelManager level = BuildLevel(prefabs, startingPosition, score, timer);
             // Obstacles spawn up to a sentence, a reaction time and the time between trials ahead
             // (some 40 units at speed 10); those 15 units behind the runner are recycled.
             Wire(level, "recycleBounds", new Bounds(new Vector3(0, 0, 40), new Vector3(40, 30, 100)));
@@ -94,7 +85,7 @@ namespace Start
             Wire(game, "m_goodClip", Tone("Good", 880));
             Wire(game, "m_badClip", Tone("Bad", 220));
 
-            levelObject.SetActive(true);
+            level.gameObject.SetActive(true);
             spawnerObject.SetActive(true);
             BuildScenery(prefabs, camera);
             gameObject.SetActive(true);
