@@ -18,15 +18,12 @@ namespace Program.Tests.HalvesB
     [Collection("Unity frame loop")]
     public class NewLanneVoTests
     {
-        private static T SceneElements<T>() where T : Component =>
-            Engine.GameObjects.Select(x => x.GetComponent<T>()).First(x => x != null);
-
         [Fact]
         public void SimonBatteryScoresTheArrowDirectionAndLogsEachTrial()
         {
             StartScene scene = ShippedBattery.Build();
-            var stimulus = SceneElements<LanneVoStimulusViewElements>();
-            var response = SceneElements<LanneVoResponseViewElements>();
+            var stimulus = Ui.Component<LanneVoStimulusViewElements>();
+            var response = Ui.Component<LanneVoResponseViewElements>();
             BatteryManager.RunBattery(BatterySerialization.GetBattery("NewLanneVo"), scene.MenuManager, null);
 
             // The button of the arrow's direction, except the first trial (answered wrongly) and

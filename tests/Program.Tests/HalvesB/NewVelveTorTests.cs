@@ -18,9 +18,6 @@ namespace Program.Tests.HalvesB
     [Collection("Unity frame loop")]
     public class NewVelveTorTests
     {
-        private static T SceneElements<T>() where T : Component =>
-            Engine.GameObjects.Select(x => x.GetComponent<T>()).First(x => x != null);
-
         private static bool SameColour(Color a, Color b) =>
             Mathf.Abs(a.r - b.r) < 0.01f && Mathf.Abs(a.g - b.g) < 0.01f && Mathf.Abs(a.b - b.b) < 0.01f;
 
@@ -28,8 +25,8 @@ namespace Program.Tests.HalvesB
         public void StroopBatteryScoresTheInkColourAndLogsEachTrial()
         {
             StartScene scene = ShippedBattery.Build();
-            var stimulus = SceneElements<VelveTorStimulusViewElements>();
-            var response = SceneElements<VelveTorResponseViewElements>();
+            var stimulus = Ui.Component<VelveTorStimulusViewElements>();
+            var response = Ui.Component<VelveTorResponseViewElements>();
             BatteryManager.RunBattery(BatterySerialization.GetBattery("NewVelveTor"), scene.MenuManager, null);
 
             // The key of the button of the word's ink colour, except the first trial (answered wrongly) and

@@ -43,6 +43,8 @@ namespace Program.Tests
         public static GameObject FindIncludingInactive(string pathOrName) => Engine.FindGameObject(pathOrName, true);
         /// <summary>The first active GameObject of this name (copies of one prefab share a name); null when none.</summary>
         public static GameObject Active(string name) => Engine.GameObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy);
+        /// <summary>The first component of this type in the scene, active or not.</summary>
+        public static T Component<T>() where T : Component => Engine.GameObjects.Select(x => x.GetComponent<T>()).First(x => x != null);
         /// <summary>The first interactable Button on an active GameObject of this name; null when none.</summary>
         public static UnityEngine.UI.Button ActiveButton(string name) =>
             Engine.GameObjects.Where(x => x.name == name && x.activeInHierarchy)
