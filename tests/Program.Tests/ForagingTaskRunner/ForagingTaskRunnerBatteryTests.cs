@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GamifiedForagingTask;
 using GamifiedRunnerTask;
 using LightJson;
 using MoreMountains.InfiniteRunnerEngine;
-using RALNOFEN.Users;
-using Serialization;
 using Start;
 using UnityEngine;
 using Xunit;
-using static Program.Tests.Direction.DirectionTaskBatteryTests;
 using static Program.Tests.Foraging.ForagingTaskBatteryTests;
 
 namespace Program.Tests.ForagingRunner
@@ -27,20 +23,14 @@ namespace Program.Tests.ForagingRunner
         [Fact]
         public void WrongThenRightAnswersAreLoggedAndScoredWithinZeroToOne()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "foraging-runner-" + Guid.NewGuid().ToString("N"));
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            if (!PlayerData.GetUserNames().Contains("Tester")) PlayerData.AddUser("Tester", "Tester");
-            PlayerData.LogIn("Tester");
+            StartScene scene = ShippedBattery.Start("ForagingTaskRunner");
             var scores = new List<float>();
             Action<float> record = scores.Add;
             ScoreCalculator.onScoreChange += record;
             try
             {
-                BatteryManager.RunBattery(BatterySerialization.GetBattery("ForagingTaskRunner"), scene.MenuManager, null);
-                Assert.True(Frames.RunUntil(() => Active("continueButton") != null));
-                Ui.Click(Active("continueButton"));
+                Assert.True(Frames.RunUntil(() => Ui.Active("continueButton") != null));
+                Ui.Click(Ui.Active("continueButton"));
 
                 // The fastest the runner went before each trial's word had played and its clues showed:
                 // it runs at the obstacle, except after a wrong answer, when it stands.
@@ -64,8 +54,8 @@ namespace Program.Tests.ForagingRunner
                 }
                 Assert.Equal(new[] { 10f, 0f, 10f }, approachSpeeds);
 
-                Assert.True(Frames.RunUntil(() => !BatteryManager.IsRunning || Active("continueButton") != null, 10));
-                Ui.Click(Active("continueButton"));
+                Assert.True(Frames.RunUntil(() => !BatteryManager.IsRunning || Ui.Active("continueButton") != null, 10));
+                Ui.Click(Ui.Active("continueButton"));
                 Assert.True(Frames.RunUntil(() => !BatteryManager.IsRunning, 10));
             }
             finally
@@ -75,12 +65,12 @@ namespace Program.Tests.ForagingRunner
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
             Assert.Equal(new[] { 0f, 0f, 0.25f, 0.5f }, scores);
 
-            List<JsonObject> trials = Entries("ForagingTrial").Where(e => e.ContainsKey("Trial")).ToList();
+            List<JsonObject> trials = ShippedBattery.Entries("ForagingTrial").Where(e => e.ContainsKey("Trial")).ToList();
             Assert.Equal(new[] { false, true, true }, trials.Select(e => e["IsCorrect"].AsBoolean));
-            JsonObject summary = Entries("Battery").Single(e => e["Data"].AsJsonObject?.ContainsKey("TotalTimeouts") == true)["Data"].AsJsonObject;
+            JsonObject summary = ShippedBattery.Entries("Battery").Single(e => e["Data"].AsJsonObject?.ContainsKey("TotalTimeouts") == true)["Data"].AsJsonObject;
             Assert.Equal(3, summary["TotalTrials"].AsInteger);
             Assert.Equal(2, summary["TotalCorrect"].AsInteger);
-            Directory.Delete(data, true);
+            System.IO.Directory.Delete(scene.DataDirectory, true);
         }
     }
 }
