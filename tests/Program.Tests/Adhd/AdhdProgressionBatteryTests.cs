@@ -1,9 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using LightJson;
-using LightJson.Serialization;
 using RALNOFEN.Users;
 using Start;
 using UnityEngine;
@@ -20,18 +18,10 @@ namespace Program.Tests.Adhd
     [Collection("Unity frame loop")]
     public class AdhdProgressionBatteryTests
     {
-        private static List<JsonObject> Entries(string data, string category) =>
-            Directory.GetFiles(Path.Combine(data, "Logs", "Admin", category), "*.json").OrderBy(x => x)
-                .SelectMany(x => JsonReader.Parse(File.ReadAllText(x))["Data"].AsJsonArray).Select(x => x.AsJsonObject).ToList();
-
         [Fact]
         public void ProgressionRunsEachStepFromTheMenuAndSavesTheStepsDone()
         {
-            Engine.Reset();
-            string data = Path.Combine(Path.GetTempPath(), "adhd-" + Guid.NewGuid().ToString("N"));
-            StartScene scene = StartScene.Build(data);
-            scene.Settle();
-            PlayerData.LogIn("Admin");
+            StartScene scene = ShippedBattery.Build("Admin");
             // Started in a frame, as the start does, so the progression's awaits resume on the frame loop.
             scene.RunBattery("AdhdProgression");
 
@@ -62,17 +52,17 @@ namespace Program.Tests.Adhd
             Assert.Contains("Inhibition Score", seen);
             Assert.Contains("Flexibility Score", seen);
 
-            List<JsonObject> log = Entries(data, "AdhdProgression");
+            List<JsonObject> log = ShippedBattery.Entries("AdhdProgression");
             Assert.Equal(new[] { "Start", "SessionStarting", "StartStep", "ShowEndOfLevelFeedback", "StartStep", "ShowEndOfLevelFeedback", "ShowSessionFeedback", "End" },
                 log.Select(x => x["Event"].AsString));
             Assert.Equal(new[] { "gonogo1", "polyrules1" }, log.Where(x => x["Event"].AsString == "StartStep").Select(x => x["Step"].AsString));
             Assert.Equal(new[] { "GoNoGo", "PolyRules" }, log.Last(x => x["Event"].AsString == "ShowSessionFeedback")["Feedbacks"].AsJsonArray.Select(x => x["game"].AsString));
             Assert.Equal(2, PlayerData.GetJsonValue("AdhdProgress")["sessions"][0]["step"].AsInteger);
 
-            Assert.NotEmpty(Entries(data, "GoNoGoTrial"));
-            Assert.NotEmpty(Entries(data, "PolyRulesTrial"));
-            Assert.Equal(new[] { "GoNoGo", "PolyRules" }, Entries(data, "Battery").Select(x => x["Name"].AsString).Where(x => x == "GoNoGo" || x == "PolyRules"));
-            Directory.Delete(data, true);
+            Assert.NotEmpty(ShippedBattery.Entries("GoNoGoTrial"));
+            Assert.NotEmpty(ShippedBattery.Entries("PolyRulesTrial"));
+            Assert.Equal(new[] { "GoNoGo", "PolyRules" }, ShippedBattery.Entries("Battery").Select(x => x["Name"].AsString).Where(x => x == "GoNoGo" || x == "PolyRules"));
+            Directory.Delete(scene.DataDirectory, true);
         }
     }
 }
