@@ -10,34 +10,36 @@ using Xunit;
 namespace Program.Tests.Dmcc
 {
     /// <summary>
-    /// The NewDmccSternberg battery from data/StandardBatteries, run through BatteryManager on the
-    /// start scene and answered with the Yes and No buttons and their keys.
+    /// The NewDmccCuedTaskSwitching and NewDmccSternberg batteries from data/StandardBatteries, each
+    /// run through BatteryManager on the start scene and answered with its two buttons (left/right,
+    /// Yes/No) and their keys.
     /// </summary>
     [Collection("Unity frame loop")]
-    public class NewDmccSternbergTests
+    public class NewDmccTwoButtonTests
     {
-        [Fact]
-        public void SternbergBatteryRunsPracticeRemedialAndAssessmentAndLogsEachAnswer()
+        [Theory]
+        [InlineData("NewDmccCuedTaskSwitching", "LeftButton", 2.5)]
+        [InlineData("NewDmccSternberg", "YesButton", 3.5)]
+        public void BatteryRunsPracticeRemedialAndAssessmentAndLogsEachAnswer(string battery, string firstButton, double timeOut)
         {
-            StartScene scene = ShippedBattery.Start("NewDmccSternberg");
+            StartScene scene = ShippedBattery.Start(battery);
 
-            // Yes is clicked, except that the second answer is Yes by its key (F), wrong for
-            // practice's second trial, the sixth is No by its key (J), and the fourth is left to
-            // time out.
+            // The first button (left, Yes) is clicked, except that the second answer is that
+            // button's key (F), wrong for practice's second trial, the sixth is the other button's
+            // key (J), and the fourth is left to time out.
             var answers = new List<int>();
             for (int step = 0; step < 4000 && BatteryManager.IsRunning; step++)
             {
                 Engine.Run(3);
-                Button yes = Engine.GameObjects.Where(x => x.name == "YesButton" && x.activeInHierarchy)
-                    .Select(x => x.GetComponent<Button>()).FirstOrDefault(x => x != null && x.interactable);
-                if (yes != null)
+                Button first = Ui.ActiveButton(firstButton);
+                if (first != null)
                 {
                     switch (answers.Count)
                     {
                         case 1: answers.Add(0); Input.QueueKey(KeyCode.F); break;
-                        case 3: answers.Add(-1); Engine.RunFor(3.5); break;
+                        case 3: answers.Add(-1); Engine.RunFor(timeOut); break;
                         case 5: answers.Add(1); Input.QueueKey(KeyCode.J); break;
-                        default: answers.Add(0); Input.QueueClick(yes.gameObject); break;
+                        default: answers.Add(0); Input.QueueClick(first.gameObject); break;
                     }
                     Engine.Run(3);
                     continue;
@@ -62,7 +64,7 @@ namespace Program.Tests.Dmcc
             }
             Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
 
-            List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == "NewDmccSternberg" && x["Data"].IsJsonObject)
+            List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == battery && x["Data"].IsJsonObject)
                 .Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(3, summaries.Count);
             Assert.Equal(8, summaries.Sum(x => x["TotalTrials"].AsInteger));
