@@ -32,8 +32,6 @@ namespace Algorithm.AdaptiveDifficultyAlgorithm
 		[DisplayInputField("MinCorrectAtMaxDifficultyToStop")]
 		public int MinCorrectAtMaxDifficultyToStop { get; set; }
 
-		public int LivesLeft => livesLeft;
-
 		public override int Difficulty => difficulty;
 		public override int MinDifficulty => MinimumDifficulty;
 		public override int MaxDifficulty => MaximumDifficulty;

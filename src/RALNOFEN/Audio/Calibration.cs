@@ -29,9 +29,6 @@ namespace RALNOFEN.Audio.Audiometry
         /// <summary>RMS amplitude for a level in dB SPL.</summary>
         public static double LevelToRMS(double levelDB) => Math.Pow(10.0, (levelDB - FullScaleLevel) / 20.0);
 
-        /// <summary>Level in dB SPL of an RMS amplitude.</summary>
-        public static double RMSToLevel(double rms) => FullScaleLevel + 20.0 * Math.Log10(rms);
-
         /// <summary>The level actually used: capped at the safety limit when safetyLimit is set.</summary>
         public static double LimitLevel(double levelDB, bool safetyLimit)
         {

@@ -14,11 +14,8 @@ namespace RALNOFEN.Audio
         public const float LoopSeconds = 10f;
 
         private AudioSource audioSource;
-        private IBGCStream currentStream;
         private bool disableWhenDone;
         private bool started;
-
-        public IBGCStream CurrentStream => currentStream;
 
         public bool IsPlaying => audioSource != null && audioSource.isPlaying;
 
@@ -44,7 +41,6 @@ namespace RALNOFEN.Audio
                 return;
             }
             Stop(false);
-            currentStream = stream;
             this.disableWhenDone = disableWhenDone;
             enabled = true;
 
@@ -88,7 +84,6 @@ namespace RALNOFEN.Audio
             Stop(false);
             if (audioSource != null)
                 audioSource.clip = null;
-            currentStream = null;
         }
 
         private void Update()

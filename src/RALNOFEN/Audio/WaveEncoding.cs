@@ -151,9 +151,5 @@ namespace RALNOFEN.Audio
                 return false;
             }
         }
-
-        /// <summary>Writes a finite stream.</summary>
-        public static bool SaveStream(string filepath, IBGCStream stream, bool overwrite = false) =>
-            SaveFile(filepath, stream.Channels, (int)stream.SamplingRate, AudioMath.ReadAll(stream), overwrite);
     }
 }

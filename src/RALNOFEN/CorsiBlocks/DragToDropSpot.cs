@@ -17,8 +17,6 @@ namespace RALNOFEN.CorsiBlocks
         [SerializeField]
         private bool acceptsDog;
 
-        public bool AcceptsDog => acceptsDog;
-
         void IDropHandler.OnDrop(PointerEventData eventData)
         {
             DraggableStimulus stimulus = eventData.pointerDrag != null ? eventData.pointerDrag.GetComponent<DraggableStimulus>() : null;

@@ -74,18 +74,6 @@ namespace RALNOFEN.DataStructures.Generic
             return value;
         }
 
-        public bool TryPopNext(out T value)
-        {
-            if (remaining.Count == 0 && !(AutoRefill && items.Count > 0))
-            {
-                value = default;
-                return false;
-            }
-
-            value = PopNext();
-            return true;
-        }
-
         public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

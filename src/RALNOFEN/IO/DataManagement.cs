@@ -61,9 +61,6 @@ namespace RALNOFEN.IO
 
             return Directory.GetFiles(path).OrderBy(x => x, System.StringComparer.Ordinal).ToArray();
         }
-
-        public static bool DataFileExists(string dataDirectory, string fileName) =>
-            File.Exists(PathForDataFile(dataDirectory, fileName, false));
     }
 
     /// <summary>

@@ -207,7 +207,6 @@ public class GeneralPartLog
     public string JsonFilename => Path.GetFileName(FilePath);
     public bool PushLog { get; }
     public bool IsClosed { get; private set; }
-    public int EntryCount => entryCount;
 
     public GeneralPartLog(string category)
         : this(category, new JsonObject(), true)

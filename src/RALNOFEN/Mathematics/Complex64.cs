@@ -18,7 +18,6 @@ namespace RALNOFEN.Mathematics
         public double Phase => Math.Atan2(Imaginary, Real);
         /// <summary>The real part of this value rotated by the angle (radians).</summary>
         public double RealRotation(double angle) => Real * Math.Cos(angle) - Imaginary * Math.Sin(angle);
-        public Complex64 Conjugate() => new Complex64(Real, -Imaginary);
 
         public static Complex64 FromPolarCoordinates(double magnitude, double phase) =>
             new Complex64(magnitude * Math.Cos(phase), magnitude * Math.Sin(phase));

@@ -24,9 +24,6 @@ namespace RALNOFEN.Scripting
         public bool VariableExists(string key, Type valueType) =>
             VariableExists(key) && values[key].Key == valueType;
 
-        public Type GetVariableType(string key) =>
-            VariableExists(key) ? values[key].Key : null;
-
         /// <summary>
         /// Adds the value, or replaces the value already held under the key. The type fixed by
         /// the first declaration stays; a value of another type throws.
@@ -76,8 +73,6 @@ namespace RALNOFEN.Scripting
             return ConvertValue(entry.Value, valueType);
         }
 
-        public object GetRawValue(string key) => values.TryGetValue(key, out var entry) ? entry.Value : null;
-
         public bool TryGetValue<T>(string key, out T value)
         {
             if (key != null && values.TryGetValue(key, out var entry))
@@ -92,8 +87,6 @@ namespace RALNOFEN.Scripting
 
         public T GetValueOrDefault<T>(string key, T defaultValue = default) =>
             TryGetValue(key, out T value) ? value : defaultValue;
-
-        public bool RemoveVariable(string key) => key != null && values.Remove(key);
 
         public void Clear() => values.Clear();
 

@@ -38,8 +38,6 @@ namespace RALNOFEN.Scripting
         /// </summary>
         public IEnumerable<KeyInfo> GetDependencies() => dependencies;
 
-        public bool HasFunction(string functionName) => functions.ContainsKey(functionName);
-
         internal ScriptFunction GetFunction(string functionName) =>
             functions.TryGetValue(functionName, out ScriptFunction function)
                 ? function

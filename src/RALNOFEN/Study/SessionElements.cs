@@ -50,20 +50,7 @@ namespace RALNOFEN.Study
 
         public static SessionElement Get(int id) => elements.TryGetValue(id, out var element) ? element : null;
 
-        public static void ClearAll() => elements.Clear();
-
         protected abstract void _PopulateJSONObject(JsonObject jsonObject);
-
-        public JsonObject ToJsonObject()
-        {
-            var jsonObject = new JsonObject
-            {
-                ["Id"] = id,
-                ["ElementType"] = ElementType
-            };
-            _PopulateJSONObject(jsonObject);
-            return jsonObject;
-        }
 
         /// <summary>
         /// Runs the element; the task ends when it is done.

@@ -18,8 +18,6 @@ namespace RALNOFEN.Users
         private static GlobalData globalData;
         private static string globalDataRoot;
 
-        public static bool IsLoggedIn => currentUser != null;
-
         public static string UserName => currentUser?.UserName ?? "";
 
         public static string LoggingName => currentUser?.LoggingName ?? "";
@@ -178,11 +176,6 @@ namespace RALNOFEN.Users
 
         public static JsonArray GetJsonArray(string key, JsonArray defaultValue = null) => Data.GetJsonArray(key, defaultValue);
         public static void SetJsonArray(string key, JsonArray value) => Data.SetJsonArray(key, value);
-
-        /// <summary>
-        /// The current user's record itself.
-        /// </summary>
-        public static UserData CurrentUserData => Data;
     }
 
     /// <summary>

@@ -82,11 +82,6 @@ namespace RALNOFEN.Users
 
         public void SetInt(string key, int value) => values[key] = value;
 
-        public long GetLong(string key, long defaultValue = 0) =>
-            values.ContainsKey(key) && values[key].IsNumber ? (long)values[key].AsNumber : defaultValue;
-
-        public void SetLong(string key, long value) => values[key] = value;
-
         public double GetDouble(string key, double defaultValue = 0.0) =>
             values.ContainsKey(key) && values[key].IsNumber ? values[key].AsNumber : defaultValue;
 

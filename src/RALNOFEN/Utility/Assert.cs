@@ -12,9 +12,5 @@ namespace RALNOFEN.Utility
                 throw new InvalidOperationException(message ?? "Assertion failed.");
             }
         }
-
-        public static void IsFalse(bool condition, string message = null) => IsTrue(!condition, message);
-
-        public static void IsNotNull(object value, string message = null) => IsTrue(value != null, message ?? "Value is null.");
     }
 }

@@ -12,8 +12,5 @@ namespace RALNOFEN.Utility
             DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - (long)(UnityEngine.Time.realtimeSinceStartupAsDouble * 1000.0);
 
         public static long Time => startMilliseconds + (long)(UnityEngine.Time.realtimeSinceStartupAsDouble * 1000.0);
-
-        public static DateTime ToDateTime(long milliseconds) =>
-            DateTimeOffset.FromUnixTimeMilliseconds(milliseconds).UtcDateTime;
     }
 }
