@@ -7,7 +7,6 @@ using UnityEngine;
 public class TestActivity1: Activity, TestActivity1Delegate
 {
     public void NavToNext() {
-        Debug.Log($"[{GetType().Name} - {this.name}] got the tap\n");
         ShowNextActivity();
     }
 

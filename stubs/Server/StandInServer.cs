@@ -24,11 +24,6 @@ namespace StandInServer
         private readonly string serverDirectory;
         private readonly string programDataDirectory;
 
-        /// <summary>
-        /// Users made so far, by study code and name, so a name is made once per study.
-        /// </summary>
-        private readonly HashSet<string> createdUsers = new HashSet<string>();
-
         public StandInServerHandler(string serverDirectory, string programDataDirectory)
         {
             this.serverDirectory = serverDirectory;
@@ -89,7 +84,6 @@ namespace StandInServer
             JsonObject study = ReadStudy(code);
             if (study == null) return Error(HttpStatusCode.NotFound, $"Unknown study code \"{code}\".");
             if (string.IsNullOrWhiteSpace(name)) return Error(HttpStatusCode.BadRequest, "A user name is required.");
-            createdUsers.Add(code + "/" + name);
 
             var reply = new JsonObject
             {

@@ -1,6 +1,6 @@
 namespace JALVOTIA.Core {
 	/// <summary>
-	/// Concrete ICoreTaskConfig with no members of its own.
+	/// Concrete ICoreTaskConfig: the trial count its builder plans.
 	/// </summary>
 	public class CoreTaskConfig : ICoreTaskConfig {
 		/// <summary>

@@ -64,7 +64,7 @@ namespace UnityEngine
 
     public static partial class ImageConversion
     {
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable) => tex.LoadImage(data);
+        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable = false) => tex.LoadImage(data);
         public static byte[] EncodeToPNG(this Texture2D tex) => tex.EncodeToPNG();
     }
 
