@@ -118,8 +118,6 @@ namespace ACT.WordList
         {
         }
 
-        public bool GetACTAvailable() => ModuleDirectory != null && Directory.Exists(ModuleDirectory);
-
         public IEnumerable<string> GetStoryNames() => FileNames("Stories");
 
         public IEnumerable<string> GetQuestionNames() => FileNames("Questions");

@@ -76,8 +76,6 @@ namespace SimpleStimulusResponse.PART.StageInfoOptions.TaskTimeConstraintOptions
 
         public bool IsStarted => _startTime >= 0f;
 
-        public float ElapsedSeconds => IsStarted ? Time.time - _startTime : 0f;
-
         public void Start()
         {
             if (IsStarted) { return; }
