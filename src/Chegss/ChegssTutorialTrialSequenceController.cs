@@ -18,8 +18,9 @@ namespace Chegss {
 
         protected override List<ITrialSequence> BuildSequences() {
             var isITIDone = new EmptyStep();
-            // No timeout. (The build has no text-to-speech for the step to wait for.)
-            getResponseStep = new GetResponseStep<string>("Response", -1);
+            // No timeout; the response step is also told to wait for text-to-speech that is in
+            // progress.
+            getResponseStep = new GetResponseStep<string>("Response", -1, waitForTTSInProgress: true);
 
             var stimSequence = new SimpleSequence("showStim").AddEventHandler(stimulusView).AddShow("Stim");
             stimSequence.AddWaitSeconds(_config.itemConfig.trialConfig.stimulus.duration + _config.timingConfig.stimDelayDuration);

@@ -2,6 +2,7 @@ using System.Threading;
 using RALNOFEN.Utility;
 using Cysharp.Threading.Tasks;
 using TaskPattern;
+using UnityEngine;
 
 namespace CoreSequence
 {
@@ -15,6 +16,9 @@ namespace CoreSequence
         private bool shouldAutoComplete;
         private T autoCompleteResponseValue;
         private bool blockResponses;
+        private bool ignoreReturnKey = true;
+        private bool ignoreBackspace = true;
+        private bool waitForTTSInProgress;
         
         /// <summary>
         /// A new envelope is made on each run; it is null before the first run and after Reset.
@@ -43,17 +47,31 @@ namespace CoreSequence
         /// <param name="timeOutMS">The time to timeout in ms, or &lt;=0 to not to timeout.</param>
         /// <param name="autoCompleteOnTimeOut">If true, then on timeout, the step will auto-complete with the specified autoCompleteResponse instead of timing out.</param>
         /// <param name="autoCompleteResponse">The auto complete response value.</param>
-        public GetResponseStep(string ID = "", int timeOutMS = -1, bool autoCompleteOnTimeOut = false, T autoCompleteResponse = default, bool blockResponses = false)
+        /// <param name="waitForTTSInProgress">If true, the step asks for its response only once the speech still playing (a non-looping audio source) has ended.</param>
+        public GetResponseStep(string ID = "", int timeOutMS = -1, bool autoCompleteOnTimeOut = false, T autoCompleteResponse = default, bool blockResponses = false, bool waitForTTSInProgress = false)
         {
             this.key = ID;
             this.timeOutDurationMS = timeOutMS;
             this.shouldAutoComplete = autoCompleteOnTimeOut;
             this.autoCompleteResponseValue = autoCompleteResponse;
             this.blockResponses = blockResponses;
+            this.waitForTTSInProgress = waitForTTSInProgress;
+        }
+
+        /// <param name="ignoreReturnKey">If false, a press of Return while the step waits ends it as a timeout.</param>
+        /// <param name="ignoreBackspace">If false, a press of Backspace while the step waits ends it as a timeout.</param>
+        public GetResponseStep(string eventName, int millisecondsTimeout, bool ignoreReturnKey, bool ignoreBackspace) : this(eventName, millisecondsTimeout)
+        {
+            this.ignoreReturnKey = ignoreReturnKey;
+            this.ignoreBackspace = ignoreBackspace;
         }
  
         public override async UniTask RunAsync(CancellationToken ct)
         {
+            while (waitForTTSInProgress && SpeechInProgress())
+            {
+                await UniTask.Yield(ct);
+            }
             responseEnvelope = new SequenceResponseEnvelope<T>(blockResponses);
             responseEnvelope.SetStarted();
             
@@ -67,6 +85,10 @@ namespace CoreSequence
                 // wait without a yield.
                 await UniTask.Yield(ct);
                 ct.ThrowIfCancellationRequested();
+                if ((!ignoreReturnKey && Input.GetKeyDown(KeyCode.Return)) || (!ignoreBackspace && Input.GetKeyDown(KeyCode.Backspace)))
+                {
+                    responseEnvelope.RespondAsTimedOut();
+                }
                 UpdateTimedOut();
             }
 
@@ -87,6 +109,18 @@ namespace CoreSequence
             // Copied from the envelope so SimpleSequence can act on an abort raised by the
             // responder.
             this.AbortRequest = responseEnvelope.AbortRequest;
+        }
+
+        private static bool SpeechInProgress()
+        {
+            foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>())
+            {
+                if (source.isPlaying && !source.loop)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private void UpdateTimedOut()

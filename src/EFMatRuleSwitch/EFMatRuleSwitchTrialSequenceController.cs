@@ -16,8 +16,10 @@ namespace EFMatRuleSwitch
             var emptyStep = new EmptyStep();
             // The timeout converts seconds to ms, e.g. responseTime 2.5 gives 2500.
             getResponseStep = new GetResponseStep<int>(
-                ID: "Response",
-                timeOutMS: Mathf.RoundToInt(_config.timingConfig.responseTime * 1000f));
+                eventName: "Response",
+                millisecondsTimeout: Mathf.RoundToInt(_config.timingConfig.responseTime * 1000f),
+                ignoreReturnKey: false,
+                ignoreBackspace: false);
 
             // Label first, then the cue lead time, then emptyStep releases the response panel
             // together with the target. The target hides after a response or after

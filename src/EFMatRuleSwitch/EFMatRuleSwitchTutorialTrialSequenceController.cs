@@ -24,8 +24,10 @@ namespace EFMatRuleSwitch
             // Unlike the timed trial, backspace is ignored here and no timeout in ms is computed
             // from config.
             getResponseStep = new GetResponseStep<int>(
-                ID: "Response",
-                timeOutMS: -1);
+                eventName: "Response",
+                millisecondsTimeout: -1,
+                ignoreReturnKey: false,
+                ignoreBackspace: true);
 
             var showTargetSequence = new SimpleSequence("showTarget")
                 .AddEventHandler(stimulusView)
