@@ -4,14 +4,13 @@ using System.Linq;
 using LightJson;
 using LightJson.Serialization;
 using RALNOFEN.Users;
-using Serialization;
 using Start;
 using UnityEngine;
 
 namespace Program.Tests
 {
     /// <summary>
-    /// A shipped battery (data/StandardBatteries) run through BatteryManager on the start scene of a
+    /// A shipped battery (data/StandardBatteries) run as the start runs it on the start scene of a
     /// new data folder, as a logged-in user, and what its logs hold.
     /// </summary>
     internal static class ShippedBattery
@@ -33,11 +32,14 @@ namespace Program.Tests
             return scene;
         }
 
-        /// <summary>The scene of <see cref="Build"/> with the battery started through BatteryManager.</summary>
+        /// <summary>
+        /// The scene of <see cref="Build"/> with the battery started as <c>--battery</c> starts it
+        /// (its files fetched first, then BatteryManager runs it in a frame).
+        /// </summary>
         public static StartScene Start(string batteryName, string user = "Tester", string data = null, int? seed = null)
         {
             StartScene scene = Build(user, data, seed);
-            BatteryManager.RunBattery(BatterySerialization.GetBattery(batteryName), scene.MenuManager, null);
+            scene.RunBattery(batteryName);
             return scene;
         }
 
