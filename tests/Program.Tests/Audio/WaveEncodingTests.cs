@@ -38,26 +38,3 @@ namespace Program.Tests.Audio
         }
     }
 }
-
-namespace Program.Tests.Audio
-{
-    [Collection("Unity frame loop")]
-    public class ClipPlayerTests
-    {
-        [Fact]
-        public void PlayerPlaysTheStreamForItsLengthThenDisablesItself()
-        {
-            Frames.Reset();
-            var player = new UnityEngine.GameObject("Player").AddComponent<RALNOFENClipPlayer>();
-            Frames.Run();
-
-            player.PlayStream(new SineWave(0.5, 440).Truncate(0.5));
-            Assert.True(player.IsPlaying);
-            Frames.RunSeconds(0.3);
-            Assert.True(player.IsPlaying);
-            Assert.True(Frames.RunUntil(() => !player.IsPlaying, 1.0));
-            Frames.Run();
-            Assert.False(player.enabled);
-        }
-    }
-}

@@ -1,68 +1,47 @@
-using System;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
-using System.Net.Http;
-using System.Threading;
-using System.Threading.Tasks;
 using Core.DownloadManager;
 using Downloadable;
-using RALNOFEN.Web;
-using UnityEngine;
+using Start;
 using Xunit;
 
 namespace Program.Tests.Battery
 {
     /// <summary>
-    /// A module's archive fetched by the DownloadManager is cached as it came and unpacked into
-    /// the module's folder, which stays null until then.
+    /// A module's archive fetched by the DownloadManager from the start's stand-in server, as the
+    /// modules list fetches it: cached as it came and unpacked into the module's folder, which
+    /// stays null until then; one the server lacks fails and leaves no folder.
     /// </summary>
     [Collection("Unity frame loop")]
-    public class DownloadTests : IDisposable
+    public class DownloadTests
     {
-        private readonly string dataDirectory = Path.Combine(Path.GetTempPath(), "download-tests-" + Guid.NewGuid().ToString("N"));
-        private readonly HttpMessageHandler previousHandler = Rest.MessageHandler;
-
-        public DownloadTests()
-        {
-            Application.persistentDataPath = dataDirectory;
-        }
-
-        public void Dispose()
-        {
-            Rest.MessageHandler = previousHandler;
-            try { Directory.Delete(dataDirectory, true); } catch (IOException) { }
-        }
-
-        private class ZipServer : HttpMessageHandler
-        {
-            public byte[] Zip;
-
-            protected override HttpResponseMessage Send(HttpRequestMessage request, CancellationToken cancellationToken) =>
-                new HttpResponseMessage(HttpStatusCode.OK) { Content = new ByteArrayContent(Zip) };
-
-            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
-                Task.FromResult(Send(request, cancellationToken));
-        }
-
         [Fact]
-        public void DownloadedArchiveIsUnpackedIntoTheModuleFolder()
+        public void ServedArchiveIsUnpackedIntoTheModuleFolderAndAMissingOneFails()
         {
-            var stream = new MemoryStream();
-            using (var zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
+            string root = Frames.Reset();
+            string modules = Path.Combine(root, "server", "Files", "Modules");
+            Directory.CreateDirectory(modules);
+            using (ZipArchive zip = ZipFile.Open(Path.Combine(modules, "Words.zip"), ZipArchiveMode.Create))
             using (var writer = new StreamWriter(zip.CreateEntry("Words/one.txt").Open()))
             {
                 writer.Write("one");
             }
-            Rest.MessageHandler = new ZipServer { Zip = stream.ToArray() };
-            var archive = new DownloadableArchive { URL = "http://localhost/Modules/Words.zip", DisplayName = "Words" };
+            StartScene.Build(Path.Combine(root, "data"), Path.Combine(root, "server")).Settle();
+
+            var archive = new DownloadableArchive { URL = "http://localhost:8765/files/Modules/Words.zip", DisplayName = "Words" };
+            var missing = new DownloadableArchive { URL = "http://localhost:8765/files/Modules/None.zip", DisplayName = "None" };
             Assert.Null(archive.FolderPath);
 
             var config = new ModulesUIDownloadConfig(true);
-            DownloadManager.Instance.StartDownloads(new IDownloadable[] { archive }, null, null, config);
-
+            DownloadManager.Instance.StartDownloads(new IDownloadable[] { archive }, null, "", config);
             Assert.True(config.WaitForCompletionAsync().Result);
             Assert.Equal("one", File.ReadAllText(Path.Combine(archive.FolderPath, "Words", "one.txt")));
+
+            config = new ModulesUIDownloadConfig(true);
+            DownloadManager.Instance.StartDownloads(new IDownloadable[] { missing }, null, "", config);
+            Assert.False(config.WaitForCompletionAsync().Result);
+            Assert.Contains("None.zip", config.DownloadError);
+            Assert.Null(missing.FolderPath);
         }
     }
 }

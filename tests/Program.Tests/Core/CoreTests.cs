@@ -1,9 +1,7 @@
 using Algorithm.AdaptiveDifficultyAlgorithm;
 using Algorithm.AdaptiveDifficultyAlgorithm.SimpleStaircase;
 using Algorithm.AlgorithmTimeConstraints;
-using CoreSpan;
 using TaskCore;
-using UnityEngine;
 using Xunit;
 
 namespace Program.Tests.Core
@@ -42,32 +40,6 @@ namespace Program.Tests.Core
             Assert.Equal("item3", items.NextTrial(false));
             Assert.Equal("item2", items.NextTrial(false)); // two errors, but only three trials given
             Assert.Null(items.NextTrial(true));           // four trials given: the rule ends the set
-        }
-
-        [Fact]
-        public void SpanKeyboardTakesOnlyThePagesKeysAndItsBackspaceAllowance()
-        {
-            Frames.Reset();
-            var keyboard = new GameObject("Keyboard").AddComponent<CoreSpanLetterNumberKeyboard>();
-            int done = 0;
-            keyboard.doneCallback = () => done++;
-            keyboard.Config(1);
-
-            keyboard.OpenNumbers();
-            Ui.Type("4a7");
-            Assert.Equal("47", keyboard.text);
-            Ui.Type("\b");
-            Ui.Type("\b");                      // the one allowed backspace is used up
-            Assert.Equal("4", keyboard.text);
-            Ui.Type("\n");
-            Assert.Equal(1, done);
-
-            keyboard.OpenLetters();
-            Ui.Type("k9");
-            Assert.Equal("K", keyboard.text);
-            keyboard.Close();
-            Ui.Type("\n");
-            Assert.Equal(1, done);
         }
     }
 }

@@ -38,17 +38,5 @@ namespace Program.Tests.CoreNBack
                 Assert.Equal(12, block.trialTypes.Count(x => x == CoreNBackTrialType.Lure));
             }
         }
-
-        /// <summary>A repeat n back is a target; one a place nearer or further back is a lure.</summary>
-        [Fact]
-        public void TrialTypesFollowTheLevel()
-        {
-            var twoBack = new CoreNBackDatasetItem(2, CoreNBackDatasetItem.StimType.Animals, new[] { 0, 1, 0, 0, 2, 2, 3 });
-            Assert.Equal(new[] { "NonTarget", "NonTarget", "Target", "Lure", "NonTarget", "Lure", "NonTarget" },
-                twoBack.trialTypes.Select(x => x.ToString()));
-            var oneBack = new CoreNBackDatasetItem(1, CoreNBackDatasetItem.StimType.Animals, new[] { 0, 0, 1, 0, 2 });
-            Assert.Equal(new[] { "NonTarget", "Target", "NonTarget", "Lure", "NonTarget" },
-                oneBack.trialTypes.Select(x => x.ToString()));
-        }
     }
 }

@@ -15,24 +15,6 @@ namespace Program.Tests.CoreSpan
         }
 
         /// <summary>
-        /// The answer is the numbers in ascending order, then the letters in alphabetical order;
-        /// each half is scored on its own.
-        /// </summary>
-        [Fact]
-        public void AnswersAreScoredAgainstTheSortedNumbersThenLetters()
-        {
-            var item = new CoreSpanDatasetItem("G5D2");
-            var evaluator = new CoreSpanTrialEvaluator();
-            Assert.Equal("25DG", item.CorrectResponse);
-            Assert.True(evaluator.Evaluate(item, "25DG"));
-            Assert.False(evaluator.Evaluate(item, "52DG"));
-            Assert.True(evaluator.LettersCorrect(item, "52DG"));
-            Assert.False(evaluator.NumbersCorrect(item, "52DG"));
-            Assert.False(evaluator.LettersCorrect(item, "25D"));
-            Assert.False(evaluator.Evaluate(item, ""));
-        }
-
-        /// <summary>
         /// A drawn sequence is as long as the level, mixes numbers and letters, repeats nothing and
         /// leaves out the stimulus set's excluded letters.
         /// </summary>

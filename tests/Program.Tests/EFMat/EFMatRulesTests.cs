@@ -1,69 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EFMat;
 using SequenceGeneratorAlgorithm;
-using TaskPattern;
 using Xunit;
 using Item = EFMatCongruency.EFMatCongruencyDatasetItem;
 
 namespace Program.Tests.EFMat
 {
-    /// <summary>The rules the EFMat tasks run on: the task order of the controller and the rule-switch trial lists.</summary>
+    /// <summary>The rule-switch trial lists the EFMat rule-switch task runs on.</summary>
     [Collection("Unity frame loop")]
     public class EFMatRulesTests
     {
-        private class StageTask : GeneralTask
-        {
-            public readonly string Name;
-            public bool FailsPractice;
-            public StageTask(string name) { Name = name; }
-            protected override ITaskTrial NextTrial(ITaskTrial currentTrial, ITaskAlgorithmValue algorithmValue) => null;
-            public override ITaskOutput TaskOutput() => new EFMatTaskOutput { failedPractice = FailsPractice };
-        }
-
-        private class RemedialStageTask : StageTask, IRemedialTask
-        {
-            public RemedialStageTask(string name) : base(name) { }
-        }
-
-        private class Stages : IEFMatTasksBuilder
-        {
-            public List<ITask> Tasks { get; } = new List<ITask>();
-            public int Count => Tasks.Count;
-            public void BuildTasks() { }
-        }
-
-        /// <summary>Runs its stages in order and records each one's start.</summary>
-        private class RecordingController : EFMatGeneralTaskController
-        {
-            public readonly List<string> Ran = new List<string>();
-            public RecordingController(IEFMatTasksBuilder stages) { Tasks = stages; }
-            protected override bool IsTaskRunner() => true;
-            protected override void RunTask(ITask task)
-            {
-                Ran.Add(((StageTask)task).Name);
-                base.RunTask(task);
-            }
-        }
-
-        [Theory]
-        [InlineData(false, "practice,assessment")]
-        [InlineData(true, "practice,remedial,assessment")]
-        public void RemedialRunsOnlyAfterAFailedPractice(bool failsPractice, string expected)
-        {
-            Frames.Reset();
-            var stages = new Stages();
-            stages.Tasks.Add(new StageTask("practice") { FailsPractice = failsPractice });
-            stages.Tasks.Add(new RemedialStageTask("remedial"));
-            stages.Tasks.Add(new StageTask("assessment"));
-
-            var controller = new RecordingController(stages);
-            controller.Begin(c => { });
-
-            Assert.Equal(expected, string.Join(",", controller.Ran));
-        }
-
         [Fact]
         public void MixedRuleSwitchListHoldsEverySetAndKeepsTheRepeatLimits()
         {

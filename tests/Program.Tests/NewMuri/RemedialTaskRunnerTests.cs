@@ -7,32 +7,30 @@ using Xunit;
 namespace Program.Tests.NewMuri
 {
     /// <summary>
-    /// The runner of the Muri tasks plays the remedial block only after a failed practice.
+    /// The runner of the Muri tasks passes over the remedial block after a passed practice (the
+    /// battery tests run practice, remedial and assessment after a failed one).
     /// </summary>
     [Collection("Unity frame loop")]
     public class RemedialTaskRunnerTests
     {
-        /// <summary>A block without trials that reports whether its practice failed.</summary>
+        /// <summary>A block without trials whose practice passed.</summary>
         private class Block : GeneralTask
         {
-            public bool Failed;
             public int Runs;
 
             protected override void SetupLoggers() => Runs++;
 
-            public override ITaskOutput TaskOutput() => new EFMatTaskOutput { failedPractice = Failed };
+            public override ITaskOutput TaskOutput() => new EFMatTaskOutput();
         }
 
         private class RemedialBlock : Block, IRemedialTask
         {
         }
 
-        [Theory]
-        [InlineData(true, 1)]
-        [InlineData(false, 0)]
-        public void RemedialBlockRunsOnlyAfterAFailedPractice(bool practiceFailed, int remedialRuns)
+        [Fact]
+        public void RemedialBlockIsPassedOverAfterAPassedPractice()
         {
-            var practice = new Block { Failed = practiceFailed };
+            var practice = new Block();
             var remedial = new RemedialBlock();
             var assessment = new Block();
             bool completed = false;
@@ -46,7 +44,7 @@ namespace Program.Tests.NewMuri
 
             Assert.True(completed);
             Assert.Equal(1, practice.Runs);
-            Assert.Equal(remedialRuns, remedial.Runs);
+            Assert.Equal(0, remedial.Runs);
             Assert.Equal(1, assessment.Runs);
         }
     }

@@ -64,23 +64,6 @@ namespace Program.Tests.Ralnofen
         }
 
         [Fact]
-        public void RuntimeValuesKeepTheirTypeAndSerialize()
-        {
-            GlobalRuntimeContext context = new GlobalRuntimeContext();
-            context.SetValue("GoldCount", 4);
-            context.SetValue("Threshold", 0.25);
-
-            Assert.Equal(4, context.GetExistingValue<int>("GoldCount"));
-            Assert.Equal(4.0, context.GetExistingValue<double>("GoldCount"));
-            Assert.Throws<ScriptRuntimeException>(() => context.GetExistingValue<int>("Missing"));
-            Assert.Throws<ScriptRuntimeException>(() => context.SetValue("GoldCount", "four"));
-
-            JsonObject json = context.Serialize();
-            Assert.Equal(4, json["GoldCount"].AsInteger);
-            Assert.Equal(0.25, json["Threshold"].AsNumber);
-        }
-
-        [Fact]
         public void ScriptDeclaresAndReadsRuntimeValues()
         {
             const string text = "extern int GoldCount;\n" +

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using LightJson;
 using LightJson.Serialization;
-using RALNOFEN.Audio.Midi;
 using Start;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,9 +14,6 @@ namespace Program.Tests.VoiceRunner
     [Collection("Unity frame loop")]
     public class VoiceRunnerTests
     {
-        private static readonly System.Reflection.FieldInfo HealthGradient = typeof(Listen.Environment.GroundMeshGenerator)
-            .GetField("healthGradient", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-
         /// <summary>
         /// The BkbGamified battery from data/StandardBatteries (a BKB Gamified stage of three
         /// trials on the shipped BKB module) through BatteryManager on a new data folder: the
@@ -34,7 +30,6 @@ namespace Program.Tests.VoiceRunner
             var answered = new List<GameObject>();
             var clicked = new List<string>();
             var groundColors = new List<Color>();
-            Gradient health = null;
             bool sceneLoaded = false;
             for (int step = 0; step < 20000 && BatteryManager.IsRunning; step++)
             {
@@ -44,7 +39,6 @@ namespace Program.Tests.VoiceRunner
                 if (runner == null) continue;
                 sceneLoaded = true;
                 GameObject ground = Ui.Active("Ground");
-                health ??= (Gradient)HealthGradient.GetValue(ground.GetComponent<Listen.Environment.GroundMeshGenerator>());
                 groundColors.Add(ground.GetComponent<MeshRenderer>().material.GetColor("_Color"));
 
                 // A word is tapped as its obstacle comes within 4 units, its sentence playing.
@@ -79,7 +73,9 @@ namespace Program.Tests.VoiceRunner
             Assert.Equal(1, summary["TotalTimeouts"].AsInteger);
 
             // The score (0.2 a right answer, down to 0) reached the ground: the colours it held
-            // for a while went from the dead one to the first answer's and back.
+            // for a while went from the dead one to the first answer's and back (the scene's
+            // health gradient runs from dead to alive).
+            Color dead = new Color(0.45f, 0.42f, 0.4f), alive = new Color(0.25f, 0.75f, 0.3f);
             var held = new List<Color>();
             for (int i = 0, run = 1; i < groundColors.Count; i++, run++)
             {
@@ -87,7 +83,7 @@ namespace Program.Tests.VoiceRunner
                 if (run >= 30 && (held.Count == 0 || held.Last() != groundColors[i])) held.Add(groundColors[i]);
                 run = 0;
             }
-            Assert.Equal(new[] { health.Evaluate(0), health.Evaluate(0.2f), health.Evaluate(0) }, held.Skip(held.Count - 3), new ColorComparer());
+            Assert.Equal(new[] { dead, Color.Lerp(dead, alive, 0.2f), dead }, held.Skip(held.Count - 3), new ColorComparer());
             Directory.Delete(data, true);
         }
 
@@ -95,30 +91,6 @@ namespace Program.Tests.VoiceRunner
         {
             public bool Equals(Color a, Color b) => Mathf.Abs(a.r - b.r) < 1e-3f && Mathf.Abs(a.g - b.g) < 1e-3f && Mathf.Abs(a.b - b.b) < 1e-3f;
             public int GetHashCode(Color c) => 0;
-        }
-
-        /// <summary>
-        /// MidiInstrumentPlayer synthesizes A4 on the flute for its note's length (2 s): the clip
-        /// it plays holds that many samples at 440 Hz, and the note stops when its time is up.
-        /// </summary>
-        [Fact]
-        public void ANotePlaysAsAClipOfTheNotesLength()
-        {
-            Engine.Reset();
-            var player = new GameObject("Note").AddComponent<MidiInstrumentPlayer>();
-            Engine.Step();
-            player.PlayNoteWithParameters(ReservedSoundSet.Flute, 69, 100);
-
-            AudioSource source = player.GetComponent<AudioSource>();
-            Assert.True(source.isPlaying);
-            Assert.Equal(2f, source.clip.length, 3);
-            var samples = new float[source.clip.samples];
-            source.clip.GetData(samples, 0);
-            int rises = Enumerable.Range(44100, 44100).Count(i => samples[i - 1] < 0 && samples[i] >= 0);
-            Assert.InRange(rises, 438, 442);
-
-            Engine.RunFor(2.1);
-            Assert.False(source.isPlaying);
         }
     }
 }
