@@ -4,7 +4,6 @@ using System.Linq;
 using EFMatCongruency;
 using EFMatFlanker;
 using LightJson;
-using Serialization;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -26,7 +25,7 @@ namespace Program.Tests.EFMat
             StartScene scene = ShippedBattery.Build(seed: 5);
             var panel = (EFMatFlankerTaskModePanel)scene.MenuManager.GetModePanel("EFMatFlankerTaskModePanel");
             var response = (EFMatFlankerResponseViewElements)panel.GetComponentInChildren<EFMatCongruencyTaskViewElements>(true).responseViewElements;
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("EFMatFlanker"), scene.MenuManager, null);
+            scene.RunBattery("EFMatFlanker");
             return (scene, response);
         }
 

@@ -4,7 +4,6 @@ using System.Linq;
 using EFMatCongruency;
 using EFMatRuleSwitch;
 using LightJson;
-using Serialization;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -25,7 +24,7 @@ namespace Program.Tests.EFMat
             StartScene scene = ShippedBattery.Build(seed: 5);
             var panel = (EFMatRuleSwitchTaskModePanel)scene.MenuManager.GetModePanel("EFMatRuleSwitchTaskModePanel");
             var response = (EFMatRuleSwitchResponseViewElements)panel.GetComponentInChildren<EFMatCongruencyTaskViewElements>(true).responseViewElements;
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("EFMatRuleSwitch"), scene.MenuManager, null);
+            scene.RunBattery("EFMatRuleSwitch");
 
             // The scene's elements all stand active; a button answers only while its view listens,
             // so each round clicks the left response and every continue button.

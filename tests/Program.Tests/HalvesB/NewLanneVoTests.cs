@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using LightJson;
 using NewLanneVo;
-using Serialization;
 using Start;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,7 +23,7 @@ namespace Program.Tests.HalvesB
             StartScene scene = ShippedBattery.Build();
             var stimulus = Ui.Component<LanneVoStimulusViewElements>();
             var response = Ui.Component<LanneVoResponseViewElements>();
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewLanneVo"), scene.MenuManager, null);
+            scene.RunBattery("NewLanneVo");
 
             // The button of the arrow's direction, except the first trial (answered wrongly) and
             // the fourth (left to time out).

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using LightJson;
 using NewVelveTor;
-using Serialization;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -27,7 +26,7 @@ namespace Program.Tests.HalvesB
             StartScene scene = ShippedBattery.Build();
             var stimulus = Ui.Component<VelveTorStimulusViewElements>();
             var response = Ui.Component<VelveTorResponseViewElements>();
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("NewVelveTor"), scene.MenuManager, null);
+            scene.RunBattery("NewVelveTor");
 
             // The key of the button of the word's ink colour, except the first trial (answered wrongly) and
             // the fourth (left to time out).
