@@ -358,8 +358,8 @@ namespace Start
         }
 
         /// <summary>
-        /// The active texts, buttons and pictures (by their sprite's name) with their paths, one a
-        /// line.
+        /// The active texts, buttons, pictures (by their sprite's name) and sliders (by their value)
+        /// with their paths, one a line.
         /// </summary>
         public string Screen()
         {
@@ -390,6 +390,11 @@ namespace Start
                 if (image != null && image.isActiveAndEnabled && image.sprite != null)
                 {
                     lines.Add($"[image] {path}: {image.sprite.name}");
+                }
+                var slider = go.GetComponent<Slider>();
+                if (slider != null && slider.isActiveAndEnabled)
+                {
+                    lines.Add($"[slider] {path}: {slider.value:0.##}");
                 }
                 var input = go.GetComponent<InputField>();
                 if (input != null && input.isActiveAndEnabled)

@@ -28,7 +28,7 @@ namespace EFMatComparison
 
 		public virtual void UpdateConfiguration()
 		{
-
+			_trial = Config.dataset.Trials[trialIndex];
 		}
 
 		public EFMatComparisonDatasetItem Trial()
