@@ -33,6 +33,16 @@ namespace EFMatComparison
 			ControllerDone();
 		}
 
+		/// <summary>
+		/// A quit stops waiting for the pair on screen, so the block goes no further and logs
+		/// nothing more; the controller then ends at once.
+		/// </summary>
+		protected override bool DoCancel()
+		{
+			CurrentTask?.Trial?.Response?.End();
+			return false;
+		}
+
 		protected override void BuildTasks()
 		{
 			Tasks = new EFMatComparisonTasks
