@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using CoreSessionTimer;
 using RALNOFEN.IO;
+using RALNOFEN.Parameters;
 using RALNOFEN.Scripting;
 using RALNOFEN.UI;
 using RALNOFEN.UI.Panels;
@@ -37,6 +38,7 @@ public static class BatteryManager
         [typeof(InstructionsStageInfo)] = stage => RunInstructions((InstructionsStageInfo)stage),
         [typeof(SessionTimerStageInfo)] = stage => RunSessionTimer((SessionTimerStageInfo)stage),
         [typeof(SharedAssessmentStageInfo)] = stage => RunAssessment(((SharedAssessmentStageInfo)stage).GetAssessment()),
+        [typeof(IncrementProgressStageInfo)] = stage => RunIncrementProgress((IncrementProgressStageInfo)stage),
     };
 
     private static MenuManager menuManager;
@@ -328,6 +330,17 @@ public static class BatteryManager
     private static void RunSessionTimer(SessionTimerStageInfo stage)
     {
         SessionTimerManager.Instance.RunBatteryStage(stage);
+        AdvanceBatteryStage();
+    }
+
+    /// <summary>
+    /// Adds IncrementBy (or the value its key names) to the progress variable of the script
+    /// context (0 when it was never set), then the battery goes on.
+    /// </summary>
+    private static void RunIncrementProgress(IncrementProgressStageInfo stage)
+    {
+        stage.InitializeParameters(scriptContext);
+        scriptContext.SetValue(stage.CurProgress, scriptContext.GetValueOrDefault<double>(stage.CurProgress) + stage.IncrementBy);
         AdvanceBatteryStage();
     }
 

@@ -27,6 +27,9 @@ namespace Stimuli {
         [DisplayInputFieldKey("IncrementBy")]
         public string IncrementByKey { get; set; }
 
+        [DisplayInputField("CurProgress")]
+        public string CurProgress { get; set; }
+
         public override string DisplayStageTypeText
         {
             get

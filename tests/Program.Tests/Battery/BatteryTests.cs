@@ -70,6 +70,24 @@ namespace Program.Tests.Battery
         }
 
         [Fact]
+        public void IncrementProgressStagesAddToTheVariableThatALaterStagesPrecursorReads()
+        {
+            var context = new RALNOFEN.Scripting.GlobalRuntimeContext();
+            Task<bool> run = null;
+            scene.RunInFrame(() => run = BatteryManager.RunBattery(BatterySerialization.GetBattery("IncrementProgress"), scene.MenuManager, context));
+            scene.Settle();
+
+            Click("continueButton");
+            // 2 into "step"; then 1, and the value of "step", into "progress": the stage shown at 3 runs.
+            Assert.Equal(2, context.GetExistingValue<double>("step"));
+            Assert.Equal(3, context.GetExistingValue<double>("progress"));
+            Assert.Contains("headerText: Progress 3", scene.Screen());
+
+            Click("continueButton");
+            Assert.True(run.IsCompleted && run.Result);
+        }
+
+        [Fact]
         public void NewUserStartsTheSessionBatteryAndResumesItWhenSelectedAgain()
         {
             CreateUser("Carol", "DEMO");
