@@ -64,9 +64,13 @@ public class GoNoGoTaskBootstrapper : GeneralTaskBootstrapper
         return taskConfig;
     }
 
+    /// <summary>
+    /// The simple reaction time variant (SimpleRTTaskParameters) runs on its own controller.
+    /// </summary>
     protected override ITaskController CreateController()
     {
-        return new GoNoGoTaskController().Configure(new GoNoGoTaskControllerConfig
+        GoNoGoTaskController controller = stageInfo.TaskParameters is SimpleRTTaskParameters ? new GoNoGoSimpleRTTaskController() : new GoNoGoTaskController();
+        return controller.Configure(new GoNoGoTaskControllerConfig
         {
             viewElements = ViewElements,
             taskConfig = CreateTaskConfig()
