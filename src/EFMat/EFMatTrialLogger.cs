@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using System.Reflection;
 using LightJson;
 using TaskPattern;
 
 namespace EFMat {
 /// <summary>
-/// All three trial hooks are empty here, so nothing is recorded unless a subclass overrides them.
+/// BeginTrialLogger and EndTrialLogger are empty hooks. AddResults puts the result's public fields
+/// into the current row of the task log, which is written once a subclass has added its columns.
 /// </summary>
 public class EFMatTrialLogger: GeneralTaskTrialLogger
 {
@@ -25,7 +27,14 @@ public class EFMatTrialLogger: GeneralTaskTrialLogger
     
     public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
     {
-        // Hook
+        if (row == null)
+        {
+            row = new JsonObject();
+        }
+        foreach (FieldInfo field in taskTrialResult.GetType().GetFields())
+        {
+            row[field.Name] = ToJsonValue(field.GetValue(taskTrialResult));
+        }
     }
     
     public virtual void EndTrialLogger()

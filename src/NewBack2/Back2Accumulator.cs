@@ -37,5 +37,24 @@ namespace NewBack2
                 SetStatValue(Back2ColumnNames.AVERAGE_RT_CORRECT, 0);
             }
         }
+
+        private int numCorrect;
+
+        /// <summary>
+        /// Counts the trial and takes a correct answer's reaction time into the running average;
+        /// a correct timeout (an item that expects no answer) has no reaction time.
+        /// </summary>
+        protected override void DoAddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
+        {
+            Back2TaskTrialResult result = taskTrialResult as Back2TaskTrialResult;
+            SetStatValue(Back2ColumnNames.NUM_UNIQUE_TRIALS, stats[Back2ColumnNames.NUM_UNIQUE_TRIALS].IntValue() + 1);
+            if (result.isCorrect && !result.timedOut)
+            {
+                double average = stats[Back2ColumnNames.AVERAGE_RT_CORRECT].AsNumber;
+                double reactionTime = result.responseTime - result.responseStartTime;
+                numCorrect++;
+                SetStatValue(Back2ColumnNames.AVERAGE_RT_CORRECT, average + (reactionTime - average) / numCorrect);
+            }
+        }
     }
 }

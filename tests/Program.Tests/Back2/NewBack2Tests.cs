@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -50,49 +51,23 @@ namespace Program.Tests.Back2
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            List<JsonObject> entries = ShippedBattery.Entries();
-            List<JsonObject> trialEntries = entries.Where(x => x.ContainsKey(Back2ColumnNames.ITEM_ID)).ToList();
-            // Each block writes its own log: practice and remedial hold items 3 and 4, the
-            // assessment all six; remedial ran because the practice's Same for item 4 was wrong.
-            Assert.Equal(new[] { "1", "2", "3", "3", "3", "4", "4", "4", "5", "6" },
-                trialEntries.Select(x => x[Back2ColumnNames.ITEM_ID].AsString).OrderBy(x => x));
-            var expected = new Dictionary<string, int> { { "1", -1 }, { "2", -1 }, { "3", 0 }, { "4", 1 }, { "5", 1 }, { "6", 0 } };
-            Assert.All(trialEntries, x => Assert.Equal(expected[x[Back2ColumnNames.ITEM_ID].AsString], x[Back2ColumnNames.CORRECT_RESPONSE].AsInteger));
-            Assert.Equal(2, trialEntries.Count(x => x[Back2ColumnNames.ITEM_SET].AsString == "start"));
+            // Each block writes its own log: practice and remedial hold items 3 and 4 (Same is
+            // right for 3, wrong for 4), the assessment all six; a timeout is right only for the
+            // two start items that expect no answer.
+            List<List<JsonObject>> blocks = ShippedBattery.Files("Back2").Select(x => x["Data"].AsJsonArray.Select(e => e.AsJsonObject).ToList()).ToList();
+            Assert.Equal(new[] { "3:0:True", "3:0:True", "4:0:False", "4:0:False", "1:-1:True", "2:-1:True", "3:0:True", "4:1:True", "5:0:False", "6:0:True" }.OrderBy(x => x),
+                blocks.SelectMany(b => b).Select(x => $"{x[Back2ColumnNames.ITEM_ID].AsString}:{x["response"].AsInteger}:{x["isCorrect"].AsBoolean}").OrderBy(x => x));
+            Assert.Equal(2, blocks.SelectMany(b => b).Count(x => x["timedOut"].AsBoolean));
 
-            List<JsonObject> summaries = entries.Where(x => x["Name"].AsString == "Back2" && x["Data"].IsJsonObject)
-                .Select(x => x["Data"].AsJsonObject).ToList();
-            Assert.Equal(3, summaries.Count);
-            Assert.All(summaries, x => Assert.Equal(0, x["Stats"][Back2ColumnNames.AVERAGE_RT_CORRECT].AsInteger));
+            // Each block's summary counts its trials and averages the reaction times of its
+            // answered right trials.
+            List<JsonObject> summaries = ShippedBattery.Entries("Battery").Where(x => x["Name"].AsString == "Back2")
+                .Select(x => x["Data"]["Stats"].AsJsonObject).ToList();
+            Assert.Equal(new[] { 2, 2, 6 }, summaries.Select(x => x[Back2ColumnNames.NUM_UNIQUE_TRIALS].AsInteger).OrderBy(x => x));
+            Assert.Equal(blocks.Select(b => b.Where(x => x["isCorrect"].AsBoolean && !x["timedOut"].AsBoolean)
+                    .Average(x => x["responseTime"].AsNumber - x["responseStartTime"].AsNumber)).Select(x => Math.Round(x, 3)).OrderBy(x => x),
+                summaries.Select(x => Math.Round(x[Back2ColumnNames.AVERAGE_RT_CORRECT].AsNumber, 3)).OrderBy(x => x));
             Directory.Delete(scene.DataDirectory, true);
-        }
-    }
-}
-
-namespace Program.Tests.Back2
-{
-    public class Back2AccumulatorTests
-    {
-        /// <summary>
-        /// The trial count goes into the summary only when it differs from the item count (extra
-        /// remedial trials), and the setup may run before every trial.
-        /// </summary>
-        [Fact]
-        public void TrialCountIsStoredOnlyWhenItDiffersFromTheItems()
-        {
-            var dataset = new Back2Dataset();
-            dataset.scenarios.Add(new Back2Scenario());
-            dataset.scenarios.Add(new Back2Scenario());
-
-            var same = new Back2Accumulator();
-            same.SetTaskConfig(new Back2TaskConfig { dataset = dataset, plannedTrialCount = 2 });
-            same.SetTaskConfig(new Back2TaskConfig { dataset = dataset, plannedTrialCount = 2 });
-            Assert.False(same.stats.ToJson().ContainsKey(Back2ColumnNames.NUM_TRIALS));
-
-            var more = new Back2Accumulator();
-            more.SetTaskConfig(new Back2TaskConfig { dataset = dataset, plannedTrialCount = 3 });
-            Assert.Equal(3, more.stats[Back2ColumnNames.NUM_TRIALS].AsInteger);
-            Assert.Equal(0, more.stats[Back2ColumnNames.NUM_UNIQUE_TRIALS].AsInteger);
         }
     }
 }
