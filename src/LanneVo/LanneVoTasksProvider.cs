@@ -34,6 +34,10 @@ namespace NewLanneVo
                 if (_taskConfig.enablePractice)
                 {
                     BuildPractice();
+                    if (_taskConfig.enableRemedial)
+                    {
+                        BuildRemedial();
+                    }
                 }
                 BuildAssessment();
             }

@@ -6,8 +6,8 @@ using TaskPattern;
 namespace NewVelveTor
 {
     /// <summary>
-    /// Builds the ordered task list: either the task-only phase alone, or tutorial, then practice,
-    /// then assessment.
+    /// Builds the ordered task list: either the task-only phase alone, or tutorial, then practice
+    /// (with remedial after it), then assessment.
     /// </summary>
     public class VelveTorTasksProvider : CoreTasksProvider {
 
@@ -29,6 +29,10 @@ namespace NewVelveTor
             if (_taskConfig.enablePractice)
             {
                 this.BuildPractice();
+                if (_taskConfig.enableRemedial)
+                {
+                    this.BuildRemedial();
+                }
             }
             // The assessment is always built and always comes last.
             this.BuildAssessment();

@@ -69,26 +69,27 @@ namespace Program.Tests.HalvesB
             Assert.False(BatteryManager.IsRunning);
             Assert.True(BatteryManager.LastRunCompleted);
 
-            // Practice (trials 4 and 5 of the file) then the assessment (trials 0-3).
+            // Practice (trials 4 and 5 of the file), failed by the wrong first answer, so the remedial
+            // block runs them again (its second trial times out), then the assessment (trials 0-3).
             List<JsonObject> trialEntries = ShippedBattery.Entries().Where(x => x["Event"].AsString == "Trial").ToList();
-            Assert.Equal(6, trialEntries.Count);
-            Assert.Equal(new[] { "<<<<<", "<<><<", "<<<<<", ">>>>>", ">><>>", "<<><<" }, stimuli);
-            Assert.Equal(new[] { 5, 6, 1, 2, 3, 4 }, trialEntries.OrderBy(x => x["ResponseStartTime"].AsNumber).Select(x => x["TrialN"].AsInteger));
+            Assert.Equal(8, trialEntries.Count);
+            Assert.Equal(new[] { "<<<<<", "<<><<", "<<<<<", "<<><<", "<<<<<", ">>>>>", ">><>>", "<<><<" }, stimuli);
+            Assert.Equal(new[] { 5, 6, 5, 6, 1, 2, 3, 4 }, trialEntries.OrderBy(x => x["ResponseStartTime"].AsNumber).Select(x => x["TrialN"].AsInteger));
             foreach (JsonObject entry in trialEntries)
             {
                 bool timedOut = entry["TimedOut"].AsBoolean;
                 Assert.Equal(timedOut, entry["Response"].AsInteger == 0);
                 Assert.Equal(!timedOut && entry["Response"].AsInteger == entry["CorrectResponse"].AsInteger, entry["IsCorrect"].AsBoolean);
             }
-            Assert.Equal(4, trialEntries.Count(x => x["IsCorrect"].AsBoolean));
+            Assert.Equal(6, trialEntries.Count(x => x["IsCorrect"].AsBoolean));
             Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
 
             // One summary a block in the battery log.
             List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == "NewDalbeVia" && x["Data"].IsJsonObject)
                 .Select(x => x["Data"].AsJsonObject).ToList();
-            Assert.Equal(2, summaries.Count);
-            Assert.Equal(6, summaries.Sum(x => x["TotalTrials"].AsInteger));
-            Assert.Equal(4, summaries.Sum(x => x["NumCorrect"].AsInteger));
+            Assert.Equal(3, summaries.Count);
+            Assert.Equal(8, summaries.Sum(x => x["TotalTrials"].AsInteger));
+            Assert.Equal(6, summaries.Sum(x => x["NumCorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NumIncorrect"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
             Directory.Delete(scene.DataDirectory, true);
