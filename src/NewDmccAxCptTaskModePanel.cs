@@ -80,10 +80,10 @@ public class NewDmccAxCptTaskModePanel : NewMuri.MuriTaskModePanel
         // Same as above, but overrides any returned from the Task Stage Info popup with dedicated MuRI Hub Settings
         var hubInfo = baseStageInfo as NewMuriHubTaskStageInfo;
         // The dataset is pinned to "default" with no trial JSON file, whatever either settings
-        // source holds. The assessment switch, feedback duration, fixed stimulus duration and
-        // feedback settings still come from StageInfo. The tutorial mode, the second-phase switches, fonts,
-        // button texts, opacities and keyboard keep the config type's defaults, though
-        // fixedPracticeTrials2 is set.
+        // source holds. The assessment switch, feedback duration, fixed stimulus duration,
+        // feedback settings, button texts, fonts and ITI colour still come from StageInfo. The
+        // tutorial mode, the second-phase switches, opacities and keyboard keep the config type's
+        // defaults, though fixedPracticeTrials2 is set.
         return new NewDmccAxCpt.DmccAxCptTaskConfig
         {
             datasetId = "default",
@@ -107,6 +107,12 @@ public class NewDmccAxCptTaskModePanel : NewMuri.MuriTaskModePanel
                 fixedStimDuration = StageInfo.FixedStimDuration
             },
             feedbackSettings = StageInfo.FeedbackSettings,
+            leftButtonText = StageInfo.LeftButtonText,
+            rightButtonText = StageInfo.RightButtonText,
+            fontSize = StageInfo.FontSize,
+            fontName = StageInfo.FontName,
+            fontStyle = StageInfo.FontStyle,
+            itiColor = StageInfo.ITIColor,
             fixedTrials = hubInfo.AxCptTrials,
             fixedPracticeTrials = hubInfo.AxCptPracticeTrials,
             fixedPracticeTrials2 = hubInfo.AxCptPracticeTrials2
