@@ -9,8 +9,8 @@ namespace EFMatCorsi
     /// Puts a distractor trial after each block a complex Corsi trial shows: the Corsi task pauses
     /// after the block, one distractor trial runs, and when it has finished the distractor task
     /// waits and the Corsi sequence resumes. The distractor counts go to the Corsi task after
-    /// each distractor trial. Once the distractor task has no trials left, the sequence goes on at
-    /// once.
+    /// each distractor trial. The distractor task holds one trial for each block its Corsi task
+    /// shows.
     /// </summary>
     public class EFMatCorsiDistractorDelegate : IStimulusSequenceDelegate, IPostTrialDelegate
     {
@@ -19,7 +19,6 @@ namespace EFMatCorsi
         private IResumablePresentationSequence _sequence;
         private IResumableTask _waitingTask;
         private bool _started;
-        private bool _distractorDone;
 
         public EFMatCorsiDistractorDelegate(EFMatCorsiTask corsiTask, EFMatCorsiDistractorTask distractorTask)
         {
@@ -32,12 +31,6 @@ namespace EFMatCorsi
         public void PresentedSequenceItem(IResumablePresentationSequence sender)
         {
             _sequence = sender;
-            if (_distractorDone)
-            {
-                ResumeSequence();
-                return;
-            }
-
             _distractorTask.SetSimpleCorsiIndex(_corsiTask.GetTrialIndex());
             _distractorTask.SetStimNum(_corsiTask.GetStimNum());
             if (!_started)
@@ -52,22 +45,34 @@ namespace EFMatCorsi
             task.ResumeTask();
         }
 
+        /// <summary>
+        /// After the last distractor trial the distractor task is resumed at once, so it ends (and
+        /// ends its log); its end resumes the sequence.
+        /// </summary>
         public void TrialDidFinish(IResumableTask task)
         {
-            _waitingTask = task;
             _corsiTask.SetDistractorHits(_distractorTask.GetDistractorHits());
             _corsiTask.SetDistractorMisses(_distractorTask.GetDistractorMisses());
             _corsiTask.SetDistractorNoResponses(_distractorTask.GetDistractorNoResponses());
+            if (NoTrialLeft())
+            {
+                task.ResumeTask();
+                return;
+            }
+
+            _waitingTask = task;
             ResumeSequence();
+        }
+
+        private bool NoTrialLeft()
+        {
+            var next = _distractorTask.Algorithm.GetValue() as InfiniteSequenceAlgorithmValue;
+            return next.SequenceIndex >= (_distractorTask.Config as EFMatCorsiDistractorTaskConfig).dataset.Count;
         }
 
         private void DistractorTaskDone(ITask task)
         {
-            _distractorDone = true;
-            if (_sequence != null)
-            {
-                ResumeSequence();
-            }
+            ResumeSequence();
         }
 
         private void ResumeSequence()
