@@ -6,85 +6,101 @@ using Algorithm.ItemSelector;
 using Algorithm.AlgorithmTimeConstraints;
 using JALVOTIA;
 
-namespace NewLanneVo{
-    public class LanneVoDataset : JalvotiaDataset{
-        public List<LanneVoDatasetItem> Trials { get; protected set; }
+namespace NewLanneVo
+{
+	public class LanneVoDataset : JalvotiaDataset
+	{
+		public List<LanneVoDatasetItem> Trials { get; protected set; }
 
-        private LanneVoTrialEvaluator _evaluator;
-        public LanneVoTrialEvaluator Evaluator { get { return this._evaluator; } }
+		private LanneVoTrialEvaluator _evaluator;
+		public LanneVoTrialEvaluator Evaluator { get { return this._evaluator; } }
 
-        /// <summary>
-        /// Returns null for any index outside the list, including every index when the list is
-        /// empty.
-        /// </summary>
-        protected override IJalvotiaDatasetItem NextTrialWithIndex (int index) {
-            if (index < 0 || index >= Trials.Count) {
-                return null;
-            }
-            return Trials [index];
-        }
+		/// <summary>
+		/// Returns null for any index outside the list, including every index when the list is
+		/// empty.
+		/// </summary>
+		protected override IJalvotiaDatasetItem NextTrialWithIndex (int index)
+		{
+			if (index < 0 || index >= Trials.Count)
+			{
+				return null;
+			}
+			return Trials [index];
+		}
 
-        public LanneVoDataset CreateZeroTrials () {
-            Trials = new List<LanneVoDatasetItem> ();
-            return this;
-        }
+		public LanneVoDataset CreateZeroTrials ()
+		{
+			Trials = new List<LanneVoDatasetItem> ();
+			return this;
+		}
 
-        public LanneVoDataset CreateTrials(string fixedTrials, LanneVoDatasetConfigLoader loader = null) {
-            // A null or empty string means the loader's items are used as they are.
-            this._isUsingFixedTrials = fixedTrials != null && fixedTrials != "";
-            this.Trials = new List<LanneVoDatasetItem>();
-            // Without a loader the dataset stays empty.
-            if (loader == null) return this;
+		public LanneVoDataset CreateTrials(string fixedTrials, LanneVoDatasetConfigLoader loader = null)
+		{
+			// A null or empty string means the loader's items are used as they are.
+			this._isUsingFixedTrials = fixedTrials != null && fixedTrials != "";
+			this.Trials = new List<LanneVoDatasetItem>();
+			// Without a loader the dataset stays empty.
+			if (loader == null) return this;
 
-            if (this._isUsingFixedTrials) {
-                return this.CreateFixedTrials(fixedTrials, loader);
-            } else {
-                this.Trials = loader.Items;
-                return this;
-            }
-        }
+			if (this._isUsingFixedTrials)
+			{
+				return this.CreateFixedTrials(fixedTrials, loader);
+			}
+			else
+			{
+				this.Trials = loader.Items;
+				return this;
+			}
+		}
 
-        /// <summary>
-        /// This overload leaves _isUsingFixedTrials unchanged.
-        /// </summary>
-        public LanneVoDataset CreateTrials (LanneVoDatasetConfigLoader loader = null) {
-            Trials = new List<LanneVoDatasetItem> ();
-            if (loader == null) return this;
+		/// <summary>
+		/// This overload leaves _isUsingFixedTrials unchanged.
+		/// </summary>
+		public LanneVoDataset CreateTrials (LanneVoDatasetConfigLoader loader = null)
+		{
+			Trials = new List<LanneVoDatasetItem> ();
+			if (loader == null) return this;
 
-            this.Trials = loader.Items;
-            return this;
-        }
+			this.Trials = loader.Items;
+			return this;
+		}
 
-        private LanneVoDataset CreateFixedTrials(string fixedTrials, LanneVoDatasetConfigLoader loader) {
-            // Whitespace is removed before splitting on commas: " 0, 2 ,5" gives "0","2","5".
-            // Order and duplicates are kept, so "1,1" adds trial 1 twice.
-            string[] fixedTrialIdxs = new string(fixedTrials.Where(c => !char.IsWhiteSpace(c)).ToArray()).Split(",");
+		private LanneVoDataset CreateFixedTrials(string fixedTrials, LanneVoDatasetConfigLoader loader)
+		{
+			// Whitespace is removed before splitting on commas: " 0, 2 ,5" gives "0","2","5".
+			// Order and duplicates are kept, so "1,1" adds trial 1 twice.
+			string[] fixedTrialIdxs = new string(fixedTrials.Where(c => !char.IsWhiteSpace(c)).ToArray()).Split(",");
 
-            for (int i = 0; i < fixedTrialIdxs.Length; i++) {
-                int idx = this.StringToInt(fixedTrialIdxs[i]);
-                // Negative, out-of-range and unparsable indices are skipped.
-                if(idx >= 0 && idx < loader.Items.Count) {
-                    this.Trials.Add(loader.Items[idx]);
-                }
-            }
+			for (int i = 0; i < fixedTrialIdxs.Length; i++)
+			{
+				int idx = this.StringToInt(fixedTrialIdxs[i]);
+				// Negative, out-of-range and unparsable indices are skipped.
+				if(idx >= 0 && idx < loader.Items.Count)
+				{
+					this.Trials.Add(loader.Items[idx]);
+				}
+			}
 
-            return this;
-        }
+			return this;
+		}
 
-        private int StringToInt(string s) {
-            // MaxValue is never below Items.Count, so an unparsable index is always skipped.
-            int result = Int32.MaxValue;
+		private int StringToInt(string s)
+		{
+			// MaxValue is never below Items.Count, so an unparsable index is always skipped.
+			int result = Int32.MaxValue;
 
-            try {
-                result = Int32.Parse(s);
-            } catch(FormatException) {}
+			try
+			{
+				result = Int32.Parse(s);
+			} catch(FormatException) {}
 
-            return result;
-        }
+			return result;
+		}
 
-        public LanneVoDataset CreateEvaluator () {
-            this._evaluator = new LanneVoTrialEvaluator ();
-            return this;
-        }
-    } 
+		public LanneVoDataset CreateEvaluator ()
+		{
+			this._evaluator = new LanneVoTrialEvaluator ();
+			return this;
+		}
+	} 
 }

@@ -2,48 +2,58 @@ using JALVOTIA;
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace NewLanneVo {
-    /// <summary>
-    /// Tutorial phase with tutorial views and the "tutorial" dataset, which holds zero trials.
-    /// </summary>
-    public class LanneVoTutorialTaskBuilder : LanneVoAssessmentTaskBuilder {
+namespace NewLanneVo
+{
+	/// <summary>
+	/// Tutorial phase with tutorial views and the "tutorial" dataset, which holds zero trials.
+	/// </summary>
+	public class LanneVoTutorialTaskBuilder : LanneVoAssessmentTaskBuilder
+	{
 
-        protected override CoreGeneralTaskBuilder BaseBuilder () {
-            CoreGeneralTaskBuilder builder = base.BaseBuilder ();
+		protected override CoreGeneralTaskBuilder BaseBuilder ()
+		{
+			CoreGeneralTaskBuilder builder = base.BaseBuilder ();
 
-            return builder;
-        }
+			return builder;
+		}
 
-        protected override GeneralTaskView UseTaskView () {
-            return new SolvirelTutorialTaskView ();
-        }
+		protected override GeneralTaskView UseTaskView ()
+		{
+			return new SolvirelTutorialTaskView ();
+		}
 
-        protected override GeneralTask UseTask () {
-            return new JalvotiaTutorialTask ();
-        }
+		protected override GeneralTask UseTask ()
+		{
+			return new JalvotiaTutorialTask ();
+		}
 
-        protected override GeneralTaskView UseStimulusView () {
-            return new JalvotiaTutorialStimulusView ();
-        }
+		protected override GeneralTaskView UseStimulusView ()
+		{
+			return new JalvotiaTutorialStimulusView ();
+		}
 
-        protected override GeneralTaskResponseView UseResponseView () {
-            return new JalvotiaTutorialResponseView ();
-        }
+		protected override GeneralTaskResponseView UseResponseView ()
+		{
+			return new JalvotiaTutorialResponseView ();
+		}
 
-        protected override CoreTP.ICoreTaskTros UseCoreTaskTros () {
-            return new JalvotiaTutorialTros ();
-        }
+		protected override CoreTP.ICoreTaskTros UseCoreTaskTros ()
+		{
+			return new JalvotiaTutorialTros ();
+		}
 
-        protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig () {
-            JalvotiaTutorialsTrosConfig config = new JalvotiaTutorialsTrosConfig ();
-            // Five tutorial keys for this phase.
-            config.tutorialKeys = new string[] { "simon-01", "simon-02", "simon-03", "simon-04", "simon-05" };
+		protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig ()
+		{
+			JalvotiaTutorialsTrosConfig config = new JalvotiaTutorialsTrosConfig ();
+			// Five tutorial keys for this phase.
+			config.tutorialKeys = new string[] { "simon-01", "simon-02", "simon-03", "simon-04", "simon-05" };
 
-            return config;
-        }
+			return config;
+		}
 
-        protected override LanneVoDataset UseDataset (LanneVoDataSource dataSource) {
-            return dataSource.DatasetWithKey ("tutorial");
-        }
-    }
+		protected override LanneVoDataset UseDataset (LanneVoDataSource dataSource)
+		{
+			return dataSource.DatasetWithKey ("tutorial");
+		}
+	}
 }

@@ -3,12 +3,14 @@ using JALVOTIA;
 using TaskPattern;
 using UnityEngine;
 
-namespace NewDmccSternberg {
+namespace NewDmccSternberg
+{
   /// <summary>
   /// datasetId names the bundled script; trialJsonFile, when set, names a custom script file used
   /// instead.
   /// </summary>
-  public class DmccSternbergDataSourceConfig : ITaskDataSourceConfig {
+  public class DmccSternbergDataSourceConfig : ITaskDataSourceConfig
+  {
     public string datasetId;
     public string trialJsonFile;
     public DatasetSourceAssetSet datasetSourceAssetSet;
@@ -21,11 +23,13 @@ namespace NewDmccSternberg {
   /// Loads the script once and builds the datasets the builders ask for: "default" (the
   /// assessment), "practice" and "remedial" (the practice trials).
   /// </summary>
-  public class DmccSternbergDataSource : ITaskDataSource {
+  public class DmccSternbergDataSource : ITaskDataSource
+  {
     private DmccSternbergDataSourceConfig _config;
     private Dictionary<string, DmccSternbergDataset> _datasets;
 
-    public void Configure(ITaskDataSourceConfig config) {
+    public void Configure(ITaskDataSourceConfig config)
+    {
       _config = config as DmccSternbergDataSourceConfig;
       string jsonText = _config.datasetSourceAssetSet.GetJsonText(_config.datasetId, _config.trialJsonFile);
       var loader = (DmccSternbergDatasetConfigLoader)new DmccSternbergDatasetConfigLoader().Load(null, jsonText);
@@ -39,8 +43,10 @@ namespace NewDmccSternberg {
     /// <summary>
     /// An unknown key logs an error and returns null.
     /// </summary>
-    public virtual DmccSternbergDataset DatasetWithKey(string key) {
-      if (!_datasets.ContainsKey(key)) {
+    public virtual DmccSternbergDataset DatasetWithKey(string key)
+    {
+      if (!_datasets.ContainsKey(key))
+      {
         Debug.LogError($"[DmccSternbergDataSource] DatasetWithKey - ERROR: invalid key: {key}\n");
         return null;
       }

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using TaskPattern;
 
-namespace NewDmccSternberg {
-  public class DmccSternbergItemConfiguratorConfig : ITaskItemConfiguratorConfig {
+namespace NewDmccSternberg
+{
+  public class DmccSternbergItemConfiguratorConfig : ITaskItemConfiguratorConfig
+  {
     public DmccSternbergDataset dataset;
     public DmccSternbergStimulusSet stimulusSet;
   }
@@ -10,7 +12,8 @@ namespace NewDmccSternberg {
   /// <summary>
   /// What the views show for the current trial.
   /// </summary>
-  public class DmccSternbergItemConfig {
+  public class DmccSternbergItemConfig
+  {
     public List<string> list1;
     public List<string> list2;
     public string probe;
@@ -21,7 +24,8 @@ namespace NewDmccSternberg {
   /// Takes the dataset's trial at the sequence index; past the last one, TrialConfig turns null
   /// and the task ends.
   /// </summary>
-  public class DmccSternbergItemConfigurator : ITaskItemConfigurator {
+  public class DmccSternbergItemConfigurator : ITaskItemConfigurator
+  {
     private DmccSternbergItemConfiguratorConfig _config;
     private DmccSternbergItemConfig _stim;
 
@@ -29,13 +33,15 @@ namespace NewDmccSternberg {
     public bool HasItemConfig => TrialConfig != null;
     public DmccSternbergItemConfig StimConfig => _stim;
 
-    public virtual ITaskItemConfigurator Configure(ITaskItemConfiguratorConfig config) {
+    public virtual ITaskItemConfigurator Configure(ITaskItemConfiguratorConfig config)
+    {
       _config = config as DmccSternbergItemConfiguratorConfig;
       if (_stim == null) { _stim = new DmccSternbergItemConfig(); }
       return this;
     }
 
-    public virtual void Update(GeneralTaskItemConfiguratorParams configParams) {
+    public virtual void Update(GeneralTaskItemConfiguratorParams configParams)
+    {
       List<DmccSternbergDatasetItem> trials = _config.dataset.Trials;
       int index = configParams.trialIndex;
       TrialConfig = index >= 0 && index < trials.Count ? trials[index] : null;

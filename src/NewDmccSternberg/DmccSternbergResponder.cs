@@ -1,17 +1,20 @@
 using TaskPattern;
 
-namespace NewDmccSternberg {
+namespace NewDmccSternberg
+{
   /// <summary>
   /// Its timingConfig (the base field) holds the Sternberg timing, whose trialTimeoutTime bounds
   /// the answer.
   /// </summary>
-  public class DmccSternbergResponderConfig : GeneralTaskResponderConfig {
+  public class DmccSternbergResponderConfig : GeneralTaskResponderConfig
+  {
   }
 
   /// <summary>
   /// responseTime is -1 after a timeout.
   /// </summary>
-  public class DmccSternbergResponderOutput : GeneralTaskResponderOutput {
+  public class DmccSternbergResponderOutput : GeneralTaskResponderOutput
+  {
     public double responseStartTime;
     public double responseTime;
   }
@@ -19,13 +22,16 @@ namespace NewDmccSternberg {
   /// <summary>
   /// Waits for the answer (or the trial timeout) and reports the response view's timings.
   /// </summary>
-  public class DmccSternbergResponder : GeneralTaskResponder {
-    protected override void DoFinishBegin() {
+  public class DmccSternbergResponder : GeneralTaskResponder
+  {
+    protected override void DoFinishBegin()
+    {
       base.DoFinishBegin();
       (TaskView as GeneralTaskResponseView)?.ResponderFinishedStartup();
     }
 
-    protected override ITaskResponderOutput ConstructOutput(ITaskView sender) {
+    protected override ITaskResponderOutput ConstructOutput(ITaskView sender)
+    {
       DmccSternbergResponderOutput output = ConstructBaseOutput<DmccSternbergResponderOutput>(sender);
       var responseView = (sender ?? TaskView) as DmccSternbergResponseView;
       output.responseStartTime = responseView != null ? responseView.GetResponseStartTime() : _startTime;

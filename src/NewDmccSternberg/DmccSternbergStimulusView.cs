@@ -5,8 +5,10 @@ using TaskPattern;
 using TMPro;
 using UnityEngine;
 
-namespace NewDmccSternberg {
-  public class DmccSternbergStimulusViewConfig : ITaskViewConfig {
+namespace NewDmccSternberg
+{
+  public class DmccSternbergStimulusViewConfig : ITaskViewConfig
+  {
     public DmccSternbergItemConfig itemConfig;
     public DmccSternbergTimingConfig timingConfig;
   }
@@ -16,28 +18,32 @@ namespace NewDmccSternberg {
   /// done at the probe's onset, so the answer buttons come with it; the probe itself stays for
   /// probeDuration.
   /// </summary>
-  public class DmccSternbergStimulusView : GeneralTaskView {
+  public class DmccSternbergStimulusView : GeneralTaskView
+  {
     private DmccSternbergStimulusViewElements _elements => Elements as DmccSternbergStimulusViewElements;
     private DmccSternbergStimulusViewConfig _config => Config as DmccSternbergStimulusViewConfig;
 
     private Coroutine _timeline;
     private double _presentationTime = -1;
 
-    protected override bool DoPresent() {
+    protected override bool DoPresent()
+    {
       _elements.container.gameObject.SetActive(true);
       ShowOnly(null);
       _timeline = _elements.StartCoroutine(Timeline());
       return true;
     }
 
-    protected override bool DoDismiss() {
+    protected override bool DoDismiss()
+    {
       if (_timeline != null) { _elements.StopCoroutine(_timeline); _timeline = null; }
       ShowOnly(null);
       _elements.container.gameObject.SetActive(false);
       return false;
     }
 
-    private IEnumerator Timeline() {
+    private IEnumerator Timeline()
+    {
       DmccSternbergItemConfig item = _config.itemConfig;
       DmccSternbergTimingConfig timing = _config.timingConfig;
 
@@ -55,14 +61,17 @@ namespace NewDmccSternberg {
       _timeline = null;
     }
 
-    private void Show(TMP_Text text, string value, Color color) {
+    private void Show(TMP_Text text, string value, Color color)
+    {
       ShowOnly(text);
       text.text = value;
       text.color = color;
     }
 
-    private void ShowOnly(TMP_Text shown) {
-      foreach (TMP_Text text in new TMP_Text[] { _elements.list1Text, _elements.list2Text, _elements.probeText }) {
+    private void ShowOnly(TMP_Text shown)
+    {
+      foreach (TMP_Text text in new TMP_Text[] { _elements.list1Text, _elements.list2Text, _elements.probeText })
+      {
         text.gameObject.SetActive(text == shown);
       }
     }
@@ -70,7 +79,8 @@ namespace NewDmccSternberg {
     /// <summary>
     /// The probe's onset in epoch milliseconds, -1 before the first probe.
     /// </summary>
-    public double GetPresentationTime() {
+    public double GetPresentationTime()
+    {
       return _presentationTime;
     }
   }

@@ -3,12 +3,14 @@ using EFMat;
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace NewDmccSternberg {
+namespace NewDmccSternberg
+{
   /// <summary>
   /// Runs the trial loop: waits the inter-trial interval, configures the views with the next
   /// item, scores each answer and feeds the loggers and the accumulator.
   /// </summary>
-  public class DmccSternbergTask : CoreTask {
+  public class DmccSternbergTask : CoreTask
+  {
     private CoreTimer _itiTimer;
 
     protected DmccSternbergItemConfigurator _itemConfigurator => ItemConfigurator as DmccSternbergItemConfigurator;
@@ -16,14 +18,16 @@ namespace NewDmccSternberg {
 
     protected const string LogName = "NewDmccSternberg";
 
-    protected override void DoPretrial(ITaskTrial trial) {
+    protected override void DoPretrial(ITaskTrial trial)
+    {
       WaitForITI(trial);
     }
 
     /// <summary>
     /// async void, so DoPretrial returns before the wait ends and PretrialDone follows it.
     /// </summary>
-    private async void WaitForITI(ITaskTrial trial) {
+    private async void WaitForITI(ITaskTrial trial)
+    {
       if (_itiTimer == null) { _itiTimer = new CoreTimer(); }
       await _itiTimer.StartDelay((float)((DmccSternbergTimingConfig)_taskConfig.TimingConfig).iti);
       PretrialDone(trial);
@@ -33,7 +37,8 @@ namespace NewDmccSternberg {
     /// Returns null, which ends the task, once the configurator has no trial left. Practice and
     /// remedial run a simple sequence sized to their dataset, the assessment an infinite one.
     /// </summary>
-    protected override ITaskTrial NextTrial(ITaskTrial currentTrial, ITaskAlgorithmValue algorithmValue) {
+    protected override ITaskTrial NextTrial(ITaskTrial currentTrial, ITaskAlgorithmValue algorithmValue)
+    {
       int index = algorithmValue is SimpleSequenceAlgorithmValue simple ? simple.SequenceIndex
         : algorithmValue is InfiniteSequenceAlgorithmValue infinite ? infinite.SequenceIndex : -1;
       _itemConfigurator.Update(new GeneralTaskItemConfiguratorParams {
@@ -60,7 +65,8 @@ namespace NewDmccSternberg {
     /// <summary>
     /// A timeout records response -1 and is never correct.
     /// </summary>
-    protected override ITaskTrialResult EvaluateTrial(ITaskTrial trial, ITaskTrialOutput trialOutput) {
+    protected override ITaskTrialResult EvaluateTrial(ITaskTrial trial, ITaskTrialOutput trialOutput)
+    {
       var responderOutput = ResponderOutput(trialOutput) as DmccSternbergResponderOutput;
       DmccSternbergDatasetItem item = _itemConfigurator.TrialConfig;
       int response = responderOutput.timedOut ? -1 : responderOutput.selectedInt;
@@ -78,7 +84,8 @@ namespace NewDmccSternberg {
       };
     }
 
-    protected override ITaskTrialFeedbackProperties CreateTrialFeedbackProperties(ITaskTrialOutput trialOutput, ITaskTrialResult trialResult) {
+    protected override ITaskTrialFeedbackProperties CreateTrialFeedbackProperties(ITaskTrialOutput trialOutput, ITaskTrialResult trialResult)
+    {
       var result = trialResult as DmccSternbergTaskTrialResult;
       return new DmccSternbergFeedbackProperties { isCorrect = result.isCorrect, isTimeout = result.timedOut };
     }
@@ -87,7 +94,8 @@ namespace NewDmccSternberg {
     /// Trial and summary logs share the task's start time and the log name "NewDmccSternberg".
     /// Without a PartLoggingMeta, stage info and script context stay unset.
     /// </summary>
-    protected override void SetupLoggers() {
+    protected override void SetupLoggers()
+    {
       var trialLogger = TrialLogger as EFMatTrialLogger;
       var summaryLogger = TaskSummaryLogger as EFMatSummaryLogger;
       trialLogger.startTime = OldEFMatPresentationTime;
@@ -104,18 +112,21 @@ namespace NewDmccSternberg {
       summaryLogger.serializedScriptContext = meta.serializedScriptingContext;
     }
 
-    protected override void LogTrialOutput(ITaskTrialOutput trialOutput) {
+    protected override void LogTrialOutput(ITaskTrialOutput trialOutput)
+    {
       (TrialLogger as EFMatTrialLogger).AddResults(TrialResult, trialOutput);
     }
 
-    protected override void AddResultsToAccumulator(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput) {
+    protected override void AddResultsToAccumulator(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
+    {
       (TaskAccumulator as EFMatAccumulator).AddResults(taskTrialResult, trialOutput);
     }
 
     /// <summary>
     /// A task that ran no trial has no accumulator output, so no summary is written for it.
     /// </summary>
-    protected override void FinalizeLoggers() {
+    protected override void FinalizeLoggers()
+    {
       (TrialLogger as EFMatTrialLogger).EndTrialLogger();
       ITaskAccumulatorOutput output = (TaskAccumulator as EFMatAccumulator).Output();
       if (output == null) { return; }
@@ -126,20 +137,24 @@ namespace NewDmccSternberg {
   /// <summary>
   /// Practice: any wrong or missed answer fails it, so the remedial block after it runs.
   /// </summary>
-  public class DmccSternbergPracticeTask : DmccSternbergTask, IPracticeTask, IAbortablePracticeTask {
+  public class DmccSternbergPracticeTask : DmccSternbergTask, IPracticeTask, IAbortablePracticeTask
+  {
     protected int practiceErrors;
 
-    protected override ITaskTrialResult EvaluateTrial(ITaskTrial trial, ITaskTrialOutput trialOutput) {
+    protected override ITaskTrialResult EvaluateTrial(ITaskTrial trial, ITaskTrialOutput trialOutput)
+    {
       var result = base.EvaluateTrial(trial, trialOutput) as DmccSternbergTaskTrialResult;
       if (!result.isCorrect) { practiceErrors++; }
       return result;
     }
 
-    protected virtual bool FailedPractice() {
+    protected virtual bool FailedPractice()
+    {
       return practiceErrors > 0;
     }
 
-    public override ITaskOutput TaskOutput() {
+    public override ITaskOutput TaskOutput()
+    {
       return new EFMatTaskOutput { failedPractice = FailedPractice() };
     }
   }
@@ -147,16 +162,20 @@ namespace NewDmccSternberg {
   /// <summary>
   /// Remedial practice; it never fails itself.
   /// </summary>
-  public class DmccSternbergRemedialTask : DmccSternbergPracticeTask, IRemedialTask {
-    protected override bool FailedPractice() {
+  public class DmccSternbergRemedialTask : DmccSternbergPracticeTask, IRemedialTask
+  {
+    protected override bool FailedPractice()
+    {
       return false;
     }
   }
 
-  public class DmccSternbergTaskTrial : GeneralTaskTrial {
+  public class DmccSternbergTaskTrial : GeneralTaskTrial
+  {
   }
 
-  public class DmccSternbergTaskTrialResult : GeneralTaskTrialResult {
+  public class DmccSternbergTaskTrialResult : GeneralTaskTrialResult
+  {
     public int trialN;
     public string trialType;
     public string probe;
@@ -167,31 +186,37 @@ namespace NewDmccSternberg {
     public double responseTime;
   }
 
-  public class DmccSternbergFeedbackProperties : ITaskTrialFeedbackProperties {
+  public class DmccSternbergFeedbackProperties : ITaskTrialFeedbackProperties
+  {
     public bool isCorrect;
     public bool isTimeout;
   }
 
-  public class DmccSternbergTaskViewConfig : ITaskViewConfig {
+  public class DmccSternbergTaskViewConfig : ITaskViewConfig
+  {
     public bool includeProgess;
   }
 
   /// <summary>
   /// Shows the task's container while the task runs; it draws no feedback of its own.
   /// </summary>
-  public class DmccSternbergTaskView : GeneralTaskView, ITaskTrialFeedback {
+  public class DmccSternbergTaskView : GeneralTaskView, ITaskTrialFeedback
+  {
     private CoreTaskViewElements _elements => Elements as CoreTaskViewElements;
 
-    protected override bool DoPresent() {
+    protected override bool DoPresent()
+    {
       _elements.gameObject.SetActive(true);
       return false;
     }
 
-    protected override bool DoDismiss() {
+    protected override bool DoDismiss()
+    {
       return false;
     }
 
-    public void PresentTrialFeedback(ITaskTrialFeedbackProperties properties, System.Action<ITaskTrialFeedback> done) {
+    public void PresentTrialFeedback(ITaskTrialFeedbackProperties properties, System.Action<ITaskTrialFeedback> done)
+    {
       done?.Invoke(this);
     }
   }

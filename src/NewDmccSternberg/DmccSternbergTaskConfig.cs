@@ -1,12 +1,14 @@
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace NewDmccSternberg {
+namespace NewDmccSternberg
+{
   /// <summary>
   /// Settings for one run: the data source, dataset and stimulus set the builders write, which
   /// phases are built, button opacities, keys and trial selections.
   /// </summary>
-  public class DmccSternbergTaskConfig : CoreTaskConfig, ITaskConfig, ITaskTimingConfigSource, ICoreTaskLoggingMetaSource {
+  public class DmccSternbergTaskConfig : CoreTaskConfig, ITaskConfig, ITaskTimingConfigSource, ICoreTaskLoggingMetaSource
+  {
     public string datasetId;
     public string trialJsonFile;
     public DmccSternbergDataSource dataSource;
@@ -29,7 +31,8 @@ namespace NewDmccSternberg {
   /// Seconds. The two lists, the delay and the probe are shown in turn; trialTimeoutTime bounds
   /// the answer, counted from the probe's onset.
   /// </summary>
-  public class DmccSternbergTimingConfig : GeneralTaskTimingConfig {
+  public class DmccSternbergTimingConfig : GeneralTaskTimingConfig
+  {
     public double list1Duration = 2.4;
     public double list2Duration = 2.4;
     public double delay = 4;

@@ -3,16 +3,20 @@ using CoreTP;
 using JALVOTIA.Core;
 using NewMuriHub;
 
-namespace NewDmccSternberg {
+namespace NewDmccSternberg
+{
   /// <summary>
   /// Routes the Sternberg task through its tasks provider and the remedial task runner.
   /// </summary>
-  public class DmccSternbergTaskController : MuriRoutedController {
-    protected override ITasksProvider CreateTasksProvider() {
+  public class DmccSternbergTaskController : MuriRoutedController
+  {
+    protected override ITasksProvider CreateTasksProvider()
+    {
       return new DmccSternbergTasksProvider();
     }
 
-    protected override ITaskRunner CreateTaskRunner() {
+    protected override ITaskRunner CreateTaskRunner()
+    {
       return new RemedialTaskRunner();
     }
   }
@@ -20,8 +24,10 @@ namespace NewDmccSternberg {
   /// <summary>
   /// The assessment alone, without tutorial screens.
   /// </summary>
-  public class DmccSternbergTaskOnlyTaskBuilder : DmccSternbergAssessmentTaskBuilder {
-    protected override ICoreTaskTros UseCoreTaskTros() {
+  public class DmccSternbergTaskOnlyTaskBuilder : DmccSternbergAssessmentTaskBuilder
+  {
+    protected override ICoreTaskTros UseCoreTaskTros()
+    {
       return null;
     }
   }
@@ -29,12 +35,15 @@ namespace NewDmccSternberg {
   /// <summary>
   /// The tutorial block: its "tutorial" screen and no trials.
   /// </summary>
-  public class DmccSternbergTutorialTaskBuilder : DmccSternbergAssessmentTaskBuilder {
-    protected override TaskPattern.GeneralTask UseTask() {
+  public class DmccSternbergTutorialTaskBuilder : DmccSternbergAssessmentTaskBuilder
+  {
+    protected override TaskPattern.GeneralTask UseTask()
+    {
       return new JalvotiaTutorialTask();
     }
 
-    protected override ICoreTaskTrosConfig UseCoreTaskTrosConfig() {
+    protected override ICoreTaskTrosConfig UseCoreTaskTrosConfig()
+    {
       return new JalvotiaTutorialsTrosConfig { tutorialKeys = new string[] { "tutorial" } };
     }
   }

@@ -1,38 +1,46 @@
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace NewDmccSternberg {
+namespace NewDmccSternberg
+{
 /// <summary>
 /// Only AddTrialOutputToAccumulator acts; every other hook is empty.
 /// </summary>
-public class DmccSternbergTaskLogger : ICoreTaskLogger {
+public class DmccSternbergTaskLogger : ICoreTaskLogger
+{
     public ITaskTrialLogger TrialLogger { get; set; }
     public ITaskSummaryLogger TaskSummaryLogger { get; set; }
     public ITaskAccumulator TaskAccumulator { get; set; }
     public ICoreTaskLoggingMeta LoggingMeta { get; set; }
 
-    public ICoreTaskLogger SetLoggingMeta(ICoreTaskLoggingMeta loggingMeta) {
+    public ICoreTaskLogger SetLoggingMeta(ICoreTaskLoggingMeta loggingMeta)
+    {
         LoggingMeta = loggingMeta;
         return this;
     }
 
-    virtual public void SetupLoggers(double startTime) {
+    virtual public void SetupLoggers(double startTime)
+    {
     }
 
-    virtual public void LogTrialOutput(ITaskTrialOutput trialOutput) {
+    virtual public void LogTrialOutput(ITaskTrialOutput trialOutput)
+    {
     }
 
     virtual public void AddResultsToAccumulator(
             ITaskTrialResult taskTrialResult,
-            ITaskTrialOutput trialOutput) {
+            ITaskTrialOutput trialOutput)
+            {
     }
 
-    virtual public void AddTrialOutputToAccumulator(ITaskTrialOutput trialOutput) {
+    virtual public void AddTrialOutputToAccumulator(ITaskTrialOutput trialOutput)
+    {
         // Does nothing when TaskAccumulator is null.
         TaskAccumulator?.AddTrialOutput(trialOutput);
     }
 
-    virtual public void FinalizeLoggers() {
+    virtual public void FinalizeLoggers()
+    {
     }
 }
 }

@@ -1,16 +1,13 @@
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace NewMuriHub
-{
+namespace NewMuriHub {
     /// <summary>
     /// The hub's one task: its parts in order from the "default" dataset, each logged by the hub's
     /// trial logger and summed up in the battery log.
     /// </summary>
-    public class MuriHubAssessmentTaskBuilder : MuriHubBaseTaskBuilder
-    {
-        protected override CoreGeneralTaskBuilder BaseBuilder()
-        {
+    public class MuriHubAssessmentTaskBuilder : MuriHubBaseTaskBuilder {
+        protected override CoreGeneralTaskBuilder BaseBuilder() {
             var builder = base.BaseBuilder();
             _taskConfig.dataSource = _dataSource;
             _taskConfig.dataset = UseDataset(_dataSource);
@@ -20,23 +17,19 @@ namespace NewMuriHub
             return builder;
         }
 
-        protected override MuriHubDataset UseDataset(MuriHubDataSource dataSource)
-        {
+        protected override MuriHubDataset UseDataset(MuriHubDataSource dataSource) {
             return dataSource.DatasetWithKey("default");
         }
 
-        protected override GeneralTaskTrialLogger UseTrialLogger()
-        {
+        protected override GeneralTaskTrialLogger UseTrialLogger() {
             return new MuriHubTrialLogger();
         }
 
-        protected override GeneralTaskSummaryLogger UseSummaryLogger()
-        {
+        protected override GeneralTaskSummaryLogger UseSummaryLogger() {
             return new MuriHubSummaryLogger();
         }
 
-        protected override GeneralTaskAccumulator UseAccumulator()
-        {
+        protected override GeneralTaskAccumulator UseAccumulator() {
             return new MuriHubAccumulator();
         }
     }

@@ -3,38 +3,31 @@ using LightJson;
 using RALNOFEN.Utility;
 using TaskPattern;
 
-namespace NewMuriHub
-{
+namespace NewMuriHub {
     /// <summary>
     /// The hub task's logging: each part's result goes to the trial log and the accumulator; at
     /// the end the trial log closes and the summary goes to the battery log. Both carry the stage
     /// and script context of the logging meta.
     /// </summary>
-    public class MuriHubTaskLogger : CoreTaskLogger
-    {
-        public override void SetupLoggers(double startTime)
-        {
+    public class MuriHubTaskLogger : CoreTaskLogger {
+        public override void SetupLoggers(double startTime) {
             var meta = LoggingMeta as PartLoggingMeta;
-            if (TrialLogger is MuriHubTrialLogger trialLogger)
-            {
+            if (TrialLogger is MuriHubTrialLogger trialLogger) {
                 trialLogger.serializedStageInfo = meta?.serializedBatteryStageInfo;
                 trialLogger.serializedScriptContext = meta?.serializedScriptingContext;
             }
-            if (TaskSummaryLogger is MuriHubSummaryLogger summaryLogger)
-            {
+            if (TaskSummaryLogger is MuriHubSummaryLogger summaryLogger) {
                 summaryLogger.serializedScriptContext = meta?.serializedScriptingContext;
                 summaryLogger.startTime = Epoch.Time;
             }
         }
 
-        public override void AddResultsToAccumulator(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
-        {
+        public override void AddResultsToAccumulator(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput) {
             TrialLogger?.AddResults(taskTrialResult, trialOutput);
             TaskAccumulator?.AddResults(taskTrialResult, trialOutput);
         }
 
-        public override void FinalizeLoggers()
-        {
+        public override void FinalizeLoggers() {
             (TrialLogger as MuriHubTrialLogger)?.EndTrialLogger();
             TaskSummaryLogger?.Finalize(TaskAccumulator?.Output());
         }
@@ -43,22 +36,18 @@ namespace NewMuriHub
     /// <summary>
     /// The log "MuriHubTrial": a Start event, one Trial event a part, an End event.
     /// </summary>
-    public class MuriHubTrialLogger : GeneralTaskTrialLogger
-    {
+    public class MuriHubTrialLogger : GeneralTaskTrialLogger {
         public JsonObject serializedStageInfo;
         public JsonObject serializedScriptContext;
         private GeneralPartLog _log;
 
-        public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
-        {
-            if (_log == null)
-            {
+        public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput) {
+            if (_log == null) {
                 _log = LogManager.CreateGeneralLog("MuriHubTrial", serializedStageInfo, serializedScriptContext);
                 _log.LogJsonObject(new JsonObject { { "Event", "Start" }, { "Time", Epoch.Time } });
             }
             var result = (MuriHubTaskTrialResult)taskTrialResult;
-            _log.LogJsonObject(new JsonObject
-            {
+            _log.LogJsonObject(new JsonObject {
                 { "Event", "Trial" },
                 { "TrialNumber", result.trialNumber },
                 { "Part", result.part },
@@ -69,8 +58,7 @@ namespace NewMuriHub
             });
         }
 
-        public void EndTrialLogger()
-        {
+        public void EndTrialLogger() {
             _log?.LogJsonObject(new JsonObject { { "Event", "End" }, { "Time", Epoch.Time } });
         }
     }
@@ -78,16 +66,13 @@ namespace NewMuriHub
     /// <summary>
     /// The hub's entry "MuriHub" in the battery log; nothing when no part ran.
     /// </summary>
-    public class MuriHubSummaryLogger : GeneralTaskSummaryLogger
-    {
+    public class MuriHubSummaryLogger : GeneralTaskSummaryLogger {
         public JsonObject serializedScriptContext;
         public double startTime;
 
-        public override void Finalize(ITaskAccumulatorOutput accumulatorOutput)
-        {
+        public override void Finalize(ITaskAccumulatorOutput accumulatorOutput) {
             if (!(accumulatorOutput is MuriHubAccumulatorOutput output)) return;
-            LogManager.GetBatteryLog().LogJsonObject("MuriHub", startTime, new JsonObject
-            {
+            LogManager.GetBatteryLog().LogJsonObject("MuriHub", startTime, new JsonObject {
                 { "Parameters", serializedScriptContext },
                 { "TotalParts", output.totalParts },
                 { "NumCompleted", output.completed },
@@ -99,12 +84,10 @@ namespace NewMuriHub
         }
     }
 
-    public class MuriHubAccumulator : GeneralTaskAccumulator
-    {
+    public class MuriHubAccumulator : GeneralTaskAccumulator {
         private MuriHubAccumulatorOutput _output;
 
-        public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
-        {
+        public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput) {
             var result = (MuriHubTaskTrialResult)taskTrialResult;
             _output ??= new MuriHubAccumulatorOutput();
             _output.totalParts++;
@@ -116,8 +99,7 @@ namespace NewMuriHub
         public override ITaskAccumulatorOutput Output() => _output;
     }
 
-    public class MuriHubAccumulatorOutput : ITaskAccumulatorOutput
-    {
+    public class MuriHubAccumulatorOutput : ITaskAccumulatorOutput {
         public int totalParts;
         public int completed;
         public int quit;

@@ -3,15 +3,13 @@ using JALVOTIA.Core;
 using TaskPattern;
 using UnityEngine;
 
-namespace NewMuriHub
-{
+namespace NewMuriHub {
     /// <summary>
     /// The hub's settings, built by its panel from the stage. runPart runs a part by its panel's
     /// name and reports whether it was quit; the tasks provider gives each builder a shallow copy,
     /// on which the builder stores its data source and dataset.
     /// </summary>
-    public class MuriHubTaskConfig : CoreTaskConfig, ITaskConfig, ITaskTimingConfigSource, ICoreTaskLoggingMetaSource
-    {
+    public class MuriHubTaskConfig : CoreTaskConfig, ITaskConfig, ITaskTimingConfigSource, ICoreTaskLoggingMetaSource {
         public MuriHubDataSource dataSource;
         public MuriHubDataset dataset;
         public string fixedTrials;
@@ -32,8 +30,7 @@ namespace NewMuriHub
     /// Seconds: the wait before each part's card, how long the card shows before its Start button
     /// counts, and how long the button waits before the part is passed over (0: no limit).
     /// </summary>
-    public class MuriHubTimingConfig : ITaskTimingConfig
-    {
+    public class MuriHubTimingConfig : ITaskTimingConfig {
         public double itiDurationSec;
         public double stimDisplayTime;
         public double trialTimeoutTime;

@@ -1,20 +1,16 @@
 using JALVOTIA.Core;
 
-namespace NewMuriHub
-{
+namespace NewMuriHub {
     /// <summary>
     /// Runs the hub: its tasks provider builds one task whose trials are the hub's parts, and the
     /// remedial task runner runs it.
     /// </summary>
-    public class MuriHubTaskController : MuriRoutedController
-    {
-        protected override ITasksProvider CreateTasksProvider()
-        {
+    public class MuriHubTaskController : MuriRoutedController {
+        protected override ITasksProvider CreateTasksProvider() {
             return new MuriHubTasksProvider();
         }
 
-        protected override ITaskRunner CreateTaskRunner()
-        {
+        protected override ITaskRunner CreateTaskRunner() {
             return new RemedialTaskRunner();
         }
     }

@@ -1,13 +1,11 @@
 using JALVOTIA;
 using JALVOTIA.Core;
 
-namespace NewMuriHub
-{
+namespace NewMuriHub {
     /// <summary>
     /// The hub's screen; datasetSourceAssetSet holds the JSON of its parts.
     /// </summary>
-    public class MuriHubTaskControllerViewElements : CoreTaskControllerViewElements
-    {
+    public class MuriHubTaskControllerViewElements : CoreTaskControllerViewElements {
         public DatasetSourceAssetSet datasetSourceAssetSet;
     }
 }

@@ -3,8 +3,7 @@ using Algorithm.ItemSelector;
 using NewMuri;
 using RALNOFEN.Parameters;
 
-namespace Stimuli
-{
+namespace Stimuli {
     /// <summary>
     /// Stage of the starter task: a stimulus and two choices per trial, answered by clicking (or a
     /// key). The timings are in seconds and go to MuriStarterTimingConfig as they are. The item
@@ -29,8 +28,7 @@ namespace Stimuli
     [BoolDisplay("UsingKeyboardInputs", "Using Keyboard Inputs", false)]
     [StringFieldDisplay("KeyboardInputs", "Keyboard Inputs", "")]
     [BoolDisplay("UsingKeyboardTextLabels", "Using Keyboard Text Labels", false)]
-    public class NewMuriStarterTaskStageInfo : GeneralBatteryStageInfo
-    {
+    public class NewMuriStarterTaskStageInfo : GeneralBatteryStageInfo {
         public override string DisplayStageTypeText => "New Muri Starter Task";
         public override string DisplayText => StageLabel;
         public override string DisplayName => StageLabel;

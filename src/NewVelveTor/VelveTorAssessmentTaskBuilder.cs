@@ -7,47 +7,53 @@ using CoreTP;
 using Algorithm.ItemSelector;
 using Algorithm.AlgorithmTimeConstraints;
 
-namespace NewVelveTor{
-    /// <summary>
-    /// Scored phase. It fills the task config with the data source, the dataset and the first
-    /// stimulus set before the builder receives it.
-    /// </summary>
-    public class VelveTorAssessmentTaskBuilder : VelveTorBaseTaskBuilder{
-	
-        protected override CoreGeneralTaskBuilder BaseBuilder () {
-            CoreGeneralTaskBuilder builder = base.BaseBuilder ();
+namespace NewVelveTor
+{
+	/// <summary>
+	/// Scored phase. It fills the task config with the data source, the dataset and the first
+	/// stimulus set before the builder receives it.
+	/// </summary>
+	public class VelveTorAssessmentTaskBuilder : VelveTorBaseTaskBuilder
+	{
 
-            // dataSource must be set before UseDataset reads it, and the dataset before
-            // ItemConfiguratorConfig.
-            this._taskConfig.dataSource = this._dataSource;
-            this._taskConfig.dataset = this.UseDataset(this._taskConfig.dataSource);
-            // Needs at least one stimulus set; only the first is used.
-            this._taskConfig.stimulusSet = ((VelveTorTaskControllerViewElements)this._viewElements).stimulusSets[0];
+		protected override CoreGeneralTaskBuilder BaseBuilder ()
+		{
+			CoreGeneralTaskBuilder builder = base.BaseBuilder ();
 
-            builder.SetTaskConfig(this._taskConfig);
+			// dataSource must be set before UseDataset reads it, and the dataset before
+			// ItemConfiguratorConfig.
+			this._taskConfig.dataSource = this._dataSource;
+			this._taskConfig.dataset = this.UseDataset(this._taskConfig.dataSource);
+			// Needs at least one stimulus set; only the first is used.
+			this._taskConfig.stimulusSet = ((VelveTorTaskControllerViewElements)this._viewElements).stimulusSets[0];
 
-            // The configurator key is empty here.
-            string stimVariant = ""; //stimules variant, not allways used
-            builder.SetItemConfigurator (this.ItemConfiguratorWithKey(stimVariant));
-            builder.SetItemConfiguratorConfig (this.ItemConfiguratorConfig(this._taskConfig.dataset));
+			builder.SetTaskConfig(this._taskConfig);
 
-            return builder;
-        }
+			// The configurator key is empty here.
+			string stimVariant = ""; //stimules variant, not allways used
+			builder.SetItemConfigurator (this.ItemConfiguratorWithKey(stimVariant));
+			builder.SetItemConfiguratorConfig (this.ItemConfiguratorConfig(this._taskConfig.dataset));
 
-        protected override VelveTorDataset UseDataset (VelveTorDataSource dataSource) {
-            return dataSource.DatasetWithKey ("default");
-        }
+			return builder;
+		}
 
-        protected override ICoreTaskTros UseCoreTaskTros () {
-            return new JALVOTIA.JalvotiaTutorialTros ();
-        }
+		protected override VelveTorDataset UseDataset (VelveTorDataSource dataSource)
+		{
+			return dataSource.DatasetWithKey ("default");
+		}
 
-        protected override ICoreTaskTrosConfig UseCoreTaskTrosConfig () {
-            JalvotiaTutorialsTrosConfig config = new JalvotiaTutorialsTrosConfig ();
-            // The single tutorial key "task" goes with this phase.
-            config.tutorialKeys = new string[] { "task" };
+		protected override ICoreTaskTros UseCoreTaskTros ()
+		{
+			return new JALVOTIA.JalvotiaTutorialTros ();
+		}
 
-            return config;
-        }
+		protected override ICoreTaskTrosConfig UseCoreTaskTrosConfig ()
+		{
+			JalvotiaTutorialsTrosConfig config = new JalvotiaTutorialsTrosConfig ();
+			// The single tutorial key "task" goes with this phase.
+			config.tutorialKeys = new string[] { "task" };
+
+			return config;
+		}
 	}
 }

@@ -6,23 +6,23 @@ using JALVOTIA;
 
 namespace NewVelveTor
 {
-    public class VelveTorDataSourceConfig : ITaskDataSourceConfig
-    {
-        public IItemSelector SelectorAlgorithm { get; set; }
-        public IAlgorithimTimeConstraints TimeConstraint { get; set; }
-        public bool UseTrialCount { get; set; }
-        public int TrialCount { get; set; }
+	public class VelveTorDataSourceConfig : ITaskDataSourceConfig
+	{
+		public IItemSelector SelectorAlgorithm { get; set; }
+		public IAlgorithimTimeConstraints TimeConstraint { get; set; }
+		public bool UseTrialCount { get; set; }
+		public int TrialCount { get; set; }
 
-        public DatasetSourceAssetSet datasetSourceAssetSet;
-        public VelveTorTimingConfig timingConfig;
+		public DatasetSourceAssetSet datasetSourceAssetSet;
+		public VelveTorTimingConfig timingConfig;
 
-        /// <summary>
-        /// Comma-separated indices into the loaded trials. Null or empty means all trials.
-        /// </summary>
-        public string fixedTrials;
-        public string fixedPracticeTrials;
+		/// <summary>
+		/// Comma-separated indices into the loaded trials. Null or empty means all trials.
+		/// </summary>
+		public string fixedTrials;
+		public string fixedPracticeTrials;
 
-        public string datasetId;
-        public string trialJsonFile;
-    }
+		public string datasetId;
+		public string trialJsonFile;
+	}
 }

@@ -2,48 +2,58 @@ using JALVOTIA;
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace NewVelveTor {
-    /// <summary>
-    /// Tutorial phase with tutorial views and the "tutorial" dataset, which holds zero trials.
-    /// </summary>
-    public class VelveTorTutorialTaskBuilder : VelveTorAssessmentTaskBuilder {
+namespace NewVelveTor
+{
+	/// <summary>
+	/// Tutorial phase with tutorial views and the "tutorial" dataset, which holds zero trials.
+	/// </summary>
+	public class VelveTorTutorialTaskBuilder : VelveTorAssessmentTaskBuilder
+	{
 
-        protected override CoreGeneralTaskBuilder BaseBuilder () {
-            CoreGeneralTaskBuilder builder = base.BaseBuilder ();
+		protected override CoreGeneralTaskBuilder BaseBuilder ()
+		{
+			CoreGeneralTaskBuilder builder = base.BaseBuilder ();
 
-            return builder;
-        }
+			return builder;
+		}
 
-        protected override GeneralTaskView UseTaskView () {
-            return new SolvirelTutorialTaskView ();
-        }
+		protected override GeneralTaskView UseTaskView ()
+		{
+			return new SolvirelTutorialTaskView ();
+		}
 
-        protected override GeneralTask UseTask () {
-            return new JalvotiaTutorialTask ();
-        }
+		protected override GeneralTask UseTask ()
+		{
+			return new JalvotiaTutorialTask ();
+		}
 
-        protected override GeneralTaskView UseStimulusView () {
-            return new JalvotiaTutorialStimulusView ();
-        }
+		protected override GeneralTaskView UseStimulusView ()
+		{
+			return new JalvotiaTutorialStimulusView ();
+		}
 
-        protected override GeneralTaskResponseView UseResponseView () {
-            return new JalvotiaTutorialResponseView ();
-        }
+		protected override GeneralTaskResponseView UseResponseView ()
+		{
+			return new JalvotiaTutorialResponseView ();
+		}
 
-        protected override CoreTP.ICoreTaskTros UseCoreTaskTros () {
-            return new JalvotiaTutorialTros ();
-        }
+		protected override CoreTP.ICoreTaskTros UseCoreTaskTros ()
+		{
+			return new JalvotiaTutorialTros ();
+		}
 
-        protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig () {
-            JalvotiaTutorialsTrosConfig config = new JalvotiaTutorialsTrosConfig ();
-            // Five tutorial keys for this phase.
-            config.tutorialKeys = new string[] { "stroop-01", "stroop-02", "stroop-03", "stroop-04", "stroop-05" };
+		protected override CoreTP.ICoreTaskTrosConfig UseCoreTaskTrosConfig ()
+		{
+			JalvotiaTutorialsTrosConfig config = new JalvotiaTutorialsTrosConfig ();
+			// Five tutorial keys for this phase.
+			config.tutorialKeys = new string[] { "stroop-01", "stroop-02", "stroop-03", "stroop-04", "stroop-05" };
 
-            return config;
-        }
+			return config;
+		}
 
-        protected override VelveTorDataset UseDataset (VelveTorDataSource dataSource) {
-            return dataSource.DatasetWithKey ("tutorial");
-        }
-    }
+		protected override VelveTorDataset UseDataset (VelveTorDataSource dataSource)
+		{
+			return dataSource.DatasetWithKey ("tutorial");
+		}
+	}
 }

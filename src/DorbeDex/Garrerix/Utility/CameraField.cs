@@ -1,8 +1,6 @@
-namespace DorbeDex.Garrerix.Utility
-{
+namespace DorbeDex.Garrerix.Utility {
     /// <summary>The world rectangle the game camera sees (Util.GetCameraField).</summary>
-    public class CameraField
-    {
+    public class CameraField {
         public float lowerX;
         public float lowerY;
         public float upperX;

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace DorbeDex.Garrerix.Screenplay.Data_Classes
-{
+namespace DorbeDex.Garrerix.Screenplay.Data_Classes {
     /// <summary>
     /// One SCRIPT of a screenplay: its dialogues in order and where the dialog box stands in them.
     /// </summary>
     [Serializable]
-    public class Conversation
-    {
+    public class Conversation {
         public string name;
         public bool pauseGame;
         public bool skippable;
@@ -18,14 +16,12 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes
         public int curIndex;
 
         /// <summary>The next dialogue, or null once past the last one.</summary>
-        public Dialogue Advance()
-        {
+        public Dialogue Advance() {
             curIndex = Math.Min(curIndex + 1, dialogues.Count);
             return curIndex < dialogues.Count ? dialogues[curIndex] : null;
         }
 
-        public Dialogue Previous()
-        {
+        public Dialogue Previous() {
             curIndex = Math.Max(curIndex - 1, 0);
             return dialogues[curIndex];
         }
@@ -36,8 +32,7 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes
     }
 
     /// <summary>A character's face; the order is that of a character's emotion sprites.</summary>
-    public enum Emotion
-    {
+    public enum Emotion {
         Default,
         Angry,
         Sad,
@@ -46,8 +41,7 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes
     }
 
     /// <summary>The tags a screenplay line may hold (read by name, in capitals).</summary>
-    public enum TextEffect
-    {
+    public enum TextEffect {
         None,
         Pause,
         Speed,
@@ -63,8 +57,7 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes
     }
 
     /// <summary>Names the slots of a NamedArray list in the inspector.</summary>
-    public interface IArrayNamer
-    {
+    public interface IArrayNamer {
         string Translate(int index);
     }
 }

@@ -2,21 +2,17 @@ using LightJson;
 using RALNOFEN.Extensions;
 using SimpleStimulusResponse.Task.Feedback.Config;
 
-namespace SimpleStimulusResponse.Task.DataSource.JsonInterpretation
-{
+namespace SimpleStimulusResponse.Task.DataSource.JsonInterpretation {
     /// <summary>
     /// Reads one feedback block of the task config json:
     /// { "enabled": true, "correct": "Correct!", "incorrect": "Incorrect", "timedOut": "Too slow",
     ///   "correctColor": "#00FF00", "incorrectColor": "#FF0000" }. Every field is optional; a
     /// missing block gives feedback that is turned off.
     /// </summary>
-    public class SimpleStimulusResponseFeedbackJsonInterpreter : ISimpleStimulusResponseJsonInterpreter
-    {
-        public SimpleStimulusResponseTaskFeedbackConfig InterpretJson(JsonObject feedback)
-        {
+    public class SimpleStimulusResponseFeedbackJsonInterpreter : ISimpleStimulusResponseJsonInterpreter {
+        public SimpleStimulusResponseTaskFeedbackConfig InterpretJson(JsonObject feedback) {
             var config = new SimpleStimulusResponseTaskFeedbackConfig();
-            if (feedback == null)
-            {
+            if (feedback == null) {
                 config.enabled = false;
                 return config;
             }
