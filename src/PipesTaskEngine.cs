@@ -817,6 +817,7 @@ public class PipesTaskEngine : ModePanel
         if (isSolving)
         {
             solvePressesRemaining--;
+            solvePressCount++;
         }
         else if (requiredHintsRemaining > 0)
         {

@@ -148,7 +148,6 @@ public class ReadingSpeedTaskEngine : ModePanel, ISequenceEventHandler, IBattery
                 reactionTimesMS.Add(responseTime - trialStartTime - baseStageInfo.Delay);
 
             }
-            reactionTimesMS.Add(responseTime - trialStartTime);
             // The next reaction time is measured from when this chunk was shown.
             trialStartTime = Epoch.Time;
         }

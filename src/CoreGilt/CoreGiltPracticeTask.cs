@@ -31,7 +31,7 @@ namespace CoreGilt {
 
         // can be overridden to customize how to evaluate practice miss
         protected virtual bool FailedPractice() {
-            return PracticeMissCount() >= 0;
+            return PracticeMissCount() >= 1;
         }
 
         /// <summary>

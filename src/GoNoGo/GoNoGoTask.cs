@@ -138,7 +138,7 @@ namespace GoNoGo
             // RespondedNavIndex is -1 when no navigation response was given.
             return new GoNoGoTaskTrialResult()
             {
-                timedOut = false,
+                timedOut = sequenceOutput.CollectibleResponse != null && sequenceOutput.CollectibleResponse.ResponseTimeEpoch < 0,
                 isCorrect = evalOutput.CollectibleCorrect,
                 TrialNumber = currentTrial.TrialNumber,
                 EvaluatorOutput = evalOutput,

@@ -67,10 +67,11 @@ namespace GoNoGo
                 return;
             }
 
-            // With no collectible trials this yields 0 instead of dividing by zero.
+            // With no collectible trials this yields 0 instead of dividing by zero. Correct
+            // rejections are already among the correct collectibles.
             GoNoGoAccumulatorOutput.TotalAccuracy =
                 (GoNoGoAccumulatorOutput.TotalCollectibleTrials > 0)
-                ? (double)(GoNoGoAccumulatorOutput.TotalCorrectCollectibles + GoNoGoAccumulatorOutput.TotalCorrectRejections)
+                ? (double)GoNoGoAccumulatorOutput.TotalCorrectCollectibles
                         / (double)GoNoGoAccumulatorOutput.TotalCollectibleTrials
                 : 0;
         }

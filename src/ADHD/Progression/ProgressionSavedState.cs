@@ -65,6 +65,7 @@ namespace ADHD.Progression
 		public void SaveToPlayerData(string saveKey)
 		{
 			PlayerData.SetJsonValue(saveKey, this.SerializeToJson());
+			PlayerData.Save();
 		}
 
 

@@ -172,7 +172,7 @@ public static partial class LogManager
         return sessionLog;
     }
 
-    internal static long NowMilliseconds() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+    internal static long NowMilliseconds() => RALNOFEN.Utility.Epoch.Time;
 
     internal static void Register(GeneralPartLog log) => openLogs.Add(log);
 

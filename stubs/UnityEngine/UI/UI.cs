@@ -553,8 +553,8 @@ namespace UnityEngine.UI
         void ITextInputTarget.Submit()
         {
             if (!m_Focused) return;
-            m_OnSubmit.Invoke(m_Text);
             DeactivateInputField();
+            m_OnSubmit.Invoke(m_Text);
         }
         public void ActivateInputField() { if (IsActive() && IsInteractable()) { m_Focused = true; if (EventSystem.current.currentSelectedGameObject != gameObject) EventSystem.current.SetSelectedGameObject(gameObject); } }
         public void DeactivateInputField() { if (!m_Focused) return; m_Focused = false; m_OnEndEdit.Invoke(m_Text); }
