@@ -37,7 +37,7 @@ namespace Program.Tests.CoreGilt
             StartScene scene = ShippedBattery.Start("CoreGilt", seed: 7);
 
             // Practice: a Submit before any choice (ignored) then the right letter, a wrong letter,
-            // the skip key. Remedial (which follows any practice): a timeout, then right twice.
+            // the skip key. Remedial (which follows a practice miss): a timeout, then right twice.
             // Assessment: right, wrong, right.
             var plan = new[] { "submitFirst", "wrong", "skip", "timeout", "right", "right", "right", "wrong", "right" };
             var expected = new List<(string response, bool correct, bool timedOut)>();
@@ -104,6 +104,30 @@ namespace Program.Tests.CoreGilt
             Assert.Equal(0.2, assessment["ThresholdByLine60"].AsNumber, 6);
             Assert.Equal(0.2, assessment["ThresholdByLine80"].AsNumber, 6);
             Assert.Equal(1 / System.Math.Pow(10, 0.25), assessment["ThresholdByLetter60"].AsNumber, 6);
+            Directory.Delete(scene.DataDirectory, true);
+        }
+
+        [Fact]
+        public void CoreGiltBatterySkipsTheRemedialAfterAPerfectPractice()
+        {
+            StartScene scene = ShippedBattery.Start("CoreGilt", seed: 7);
+            for (int step = 0; step < 400 && BatteryManager.IsRunning; step++)
+            {
+                scene.Settle(2);
+                if (ChoicesActive())
+                {
+                    Ui.Click(ChoiceButton(ShownLetter()));
+                    Ui.Click("GiltSubmit");
+                    continue;
+                }
+                ShippedBattery.Continue();
+            }
+
+            Assert.True(BatteryManager.LastRunCompleted);
+            // Practice and assessment, three right answers each, and no remedial block between.
+            List<JsonObject> entries = ShippedBattery.Entries();
+            Assert.Equal(Enumerable.Repeat(true, 6), entries.Where(x => x["Event"].AsString == "Trial").Select(x => x["IsCorrect"].AsBoolean));
+            Assert.Equal(2, entries.Count(x => x["Name"].AsString == "CoreGilt" && x["Data"].IsJsonObject));
             Directory.Delete(scene.DataDirectory, true);
         }
     }

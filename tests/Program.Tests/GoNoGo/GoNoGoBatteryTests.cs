@@ -22,16 +22,15 @@ namespace Program.Tests.GoNoGo
                 .Any(x => x != null && x.gameObject.activeInHierarchy && x.shape != null && x.shape.gameObject.activeInHierarchy);
 
         [Fact]
-        public void GoNoGoBatteryScoresTapsOnGoAndWithheldNoGoAsCorrect()
+        public void GoNoGoBatteryScoresTapsOnGoAndWithheldNoGoAsCorrectAndCountsFalseAlarms()
         {
             StartScene scene = ShippedBattery.Start("GoNoGo");
 
             var panel = (TaskModePanel)scene.MenuManager.GetModePanel("GoNoGoTaskModePanel");
             var response = ((GoNoGoTaskControllerViewElements)panel.controllerViewElements).TaskViewElements.ResponseViewElements;
 
-            // The shapes come green, red, green, red: tap the first, leave the second and third,
-            // tap the fourth.
-            var taps = new[] { true, false, false, true };
+            // The shapes come green, red, green, red: tap the first two, leave the last two.
+            var taps = new[] { true, true, false, false };
             int shown = 0;
             bool wasShown = false;
             for (int step = 0; step < 2000 && BatteryManager.IsRunning; step++)
@@ -54,13 +53,17 @@ namespace Program.Tests.GoNoGo
 
             List<JsonObject> entries = ShippedBattery.Entries();
             List<JsonObject> trials = entries.Where(e => e["CollectibleResponse"].IsJsonObject).ToList();
-            Assert.Equal(new[] { true, true, false, false }, trials.Select(e => e["CollectibleResponse"]["IsCorrect"].AsBoolean));
+            Assert.Equal(new[] { true, false, false, true }, trials.Select(e => e["CollectibleResponse"]["IsCorrect"].AsBoolean));
 
-            // The summary in the battery log: the missed go and the tapped no-go are both misses.
+            // The summary in the battery log: the missed go and the tapped no-go are both misses;
+            // the tapped no-go is the false alarm, the withheld one the correct rejection.
             JsonObject summary = entries.Single(e => e["Name"].AsString == "GoNoGo" && e["Data"].IsJsonObject)["Data"].AsJsonObject;
             Assert.Equal(4, summary["TotalTrials"].AsInteger);
             Assert.Equal(2, summary["Hits"].AsInteger);
             Assert.Equal(2, summary["Misses"].AsInteger);
+            Assert.Equal(1, summary["FalseAlarms"].AsInteger);
+            Assert.Equal(1, summary["CorrectRejections"].AsInteger);
+            Assert.Equal(0.5, summary["TotalAccuracy"].AsNumber);
             Directory.Delete(scene.DataDirectory, true);
         }
     }

@@ -51,6 +51,10 @@ namespace Program.Tests.GoNoGoGamified
             List<JsonObject> trials = ShippedBattery.Entries("GoNoGoTrial").Where(x => x["CollectibleResponse"].IsJsonObject).ToList();
             Assert.Equal(new[] { true, true, false, false }, trials.Select(e => e["CollectibleResponse"]["IsCorrect"].AsBoolean));
             Assert.Equal(new[] { false, true, true, false }, trials.Select(e => e["CollectibleResponse"]["TimedOut"].AsBoolean));
+            // The tapped red item is the false alarm, the red one left the correct rejection.
+            JsonObject summary = ShippedBattery.Summary("GoNoGo");
+            Assert.Equal(1, summary["FalseAlarms"].AsInteger);
+            Assert.Equal(1, summary["CorrectRejections"].AsInteger);
             Directory.Delete(scene.DataDirectory, true);
         }
     }
