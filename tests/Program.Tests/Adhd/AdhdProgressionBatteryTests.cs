@@ -57,11 +57,16 @@ namespace Program.Tests.Adhd
                 log.Select(x => x["Event"].AsString));
             Assert.Equal(new[] { "gonogo1", "polyrules1" }, log.Where(x => x["Event"].AsString == "StartStep").Select(x => x["Step"].AsString));
             Assert.Equal(new[] { "GoNoGo", "PolyRules" }, log.Last(x => x["Event"].AsString == "ShowSessionFeedback")["Feedbacks"].AsJsonArray.Select(x => x["game"].AsString));
-            Assert.Equal(2, PlayerData.GetJsonValue("AdhdProgress")["sessions"][0]["step"].AsInteger);
+            // The steps done are written to the user's file, and a second start on the same data
+            // folder reads them back.
+            JsonObject userFile = LightJson.Serialization.JsonReader.Parse(File.ReadAllText(Path.Combine(scene.DataDirectory, "Users", "Admin.json")));
+            Assert.Equal(2, userFile["Data"]["AdhdProgress"]["sessions"][0]["step"].AsInteger);
 
             Assert.NotEmpty(ShippedBattery.Entries("GoNoGoTrial"));
             Assert.NotEmpty(ShippedBattery.Entries("PolyRulesTrial"));
             Assert.Equal(new[] { "GoNoGo", "PolyRules" }, ShippedBattery.Entries("Battery").Select(x => x["Name"].AsString).Where(x => x == "GoNoGo" || x == "PolyRules"));
+            ShippedBattery.Build("Admin", scene.DataDirectory);
+            Assert.Equal(2, PlayerData.GetJsonValue("AdhdProgress")["sessions"][0]["step"].AsInteger);
             Directory.Delete(scene.DataDirectory, true);
         }
     }
