@@ -20,6 +20,8 @@ namespace Program.Tests.ModePanelTasks
             Ui.Click("continueButton");
             string text = Ui.Texts().First(x => x.StartsWith("The"));
             Assert.Equal("The old fox", text);
+            Assert.Contains("Next", Ui.Texts());
+            Assert.Contains("Quit", Ui.Texts());
 
             // A press within the 250 ms delay after a chunk is shown is ignored.
             Frames.RunSeconds(0.5);
@@ -45,6 +47,9 @@ namespace Program.Tests.ModePanelTasks
             Assert.Equal(9, summary["WordCount"].AsInteger);
             double minutes = (events.Last()["t"].AsNumber - events.First()["t"].AsNumber) / 60000;
             Assert.Equal(9 / minutes, summary["WordsPerMinute"].AsNumber, 0);
+            // Each chunk after the first adds its logged reaction time once.
+            List<double> times = trials.Skip(1).Select(x => x["ReactionTime"].AsNumber).ToList();
+            Assert.Equal(times.Average(), summary["TrialAverageReactionTime"].AsNumber, 3);
         }
     }
 }
