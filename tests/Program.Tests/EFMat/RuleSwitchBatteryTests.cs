@@ -4,7 +4,6 @@ using System.Linq;
 using EFMatCongruency;
 using EFMatRuleSwitch;
 using LightJson;
-using Serialization;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -27,7 +26,7 @@ namespace Program.Tests.EFMat
             var view = panel.GetComponentInChildren<EFMatCongruencyTaskViewElements>(true);
             var target = ((EFMatRuleSwitchStimulusViewElements)view.stimulusViewElements).stimViewElements;
             var response = (EFMatRuleSwitchResponseViewElements)view.responseViewElements;
-            BatteryManager.RunBattery(BatterySerialization.GetBattery("RuleSwitch"), scene.MenuManager, null);
+            scene.RunBattery("RuleSwitch");
 
             // Each target is sorted right, then wrong, in turn: the right response shows the
             // target's colour (rule "Color") or its shape; the shape clicked is kept.
