@@ -4,47 +4,40 @@ using System.Linq;
 using KDictionary;
 using UnityEngine;
 
-namespace CoreGilt
-{
+namespace CoreGilt {
     /// <summary>Shapes read with JsonUtility; field names match the JSON keys.</summary>
     [Serializable]
-    public class CoreGiltJson
-    {
+    public class CoreGiltJson {
         public CoreGiltJsonTrial[] trials;
     }
 
     [Serializable]
-    public class CoreGiltJsonTrial
-    {
+    public class CoreGiltJsonTrial {
         public string stimulusId;
         public string responseSetId;
     }
 
     [Serializable]
-    public class CoreGiltJsonResponseList
-    {
+    public class CoreGiltJsonResponseList {
         public CoreGiltResponseConfig[] responses;
     }
 
     /// <summary>A set of answer choices, named by id in the trial list.</summary>
     [Serializable]
-    public class CoreGiltResponseConfig
-    {
+    public class CoreGiltResponseConfig {
         public string id;
         public CoreGiltChoiceConfig[] choices;
     }
 
     /// <summary>One answer button: the id sent as the response (and its key name), and its label.</summary>
     [Serializable]
-    public class CoreGiltChoiceConfig
-    {
+    public class CoreGiltChoiceConfig {
         public string id;
         public string label;
     }
 
     [Serializable]
-    public class CoreGiltJsonStimuliList
-    {
+    public class CoreGiltJsonStimuliList {
         public CoreGiltStimuliConfig[] resources;
     }
 
@@ -53,8 +46,7 @@ namespace CoreGilt
     /// left out in percent, the difficulty level it stands at, and its picture.
     /// </summary>
     [Serializable]
-    public class CoreGiltStimuliConfig
-    {
+    public class CoreGiltStimuliConfig {
         public string id;
         public string set;
         public string letter;
@@ -69,8 +61,7 @@ namespace CoreGilt
     /// sets, and the pictures the stimuli name by file.
     /// </summary>
     [CreateAssetMenu(fileName = "DatasetSourceAsset", menuName = "Assessment Assets/NewMuri/Core Gilt/Dataset Source Asset", order = 2)]
-    public class CoreGiltDatasetSourceAsset : ScriptableObject
-    {
+    public class CoreGiltDatasetSourceAsset : ScriptableObject {
         [SerializeField] private TextAsset trialListJson;
         [SerializeField] private TextAsset resourcesJson;
         [SerializeField] private TextAsset responseChoicesJson;
@@ -85,22 +76,18 @@ namespace CoreGilt
         public int NumTrials => trials.Count;
 
         /// <summary>Stimuli first, so the trials can be checked against them.</summary>
-        public void Initialize()
-        {
+        public void Initialize() {
             LoadResources();
             LoadChoices();
             LoadTrials();
         }
 
-        private void LoadResources()
-        {
+        private void LoadResources() {
             CoreGiltJsonStimuliList stimsList = JsonUtility.FromJson<CoreGiltJsonStimuliList>(resourcesJson.text);
             stimsById = new Dictionary<string, CoreGiltStimuliConfig>();
-            foreach (CoreGiltStimuliConfig stimuli in stimsList.resources)
-            {
+            foreach (CoreGiltStimuliConfig stimuli in stimsList.resources) {
                 stimuli.sprite = images == null ? null : Array.Find(images, image => image != null && image.name == stimuli.file);
-                if (stimuli.sprite == null)
-                {
+                if (stimuli.sprite == null) {
                     Debug.LogError("sprite of name " + stimuli.file + " not found");
                 }
                 // A duplicate stimulus id throws.
@@ -108,20 +95,16 @@ namespace CoreGilt
             }
         }
 
-        private void LoadChoices()
-        {
+        private void LoadChoices() {
             CoreGiltJsonResponseList responseList = JsonUtility.FromJson<CoreGiltJsonResponseList>(responseChoicesJson.text);
             choicesById = responseList.responses.ToDictionary(x => x.id, x => x.choices);
         }
 
         /// <summary>Every trial must name a known stimulus.</summary>
-        private void LoadTrials()
-        {
+        private void LoadTrials() {
             trials = new List<CoreGiltJsonTrial>(JsonUtility.FromJson<CoreGiltJson>(trialListJson.text).trials);
-            foreach (CoreGiltJsonTrial trial in trials)
-            {
-                if (!stimsById.ContainsKey(trial.stimulusId))
-                {
+            foreach (CoreGiltJsonTrial trial in trials) {
+                if (!stimsById.ContainsKey(trial.stimulusId)) {
                     throw new ArgumentException("Cannot find resources for stimulus id " + trial.stimulusId);
                 }
             }
@@ -140,14 +123,11 @@ namespace CoreGilt
         /// The trials of one difficulty come in a shuffled order, each once, before any repeats;
         /// null when no trial stands at that difficulty.
         /// </summary>
-        public CoreGiltJsonTrial GetNextShuffledTrialAtDifficulty(int difficulty)
-        {
-            if (!shuffledByDifficulty.TryGetValue(difficulty, out Queue<CoreGiltJsonTrial> queue) || queue.Count == 0)
-            {
+        public CoreGiltJsonTrial GetNextShuffledTrialAtDifficulty(int difficulty) {
+            if (!shuffledByDifficulty.TryGetValue(difficulty, out Queue<CoreGiltJsonTrial> queue) || queue.Count == 0) {
                 List<CoreGiltJsonTrial> atDifficulty = trials.Where(x => stimsById[x.stimulusId].difficulty == difficulty)
                     .OrderBy(x => UnityEngine.Random.value).ToList();
-                if (atDifficulty.Count == 0)
-                {
+                if (atDifficulty.Count == 0) {
                     return null;
                 }
                 queue = new Queue<CoreGiltJsonTrial>(atDifficulty);
@@ -159,18 +139,15 @@ namespace CoreGilt
 
     /// <summary>Inspector-edited map from dataset key to letter set.</summary>
     [CreateAssetMenu(fileName = "DatasetSourceCollectionAsset", menuName = "Assessment Assets/NewMuri/Core Gilt/Dataset Source Collection Asset", order = 1)]
-    public class CoreGiltDatasetSourceCollectionAsset : ScriptableObject
-    {
+    public class CoreGiltDatasetSourceCollectionAsset : ScriptableObject {
         [Serializable]
-        public class KeyedDatasetSourceAssets : KDictionary<string, CoreGiltDatasetSourceAsset>
-        {
+        public class KeyedDatasetSourceAssets : KDictionary<string, CoreGiltDatasetSourceAsset> {
         }
 
         [Split(30, 70)]
         public KeyedDatasetSourceAssets datasetSourceAssets;
 
-        public CoreGiltDatasetSourceAsset GetAsset(string key)
-        {
+        public CoreGiltDatasetSourceAsset GetAsset(string key) {
             return datasetSourceAssets[key];
         }
     }

@@ -4,39 +4,32 @@ using TaskPattern;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace CoreGilt
-{
+namespace CoreGilt {
     /// <summary>
     /// Shows the trial's fragmented letter (its picture) while "Stim" is shown; a fixation mark
     /// stands in its place during the ITI.
     /// </summary>
-    public class CoreGiltStimulusView : GeneralTaskView
-    {
+    public class CoreGiltStimulusView : GeneralTaskView {
         private CoreGiltStimulusViewElements _elements => Elements as CoreGiltStimulusViewElements;
         private CoreGiltStimulusViewConfig _config => Config as CoreGiltStimulusViewConfig;
 
-        protected override bool DoPresent()
-        {
+        protected override bool DoPresent() {
             _elements.container.gameObject.SetActive(true);
             _elements.letterImage.gameObject.SetActive(false);
             // Hand-made options size the picture; otherwise the prefab's size stands.
-            if (_config.stimulusOptions is CoreGiltCustomStimOptions options)
-            {
+            if (_config.stimulusOptions is CoreGiltCustomStimOptions options) {
                 _elements.letterImage.rectTransform.sizeDelta = new Vector2(options.ImageWidth, options.ImageHeight);
             }
             return false;
         }
 
-        protected override bool DoDismiss()
-        {
+        protected override bool DoDismiss() {
             _elements.container.gameObject.SetActive(false);
             return false;
         }
 
-        public override void ShowElement(string key, object content = null)
-        {
-            switch (key)
-            {
+        public override void ShowElement(string key, object content = null) {
+            switch (key) {
                 case "ITI":
                     _elements.fixation?.SetActive(true);
                     break;
@@ -47,10 +40,8 @@ namespace CoreGilt
             }
         }
 
-        public override void HideElement(string key)
-        {
-            switch (key)
-            {
+        public override void HideElement(string key) {
+            switch (key) {
                 case "ITI":
                     _elements.fixation?.SetActive(false);
                     break;
@@ -61,26 +52,22 @@ namespace CoreGilt
         }
     }
 
-    public class CoreGiltStimulusViewConfig : ITaskViewConfig
-    {
+    public class CoreGiltStimulusViewConfig : ITaskViewConfig {
         public ISimpleStimulusResponseStimulusOptions stimulusOptions { get; set; }
         public CoreGiltItemConfig itemConfig;
     }
 
-    public class CoreGiltStimulusViewElements : CoreStimulusViewElements
-    {
+    public class CoreGiltStimulusViewElements : CoreStimulusViewElements {
         public Image letterImage;
         public GameObject fixation;
 
         /// <summary>Hidden until the view is presented.</summary>
-        private void Awake()
-        {
+        private void Awake() {
             container.gameObject.SetActive(false);
         }
     }
 
-    public class CoreGiltResponseViewElements : CoreResponseViewElements
-    {
+    public class CoreGiltResponseViewElements : CoreResponseViewElements {
         public NewMuri.MuriButton[] buttons;
         public NewMuri.MuriFeedbackViewElements feedback;
         public Button feedbackContinueButton;
@@ -96,8 +83,7 @@ namespace CoreGilt
         /// Hides the view and the continue button until the first present; DoPresent shows the
         /// container again.
         /// </summary>
-        private void Awake()
-        {
+        private void Awake() {
             container.gameObject.SetActive(false);
             feedbackContinueButton.gameObject.SetActive(false);
         }

@@ -2,24 +2,20 @@ using CoreSequence;
 using JALVOTIA.Core;
 using TaskPattern;
 
-namespace CoreGilt
-{
+namespace CoreGilt {
     /// <summary>
     /// Runs trials from the item configurator, scores the chosen letter with the dataset
     /// evaluator, and feeds the loggers.
     /// </summary>
-    public class CoreGiltTask : CoreTask
-    {
+    public class CoreGiltTask : CoreTask {
         private CoreGiltItemConfigurator _itemConfigurator => ItemConfigurator as CoreGiltItemConfigurator;
         private CoreGiltTaskConfig _taskConfig => Config as CoreGiltTaskConfig;
         private CoreGiltTimingConfig _timingConfig => _taskConfig.TimingConfig as CoreGiltTimingConfig;
 
-        protected override ITaskTrialResult EvaluateTrial(ITaskTrial trial, ITaskTrialOutput trialOutput)
-        {
+        protected override ITaskTrialResult EvaluateTrial(ITaskTrial trial, ITaskTrialOutput trialOutput) {
             SimpleResponseTrialSequenceOutput<string> output = (SimpleResponseTrialSequenceOutput<string>)SequenceOutput(trialOutput);
             // On timeout the logged response is "".
-            return new CoreGiltTaskTrialResult
-            {
+            return new CoreGiltTaskTrialResult {
                 presentationTime = EFMatNonITIPresentationTime,
                 responseStartTime = output.Response.StartTime,
                 responseStartTimeHW = output.Response.StartTimeHardware,
@@ -33,33 +29,27 @@ namespace CoreGilt
         }
 
         /// <summary>A timeout is scored as the empty answer.</summary>
-        private bool IsCorrect(string selectedValue, bool timedOut)
-        {
+        private bool IsCorrect(string selectedValue, bool timedOut) {
             return _taskConfig.dataset.Evaluator.Evaluate(_itemConfigurator.Trial, timedOut ? "" : selectedValue);
         }
 
         protected override ITaskTrialFeedbackProperties CreateTrialFeedbackProperties(ITaskTrialOutput trialOutput,
-            ITaskTrialResult trialResult)
-        {
+            ITaskTrialResult trialResult) {
             CoreGiltTaskTrialResult r = trialResult as CoreGiltTaskTrialResult;
-            return new CoreGiltFeedbackProperties
-            {
+            return new CoreGiltFeedbackProperties {
                 isCorrect = r.isCorrect,
                 isTimeout = r.timedOut,
                 timingConfig = _timingConfig
             };
         }
 
-        protected override ITaskTrial NextTrial(ITaskTrial currentTrial, ITaskAlgorithmValue algorithmValue)
-        {
-            _itemConfigurator.UpdateConfiguration(new GeneralTaskItemConfiguratorParams
-            {
+        protected override ITaskTrial NextTrial(ITaskTrial currentTrial, ITaskAlgorithmValue algorithmValue) {
+            _itemConfigurator.UpdateConfiguration(new GeneralTaskItemConfiguratorParams {
                 trialIndex = ((InfiniteSequenceAlgorithmValue)algorithmValue).SequenceIndex,
                 trialOutput = TrialOutput,
                 trialResult = TrialResult
             });
-            if (!_itemConfigurator.HasTrial)
-            {
+            if (!_itemConfigurator.HasTrial) {
                 return null;
             }
 
@@ -71,10 +61,8 @@ namespace CoreGilt
             return currentTrial;
         }
 
-        protected virtual CoreGiltTaskTrialConfig NextTrialConfig()
-        {
-            return new CoreGiltTaskTrialConfig
-            {
+        protected virtual CoreGiltTaskTrialConfig NextTrialConfig() {
+            return new CoreGiltTaskTrialConfig {
                 itemConfig = _itemConfigurator.Stim,
                 timingConfig = _timingConfig,
                 CorrectResponse = _itemConfigurator.Trial.correctResponse,
@@ -82,19 +70,15 @@ namespace CoreGilt
             };
         }
 
-        protected virtual CoreGiltStimulusViewConfig NextStimulusViewConfig()
-        {
-            return new CoreGiltStimulusViewConfig
-            {
+        protected virtual CoreGiltStimulusViewConfig NextStimulusViewConfig() {
+            return new CoreGiltStimulusViewConfig {
                 itemConfig = _itemConfigurator.Stim,
                 stimulusOptions = _taskConfig.StimulusOptions
             };
         }
 
-        protected virtual CoreGiltResponseViewConfig NextResponseViewConfig()
-        {
-            return new CoreGiltResponseViewConfig
-            {
+        protected virtual CoreGiltResponseViewConfig NextResponseViewConfig() {
+            return new CoreGiltResponseViewConfig {
                 itemConfig = _itemConfigurator.Stim,
                 timingConfig = _timingConfig,
                 taskConfig = _taskConfig,
@@ -111,40 +95,35 @@ namespace CoreGilt
             };
         }
 
-        protected override void SetupLoggers()
-        {
+        protected override void SetupLoggers() {
             TrialLogger.startTime = OldEFMatPresentationTime;
             TrialLogger.logName = "CoreGilt";
             TaskSummaryLogger.startTime = OldEFMatPresentationTime;
             TaskSummaryLogger.logName = "CoreGilt";
             // Without PartLoggingMeta the stage info and script context stay unset.
             PartLoggingMeta partInfo = ((ICoreTaskLoggingMetaSource)_taskConfig)?.LoggingMeta as PartLoggingMeta;
-            if (partInfo != null)
-            {
+            if (partInfo != null) {
                 TrialLogger.serializedStageInfo = partInfo.serializedBatteryStageInfo;
                 TrialLogger.includeFeedbackTimeInReactionTime = partInfo.includeFeedbackTimeInReactionTime;
                 TaskSummaryLogger.serializedScriptContext = partInfo.serializedScriptingContext;
             }
         }
 
-        protected override void LogTrialOutput(ITaskTrialOutput trialOutput)
-        {
+        protected override void LogTrialOutput(ITaskTrialOutput trialOutput) {
             CoreGiltTrialLogger logger = (CoreGiltTrialLogger)TrialLogger;
             // Set before AddResults so the logger reads the current trial and config.
             logger.SetConfigurator(_itemConfigurator, _taskConfig);
             TrialLogger.AddResults(TrialResult, trialOutput);
         }
 
-        protected override void AddResultsToAccumulator(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
-        {
+        protected override void AddResultsToAccumulator(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput) {
             CoreGiltAccumulator accumulator = (CoreGiltAccumulator)TaskAccumulator;
             accumulator.SetTaskConfig(_taskConfig);
             accumulator.SetConfigurator(_itemConfigurator);
             TaskAccumulator.AddResults(taskTrialResult, trialOutput);
         }
 
-        protected override void FinalizeLoggers()
-        {
+        protected override void FinalizeLoggers() {
             TrialLogger.EndTrialLogger();
             // The summary is built from everything the accumulator collected.
             TaskSummaryLogger.Finalize(TaskAccumulator.Output());
@@ -152,12 +131,10 @@ namespace CoreGilt
     }
 
     /// <summary>One CoreGilt trial: the letter shows in the stimulus view and is answered in the response view.</summary>
-    public class CoreGiltTaskTrial : CoreTaskTrial
-    {
+    public class CoreGiltTaskTrial : CoreTaskTrial {
     }
 
-    public class CoreGiltTaskTrialConfig : GeneralTaskTrialConfig, ISingleCorrectResponseProvider<string>
-    {
+    public class CoreGiltTaskTrialConfig : GeneralTaskTrialConfig, ISingleCorrectResponseProvider<string> {
         public CoreGiltItemConfig itemConfig;
         public CoreGiltTimingConfig timingConfig;
         public string CorrectResponse { get; set; }
@@ -165,8 +142,7 @@ namespace CoreGilt
     }
 
     /// <summary>Times come straight from the response; isCorrect and timedOut are the base class's.</summary>
-    public class CoreGiltTaskTrialResult : GeneralTaskTrialResult
-    {
+    public class CoreGiltTaskTrialResult : GeneralTaskTrialResult {
         public double presentationTime;
         public double responseTime;
         public double responseTimeHW;
@@ -177,8 +153,7 @@ namespace CoreGilt
     }
 
     /// <summary>isTimeout is kept apart from isCorrect.</summary>
-    public class CoreGiltFeedbackProperties : ITaskTrialFeedbackProperties
-    {
+    public class CoreGiltFeedbackProperties : ITaskTrialFeedbackProperties {
         public bool isCorrect;
         public bool isTimeout;
         public CoreGiltTimingConfig timingConfig;

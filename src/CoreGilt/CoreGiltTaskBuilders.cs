@@ -7,18 +7,15 @@ using Stimuli;
 using TaskPattern;
 using UnityEngine;
 
-namespace CoreGilt
-{
-    public class CoreGiltTaskController : MuriRoutedController
-    {
+namespace CoreGilt {
+    public class CoreGiltTaskController : MuriRoutedController {
         protected override ITasksProvider CreateTasksProvider() => new CoreGiltTasksProvider();
 
         /// <summary>Runs go through RemedialTaskRunner, so remedial follows a failed practice.</summary>
         protected override ITaskRunner CreateTaskRunner() => new RemedialTaskRunner();
     }
 
-    public class CoreGiltTaskControllerViewElements : CoreTaskControllerViewElements
-    {
+    public class CoreGiltTaskControllerViewElements : CoreTaskControllerViewElements {
         /// <summary>Keyed letter sets, assigned in the inspector.</summary>
         [SerializeField] public CoreGiltDatasetSourceCollectionAsset datasetSourceCollectionAsset;
     }
@@ -28,45 +25,37 @@ namespace CoreGilt
     /// task-only, or practice (with remedial after it) followed by the assessment when enabled.
     /// Every task shares one data source.
     /// </summary>
-    public class CoreGiltTasksProvider : CoreTasksProvider
-    {
+    public class CoreGiltTasksProvider : CoreTasksProvider {
         private CoreGiltTaskConfig _taskConfig => TaskConfig as CoreGiltTaskConfig;
         public CoreGiltDataSource DataSource { get; set; }
 
-        public override void BuildTasks()
-        {
+        public override void BuildTasks() {
             _tasks = new List<ITask>();
             // Every builder gets this data source, so it must exist first.
             CreateDataSource();
-            if (_taskConfig.enableNewTutorial)
-            {
+            if (_taskConfig.enableNewTutorial) {
                 BuildTask(new CoreGiltNewTutorialTaskBuilder());
                 return;
             }
 
-            if (_taskConfig.taskOnly)
-            {
+            if (_taskConfig.taskOnly) {
                 BuildTask(new CoreGiltTaskOnlyTaskBuilder());
                 return;
             }
 
-            if (_taskConfig.enablePractice)
-            {
+            if (_taskConfig.enablePractice) {
                 BuildTask(new CoreGiltPracticeTaskBuilder());
-                if (_taskConfig.enableRemedial)
-                {
+                if (_taskConfig.enableRemedial) {
                     BuildTask(new CoreGiltRemedialTaskBuilder());
                 }
             }
 
-            if (_taskConfig.enableAssessment)
-            {
+            if (_taskConfig.enableAssessment) {
                 BuildTask(new CoreGiltAssessmentTaskBuilder());
             }
         }
 
-        private void BuildTask(CoreTaskBuilder builder)
-        {
+        private void BuildTask(CoreTaskBuilder builder) {
             Tasks.Add(ConfigureBuilder(builder).BuildTask());
         }
 
@@ -74,8 +63,7 @@ namespace CoreGilt
         /// Each builder gets its own shallow clone of the config, since builders write the data
         /// source and dataset onto it.
         /// </summary>
-        protected CoreTaskBuilder ConfigureBuilder(CoreTaskBuilder builder)
-        {
+        protected CoreTaskBuilder ConfigureBuilder(CoreTaskBuilder builder) {
             builder.DataSource = DataSource;
             builder.TaskConfig = CoreTPCloneUtil.CtpShallowClone<CoreTaskConfig>(_taskConfig);
             builder.ViewElements = ViewElements;
@@ -83,11 +71,9 @@ namespace CoreGilt
             return builder;
         }
 
-        protected virtual void CreateDataSource()
-        {
+        protected virtual void CreateDataSource() {
             CoreGiltDataSource dataSource = new CoreGiltDataSource();
-            dataSource.Configure(new CoreGiltDataSourceConfig
-            {
+            dataSource.Configure(new CoreGiltDataSourceConfig {
                 UseDifficultyAlgorithm = _taskConfig.useDifficultyAlgorithm,
                 ItemSelector = _taskConfig.itemSelector,
                 DifficultyAlgorithm = _taskConfig.difficultyAlgorithm,
@@ -103,22 +89,19 @@ namespace CoreGilt
     /// response view takes the choice, and trials come from the item configurator as an open
     /// sequence that ends with the dataset.
     /// </summary>
-    public class CoreGiltAssessmentTaskBuilder : CoreTaskBuilder
-    {
+    public class CoreGiltAssessmentTaskBuilder : CoreTaskBuilder {
         protected CoreGiltTaskConfig _taskConfig => TaskConfig as CoreGiltTaskConfig;
         protected CoreTaskControllerViewElements _viewElements => ViewElements as CoreTaskControllerViewElements;
         protected CoreGiltDataSource _dataSource => DataSource as CoreGiltDataSource;
 
-        protected override CoreGeneralTaskBuilder BaseBuilder()
-        {
+        protected override CoreGeneralTaskBuilder BaseBuilder() {
             CoreGeneralTaskBuilder builder = base.BaseBuilder();
             builder.SetAlgorithm(UseInfiniteSequenceAlgorithm());
             _taskConfig.dataSource = _dataSource;
             _taskConfig.dataset = UseDataset(_dataSource);
             builder.SetTaskConfig(_taskConfig);
             builder.SetItemConfigurator(new CoreGiltItemConfigurator());
-            builder.SetItemConfiguratorConfig(new CoreGiltItemConfiguratorConfig
-            {
+            builder.SetItemConfiguratorConfig(new CoreGiltItemConfiguratorConfig {
                 dataset = _taskConfig.dataset,
                 timingConfig = _taskConfig.TimingConfig as CoreGiltTimingConfig
             });
@@ -166,8 +149,7 @@ namespace CoreGilt
     }
 
     /// <summary>The task view's settings: whether it shows the progress through the block.</summary>
-    public class CoreGiltTaskViewConfig : ITaskViewConfig
-    {
+    public class CoreGiltTaskViewConfig : ITaskViewConfig {
         public bool includeProgess;
     }
 
@@ -175,10 +157,8 @@ namespace CoreGilt
     /// Practice runs at most as many trials as the letter set lists, over the "practice" dataset,
     /// after its tutorial screen.
     /// </summary>
-    public class CoreGiltPracticeTaskBuilder : CoreGiltAssessmentTaskBuilder
-    {
-        protected override CoreGeneralTaskBuilder BaseBuilder()
-        {
+    public class CoreGiltPracticeTaskBuilder : CoreGiltAssessmentTaskBuilder {
+        protected override CoreGeneralTaskBuilder BaseBuilder() {
             CoreGeneralTaskBuilder builder = base.BaseBuilder();
             builder.SetAlgorithmConfig(UseSimpleSequenceAlgorithmConfig(_taskConfig.dataset.NumTrials));
             builder.SetTaskViewConfig(UseTaskViewConfig(false));
@@ -197,8 +177,7 @@ namespace CoreGilt
     }
 
     /// <summary>The practice setup over the "remedial" dataset and tutorial key.</summary>
-    public class CoreGiltRemedialTaskBuilder : CoreGiltPracticeTaskBuilder
-    {
+    public class CoreGiltRemedialTaskBuilder : CoreGiltPracticeTaskBuilder {
         protected override GeneralTask UseTask() => new CoreGiltRemedialTask();
 
         protected override CoreGiltDataset UseDataset(CoreGiltDataSource dataSource) =>
@@ -208,8 +187,7 @@ namespace CoreGilt
             new MuriTutorialsTrosConfig { tutorialKeys = new string[] { "remedial" } };
     }
 
-    public class CoreGiltTaskOnlyTaskBuilder : CoreGiltAssessmentTaskBuilder
-    {
+    public class CoreGiltTaskOnlyTaskBuilder : CoreGiltAssessmentTaskBuilder {
         protected override GeneralTask UseTask() => new CoreGiltTaskOnlyTask();
     }
 
@@ -217,8 +195,7 @@ namespace CoreGilt
     /// The tutorial is part of the task: its sequence controller steps through the tutorial of the
     /// stage's context, with no separate tutorial screens.
     /// </summary>
-    public class CoreGiltNewTutorialTaskBuilder : CoreGiltAssessmentTaskBuilder
-    {
+    public class CoreGiltNewTutorialTaskBuilder : CoreGiltAssessmentTaskBuilder {
         protected override GeneralTrialSequenceController UseTrialSequenceController() =>
             new SimpleStimResponseTutorialTrialSequenceController<string>(
                 GlobalServiceProvider.GetContextId<CoreGiltTaskStageInfo>());

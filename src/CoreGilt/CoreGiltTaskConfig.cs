@@ -7,19 +7,16 @@ using SimpleStimulusResponse.PART.StageInfoOptions.StimOptions;
 using TaskPattern;
 using TMPro;
 
-namespace CoreGilt
-{
+namespace CoreGilt {
     /// <summary>
     /// Stage settings; CoreGiltTask copies them into the per-trial and view configs. The builders
     /// set dataSource and dataset.
     /// </summary>
-    public class CoreGiltTaskConfig : CoreTaskConfig, ITaskConfig, ITaskTimingConfigSource, ICoreTaskLoggingMetaSource
-    {
+    public class CoreGiltTaskConfig : CoreTaskConfig, ITaskConfig, ITaskTimingConfigSource, ICoreTaskLoggingMetaSource {
         /// <summary>
         /// The fonts of the answer buttons, in the order of the response view's fontAssets.
         /// </summary>
-        public enum CoreGiltFonts
-        {
+        public enum CoreGiltFonts {
             OpenSans,
             Ariel
         }
@@ -61,8 +58,7 @@ namespace CoreGilt
     /// responseTimeOutTime unless unlimited. A feedbackDuration of 0.00001 or less shows no timed
     /// feedback.
     /// </summary>
-    public class CoreGiltTimingConfig : GeneralTaskTimingConfig
-    {
+    public class CoreGiltTimingConfig : GeneralTaskTimingConfig {
         public float itiDuration = 1.0f;
         public float stimDisplayTime = 2.0f;
         public float responseTimeOutTime = 8.0f;
