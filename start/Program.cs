@@ -1,6 +1,5 @@
 // The program's start: see README.md.
 using System;
-using System.Globalization;
 using RALNOFEN.Users;
 using Serialization;
 using Stimuli;
@@ -57,53 +56,7 @@ namespace Start
                 scene.Settle();
             }
 
-            Console.WriteLine(scene.Screen());
-
-            string line;
-            while ((line = Console.ReadLine()) != null)
-            {
-                line = line.Trim();
-                if (line.Length == 0) continue;
-                int space = line.IndexOf(' ');
-                string command = space < 0 ? line : line.Substring(0, space);
-                string argument = space < 0 ? "" : line.Substring(space + 1).Trim();
-
-                switch (command)
-                {
-                    case "quit":
-                        return 0;
-                    case "show":
-                        break;
-                    case "click":
-                        if (!scene.Click(argument)) Console.WriteLine($"! nothing active named {argument}");
-                        scene.Settle();
-                        break;
-                    case "key":
-                        if (Enum.TryParse(argument, true, out KeyCode key))
-                        {
-                            scene.Key(key);
-                            scene.Settle();
-                        }
-                        else Console.WriteLine($"! unknown key {argument}");
-                        break;
-                    case "type":
-                        if (!scene.Type(argument)) Console.WriteLine("! no input field on screen");
-                        scene.Settle();
-                        break;
-                    case "wait":
-                        if (double.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
-                        {
-                            Engine.RunFor(seconds);
-                        }
-                        else Console.WriteLine($"! not a number of seconds: {argument}");
-                        break;
-                    default:
-                        Console.WriteLine($"! unknown command {command} (click PATH, key KEYCODE, type TEXT, wait SECONDS, show, quit)");
-                        continue;
-                }
-                Console.WriteLine("---");
-                Console.WriteLine(scene.Screen());
-            }
+            scene.Run(Console.In, Console.Out);
             return 0;
         }
     }

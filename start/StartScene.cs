@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -300,17 +301,20 @@ namespace Start
 
         /// <summary>
         /// Runs frames until the screen stays the same for a while (or maxSeconds of simulated
-        /// time pass).
+        /// time pass). With an output, each screen that differs from the last one printed is
+        /// printed as it shows, after a line with the simulated seconds since the frames began.
         /// </summary>
-        public void Settle(double maxSeconds = 30)
+        public void Settle(double maxSeconds = 30, TextWriter output = null)
         {
             string last = null;
             int stable = 0;
-            double end = Time.unscaledTime + maxSeconds;
+            double start = Time.unscaledTimeAsDouble;
+            double end = start + maxSeconds;
             while (Time.unscaledTime < end)
             {
                 Engine.Step();
                 string screen = Screen();
+                PrintNew(screen, output, start);
                 stable = screen == last && Input.QueuedCount == 0 ? stable + 1 : 0;
                 last = screen;
                 if (stable >= 30) return;
@@ -318,19 +322,153 @@ namespace Start
         }
 
         /// <summary>
+        /// Runs frames for the given simulated seconds, printing each new screen as Settle does.
+        /// </summary>
+        public void Wait(double seconds, TextWriter output = null)
+        {
+            double start = Time.unscaledTimeAsDouble;
+            double end = start + seconds - 1e-9;
+            while (Time.unscaledTimeAsDouble < end)
+            {
+                Engine.Step();
+                PrintNew(Screen(), output, start);
+            }
+        }
+
+        private string lastPrinted;
+        private int printCount;
+
+        private void PrintNew(string screen, TextWriter output, double start)
+        {
+            if (output == null || screen == lastPrinted) return;
+            Print(screen, output, FormattableString.Invariant($"--- +{Time.unscaledTimeAsDouble - start:0.00} s"));
+        }
+
+        private void Print(string screen, TextWriter output, string header)
+        {
+            if (header != null) output.WriteLine(header);
+            output.WriteLine(screen);
+            lastPrinted = screen;
+            printCount++;
+        }
+
+        /// <summary>
+        /// The start's command loop: prints the screen, then runs each command line read until
+        /// quit or the end of the input.
+        /// </summary>
+        public void Run(TextReader input, TextWriter output)
+        {
+            Print(Screen(), output, null);
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                if (!Command(line, output)) return;
+            }
+        }
+
+        /// <summary>
+        /// Runs one command line of the start (click, key, type, wait, show, quit; see README.md)
+        /// and prints what it shows: each new screen while its frames run, else the screen as it
+        /// stands. False on quit.
+        /// </summary>
+        public bool Command(string line, TextWriter output)
+        {
+            line = line.Trim();
+            if (line.Length == 0) return true;
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space);
+            string argument = space < 0 ? "" : line.Substring(space + 1).Trim();
+            int printed = printCount;
+
+            switch (command)
+            {
+                case "quit":
+                    return false;
+                case "show":
+                    break;
+                case "click":
+                    if (!Click(argument)) output.WriteLine($"! nothing active named {argument}");
+                    Settle(30, output);
+                    break;
+                case "key":
+                    if (Enum.TryParse(argument, true, out KeyCode key))
+                    {
+                        Key(key);
+                        Settle(30, output);
+                    }
+                    else output.WriteLine($"! unknown key {argument}");
+                    break;
+                case "type":
+                    if (!Type(argument)) output.WriteLine("! no input field on screen");
+                    Settle(30, output);
+                    break;
+                case "wait":
+                    if (double.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
+                    {
+                        Wait(seconds, output);
+                    }
+                    else output.WriteLine($"! not a number of seconds: {argument}");
+                    break;
+                default:
+                    output.WriteLine($"! unknown command {command} (click PATH, key KEYCODE, type TEXT, wait SECONDS, show, quit)");
+                    return true;
+            }
+            // Nothing new showed: the screen as it stands.
+            if (printCount == printed) Print(Screen(), output, "---");
+            return true;
+        }
+
+        /// <summary>
         /// Clicks a GameObject found by path or unique name, else the button labelled so (copies of
         /// one prefab share a name), else the latest text that reads so (a word on a game's
-        /// obstacle); false when none is active.
+        /// obstacle); false when none is active. "PATH#N" clicks the N-th (from 1) active object
+        /// of that path or name, else of that label, in screen order.
         /// </summary>
         public bool Click(string pathOrName)
         {
-            GameObject target = Engine.FindGameObject(pathOrName, false)
-                ?? UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.isActiveAndEnabled && x.GetComponentInChildren<Text>()?.text == pathOrName)?.gameObject
-                ?? UnityEngine.Object.FindObjectsOfType<Text>().LastOrDefault(x => x.isActiveAndEnabled && x.text == pathOrName)?.gameObject;
+            GameObject target;
+            int hash = pathOrName.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(pathOrName.Substring(hash + 1), out int n) && n >= 1)
+            {
+                target = Nth(pathOrName.Substring(0, hash), n);
+            }
+            else
+            {
+                target = Engine.FindGameObject(pathOrName, false)
+                    ?? UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.isActiveAndEnabled && Label(x) == pathOrName)?.gameObject
+                    ?? UnityEngine.Object.FindObjectsOfType<Text>().LastOrDefault(x => x.isActiveAndEnabled && x.text == pathOrName)?.gameObject
+                    ?? UnityEngine.Object.FindObjectsOfType<TMP_Text>().LastOrDefault(x => x.isActiveAndEnabled && x.text == pathOrName)?.gameObject;
+            }
             if (target == null) return false;
             Input.QueueClick(target);
             return true;
         }
+
+        /// <summary>
+        /// The N-th active object, in screen order, of this path or name, else of the buttons
+        /// labelled so, else of the texts that read so; null when there are fewer.
+        /// </summary>
+        private static GameObject Nth(string pathOrName, int n)
+        {
+            string path = pathOrName.TrimStart('/');
+            List<GameObject> active = Engine.GameObjects.Where(x => x.activeInHierarchy).ToList();
+            List<GameObject> found = active.Where(x => path.Contains('/') ? Engine.PathOf(x) == path || Engine.PathOf(x).EndsWith("/" + path, StringComparison.Ordinal) : x.name == path).ToList();
+            if (found.Count == 0) found = active.Where(x => x.GetComponent<Button>() is Button button && button.isActiveAndEnabled && Label(button) == pathOrName).ToList();
+            if (found.Count == 0) found = active.Where(x => Reads(x, pathOrName)).ToList();
+            return n <= found.Count ? found[n - 1] : null;
+        }
+
+        /// <summary>
+        /// A button's label: its uGUI text, else its TextMeshPro text.
+        /// </summary>
+        private static string Label(Button button) => button.GetComponentInChildren<Text>()?.text ?? button.GetComponentInChildren<TMP_Text>()?.text;
+
+        /// <summary>
+        /// Whether the object holds an active text (uGUI or TextMeshPro) that reads so.
+        /// </summary>
+        private static bool Reads(GameObject go, string label) =>
+            go.GetComponent<Text>() is Text text && text.isActiveAndEnabled && text.text == label
+            || go.GetComponent<TMP_Text>() is TMP_Text tmp && tmp.isActiveAndEnabled && tmp.text == label;
 
         public void Key(KeyCode key) => Input.QueueKey(key);
 
@@ -358,8 +496,9 @@ namespace Start
         }
 
         /// <summary>
-        /// The active texts, buttons and pictures (by their sprite's name) with their paths, one a
-        /// line.
+        /// The active texts, buttons and pictures (an image by its sprite's name, a sprite renderer
+        /// by its sprite's name and position, a stimulus shape by its colour and kind) with their
+        /// paths, one a line; a colour other than plain white follows the kind in brackets.
         /// </summary>
         public string Screen()
         {
@@ -370,8 +509,7 @@ namespace Start
                 var button = go.GetComponent<Button>();
                 if (button != null && button.isActiveAndEnabled)
                 {
-                    string label = go.GetComponentInChildren<Text>()?.text ?? go.GetComponentInChildren<TMP_Text>()?.text ?? "";
-                    lines.Add($"[button{(button.interactable ? "" : ", disabled")}] {path}: {label}");
+                    lines.Add($"[button{(button.interactable ? "" : ", disabled")}{Tint(button.image)}] {path}: {Label(button) ?? ""}");
                     continue;
                 }
                 if (go.GetComponentInParent<Button>() != null) continue;
@@ -379,17 +517,28 @@ namespace Start
                 var text = go.GetComponent<Text>();
                 if (text != null && text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text))
                 {
-                    lines.Add($"[text] {path}: {OneLine(text.text)}");
+                    lines.Add($"[text{Tint(text)}] {path}: {OneLine(text.text)}");
                 }
                 var tmp = go.GetComponent<TMP_Text>();
                 if (tmp != null && tmp.isActiveAndEnabled && !string.IsNullOrEmpty(tmp.text))
                 {
-                    lines.Add($"[text] {path}: {OneLine(tmp.text)}");
+                    lines.Add($"[text{Tint(tmp)}] {path}: {OneLine(tmp.text)}");
                 }
                 var image = go.GetComponent<Image>();
                 if (image != null && image.isActiveAndEnabled && image.sprite != null)
                 {
-                    lines.Add($"[image] {path}: {image.sprite.name}");
+                    lines.Add($"[image{Tint(image)}] {path}: {image.sprite.name}");
+                }
+                var sprite = go.GetComponent<SpriteRenderer>();
+                if (sprite != null && sprite.enabled && sprite.sprite != null)
+                {
+                    Vector3 position = go.transform.position;
+                    lines.Add(FormattableString.Invariant($"[sprite{Tint(sprite.color)}] {path}: {sprite.sprite.name} at ({position.x:0.#}, {position.y:0.#})"));
+                }
+                var shape = go.GetComponent<PolyRules.Shape>();
+                if (shape != null && shape.isActiveAndEnabled && shape.Instructions != null)
+                {
+                    lines.Add($"[shape] {path}: {shape.Instructions.InnerColor} {shape.Instructions.Shape}");
                 }
                 var input = go.GetComponent<InputField>();
                 if (input != null && input.isActiveAndEnabled)
@@ -398,6 +547,18 @@ namespace Start
                 }
             }
             return string.Join("\n", lines);
+        }
+
+        private static string Tint(Graphic graphic) => graphic == null ? "" : Tint(graphic.color);
+
+        /// <summary>
+        /// ", #RRGGBB" (and AA when not opaque) for a colour other than plain white; "" for white.
+        /// </summary>
+        private static string Tint(Color color)
+        {
+            Color32 c = color;
+            if (c.r == 255 && c.g == 255 && c.b == 255 && c.a == 255) return "";
+            return c.a == 255 ? $", #{c.r:X2}{c.g:X2}{c.b:X2}" : $", #{c.r:X2}{c.g:X2}{c.b:X2}{c.a:X2}";
         }
 
         private static string OneLine(string text) => text.Replace("\r", "").Replace("\n", " / ");
