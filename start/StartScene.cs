@@ -530,10 +530,10 @@ namespace Start
                     lines.Add($"[image{Tint(image)}] {path}: {image.sprite.name}");
                 }
                 var sprite = go.GetComponent<SpriteRenderer>();
-                if (sprite != null && sprite.enabled && sprite.sprite != null)
+                if (sprite != null && sprite.enabled)
                 {
                     Vector3 position = go.transform.position;
-                    lines.Add(FormattableString.Invariant($"[sprite{Tint(sprite.color)}] {path}: {sprite.sprite.name} at ({position.x:0.#}, {position.y:0.#})"));
+                    lines.Add(FormattableString.Invariant($"[sprite{Tint(sprite.color)}] {path}: {(sprite.sprite != null ? sprite.sprite.name + " " : "")}at ({position.x:0}, {position.y:0})"));
                 }
                 var shape = go.GetComponent<PolyRules.Shape>();
                 if (shape != null && shape.isActiveAndEnabled && shape.Instructions != null)
