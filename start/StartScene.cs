@@ -309,7 +309,7 @@ namespace Start
             string last = null;
             int stable = 0;
             double start = Time.unscaledTimeAsDouble;
-            double end = start + maxSeconds;
+            double end = Time.unscaledTime + maxSeconds;
             while (Time.unscaledTime < end)
             {
                 Engine.Step();
