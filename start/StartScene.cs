@@ -496,9 +496,10 @@ namespace Start
         }
 
         /// <summary>
-        /// The active texts, buttons and pictures (an image by its sprite's name, a sprite renderer
-        /// by its sprite's name and position, a stimulus shape by its colour and kind) with their
-        /// paths, one a line; a colour other than plain white follows the kind in brackets.
+        /// The active texts, buttons, pictures (an image by its sprite's name, a sprite renderer by
+        /// its sprite's name and position, a stimulus shape by its colour and kind) and sliders (by
+        /// their value) with their paths, one a line; a colour other than plain white follows the
+        /// kind in brackets.
         /// </summary>
         public string Screen()
         {
@@ -539,6 +540,11 @@ namespace Start
                 if (shape != null && shape.isActiveAndEnabled && shape.Instructions != null)
                 {
                     lines.Add($"[shape] {path}: {shape.Instructions.InnerColor} {shape.Instructions.Shape}");
+                }
+                var slider = go.GetComponent<Slider>();
+                if (slider != null && slider.isActiveAndEnabled)
+                {
+                    lines.Add($"[slider] {path}: {slider.value:0.##}");
                 }
                 var input = go.GetComponent<InputField>();
                 if (input != null && input.isActiveAndEnabled)
