@@ -53,7 +53,7 @@ namespace NewDmccSternberg
     private DmccSternbergTrialEvaluator _evaluator;
 
     public List<DmccSternbergDatasetItem> Trials { get; protected set; }
-    public DmccSternbergTrialEvaluator Evaluator => _evaluator;
+    public DmccSternbergTrialEvaluator Evaluator { get { return _evaluator; } }
 
     /// <summary>
     /// A non-empty fixedTrials picks trials by index (e.g. "2,0,2"; indices out of range are

@@ -30,8 +30,8 @@ namespace NewDmccSternberg
     private DmccSternbergItemConfig _stim;
 
     public DmccSternbergDatasetItem TrialConfig { get; private set; }
-    public bool HasItemConfig => TrialConfig != null;
-    public DmccSternbergItemConfig StimConfig => _stim;
+    public bool HasItemConfig { get { return TrialConfig != null; } }
+    public DmccSternbergItemConfig StimConfig { get { return _stim; } }
 
     public virtual ITaskItemConfigurator Configure(ITaskItemConfiguratorConfig config)
     {

@@ -59,7 +59,7 @@ namespace NewDmccSternberg
   /// </summary>
   public class DmccSternbergAccumulator : EFMatAccumulator
   {
-    private DmccSternbergAccumulatorOutput _output => AccumulatorOutput as DmccSternbergAccumulatorOutput;
+    private DmccSternbergAccumulatorOutput _output { get { return AccumulatorOutput as DmccSternbergAccumulatorOutput; } }
 
     public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
     {

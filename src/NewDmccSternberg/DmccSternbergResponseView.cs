@@ -23,15 +23,15 @@ namespace NewDmccSternberg
   /// </summary>
   public class DmccSternbergResponseView : GeneralTaskResponseView, ITaskTrialFeedback
   {
-    private DmccSternbergResponseViewElements _elements => Elements as DmccSternbergResponseViewElements;
-    private DmccSternbergResponseViewConfig _config => Config as DmccSternbergResponseViewConfig;
+    private DmccSternbergResponseViewElements _elements { get { return Elements as DmccSternbergResponseViewElements; } }
+    private DmccSternbergResponseViewConfig _config { get { return Config as DmccSternbergResponseViewConfig; } }
 
     private bool acceptingInput;
     private Coroutine keyPolling;
     private double responseStartTime;
     private double responseTime;
 
-    private Button[] Buttons => new[] { _elements.yesButton, _elements.noButton };
+    private Button[] Buttons { get { return new[] { _elements.yesButton, _elements.noButton }; } }
 
     protected override bool DoPresent()
     {

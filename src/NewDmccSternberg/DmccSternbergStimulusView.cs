@@ -20,8 +20,8 @@ namespace NewDmccSternberg
   /// </summary>
   public class DmccSternbergStimulusView : GeneralTaskView
   {
-    private DmccSternbergStimulusViewElements _elements => Elements as DmccSternbergStimulusViewElements;
-    private DmccSternbergStimulusViewConfig _config => Config as DmccSternbergStimulusViewConfig;
+    private DmccSternbergStimulusViewElements _elements { get { return Elements as DmccSternbergStimulusViewElements; } }
+    private DmccSternbergStimulusViewConfig _config { get { return Config as DmccSternbergStimulusViewConfig; } }
 
     private Coroutine _timeline;
     private double _presentationTime = -1;

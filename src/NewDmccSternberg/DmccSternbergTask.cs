@@ -13,8 +13,8 @@ namespace NewDmccSternberg
   {
     private CoreTimer _itiTimer;
 
-    protected DmccSternbergItemConfigurator _itemConfigurator => ItemConfigurator as DmccSternbergItemConfigurator;
-    protected DmccSternbergTaskConfig _taskConfig => Config as DmccSternbergTaskConfig;
+    protected DmccSternbergItemConfigurator _itemConfigurator { get { return ItemConfigurator as DmccSternbergItemConfigurator; } }
+    protected DmccSternbergTaskConfig _taskConfig { get { return Config as DmccSternbergTaskConfig; } }
 
     protected const string LogName = "NewDmccSternberg";
 
@@ -202,7 +202,7 @@ namespace NewDmccSternberg
   /// </summary>
   public class DmccSternbergTaskView : GeneralTaskView, ITaskTrialFeedback
   {
-    private CoreTaskViewElements _elements => Elements as CoreTaskViewElements;
+    private CoreTaskViewElements _elements { get { return Elements as CoreTaskViewElements; } }
 
     protected override bool DoPresent()
     {

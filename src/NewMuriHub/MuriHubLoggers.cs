@@ -89,14 +89,16 @@ namespace NewMuriHub {
 
         public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput) {
             var result = (MuriHubTaskTrialResult)taskTrialResult;
-            _output ??= new MuriHubAccumulatorOutput();
+            if (_output == null) _output = new MuriHubAccumulatorOutput();
             _output.totalParts++;
             if (result.isCorrect) _output.completed++;
             if (result.quit) _output.quit++;
             if (result.timedOut) _output.noResponse++;
         }
 
-        public override ITaskAccumulatorOutput Output() => _output;
+        public override ITaskAccumulatorOutput Output() {
+            return _output;
+        }
     }
 
     public class MuriHubAccumulatorOutput : ITaskAccumulatorOutput {

@@ -5,7 +5,7 @@ namespace NewMuriHub {
     /// Waits for the Start button up to the hub's trial timeout (none at 0).
     /// </summary>
     public class MuriHubResponder : GeneralTaskResponder {
-        private MuriHubResponderConfig _config => Config as MuriHubResponderConfig;
+        private MuriHubResponderConfig _config { get { return Config as MuriHubResponderConfig; } }
 
         protected override bool CanTimeout() {
             return _config?.timingConfig != null && _config.timingConfig.trialTimeoutTime > 0;

@@ -10,9 +10,9 @@ namespace NewMuriHub {
     /// over. A part counts as done when it ran to its end (not quit, not timed out).
     /// </summary>
     public class MuriHubTask : CoreTask {
-        protected MuriHubItemConfigurator _itemConfigurator => ItemConfigurator as MuriHubItemConfigurator;
-        protected MuriHubTaskConfig _taskConfig => Config as MuriHubTaskConfig;
-        private MuriHubTimingConfig Timing => _taskConfig.TimingConfig as MuriHubTimingConfig;
+        protected MuriHubItemConfigurator _itemConfigurator { get { return ItemConfigurator as MuriHubItemConfigurator; } }
+        protected MuriHubTaskConfig _taskConfig { get { return Config as MuriHubTaskConfig; } }
+        private MuriHubTimingConfig Timing { get { return _taskConfig.TimingConfig as MuriHubTimingConfig; } }
 
         protected override ITaskTrial NextTrial(ITaskTrial currentTrial, ITaskAlgorithmValue algorithmValue) {
             _itemConfigurator.UpdateConfiguration((algorithmValue as InfiniteSequenceAlgorithmValue)?.SequenceIndex ?? -1);

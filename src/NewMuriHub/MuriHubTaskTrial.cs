@@ -7,7 +7,7 @@ namespace NewMuriHub {
     /// the part itself; the trial is done when the part is (PartQuit: it was quit).
     /// </summary>
     public class MuriHubTaskTrial : GeneralTaskTrial {
-        private MuriHubTaskTrialConfig _config => Config as MuriHubTaskTrialConfig;
+        private MuriHubTaskTrialConfig _config { get { return Config as MuriHubTaskTrialConfig; } }
 
         public bool PartQuit { get; private set; }
 

@@ -8,7 +8,7 @@ namespace NewMuriHub {
     /// The hub's screen: shown while the hub runs, hidden when it ends.
     /// </summary>
     public class MuriHubTaskView : GeneralTaskView {
-        private CoreTaskViewElements _elements => Elements as CoreTaskViewElements;
+        private CoreTaskViewElements _elements { get { return Elements as CoreTaskViewElements; } }
 
         protected override bool DoPresent() {
             _elements?.gameObject.SetActive(true);
@@ -30,8 +30,8 @@ namespace NewMuriHub {
     /// button counts.
     /// </summary>
     public class MuriHubStimulusView : GeneralTaskView {
-        private MuriHubStimulusViewElements _elements => Elements as MuriHubStimulusViewElements;
-        private MuriHubStimulusViewConfig _config => Config as MuriHubStimulusViewConfig;
+        private MuriHubStimulusViewElements _elements { get { return Elements as MuriHubStimulusViewElements; } }
+        private MuriHubStimulusViewConfig _config { get { return Config as MuriHubStimulusViewConfig; } }
 
         protected override bool DoPresent() {
             _elements.container.gameObject.SetActive(true);
@@ -60,7 +60,7 @@ namespace NewMuriHub {
     /// The Start button of the next part.
     /// </summary>
     public class MuriHubResponseView : GeneralTaskResponseView {
-        private CoreResponseViewElements _elements => Elements as CoreResponseViewElements;
+        private CoreResponseViewElements _elements { get { return Elements as CoreResponseViewElements; } }
 
         protected override bool DoPresent() {
             base.DoPresent();

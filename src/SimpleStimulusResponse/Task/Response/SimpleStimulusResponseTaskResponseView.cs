@@ -45,10 +45,10 @@ namespace SimpleStimulusResponse.Task.Response {
     public class SimpleStimulusResponseTaskResponseView : GeneralTaskResponseView {
         private ISequenceResponseHandle<(int cellIndex, string response)> _responseHandle;
 
-        private SimpleStimulusResponseTaskResponseViewElements _elements => Elements as SimpleStimulusResponseTaskResponseViewElements;
-        private SimpleStimulusResponseTaskResponseViewConfig _config => Config as SimpleStimulusResponseTaskResponseViewConfig;
+        private SimpleStimulusResponseTaskResponseViewElements _elements { get { return Elements as SimpleStimulusResponseTaskResponseViewElements; } }
+        private SimpleStimulusResponseTaskResponseViewConfig _config { get { return Config as SimpleStimulusResponseTaskResponseViewConfig; } }
 
-        private int ItemCount => _config?.responseData == null ? 0 : Mathf.Min(_config.responseData.Count, _elements.responseItems.Count);
+        private int ItemCount { get { return _config?.responseData == null ? 0 : Mathf.Min(_config.responseData.Count, _elements.responseItems.Count); } }
 
         protected override bool DoPresent() {
             _elements.container.gameObject.SetActive(true);

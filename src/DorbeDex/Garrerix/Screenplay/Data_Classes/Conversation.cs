@@ -26,9 +26,13 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes {
             return dialogues[curIndex];
         }
 
-        public bool OnFirstBubble() => curIndex == 0;
+        public bool OnFirstBubble() {
+            return curIndex == 0;
+        }
 
-        public bool OnLastBubble() => curIndex >= dialogues.Count - 1;
+        public bool OnLastBubble() {
+            return curIndex >= dialogues.Count - 1;
+        }
     }
 
     /// <summary>A character's face; the order is that of a character's emotion sprites.</summary>
