@@ -34,7 +34,9 @@ namespace CoreGilt {
             }).CreateEvaluator());
         }
 
-        /// <summary>An unknown key logs an error and returns null.</summary>
+        /// <summary>
+        /// An unknown key logs an error and returns null.
+        /// </summary>
         public virtual CoreGiltDataset DatasetWithKey(string key) {
             if (!datasets.ContainsKey(key)) {
                 Debug.LogError("[CoreGiltDataSource] DatasetWithKey - ERROR: invalid key: " + key + "\n");
@@ -118,21 +120,27 @@ namespace CoreGilt {
         }
     }
 
-    /// <summary>One trial: the fragmented letter, the choices offered, and the correct choice's id.</summary>
+    /// <summary>
+    /// One trial: the fragmented letter, the choices offered, and the correct choice's id.
+    /// </summary>
     public class CoreGiltDatasetItem {
         public CoreGiltStimuliConfig stimulus;
         public CoreGiltChoiceConfig[] choices;
         public string correctResponse;
     }
 
-    /// <summary>What is shown for one trial: the dataset item plus the shared timing settings.</summary>
+    /// <summary>
+    /// What is shown for one trial: the dataset item plus the shared timing settings.
+    /// </summary>
     public class CoreGiltItemConfig {
         public CoreGiltDatasetItem trialConfig;
         public CoreGiltTimingConfig timingConfig;
     }
 
     public class CoreGiltTrialEvaluator : ITrialEvaluator {
-        /// <summary>Exact match of the chosen id with the correct one; "Skip" and a timeout are wrong.</summary>
+        /// <summary>
+        /// Exact match of the chosen id with the correct one; "Skip" and a timeout are wrong.
+        /// </summary>
         public bool Evaluate(CoreGiltDatasetItem trialConfig, string selectedValue) {
             return trialConfig.correctResponse == selectedValue;
         }

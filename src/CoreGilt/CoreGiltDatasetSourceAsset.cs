@@ -5,7 +5,9 @@ using KDictionary;
 using UnityEngine;
 
 namespace CoreGilt {
-    /// <summary>Shapes read with JsonUtility; field names match the JSON keys.</summary>
+    /// <summary>
+    /// Shapes read with JsonUtility; field names match the JSON keys.
+    /// </summary>
     [Serializable]
     public class CoreGiltJson {
         public CoreGiltJsonTrial[] trials;
@@ -22,14 +24,18 @@ namespace CoreGilt {
         public CoreGiltResponseConfig[] responses;
     }
 
-    /// <summary>A set of answer choices, named by id in the trial list.</summary>
+    /// <summary>
+    /// A set of answer choices, named by id in the trial list.
+    /// </summary>
     [Serializable]
     public class CoreGiltResponseConfig {
         public string id;
         public CoreGiltChoiceConfig[] choices;
     }
 
-    /// <summary>One answer button: the id sent as the response (and its key name), and its label.</summary>
+    /// <summary>
+    /// One answer button: the id sent as the response (and its key name), and its label.
+    /// </summary>
     [Serializable]
     public class CoreGiltChoiceConfig {
         public string id;
@@ -72,10 +78,14 @@ namespace CoreGilt {
         private List<CoreGiltJsonTrial> trials;
         private readonly Dictionary<int, Queue<CoreGiltJsonTrial>> shuffledByDifficulty = new Dictionary<int, Queue<CoreGiltJsonTrial>>();
 
-        /// <summary>Only valid after Initialize.</summary>
+        /// <summary>
+        /// Only valid after Initialize.
+        /// </summary>
         public int NumTrials => trials.Count;
 
-        /// <summary>Stimuli first, so the trials can be checked against them.</summary>
+        /// <summary>
+        /// Stimuli first, so the trials can be checked against them.
+        /// </summary>
         public void Initialize() {
             LoadResources();
             LoadChoices();
@@ -100,7 +110,9 @@ namespace CoreGilt {
             choicesById = responseList.responses.ToDictionary(x => x.id, x => x.choices);
         }
 
-        /// <summary>Every trial must name a known stimulus.</summary>
+        /// <summary>
+        /// Every trial must name a known stimulus.
+        /// </summary>
         private void LoadTrials() {
             trials = new List<CoreGiltJsonTrial>(JsonUtility.FromJson<CoreGiltJson>(trialListJson.text).trials);
             foreach (CoreGiltJsonTrial trial in trials) {
@@ -111,12 +123,16 @@ namespace CoreGilt {
             shuffledByDifficulty.Clear();
         }
 
-        /// <summary>Null for an unknown id.</summary>
+        /// <summary>
+        /// Null for an unknown id.
+        /// </summary>
         public CoreGiltChoiceConfig[] GetChoices(string id) => choicesById.GetValueOrDefault(id);
 
         public CoreGiltStimuliConfig GetStimuli(string id) => stimsById.GetValueOrDefault(id);
 
-        /// <summary>Null past the end of the list.</summary>
+        /// <summary>
+        /// Null past the end of the list.
+        /// </summary>
         public CoreGiltJsonTrial GetTrialByIndex(int index) => index >= 0 && index < trials.Count ? trials[index] : null;
 
         /// <summary>
@@ -137,7 +153,9 @@ namespace CoreGilt {
         }
     }
 
-    /// <summary>Inspector-edited map from dataset key to letter set.</summary>
+    /// <summary>
+    /// Inspector-edited map from dataset key to letter set.
+    /// </summary>
     [CreateAssetMenu(fileName = "DatasetSourceCollectionAsset", menuName = "Assessment Assets/NewMuri/Core Gilt/Dataset Source Collection Asset", order = 1)]
     public class CoreGiltDatasetSourceCollectionAsset : ScriptableObject {
         [Serializable]

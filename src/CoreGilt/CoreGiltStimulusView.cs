@@ -61,7 +61,9 @@ namespace CoreGilt {
         public Image letterImage;
         public GameObject fixation;
 
-        /// <summary>Hidden until the view is presented.</summary>
+        /// <summary>
+        /// Hidden until the view is presented.
+        /// </summary>
         private void Awake() {
             container.gameObject.SetActive(false);
         }
@@ -76,7 +78,9 @@ namespace CoreGilt {
         public GridLayoutGroup gridLayout;
         public RectTransform referenceRectTransform;
         public GameObject submitButtonContainer;
-        /// <summary>The button fonts, in the order of CoreGiltTaskConfig.CoreGiltFonts.</summary>
+        /// <summary>
+        /// The button fonts, in the order of CoreGiltTaskConfig.CoreGiltFonts.
+        /// </summary>
         public TMPro.TMP_FontAsset[] fontAssets;
 
         /// <summary>

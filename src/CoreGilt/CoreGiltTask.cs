@@ -28,7 +28,9 @@ namespace CoreGilt {
             };
         }
 
-        /// <summary>A timeout is scored as the empty answer.</summary>
+        /// <summary>
+        /// A timeout is scored as the empty answer.
+        /// </summary>
         private bool IsCorrect(string selectedValue, bool timedOut) {
             return _taskConfig.dataset.Evaluator.Evaluate(_itemConfigurator.Trial, timedOut ? "" : selectedValue);
         }
@@ -130,7 +132,9 @@ namespace CoreGilt {
         }
     }
 
-    /// <summary>One CoreGilt trial: the letter shows in the stimulus view and is answered in the response view.</summary>
+    /// <summary>
+    /// One CoreGilt trial: the letter shows in the stimulus view and is answered in the response view.
+    /// </summary>
     public class CoreGiltTaskTrial : CoreTaskTrial {
     }
 
@@ -141,7 +145,9 @@ namespace CoreGilt {
         public bool CorrectTimeOut { get; set; }
     }
 
-    /// <summary>Times come straight from the response; isCorrect and timedOut are the base class's.</summary>
+    /// <summary>
+    /// Times come straight from the response; isCorrect and timedOut are the base class's.
+    /// </summary>
     public class CoreGiltTaskTrialResult : GeneralTaskTrialResult {
         public double presentationTime;
         public double responseTime;
@@ -152,7 +158,9 @@ namespace CoreGilt {
         public string correctResponse;
     }
 
-    /// <summary>isTimeout is kept apart from isCorrect.</summary>
+    /// <summary>
+    /// isTimeout is kept apart from isCorrect.
+    /// </summary>
     public class CoreGiltFeedbackProperties : ITaskTrialFeedbackProperties {
         public bool isCorrect;
         public bool isTimeout;

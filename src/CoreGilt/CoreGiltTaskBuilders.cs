@@ -11,12 +11,16 @@ namespace CoreGilt {
     public class CoreGiltTaskController : MuriRoutedController {
         protected override ITasksProvider CreateTasksProvider() => new CoreGiltTasksProvider();
 
-        /// <summary>Runs go through RemedialTaskRunner, so remedial follows a failed practice.</summary>
+        /// <summary>
+        /// Runs go through RemedialTaskRunner, so remedial follows a failed practice.
+        /// </summary>
         protected override ITaskRunner CreateTaskRunner() => new RemedialTaskRunner();
     }
 
     public class CoreGiltTaskControllerViewElements : CoreTaskControllerViewElements {
-        /// <summary>Keyed letter sets, assigned in the inspector.</summary>
+        /// <summary>
+        /// Keyed letter sets, assigned in the inspector.
+        /// </summary>
         [SerializeField] public CoreGiltDatasetSourceCollectionAsset datasetSourceCollectionAsset;
     }
 
@@ -148,7 +152,9 @@ namespace CoreGilt {
         protected override GeneralTaskAccumulator UseAccumulator() => new CoreGiltAccumulator();
     }
 
-    /// <summary>The task view's settings: whether it shows the progress through the block.</summary>
+    /// <summary>
+    /// The task view's settings: whether it shows the progress through the block.
+    /// </summary>
     public class CoreGiltTaskViewConfig : ITaskViewConfig {
         public bool includeProgess;
     }
@@ -176,7 +182,9 @@ namespace CoreGilt {
             new MuriTutorialsTrosConfig { tutorialKeys = new string[] { "practice" } };
     }
 
-    /// <summary>The practice setup over the "remedial" dataset and tutorial key.</summary>
+    /// <summary>
+    /// The practice setup over the "remedial" dataset and tutorial key.
+    /// </summary>
     public class CoreGiltRemedialTaskBuilder : CoreGiltPracticeTaskBuilder {
         protected override GeneralTask UseTask() => new CoreGiltRemedialTask();
 

@@ -45,7 +45,9 @@ namespace CoreGilt {
         public string submitButtonText;
         public bool enableSkip;
         public string skipButtonKey;
-        /// <summary>A uniform scale of the answer buttons' container.</summary>
+        /// <summary>
+        /// A uniform scale of the answer buttons' container.
+        /// </summary>
         public float responseButtonSize = 1f;
         public int fontSize;
         public CoreGiltFonts fontName;

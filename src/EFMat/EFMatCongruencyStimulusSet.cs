@@ -50,13 +50,17 @@ namespace EFMat
         Color color { get; }
     }
 
-    /// <summary>Item that wraps a single sprite.</summary>
+    /// <summary>
+    /// Item that wraps a single sprite.
+    /// </summary>
     public class EFMatCongruencyStimulusSetItemSprite : IEFMatCongruencyStimulusSetItem
     {
         public Sprite sprite;
     }
 
-    /// <summary>Item that wraps a single colour.</summary>
+    /// <summary>
+    /// Item that wraps a single colour.
+    /// </summary>
     public class EFMatCongruencyStimulusSetItemColor : IEFMatCongruencyStimulusSetItemColor
     {
         public Color color { get; set; }

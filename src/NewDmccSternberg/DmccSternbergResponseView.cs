@@ -138,7 +138,9 @@ namespace NewDmccSternberg
       return responseStartTime;
     }
 
-    /// <summary>-1 until an answer is given.</summary>
+    /// <summary>
+    /// -1 until an answer is given.
+    /// </summary>
     public double GetResponseTime()
     {
       return responseTime;

@@ -12,7 +12,9 @@ namespace Algorithm.IndexSelector
 	{
 		void Initialize(int numItems);
 
-		/// <summary>A new selector of the same class and settings, with no list built yet.</summary>
+		/// <summary>
+		/// A new selector of the same class and settings, with no list built yet.
+		/// </summary>
 		IIndexSelector Clone() => PropertyGroupExtensions.CloneGroup(this);
 	}
 }

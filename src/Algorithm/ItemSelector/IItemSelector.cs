@@ -25,14 +25,18 @@ namespace Algorithm.ItemSelector
 		public abstract int NaturalCount { get; }
 	}
 
-	/// <summary>How many copies of each unique item a without-replacement selector draws from.</summary>
+	/// <summary>
+	/// How many copies of each unique item a without-replacement selector draws from.
+	/// </summary>
 	[PropertyGroupTitle("Unique Items")]
 	public interface IRandomWithoutReplacementUniqueItems : IPropertyGroup
 	{
 		List<int> UniqueItemCounts { get; }
 	}
 
-	/// <summary>Counts up from 0 to UniqueItemsCount - 1, then starts again at 0.</summary>
+	/// <summary>
+	/// Counts up from 0 to UniqueItemsCount - 1, then starts again at 0.
+	/// </summary>
 	[PropertyChoiceTitle("In Order", "")]
 	[IntFieldDisplay("UniqueItemsCount", "Unique Items Count", 10, 1)]
 	public class InOrderItemSelector : ItemSelectorBase

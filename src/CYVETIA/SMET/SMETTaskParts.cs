@@ -30,7 +30,9 @@ namespace CYVETIA.SMET {
 		public List<string> Trials;
 	}
 
-	/// <summary>The tracks and trials of an SMET task, as its data source read them.</summary>
+	/// <summary>
+	/// The tracks and trials of an SMET task, as its data source read them.
+	/// </summary>
 	public class SMETTaskDataset : ITaskDataset {
 		public DownloadableAssetBundle TracksAssetBundle { get; }
 		public CYVETIAAudioTracksManifest TracksManifest { get; }
@@ -48,7 +50,9 @@ namespace CYVETIA.SMET {
 		}
 	}
 
-	/// <summary>Holds the one dataset of an SMET task under the key "default".</summary>
+	/// <summary>
+	/// Holds the one dataset of an SMET task under the key "default".
+	/// </summary>
 	public class SMETTaskDataSource : ITaskDataSource {
 		private readonly Dictionary<string, SMETTaskDataset> datasets = new Dictionary<string, SMETTaskDataset>();
 
@@ -112,7 +116,9 @@ namespace CYVETIA.SMET {
 		}
 	}
 
-	/// <summary>A trial: the stimulus shows, then the response view waits for the answer.</summary>
+	/// <summary>
+	/// A trial: the stimulus shows, then the response view waits for the answer.
+	/// </summary>
 	public class SMETTrialSequenceController : GeneralTrialSequenceController {
 		private GetResponseStep<int> responseStep;
 
@@ -121,7 +127,9 @@ namespace CYVETIA.SMET {
 		protected override ITrialSequenceOutput ConstructOutput() => new SimpleResponseTrialSequenceOutput<int> { Response = responseStep.GetResult() };
 	}
 
-	/// <summary>The same sequences, run as the tutorial coordinator of the stage's context asks.</summary>
+	/// <summary>
+	/// The same sequences, run as the tutorial coordinator of the stage's context asks.
+	/// </summary>
 	public class SMETTutorialTrialSequenceController : GeneralTutorialSequenceController {
 		private GetResponseStep<int> responseStep;
 

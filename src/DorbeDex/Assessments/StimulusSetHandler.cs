@@ -34,7 +34,9 @@ namespace DorbeDex.Assessments {
     /// of the same set, so the asset itself is never changed.
     /// </summary>
     public static class StaticSetHandler {
-        /// <summary>How many levels have taken a set since the program started.</summary>
+        /// <summary>
+        /// How many levels have taken a set since the program started.
+        /// </summary>
         private static int levelCount;
 
         public static StimulusSetHandler GetStimulusSet(StimulusSetHandler defaultSet) {

@@ -20,7 +20,9 @@ namespace DorbeDex.Feedback {
             button.onClick.AddListener(listener);
         }
 
-        /// <summary>Removes the rows shown before.</summary>
+        /// <summary>
+        /// Removes the rows shown before.
+        /// </summary>
         public void ResetState() {
             foreach (AssessmentRow row in rows) {
                 if (row != null) Destroy(row.gameObject);

@@ -21,7 +21,9 @@ namespace DorbeDex.Feedback {
             valueText.text = value;
         }
 
-        /// <summary>Shows the variant at the index and hides the others; an index past them shows none.</summary>
+        /// <summary>
+        /// Shows the variant at the index and hides the others; an index past them shows none.
+        /// </summary>
         public void ShowVariant(int variant) {
             for (int i = 0; i < variants.Length; i++) {
                 if (variants[i] != null) variants[i].SetActive(i == variant);
@@ -29,7 +31,9 @@ namespace DorbeDex.Feedback {
         }
     }
 
-    /// <summary>A stat whose value is a number, shown with at most the given decimals.</summary>
+    /// <summary>
+    /// A stat whose value is a number, shown with at most the given decimals.
+    /// </summary>
     public class StatItemFloatView : StatItemView {
         [SerializeField] private int decimals = 1;
 

@@ -1,5 +1,7 @@
 namespace Stimuli.ER40 {
-    /// <summary>Builds ER40 face sets; the emotions the images are grouped by.</summary>
+    /// <summary>
+    /// Builds ER40 face sets; the emotions the images are grouped by.
+    /// </summary>
     public static class ER40SetMaker {
         public enum Emotion {
             Happy = 0,

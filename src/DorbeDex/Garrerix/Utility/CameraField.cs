@@ -1,5 +1,7 @@
 namespace DorbeDex.Garrerix.Utility {
-    /// <summary>The world rectangle the game camera sees (Util.GetCameraField).</summary>
+    /// <summary>
+    /// The world rectangle the game camera sees (Util.GetCameraField).
+    /// </summary>
     public class CameraField {
         public float lowerX;
         public float lowerY;

@@ -16,7 +16,9 @@ namespace SimpleStimulusResponse.Task.Response {
     /// </summary>
     public class SimpleStimulusResponseTaskResponseViewConfig : ITaskViewConfig {
         public ISimpleStimulusResponseEventLogger trialEventLogger;
-        /// <summary>One response button a entry, in this order.</summary>
+        /// <summary>
+        /// One response button a entry, in this order.
+        /// </summary>
         public List<ISimpleStimulusResponseResponseData> responseData;
         public SimpleStimulusResponseTaskFeedbackConfig practiceFeedbackConfig;
         public SimpleStimulusResponseTaskFeedbackConfig assessmentFeedbackConfig;

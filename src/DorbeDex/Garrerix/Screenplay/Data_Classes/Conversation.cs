@@ -15,7 +15,9 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes {
         public List<Dialogue> dialogues = new List<Dialogue>();
         public int curIndex;
 
-        /// <summary>The next dialogue, or null once past the last one.</summary>
+        /// <summary>
+        /// The next dialogue, or null once past the last one.
+        /// </summary>
         public Dialogue Advance() {
             curIndex = Math.Min(curIndex + 1, dialogues.Count);
             return curIndex < dialogues.Count ? dialogues[curIndex] : null;
@@ -35,7 +37,9 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes {
         }
     }
 
-    /// <summary>A character's face; the order is that of a character's emotion sprites.</summary>
+    /// <summary>
+    /// A character's face; the order is that of a character's emotion sprites.
+    /// </summary>
     public enum Emotion {
         Default,
         Angry,
@@ -44,7 +48,9 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes {
         Sarcastic
     }
 
-    /// <summary>The tags a screenplay line may hold (read by name, in capitals).</summary>
+    /// <summary>
+    /// The tags a screenplay line may hold (read by name, in capitals).
+    /// </summary>
     public enum TextEffect {
         None,
         Pause,
@@ -60,7 +66,9 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes {
         Color
     }
 
-    /// <summary>Names the slots of a NamedArray list in the inspector.</summary>
+    /// <summary>
+    /// Names the slots of a NamedArray list in the inspector.
+    /// </summary>
     public interface IArrayNamer {
         string Translate(int index);
     }
