@@ -5,6 +5,7 @@ using MoreMountains.InfiniteRunnerEngine;
 using MoreMountains.Tools;
 using Mtree;
 using RALNOFEN.Audio;
+using TMPro;
 using TutorialBKB;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,7 +19,8 @@ namespace Start
     /// word obstacle prefab, the LevelManager with the runner prefab and the starting position, an
     /// ObstacleSpawner with no prefabs (the game spawns its own obstacles), the HUD and end popup,
     /// and the Listen scenery: the ground strip with trees, plants, mushrooms and rocks that turn
-    /// from dead to alive as the score rises.
+    /// from dead to alive as the score rises. The tutorial has its text and skip button on the
+    /// canvas, and its panel with a word obstacle ahead of it on the lane.
     /// </summary>
     public static class GamifiedRunnerTaskSceneVoice
     {
@@ -76,6 +78,7 @@ namespace Start
             BKBGameTutorial tutorial = gameObject.AddComponent<BKBGameTutorial>();
             Wire(tutorial, "gameCamera", camera);
             Wire(tutorial, "cameraTarget", cameraTarget.transform);
+            BuildTutorial(tutorial, canvas, camera);
             VoiceRunnerGameManager game = gameObject.AddComponent<VoiceRunnerGameManager>();
             Wire(game, "endScreenPopUp", endScreen);
             Wire(game, "ObstaclePrefab", Obstacle(prefabs, camera));
@@ -100,10 +103,50 @@ namespace Start
             var obstacle = Child(prefabs, "ObstacleBKB");
             obstacle.AddComponent<MMPoolableObject>();
             obstacle.AddComponent<OutOfBoundsRecycle>();
-            var elements = obstacle.AddComponent<GamifiedRunnerTaskResponseElementsBKB>();
+            WordObstacle(obstacle, camera);
             MovingObject moving = obstacle.AddComponent<MovingObject>();
             Wire(moving, "speed", 10f);
             Wire(moving, "direction", Vector3.back);
+            return obstacle;
+        }
+
+        /// <summary>
+        /// The BKB tutorial's text and skip button on the canvas, and its panel, inactive until the
+        /// tutorial begins, 15 units ahead, coming at the runner at the level's speed with its word
+        /// obstacle: the tutorial places the obstacle along the panel's -x, which points down the
+        /// lane.
+        /// </summary>
+        private static void BuildTutorial(BKBGameTutorial tutorial, GameObject canvas, Camera camera)
+        {
+            var textContainer = Child(canvas, "TutorialUI");
+            Wire(tutorial, "tutoText", Child(textContainer, "TutorialText").AddComponent<TextMeshProUGUI>());
+            textContainer.SetActive(false);
+            Wire(tutorial, "tutoTextContainer", textContainer);
+            var skip = Child(canvas, "SkipTutorialButton");
+            Child(skip, "Text").AddComponent<Text>().text = "Skip";
+            Wire(tutorial, "skipTutorialButton", skip.AddComponent<Button>());
+            skip.SetActive(false);
+            Wire(tutorial, "highlightObjects", new GameObject[0]);
+
+            var panelObject = new GameObject("TutorialPanel");
+            panelObject.SetActive(false);
+            panelObject.transform.position = new Vector3(0, 0, 15);
+            panelObject.transform.rotation = Quaternion.Euler(0, 90, 0);
+            var panel = panelObject.AddComponent<GamifiedRunnerTaskResponseElementsTuto>();
+            MovingObject moving = panelObject.AddComponent<MovingObject>();
+            Wire(moving, "speed", 10f);
+            Wire(moving, "direction", Vector3.back);
+            var obstacle = Child(panelObject, "TutorialObstacle");
+            obstacle.transform.localRotation = Quaternion.Euler(0, -90, 0);
+            Wire(tutorial, "currentPanel", new RunnerGameTutorial.TutoPanel { panel = panel, obstacle = WordObstacle(obstacle, camera) });
+        }
+
+        /// <summary>
+        /// Makes the object a word obstacle, its word choices on a world-space canvas.
+        /// </summary>
+        private static GamifiedRunnerTaskResponseElementsBKB WordObstacle(GameObject obstacle, Camera camera)
+        {
+            var elements = obstacle.AddComponent<GamifiedRunnerTaskResponseElementsBKB>();
 
             var board = Child(obstacle, "Words");
             Canvas canvas = board.AddComponent<Canvas>();
@@ -124,7 +167,7 @@ namespace Start
             Wire(elements, "_responses", texts.ToArray());
             Wire(elements, "_responseCircles", circles.ToArray());
             Wire(elements, "_particles", new[] { Child(obstacle, "Particles").AddComponent<ParticleSystem>() });
-            return obstacle;
+            return elements;
         }
 
         /// <summary>

@@ -11,8 +11,8 @@ namespace TaskPattern
     /// accumulation, the algorithm's result, feedback on every ITaskTrialFeedback view of the trial,
     /// DoPostTrial, and a stop check on IsTickerDone and the algorithm. At the end the loggers are
     /// finalized, the outro runs and the done callback gets this task.
-    /// An abort request reported by the trial's sequence ends the task after that trial, without
-    /// feedback.
+    /// An abort request reported by the trial's sequence (or, without one, its response view) ends
+    /// the task after that trial, without feedback.
     /// </summary>
     public class GeneralTask : ITask
     {
@@ -404,7 +404,7 @@ namespace TaskPattern
 
         protected AbortRequest TrialAbortRequest(ITaskTrial trial)
         {
-            var source = trial?.SequenceController as ITaskAbortRequestSource;
+            var source = trial?.SequenceController as ITaskAbortRequestSource ?? trial.ResponseView() as ITaskAbortRequestSource;
             return source == null ? new AbortRequest() : source.AbortRequest;
         }
 

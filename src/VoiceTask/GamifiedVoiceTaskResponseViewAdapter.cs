@@ -1,11 +1,22 @@
+using TaskPattern;
+
 namespace VoiceTask
 {
     /// <summary>
     /// The voice runner's response view: the word chosen on the obstacle comes back as the word's
     /// index through the base adapter's callback, and the game reports when the sentence started
-    /// playing and when the runner answered on the custom events, as in the direction runner.
+    /// playing and when the runner answered on the custom events, as in the direction runner. The
+    /// game's abort (the BKB tutorial's end or skip) ends the response with no word chosen (-1),
+    /// and the task, reading the request, ends after that trial.
     /// </summary>
-    public class GamifiedVoiceTaskResponseViewAdapter : DirectionTask.GamifiedDirectionTaskResponseViewAdapter
+    public class GamifiedVoiceTaskResponseViewAdapter : DirectionTask.GamifiedDirectionTaskResponseViewAdapter, ITaskAbortRequestSource
     {
+        public AbortRequest AbortRequest { get; private set; }
+
+        protected override void RequestAbort(AbortRequest abortRequest)
+        {
+            AbortRequest = abortRequest;
+            TappedButton(-1);
+        }
     }
 }
