@@ -20,7 +20,7 @@ namespace Start
     /// ObstacleSpawner with no prefabs (the game spawns its own obstacles), the HUD and end popup,
     /// and the Listen scenery: the ground strip with trees, plants, mushrooms and rocks that turn
     /// from dead to alive as the score rises. The tutorial has its text and skip button on the
-    /// canvas, and its panel with a word obstacle ahead of it on the lane.
+    /// canvas, and its panel followed down the lane by a word obstacle.
     /// </summary>
     public static class GamifiedRunnerTaskSceneVoice
     {
