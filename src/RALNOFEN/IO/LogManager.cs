@@ -172,7 +172,7 @@ public static partial class LogManager
         return sessionLog;
     }
 
-    internal static long NowMilliseconds() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+    internal static long NowMilliseconds() => RALNOFEN.Utility.Epoch.Time;
 
     internal static void Register(GeneralPartLog log) => openLogs.Add(log);
 
@@ -207,7 +207,6 @@ public class GeneralPartLog
     public string JsonFilename => Path.GetFileName(FilePath);
     public bool PushLog { get; }
     public bool IsClosed { get; private set; }
-    public int EntryCount => entryCount;
 
     public GeneralPartLog(string category)
         : this(category, new JsonObject(), true)
