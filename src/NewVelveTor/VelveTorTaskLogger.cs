@@ -1,10 +1,11 @@
+using EFMat;
 using JALVOTIA.Core;
 using TaskPattern;
 namespace NewVelveTor
 {
 	/// <summary>
-	/// Holds the loggers. Only accumulator forwarding does work here; the other hooks are empty
-	/// overrides.
+	/// Holds the loggers. Setup gives the summary logger the task's start time and accumulator
+	/// forwarding does work here; the other hooks are empty overrides.
 	/// </summary>
 	public class VelveTorTaskLogger : ICoreTaskLogger
 	{
@@ -19,7 +20,10 @@ namespace NewVelveTor
 			return this;
 		}
 
-		public virtual void SetupLoggers(double startTime) {}
+		public virtual void SetupLoggers(double startTime)
+		{
+			if (TaskSummaryLogger is EFMatSummaryLogger summaryLogger) summaryLogger.startTime = startTime;
+		}
 		public virtual void LogTrialOutput(ITaskTrialOutput trialOutput) {}
 		public virtual void AddResultsToAccumulator(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput) {}
 		public virtual void AddTrialOutputToAccumulator(ITaskTrialOutput trialOutput)

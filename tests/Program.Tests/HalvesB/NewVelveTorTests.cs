@@ -69,12 +69,13 @@ namespace Program.Tests.HalvesB
             Assert.Equal(6, trialEntries.Count(x => x["IsCorrect"].AsBoolean));
             Assert.Single(trialEntries, x => x["TimedOut"].AsBoolean);
 
-            // One summary a block in the battery log.
+            // One summary a block in the battery log, from the block's start time.
             List<JsonObject> summaries = ShippedBattery.Entries().Where(x => x["Name"].AsString == "NewVelveTor")
                 .Where(x => x["Data"].IsJsonObject).Select(x => x["Data"].AsJsonObject).ToList();
             Assert.Equal(3, summaries.Count);
             Assert.Equal(8, summaries.Sum(x => x["TotalTrials"].AsInteger));
             Assert.Equal(1, summaries.Sum(x => x["NoResponse"].AsInteger));
+            Assert.All(summaries, x => Assert.True(x["StartTime"].AsNumber > 0));
             Directory.Delete(scene.DataDirectory, true);
         }
     }
