@@ -8,7 +8,7 @@ namespace TaskPattern
     /// <summary>
     /// Runs one block of trials. Begin presents the task view, runs the intro activity, then loops:
     /// NextTrial (null ends the loop), DoPretrial, the trial itself, EvaluateTrial, logging and
-    /// accumulation, the algorithm's result, feedback on every ITaskTrialFeedback view of the trial,
+    /// accumulation, the feedback properties, the algorithm's result, feedback on every ITaskTrialFeedback view of the trial,
     /// DoPostTrial, and a stop check on IsTickerDone and the algorithm. At the end the loggers are
     /// finalized, the outro runs and the done callback gets this task.
     /// An abort request reported by the trial's sequence ends the task after that trial, without
@@ -187,9 +187,10 @@ namespace TaskPattern
             AddResultsToAccumulator(TrialResult, trialOutput);
             AddTrialOutputToAccumulator(trialOutput);
 
+            var abortRequest = TrialAbortRequest(trial);
+            var feedbackProperties = abortRequest.requestType == AbortRequestType.None ? CreateTrialFeedbackProperties(trialOutput, TrialResult) : null;
             Algorithm?.SetResult(CreateAlgorithmResult(trialOutput, TrialResult));
 
-            var abortRequest = TrialAbortRequest(trial);
             if (abortRequest.requestType != AbortRequestType.None)
             {
                 AbortRequest = abortRequest;
@@ -199,7 +200,7 @@ namespace TaskPattern
                 return;
             }
 
-            PresentTrialFeedback(trial, CreateTrialFeedbackProperties(trialOutput, TrialResult));
+            PresentTrialFeedback(trial, feedbackProperties);
         }
 
         /// <summary>

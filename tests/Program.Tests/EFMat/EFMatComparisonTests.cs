@@ -70,6 +70,7 @@ namespace Program.Tests.EFMat
             Assert.Equal(8, progress.Count);
             Assert.Equal(0, progress[0]);
             Assert.True(progress.Zip(progress.Skip(1), (a, b) => b > a).All(x => x));
+            Assert.Equal(7 / 8f, progress[7], 2);
             Directory.Delete(scene.DataDirectory, true);
         }
     }
