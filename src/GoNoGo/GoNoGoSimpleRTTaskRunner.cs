@@ -31,6 +31,7 @@ namespace GoNoGo
                     for (int i = 0; i < remainingRemedialAttempts; i++) { // skip any remaining remedial trials
                         nextTask = NextTaskInList(nextTask);
                     }
+                    remainingRemedialAttempts = 0;
                     return nextTask;
                 }
             } else {

@@ -60,5 +60,28 @@ namespace Program.Tests.GoNoGo
             Assert.Equal(new[] { 1, 0, 0 }, summaries.Select(x => x["Misses"].AsInteger));
             Directory.Delete(scene.DataDirectory, true);
         }
+
+        [Fact]
+        public void APassedPracticeGoesOnToTheAssessmentAndTheEnd()
+        {
+            StartScene scene = ShippedBattery.Start("GoNoGoSimpleRT");
+            var panel = (TaskModePanel)scene.MenuManager.GetModePanel("GoNoGoTaskModePanel");
+            GameObject button = ((GoNoGoTaskControllerViewElements)panel.controllerViewElements).TaskViewElements.ResponseViewElements.button.gameObject;
+            int shown = 0, stepsShown = -1;
+            for (int step = 0; step < 3000 && BatteryManager.IsRunning; step++)
+            {
+                Engine.RunFor(0.1);
+                if (!ShapeShown()) stepsShown = -1;
+                else if (++stepsShown == 0) shown++;
+                else if (stepsShown == 3) Input.QueueClick(button);
+                if (Ui.Active("continueButton") != null) Input.QueueClick(Ui.Active("continueButton"));
+            }
+
+            Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.Equal(4, shown);
+            Assert.Equal(2, ShippedBattery.Files("BasicRTTrial").Count);
+            Assert.Equal(new[] { 2, 2 }, ShippedBattery.Entries("Battery").Where(e => e["Name"].AsString == "BasicRT").Select(e => e["Data"]["Hits"].AsInteger));
+            Directory.Delete(scene.DataDirectory, true);
+        }
     }
 }
