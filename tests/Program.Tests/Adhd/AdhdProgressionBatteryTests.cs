@@ -11,28 +11,66 @@ namespace Program.Tests.Adhd
 {
     /// <summary>
     /// The AdhdProgression battery from data/StandardBatteries, run through BatteryManager on the
-    /// start scene: the step menu's Next runs the scheme's steps (GoNoGo, then PolyRules) of the
-    /// AdhdProgressionGames battery, each closed by its feedback, then the session feedback and
-    /// progress bar end it.
+    /// start scene: the step menu's Next runs the scheme's current step of the
+    /// AdhdProgressionGames battery (GoNoGo, then PolyRules), each closed by its feedback. The
+    /// player quits after the first step; a second start on the same data folder goes on from the
+    /// saved step, and the session feedback and progress bar end it.
     /// </summary>
     [Collection("Unity frame loop")]
     public class AdhdProgressionBatteryTests
     {
         [Fact]
-        public void ProgressionRunsEachStepFromTheMenuAndSavesTheStepsDone()
+        public void ProgressionRunsEachStepFromTheMenuAndGoesOnFromTheSavedStep()
         {
             StartScene scene = ShippedBattery.Build("Admin");
             // Started in a frame, as the start does, so the progression's awaits resume on the frame loop.
             scene.RunBattery("AdhdProgression");
-
-            int secondClicks = 0;
             var seen = new HashSet<string>();
-            for (int step = 0; step < 3000 && BatteryManager.IsRunning; step++)
+            // Played until the menu is back after the first step's feedback.
+            int secondClicks = Play(seen, () => seen.Contains("Inhibition Score") && Ui.Find("AdhdProgression/nextButton") != null);
+            Assert.True(BatteryManager.IsRunning);
+            Assert.Contains("Inhibition Score", seen);
+            // The step done is in the user's file; the player leaves the battery, and starts again.
+            string userFile = Path.Combine(scene.DataDirectory, "Users", "Admin.json");
+            Assert.Equal(1, LightJson.Serialization.JsonReader.Parse(File.ReadAllText(userFile))["Data"]["AdhdProgress"]["sessions"][0]["step"].AsInteger);
+
+            BatteryManager.AbortBattery(false);
+            ShippedBattery.Build("Admin", scene.DataDirectory).RunBattery("AdhdProgression");
+            secondClicks += Play(seen, () => false);
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.Empty(Engine.Exceptions);
+            Assert.True(secondClicks > 0);
+            Assert.Contains("Flexibility Score", seen);
+
+            // One log a start: the first ends where the player left, the second goes on from the saved step.
+            List<JsonObject> log = ShippedBattery.Entries("AdhdProgression");
+            Assert.Equal(new[] { "Start SessionStarting StartStep:gonogo1 ShowEndOfLevelFeedback", "Start SessionStarting StartStep:polyrules1 ShowEndOfLevelFeedback ShowSessionFeedback End" },
+                ShippedBattery.Files("AdhdProgression").Select(f => string.Join(" ", f["Data"].AsJsonArray.Select(e => e["Event"].AsString + (e["Step"].IsString ? ":" + e["Step"].AsString : "")))).OrderBy(x => x.Length));
+            // The session feedback covers the runs of this start.
+            Assert.Equal(new[] { "PolyRules" }, log.Last(x => x["Event"].AsString == "ShowSessionFeedback")["Feedbacks"].AsJsonArray.Select(x => x["game"].AsString));
+            Assert.Equal(2, PlayerData.GetJsonValue("AdhdProgress")["sessions"][0]["step"].AsInteger);
+
+            Assert.NotEmpty(ShippedBattery.Entries("GoNoGoTrial"));
+            Assert.NotEmpty(ShippedBattery.Entries("PolyRulesTrial"));
+            Assert.Equal(new[] { "GoNoGo", "PolyRules" }, ShippedBattery.Entries("Battery").Select(x => x["Name"].AsString).Where(x => x == "GoNoGo" || x == "PolyRules").OrderBy(x => x));
+            Directory.Delete(scene.DataDirectory, true);
+        }
+
+        /// <summary>
+        /// Clicks Next on the step menu and closes each feedback until the battery ends or the
+        /// player stops; the count of second clicks on Next that were ignored.
+        /// </summary>
+        private static int Play(HashSet<string> seen, System.Func<bool> stop)
+        {
+            int secondClicks = 0;
+            for (int step = 0; step < 3000 && BatteryManager.IsRunning && !stop(); step++)
             {
                 Engine.RunFor(0.1);
                 seen.UnionWith(Ui.Texts());
                 GameObject next = Ui.Find("AdhdProgression/nextButton");
-                if (next != null)
+                if (next != null && !stop())
                 {
                     // A second click while the menu scales out is ignored.
                     Ui.Click(next);
@@ -44,30 +82,7 @@ namespace Program.Tests.Adhd
                     if (go != null) Input.QueueClick(go);
                 }
             }
-
-            Assert.False(BatteryManager.IsRunning);
-            Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
-            Assert.Empty(Engine.Exceptions);
-            Assert.True(secondClicks > 0);
-            Assert.Contains("Inhibition Score", seen);
-            Assert.Contains("Flexibility Score", seen);
-
-            List<JsonObject> log = ShippedBattery.Entries("AdhdProgression");
-            Assert.Equal(new[] { "Start", "SessionStarting", "StartStep", "ShowEndOfLevelFeedback", "StartStep", "ShowEndOfLevelFeedback", "ShowSessionFeedback", "End" },
-                log.Select(x => x["Event"].AsString));
-            Assert.Equal(new[] { "gonogo1", "polyrules1" }, log.Where(x => x["Event"].AsString == "StartStep").Select(x => x["Step"].AsString));
-            Assert.Equal(new[] { "GoNoGo", "PolyRules" }, log.Last(x => x["Event"].AsString == "ShowSessionFeedback")["Feedbacks"].AsJsonArray.Select(x => x["game"].AsString));
-            // The steps done are written to the user's file, and a second start on the same data
-            // folder reads them back.
-            JsonObject userFile = LightJson.Serialization.JsonReader.Parse(File.ReadAllText(Path.Combine(scene.DataDirectory, "Users", "Admin.json")));
-            Assert.Equal(2, userFile["Data"]["AdhdProgress"]["sessions"][0]["step"].AsInteger);
-
-            Assert.NotEmpty(ShippedBattery.Entries("GoNoGoTrial"));
-            Assert.NotEmpty(ShippedBattery.Entries("PolyRulesTrial"));
-            Assert.Equal(new[] { "GoNoGo", "PolyRules" }, ShippedBattery.Entries("Battery").Select(x => x["Name"].AsString).Where(x => x == "GoNoGo" || x == "PolyRules"));
-            ShippedBattery.Build("Admin", scene.DataDirectory);
-            Assert.Equal(2, PlayerData.GetJsonValue("AdhdProgress")["sessions"][0]["step"].AsInteger);
-            Directory.Delete(scene.DataDirectory, true);
+            return secondClicks;
         }
     }
 }
