@@ -65,12 +65,13 @@ namespace Program.Tests.Adhd
         private static int Play(HashSet<string> seen, System.Func<bool> stop)
         {
             int secondClicks = 0;
-            for (int step = 0; step < 3000 && BatteryManager.IsRunning && !stop(); step++)
+            for (int step = 0; step < 3000 && BatteryManager.IsRunning; step++)
             {
                 Engine.RunFor(0.1);
                 seen.UnionWith(Ui.Texts());
+                if (stop()) break;
                 GameObject next = Ui.Find("AdhdProgression/nextButton");
-                if (next != null && !stop())
+                if (next != null)
                 {
                     // A second click while the menu scales out is ignored.
                     Ui.Click(next);
