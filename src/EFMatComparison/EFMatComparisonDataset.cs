@@ -6,7 +6,7 @@ namespace EFMatComparison
 	public class EFMatComparisonDataset
 	{
 		/// <summary>
-		/// Only this class and its subclasses can assign Count, so here it stays 0.
+		/// The number of pairs that CreateTrials made.
 		/// </summary>
 		public int Count { get; protected set; }
 

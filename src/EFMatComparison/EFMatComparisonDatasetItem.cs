@@ -5,9 +5,13 @@ namespace EFMatComparison
 	/// </summary>
 	public class EFMatComparisonDatasetItem
 	{
-		/// <summary>The two numbers shown, in display order.</summary>
+		/// <summary>
+		/// The two numbers shown, in display order.
+		/// </summary>
 		public EFMatComparisonNumberPair numberPair;
-		/// <summary>The set the pair was drawn for: the block it is shown in.</summary>
+		/// <summary>
+		/// The set the pair was drawn for: the block it is shown in.
+		/// </summary>
 		public NumberSetLabel numberSetLabel;
 
 		/// <summary>

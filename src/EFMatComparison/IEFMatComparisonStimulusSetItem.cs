@@ -1,6 +1,8 @@
 namespace EFMatComparison
 {
-	/// <summary>An entry of an EFMatComparisonStimulusSet.</summary>
+	/// <summary>
+	/// An entry of an EFMatComparisonStimulusSet.
+	/// </summary>
 	public interface IEFMatComparisonStimulusSetItem
 	{
 	}

@@ -19,7 +19,9 @@ namespace EFMatCorsi
         }
 
         public int blockCount;
-        /// <summary>Block indices in the order they are shown, e.g. 3, 0, 5.</summary>
+        /// <summary>
+        /// Block indices in the order they are shown, e.g. 3, 0, 5.
+        /// </summary>
         public List<int> targetSequence = new List<int>();
     }
 
@@ -33,7 +35,9 @@ namespace EFMatCorsi
         public int Count => Trials == null ? 0 : Trials.Count;
         public EFMatCorsiTrialEvaluator Evaluator { get; protected set; }
 
-        /// <summary>The trial at index, or null past the end.</summary>
+        /// <summary>
+        /// The trial at index, or null past the end.
+        /// </summary>
         public EFMatCorsiDatasetItem SelectTrial(int index)
         {
             if (index < 0 || index >= Count) return null;
@@ -46,9 +50,13 @@ namespace EFMatCorsi
 
     public class EFMatCorsiDataSourceConfig : ITaskDataSourceConfig
     {
-        /// <summary>The blocks on the board; a sequence is drawn from 0 to blockCount - 1.</summary>
+        /// <summary>
+        /// The blocks on the board; a sequence is drawn from 0 to blockCount - 1.
+        /// </summary>
         public int blockCount;
-        /// <summary>Comma-separated sequences of block digits, e.g. "02, 314".</summary>
+        /// <summary>
+        /// Comma-separated sequences of block digits, e.g. "02, 314".
+        /// </summary>
         public string fixedPracticeTrials;
         public string fixedRemedialTrials;
         public int numTrials;

@@ -3,13 +3,19 @@ using TaskPattern;
 
 namespace EFMatCorsi
 {
-    /// <summary>How one block of the board shows in a trial.</summary>
+    /// <summary>
+    /// How one block of the board shows in a trial.
+    /// </summary>
     public class EFMatCorsiItemConfig
     {
-        /// <summary>The block's place in the target sequence, -1 when it is not a target.</summary>
+        /// <summary>
+        /// The block's place in the target sequence, -1 when it is not a target.
+        /// </summary>
         public int presentOrder = -1;
         public int imageIndex;
-        /// <summary>A plain coloured block instead of a picture.</summary>
+        /// <summary>
+        /// A plain coloured block instead of a picture.
+        /// </summary>
         public bool isAnonymousBlock = true;
     }
 

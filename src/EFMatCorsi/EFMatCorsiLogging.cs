@@ -7,7 +7,9 @@ using TaskPattern;
 
 namespace EFMatCorsi
 {
-    /// <summary>What a practice trial's feedback shows: correct or not, for duration seconds.</summary>
+    /// <summary>
+    /// What a practice trial's feedback shows: correct or not, for duration seconds.
+    /// </summary>
     public class EFMatCorsiFeedbackProperties : ITaskTrialFeedbackProperties
     {
         public bool isCorrect;
@@ -125,7 +127,9 @@ namespace EFMatCorsi
         public int totalNoResponse;
         public int totalPerfectTaps;
         public int totalImperfectTaps;
-        /// <summary>The length of the longest target sequence answered correctly.</summary>
+        /// <summary>
+        /// The length of the longest target sequence answered correctly.
+        /// </summary>
         public int longestCorrectSpan;
         public float totalHitAccuracy;
         public int distractorHits;
@@ -186,7 +190,9 @@ namespace EFMatCorsi
         }
     }
 
-    /// <summary>Writes the Corsi summary to the battery log under the task's log name.</summary>
+    /// <summary>
+    /// Writes the Corsi summary to the battery log under the task's log name.
+    /// </summary>
     public class EFMatCorsiSummaryLogger : EFMatSummaryLogger
     {
         private EFMatCorsiDatasetItem.StimType stimType;

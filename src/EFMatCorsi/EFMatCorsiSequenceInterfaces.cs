@@ -17,14 +17,18 @@ namespace EFMatCorsi
         void PresentedSequenceItem(IResumablePresentationSequence sender);
     }
 
-    /// <summary>What a Corsi response view reports to: a tapped block, and a reset of the taps.</summary>
+    /// <summary>
+    /// What a Corsi response view reports to: a tapped block, and a reset of the taps.
+    /// </summary>
     public interface IEFMatCorsiResponseViewDelegate
     {
         void TappedItem(int index);
         void ResetItems();
     }
 
-    /// <summary>An entry of an EFMatCorsiStimulusSet.</summary>
+    /// <summary>
+    /// An entry of an EFMatCorsiStimulusSet.
+    /// </summary>
     public interface IEFMatCorsiStimulusSetItem
     {
     }

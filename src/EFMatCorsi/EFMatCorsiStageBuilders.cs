@@ -220,7 +220,9 @@ namespace EFMatCorsi
         }
     }
 
-    /// <summary>Practice, with feedback after each trial.</summary>
+    /// <summary>
+    /// Practice, with feedback after each trial.
+    /// </summary>
     public class EFMatCorsiPracticeTaskBuilder : EFMatCorsiAssessmentTaskBuilder
     {
         protected override GeneralTask UseTask() { return new EFMatCorsiPracticeTask(); }
@@ -236,7 +238,9 @@ namespace EFMatCorsi
         }
     }
 
-    /// <summary>Practice again, after a failed practice; its first trial waits for Ready.</summary>
+    /// <summary>
+    /// Practice again, after a failed practice; its first trial waits for Ready.
+    /// </summary>
     public class EFMatCorsiRemedialTaskBuilder : EFMatCorsiPracticeTaskBuilder
     {
         protected override GeneralTask UseTask() { return new EFMatCorsiRemedialTask(); }

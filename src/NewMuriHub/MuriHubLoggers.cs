@@ -71,7 +71,9 @@ namespace NewMuriHub {
         public double startTime;
 
         public override void Finalize(ITaskAccumulatorOutput accumulatorOutput) {
-            if (!(accumulatorOutput is MuriHubAccumulatorOutput output)) return;
+            if (!(accumulatorOutput is MuriHubAccumulatorOutput output)) {
+                return;
+            }
             LogManager.GetBatteryLog().LogJsonObject("MuriHub", startTime, new JsonObject {
                 { "Parameters", serializedScriptContext },
                 { "TotalParts", output.totalParts },
@@ -89,11 +91,19 @@ namespace NewMuriHub {
 
         public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput) {
             var result = (MuriHubTaskTrialResult)taskTrialResult;
-            if (_output == null) _output = new MuriHubAccumulatorOutput();
+            if (_output == null) {
+                _output = new MuriHubAccumulatorOutput();
+            }
             _output.totalParts++;
-            if (result.isCorrect) _output.completed++;
-            if (result.quit) _output.quit++;
-            if (result.timedOut) _output.noResponse++;
+            if (result.isCorrect) {
+                _output.completed++;
+            }
+            if (result.quit) {
+                _output.quit++;
+            }
+            if (result.timedOut) {
+                _output.noResponse++;
+            }
         }
 
         public override ITaskAccumulatorOutput Output() {

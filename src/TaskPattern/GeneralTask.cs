@@ -405,7 +405,7 @@ namespace TaskPattern
 
         protected AbortRequest TrialAbortRequest(ITaskTrial trial)
         {
-            var source = trial?.SequenceController as ITaskAbortRequestSource ?? trial.ResponseView() as ITaskAbortRequestSource;
+            var source = trial.SequenceController as ITaskAbortRequestSource ?? trial.ResponseView() as ITaskAbortRequestSource;
             return source == null ? new AbortRequest() : source.AbortRequest;
         }
 

@@ -40,11 +40,23 @@ namespace Stimuli
         [DisplayInputField("FeedbackTime")]
         public double FeedbackTime { get; set; }
 
-        public override string DisplayStageTypeText => "EFMat Comparison Task";
+        public override string DisplayStageTypeText
+        {
+            get
+            {
+                return "EFMat Comparison Task";
+            }
+        }
 
-        public override string DisplayText => StageLabel;
+        public override string DisplayText
+        {
+            get { return StageLabel; }
+        }
 
-        public override string DisplayName => StageLabel;
+        public override string DisplayName
+        {
+            get { return StageLabel; }
+        }
 
         public static List<ValueNamePair> GetStimType()
         {

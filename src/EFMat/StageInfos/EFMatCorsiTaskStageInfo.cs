@@ -74,7 +74,9 @@ namespace Stimuli
         [DisplayInputField("DistractorTimeLimit")]
         public double DistractorTimeLimit { get; set; }
 
-        /// <summary>The span of each drawn assessment sequence, in order.</summary>
+        /// <summary>
+        /// The span of each drawn assessment sequence, in order.
+        /// </summary>
         [PropertyGroupTitle("Span Lengths", "SpanLengths")]
         [AppendSelection(typeof(EFMatCorsiSpanLengths))]
         public IAdaptiveDifficultyAlgorithm SpanLengths { get; set; }
@@ -84,13 +86,27 @@ namespace Stimuli
                          typeof(CustomCoreSpanSequences))]
         public ISequencesType Sequence { get; set; }
 
-        public override string DisplayStageTypeText => "EFMat Corsi Task";
+        public override string DisplayStageTypeText
+        {
+            get
+            {
+                return "EFMat Corsi Task";
+            }
+        }
 
-        public override string DisplayText => StageLabel;
+        public override string DisplayText
+        {
+            get { return StageLabel; }
+        }
 
-        public override string DisplayName => StageLabel;
+        public override string DisplayName
+        {
+            get { return StageLabel; }
+        }
 
-        /// <summary>The full run and the three single-block runs the Corsi tasks build.</summary>
+        /// <summary>
+        /// The full run and the three single-block runs the Corsi tasks build.
+        /// </summary>
         public static List<ValueNamePair> GetTaskOnlyType()
         {
             var pairs = new List<ValueNamePair>();
@@ -102,7 +118,9 @@ namespace Stimuli
         }
     }
 
-    /// <summary>The span lengths of the drawn Corsi sequences, one a trial.</summary>
+    /// <summary>
+    /// The span lengths of the drawn Corsi sequences, one a trial.
+    /// </summary>
     [StringFieldDisplay(nameof(Trials), "Trials", "2, 3, 3, 4, 4")]
     public class EFMatCorsiSpanLengths : FixedTrialsDifficultyAlgorithm
     {

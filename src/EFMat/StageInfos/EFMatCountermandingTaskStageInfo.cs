@@ -99,13 +99,27 @@ namespace Stimuli
         [DisplayInputField("ITITime")]
         public double ITITime { get; set; }
 
-        public override string DisplayStageTypeText => "EFMat Countermanding Task";
+        public override string DisplayStageTypeText
+        {
+            get
+            {
+                return "EFMat Countermanding Task";
+            }
+        }
 
-        public override string DisplayText => StageLabel;
+        public override string DisplayText
+        {
+            get { return StageLabel; }
+        }
 
-        public override string DisplayName => StageLabel;
+        public override string DisplayName
+        {
+            get { return StageLabel; }
+        }
 
-        /// <summary>The full run and the nine single blocks the countermanding tasks build.</summary>
+        /// <summary>
+        /// The full run and the nine single blocks the countermanding tasks build.
+        /// </summary>
         public static List<ValueNamePair> GetTaskOnlyType()
         {
             var pairs = new List<ValueNamePair>();

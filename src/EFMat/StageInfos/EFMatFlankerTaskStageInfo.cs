@@ -88,11 +88,23 @@ namespace Stimuli
         )]
         public ISequenceGeneratorAlgorithm Algorithm { get; set; }
 
-        public override string DisplayStageTypeText => "EFMat Flanker Task";
+        public override string DisplayStageTypeText
+        {
+            get
+            {
+                return "EFMat Flanker Task";
+            }
+        }
 
-        public override string DisplayText => StageLabel;
+        public override string DisplayText
+        {
+            get { return StageLabel; }
+        }
 
-        public override string DisplayName => StageLabel;
+        public override string DisplayName
+        {
+            get { return StageLabel; }
+        }
 
         /// <summary>
         /// Only the full run and the three single-phase runs the flanker tasks build can be picked.

@@ -72,10 +72,22 @@ namespace Stimuli
         [PropertyGroupTitle("Feedback Settings"), AppendSelection(typeof(MuriFeedbackSettings))]
         public MuriFeedbackSettings FeedbackSettings { get; set; }
 
-        public override string DisplayStageTypeText => "EFMat Fluency Task";
+        public override string DisplayStageTypeText
+        {
+            get
+            {
+                return "EFMat Fluency Task";
+            }
+        }
 
-        public override string DisplayText => StageLabel;
+        public override string DisplayText
+        {
+            get { return StageLabel; }
+        }
 
-        public override string DisplayName => StageLabel;
+        public override string DisplayName
+        {
+            get { return StageLabel; }
+        }
     }
 }

@@ -131,11 +131,23 @@ namespace Stimuli
         )]
         public ISequenceGeneratorAlgorithm SequenceGenerator { get; set; }
 
-        public override string DisplayStageTypeText => "EFMat Rule Switch Task";
+        public override string DisplayStageTypeText
+        {
+            get
+            {
+                return "EFMat Rule Switch Task";
+            }
+        }
 
-        public override string DisplayText => StageLabel;
+        public override string DisplayText
+        {
+            get { return StageLabel; }
+        }
 
-        public override string DisplayName => StageLabel;
+        public override string DisplayName
+        {
+            get { return StageLabel; }
+        }
 
         /// <summary>
         /// Shapes and cats-and-dogs are the stimulus sets of the colour/shape blocks.
