@@ -31,7 +31,6 @@ namespace GoNoGo
                     for (int i = 0; i < remainingRemedialAttempts; i++) { // skip any remaining remedial trials
                         nextTask = NextTaskInList(nextTask);
                     }
-                    remainingRemedialAttempts = 0;
                     return nextTask;
                 }
             } else {

@@ -91,7 +91,7 @@ namespace GoNoGo
     /// Builds the tasks of a GoNoGo stage in running order. For GoNoGo: tutorial (UseTutorial),
     /// practice and remedial (EnablePractice, EnableRemedial), assessment. For simple reaction
     /// time (SimpleRTTaskParameters): with practice, the tutorial, practice and one remedial round
-    /// per allowed attempt before the assessment. Each task gets its own shallow copy of the
+    /// per allowed attempt; without, the assessment. Each task gets its own shallow copy of the
     /// config, since a builder writes its dataset into it.
     /// </summary>
     public class GoNoGoTaskTasks : GeneralTaskTasks
@@ -118,27 +118,15 @@ namespace GoNoGo
 
         protected override void CreateDataSource()
         {
-            GoNoGoTaskConfig config = ShallowCloneConfig(GoNoGoTaskConfig);
-            if (IsSimpleRT && config.EnablePractice)
-            {
-                // The simple RT practice sets its own starting response window on its algorithm:
-                // a copy, so that the assessment after it starts from the stage's.
-                config.ResponseWindowAlgorithm = RALNOFEN.Parameters.PropertyGroupExtensions.CloneGroup(config.ResponseWindowAlgorithm);
-            }
-            DataSource = CreateDataSource(config);
-        }
-
-        private GoNoGoTaskDataSource CreateDataSource(GoNoGoTaskConfig config)
-        {
             GoNoGoTaskDataSource dataSource = IsSimpleRT ? new GoNoGoSimpleRTTaskDataSource() : new GoNoGoTaskDataSource();
             dataSource.Configure(new GoNoGoTaskDataSourceConfig
             {
-                TaskConfig = config,
-                DatasetId = config.DatasetId,
-                DatasetSourceAssetSet = config.DatasetSourceAssetSet,
-                DatasetSourceJsonOverride = config.DatasetSourceJsonOverride,
+                TaskConfig = ShallowCloneConfig(GoNoGoTaskConfig),
+                DatasetId = GoNoGoTaskConfig.DatasetId,
+                DatasetSourceAssetSet = GoNoGoTaskConfig.DatasetSourceAssetSet,
+                DatasetSourceJsonOverride = GoNoGoTaskConfig.DatasetSourceJsonOverride,
             });
-            return dataSource;
+            DataSource = dataSource;
         }
 
         protected override void CreateTutorialTask()
@@ -187,16 +175,12 @@ namespace GoNoGo
 
         protected override void CreateAssessmentTask()
         {
-            GoNoGoTaskBuilder builder = Configure(IsSimpleRT ? new GoNoGoSimpleRTTaskBuilder() : new GoNoGoTaskBuilder());
+            // The simple RT data source has no assessment dataset in practice mode.
             if (IsSimpleRT && GoNoGoTaskConfig.EnablePractice)
             {
-                // The simple RT data source of a practice holds no assessment dataset: the
-                // assessment after the practice has its own, as a stage without practice has.
-                GoNoGoTaskConfig config = (GoNoGoTaskConfig)builder.TaskConfig;
-                config.EnablePractice = false;
-                builder.DataSource = CreateDataSource(ShallowCloneConfig(config));
+                return;
             }
-            Tasks.Add(builder.BuildTask());
+            Tasks.Add(Configure(IsSimpleRT ? new GoNoGoSimpleRTTaskBuilder() : new GoNoGoTaskBuilder()).BuildTask());
         }
 
         private T Configure<T>(T builder) where T : GoNoGoTaskBuilder

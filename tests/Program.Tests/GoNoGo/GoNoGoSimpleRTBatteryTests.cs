@@ -10,9 +10,9 @@ using Xunit;
 namespace Program.Tests.GoNoGo
 {
     /// <summary>
-    /// The GoNoGoSimpleRT battery from data/StandardBatteries: the simple reaction time variant of
-    /// the GoNoGo stage, practice, a remedial round after a missed practice circle, then the
-    /// assessment, tapped by the response button.
+    /// The GoNoGoSimpleRT battery from data/StandardBatteries: two simple reaction time GoNoGo
+    /// stages, a practice stage (practice, a remedial round after a missed practice circle) then
+    /// an assessment stage, tapped by the response button.
     /// </summary>
     [Collection("Unity frame loop")]
     public class GoNoGoSimpleRTBatteryTests
@@ -21,6 +21,11 @@ namespace Program.Tests.GoNoGo
             Engine.GameObjects.Select(x => x.GetComponent<GoNoGoTaskViewCollectibleStim>())
                 .Any(x => x != null && x.gameObject.activeInHierarchy && x.shape != null && x.shape.gameObject.activeInHierarchy);
 
+        /// <summary>The response windows, in seconds, of the BasicRTTrial logs' trials in order.</summary>
+        private static double[] Windows() =>
+            ShippedBattery.Files("BasicRTTrial").SelectMany(f => f["Data"].AsJsonArray.Where(e => e["CollectibleTrial"].IsJsonObject)
+                .Select(e => System.Math.Round(e["CollectibleTrial"]["Collectible"]["VisibleDuration"].AsNumber, 2))).ToArray();
+
         [Fact]
         public void AMissedPracticeCircleBringsTheRemedialRoundBeforeTheAssessment()
         {
@@ -28,8 +33,8 @@ namespace Program.Tests.GoNoGo
             var panel = (TaskModePanel)scene.MenuManager.GetModePanel("GoNoGoTaskModePanel");
             GameObject button = ((GoNoGoTaskControllerViewElements)panel.controllerViewElements).TaskViewElements.ResponseViewElements.button.gameObject;
 
-            // Practice: tap, miss; remedial: tap, tap; assessment: tap, tap. A tap comes 0.3 s
-            // after the circle shows (earlier than 0.15 s would not count).
+            // Practice stage: tap, miss; remedial: tap, tap; assessment stage: tap, tap. A tap
+            // comes 0.3 s after the circle shows (earlier than 0.15 s would not count).
             var taps = new[] { true, false, true, true, true, true };
             int shown = 0, stepsShown = -1;
             for (int step = 0; step < 3000 && BatteryManager.IsRunning; step++)
@@ -50,11 +55,9 @@ namespace Program.Tests.GoNoGo
                 .Select(e => e["CollectibleResponse"]["ResponseEvaluationResult"].AsString).ToArray()).ToArray();
             Assert.Equal(new[] { new[] { "Correct", "Late" }, new[] { "Correct", "Correct" }, new[] { "Correct", "Correct" } }, results);
 
-            // The practice's window is its own 1500 ms; the assessment's starts at the stage's
+            // The practice stage's window is its 1500 ms; the assessment stage's starts at its
             // 1000 ms and narrows by 100 ms after a hit.
-            double[] windows = logs.Select(f => f["Data"].AsJsonArray.Where(e => e["CollectibleTrial"].IsJsonObject)
-                .Select(e => System.Math.Round(e["CollectibleTrial"]["Collectible"]["VisibleDuration"].AsNumber, 2))).SelectMany(x => x).ToArray();
-            Assert.Equal(new[] { 1.5, 1.5, 1.5, 1.5, 1, 0.9 }, windows);
+            Assert.Equal(new[] { 1.5, 1.5, 1.5, 1.5, 1, 0.9 }, Windows());
             List<JsonObject> summaries = ShippedBattery.Entries("Battery").Where(e => e["Name"].AsString == "BasicRT").Select(e => e["Data"].AsJsonObject).ToList();
             Assert.Equal(new[] { 1, 2, 2 }, summaries.Select(x => x["Hits"].AsInteger));
             Assert.Equal(new[] { 1, 0, 0 }, summaries.Select(x => x["Misses"].AsInteger));
@@ -62,7 +65,7 @@ namespace Program.Tests.GoNoGo
         }
 
         [Fact]
-        public void APassedPracticeGoesOnToTheAssessmentAndTheEnd()
+        public void APassedPracticeEndsItsStageAndIsNotRunAgain()
         {
             StartScene scene = ShippedBattery.Start("GoNoGoSimpleRT");
             var panel = (TaskModePanel)scene.MenuManager.GetModePanel("GoNoGoTaskModePanel");
@@ -79,7 +82,7 @@ namespace Program.Tests.GoNoGo
 
             Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
             Assert.Equal(4, shown);
-            Assert.Equal(2, ShippedBattery.Files("BasicRTTrial").Count);
+            Assert.Equal(new[] { 1.5, 1.5, 1, 0.9 }, Windows());
             Assert.Equal(new[] { 2, 2 }, ShippedBattery.Entries("Battery").Where(e => e["Name"].AsString == "BasicRT").Select(e => e["Data"]["Hits"].AsInteger));
             Directory.Delete(scene.DataDirectory, true);
         }
