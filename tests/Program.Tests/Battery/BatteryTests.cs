@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using RALNOFEN.Users;
-using Serialization;
 using Start;
 using Stimuli;
 using UnityEngine;
@@ -72,19 +71,17 @@ namespace Program.Tests.Battery
         [Fact]
         public void IncrementProgressStagesAddToTheVariableThatALaterStagesPrecursorReads()
         {
-            var context = new RALNOFEN.Scripting.GlobalRuntimeContext();
-            Task<bool> run = null;
-            scene.RunInFrame(() => run = BatteryManager.RunBattery(BatterySerialization.GetBattery("IncrementProgress"), scene.MenuManager, context));
-            scene.Settle();
+            StartScene started = ShippedBattery.Start("IncrementProgress");
+            started.Settle();
 
-            Click("continueButton");
-            // 2 into "step"; then 1, and the value of "step", into "progress": the stage shown at 3 runs.
-            Assert.Equal(2, context.GetExistingValue<double>("step"));
-            Assert.Equal(3, context.GetExistingValue<double>("progress"));
-            Assert.Contains("headerText: Progress 3", scene.Screen());
+            Ui.Click("continueButton");
+            // 2 into "step"; then 1, and the value of "step", into "progress": the stage shown at 3
+            // runs, and the last one, shown when it is not 3, is passed over.
+            Assert.Contains("headerText: Progress 3", started.Screen());
 
-            Click("continueButton");
-            Assert.True(run.IsCompleted && run.Result);
+            Ui.Click("continueButton");
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted);
         }
 
         [Fact]

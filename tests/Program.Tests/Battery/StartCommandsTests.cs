@@ -1,8 +1,5 @@
-using System.Collections.Generic;
+using System;
 using System.IO;
-using System.Linq;
-using System.Text.RegularExpressions;
-using LightJson;
 using Start;
 using Xunit;
 
@@ -10,53 +7,37 @@ namespace Program.Tests.Battery
 {
     /// <summary>
     /// The start's command loop (what `dotnet run --project start` reads on its standard input)
-    /// on the CorsiBlocks battery: each sequence is answered by the blocks the printed screens
-    /// show lit, the first in order, the second backwards.
+    /// on the user menu with two users, whose rows are copies of one prefab.
     /// </summary>
     [Collection("Unity frame loop")]
     public class StartCommandsTests
     {
-        private static readonly Regex LitBlock = new Regex(@"^\[button, disabled, #FFEB04\] \S*/(corsiBlock\d+):", RegexOptions.Multiline);
-
-        /// <summary>Runs the commands; returns what they print.</summary>
-        private static string Run(StartScene scene, params string[] commands)
-        {
-            var output = new StringWriter();
-            foreach (string command in commands) Assert.True(scene.Command(command, output));
-            return output.ToString();
-        }
-
-        /// <summary>The blocks lit on the printed screens, in the order they lit.</summary>
-        private static List<string> Lit(string printed)
-        {
-            var lit = new List<string>();
-            string last = null;
-            foreach (string screen in printed.Split("\n---"))
-            {
-                string now = LitBlock.Match(screen).Success ? LitBlock.Match(screen).Groups[1].Value : null;
-                if (now != null && now != last) lit.Add(now);
-                last = now;
-            }
-            return lit;
-        }
-
         [Fact]
-        public void CorsiSequencesAnsweredByTheLitBlocksOnThePrintedScreenAreLoggedRightThenWrong()
+        public void ClickOfTheSecondUserButtonSelectsTheSecondRowAndTheStartButtonPrintsItsColour()
         {
-            StartScene scene = ShippedBattery.Start("CorsiBlocks", seed: 3);
-            List<string> first = Lit(Run(scene, "click continueButton", "wait 6", "click playButton", "wait 10"));
-            Assert.Equal(2, first.Count);
-            Run(scene, first.Select(x => "click " + x).Append("click submitButton").ToArray());
+            StartScene scene = StartScene.Build(Path.Combine(Frames.Reset(), "data"));
+            scene.Settle();
+            // Two users of the demo study, each left in the first battery of its session.
+            foreach (string user in new[] { "Ann", "Ben" })
+            {
+                scene.Run(new StringReader($"click createNewUserButton\ntype {user}\nclick confirmButton\ntype DEMO\nclick confirmButton\n"), TextWriter.Null);
+                BatteryManager.AbortBattery(true);
+                scene.Settle();
+            }
+            var output = new StringWriter();
 
-            List<string> second = Lit(Run(scene, "wait 10"));
-            Assert.Equal(2, second.Count);
-            second.Reverse();
-            Run(scene, second.Select(x => "click " + x).Concat(new[] { "click submitButton", "wait 3", "click menuButton", "click continueButton" }).ToArray());
-            Assert.False(scene.Command("quit", new StringWriter()));
+            scene.Run(new StringReader("click userButton#2\n"), output);
 
-            List<JsonObject> trials = ShippedBattery.Files("SimpleCorsiTrial").Single()["Data"].AsJsonArray.Select(x => x.AsJsonObject).ToList();
-            Assert.Equal(new[] { true, false }, trials.Select(x => x["perfect_answer"].AsBoolean));
-            Assert.Equal(trials[0]["target_sequence"].AsString, trials[0]["response_sequence"].AsString);
+            // The menu as it stands (nobody selected, Start greyed), then the menu with the second
+            // row selected: its edit buttons show after Ben's name, and Start turns blue.
+            string[] screens = output.ToString().Split("\n---");
+            Assert.Equal(2, screens.Length);
+            Assert.Contains("[button, disabled, #3E3E3E] MenuManager/userIDMenu/startButton: Start", screens[0]);
+            Assert.DoesNotContain("editSessionButton", screens[0]);
+            Assert.Contains("[button, #53B1FF] MenuManager/userIDMenu/startButton: Start", screens[1]);
+            int ben = screens[1].IndexOf("userNameText: Ben", StringComparison.Ordinal);
+            Assert.True(ben > screens[1].IndexOf("userNameText: Ann", StringComparison.Ordinal));
+            Assert.True(screens[1].IndexOf("UserButton(Clone)/editSessionButton: Edit Session", StringComparison.Ordinal) > ben);
         }
     }
 }
