@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using LightJson;
-using RALNOFEN.Users;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -11,31 +10,24 @@ namespace Program.Tests.Adhd
 {
     /// <summary>
     /// The AdhdProgression battery from data/StandardBatteries, run through BatteryManager on the
-    /// start scene: the step menu's Next runs the scheme's current step of the
-    /// AdhdProgressionGames battery (GoNoGo, then PolyRules), each closed by its feedback. The
-    /// player quits after the first step; a second start on the same data folder goes on from the
-    /// saved step, and the session feedback and progress bar end it.
+    /// start scene: the step menu's Next runs the scheme's steps (GoNoGo, then PolyRules) of the
+    /// AdhdProgressionGames battery, each closed by its feedback and written to the user's file,
+    /// then the session feedback and progress bar end it. A later start begins the session again.
     /// </summary>
     [Collection("Unity frame loop")]
     public class AdhdProgressionBatteryTests
     {
         [Fact]
-        public void ProgressionRunsEachStepFromTheMenuAndGoesOnFromTheSavedStep()
+        public void ProgressionRunsEachStepFromTheMenuAndSavesTheStepsDone()
         {
             StartScene scene = ShippedBattery.Build("Admin");
             // Started in a frame, as the start does, so the progression's awaits resume on the frame loop.
             scene.RunBattery("AdhdProgression");
             var seen = new HashSet<string>();
-            // Played until the menu is back after the first step's feedback.
+            // Played until the menu is back after the first step's feedback: the step done is in the user's file.
             int secondClicks = Play(seen, () => seen.Contains("Inhibition Score") && Ui.Find("AdhdProgression/nextButton") != null);
-            Assert.True(BatteryManager.IsRunning);
-            Assert.Contains("Inhibition Score", seen);
-            // The step done is in the user's file; the player leaves the battery, and starts again.
             string userFile = Path.Combine(scene.DataDirectory, "Users", "Admin.json");
             Assert.Equal(1, LightJson.Serialization.JsonReader.Parse(File.ReadAllText(userFile))["Data"]["AdhdProgress"]["sessions"][0]["step"].AsInteger);
-
-            BatteryManager.AbortBattery(false);
-            ShippedBattery.Build("Admin", scene.DataDirectory).RunBattery("AdhdProgression");
             secondClicks += Play(seen, () => false);
 
             Assert.False(BatteryManager.IsRunning);
@@ -44,17 +36,23 @@ namespace Program.Tests.Adhd
             Assert.True(secondClicks > 0);
             Assert.Contains("Flexibility Score", seen);
 
-            // One log a start: the first ends where the player left, the second goes on from the saved step.
             List<JsonObject> log = ShippedBattery.Entries("AdhdProgression");
-            Assert.Equal(new[] { "Start SessionStarting StartStep:gonogo1 ShowEndOfLevelFeedback", "Start SessionStarting StartStep:polyrules1 ShowEndOfLevelFeedback ShowSessionFeedback End" },
-                ShippedBattery.Files("AdhdProgression").Select(f => string.Join(" ", f["Data"].AsJsonArray.Select(e => e["Event"].AsString + (e["Step"].IsString ? ":" + e["Step"].AsString : "")))).OrderBy(x => x.Length));
-            // The session feedback covers the runs of this start.
-            Assert.Equal(new[] { "PolyRules" }, log.Last(x => x["Event"].AsString == "ShowSessionFeedback")["Feedbacks"].AsJsonArray.Select(x => x["game"].AsString));
-            Assert.Equal(2, PlayerData.GetJsonValue("AdhdProgress")["sessions"][0]["step"].AsInteger);
+            Assert.Equal(new[] { "Start", "SessionStarting", "StartStep", "ShowEndOfLevelFeedback", "StartStep", "ShowEndOfLevelFeedback", "ShowSessionFeedback", "End" },
+                log.Select(x => x["Event"].AsString));
+            Assert.Equal(new[] { "gonogo1", "polyrules1" }, log.Where(x => x["Event"].AsString == "StartStep").Select(x => x["Step"].AsString));
+            Assert.Equal(new[] { "GoNoGo", "PolyRules" }, log.Last(x => x["Event"].AsString == "ShowSessionFeedback")["Feedbacks"].AsJsonArray.Select(x => x["game"].AsString));
+            Assert.Equal(2, LightJson.Serialization.JsonReader.Parse(File.ReadAllText(userFile))["Data"]["AdhdProgress"]["sessions"][0]["step"].AsInteger);
 
             Assert.NotEmpty(ShippedBattery.Entries("GoNoGoTrial"));
             Assert.NotEmpty(ShippedBattery.Entries("PolyRulesTrial"));
-            Assert.Equal(new[] { "GoNoGo", "PolyRules" }, ShippedBattery.Entries("Battery").Select(x => x["Name"].AsString).Where(x => x == "GoNoGo" || x == "PolyRules").OrderBy(x => x));
+            Assert.Equal(new[] { "GoNoGo", "PolyRules" }, ShippedBattery.Entries("Battery").Select(x => x["Name"].AsString).Where(x => x == "GoNoGo" || x == "PolyRules"));
+
+            // A later start on the same data folder runs the session from its first step on Next:
+            // each start's log (one a start) begins at gonogo1.
+            ShippedBattery.Build("Admin", scene.DataDirectory).RunBattery("AdhdProgression");
+            Play(seen, () => ShippedBattery.Entries("AdhdProgression").Count(x => x["Event"].AsString == "StartStep") > 2);
+            Assert.Equal(new[] { "gonogo1", "gonogo1" }, ShippedBattery.Files("AdhdProgression").Select(f => f["Data"].AsJsonArray.First(x => x["Event"].AsString == "StartStep")["Step"].AsString));
+            BatteryManager.AbortBattery(false);
             Directory.Delete(scene.DataDirectory, true);
         }
 

@@ -96,8 +96,12 @@ namespace ADHD.Progression.PART
 
             progressionScheme = new ProgressionScheme(progressionSchemeJson);
             savedState = new ProgressionSavedState(progressionScheme);
-            // The saved steps are kept, so a session goes on from its next step.
+            // Order matters: saved data is loaded first, then only this session's progress is
+            // dropped, so other sessions keep theirs.
             savedState.LoadFromPlayerData(properties.ProgressSaveKey);
+            // Remove session-local progress in saved state,
+            // so we'll be starting from the beginning
+            savedState.ClearProgressForSession(properties.ProgressionSessionId); 
 
             if (properties.DebugOptions is AdhdProgressionDebugPropertiesGroup debugProperties){
 
