@@ -104,9 +104,7 @@ namespace Start
             obstacle.AddComponent<MMPoolableObject>();
             obstacle.AddComponent<OutOfBoundsRecycle>();
             WordObstacle(obstacle, camera);
-            MovingObject moving = obstacle.AddComponent<MovingObject>();
-            Wire(moving, "speed", 10f);
-            Wire(moving, "direction", Vector3.back);
+            MovesDownLane(obstacle);
             return obstacle;
         }
 
@@ -133,9 +131,7 @@ namespace Start
             panelObject.transform.position = new Vector3(0, 0, 15);
             panelObject.transform.rotation = Quaternion.Euler(0, 90, 0);
             var panel = panelObject.AddComponent<GamifiedRunnerTaskResponseElementsTuto>();
-            MovingObject moving = panelObject.AddComponent<MovingObject>();
-            Wire(moving, "speed", 10f);
-            Wire(moving, "direction", Vector3.back);
+            MovesDownLane(panelObject);
             var obstacle = Child(panelObject, "TutorialObstacle");
             obstacle.transform.localRotation = Quaternion.Euler(0, -90, 0);
             Wire(tutorial, "currentPanel", new RunnerGameTutorial.TutoPanel { panel = panel, obstacle = WordObstacle(obstacle, camera) });
@@ -206,9 +202,7 @@ namespace Start
             Wire(generator, "groundGradient", Gradient(new Color(0.35f, 0.3f, 0.2f), new Color(0.5f, 0.6f, 0.3f)));
             Wire(generator, "healthGradient", Health());
             Wire(generator, "environmentSlope", AnimationCurve.EaseInOut(0, 1, 1, 0));
-            MovingObject moving = ground.AddComponent<MovingObject>();
-            Wire(moving, "speed", 10f);
-            Wire(moving, "direction", Vector3.back);
+            MovesDownLane(ground);
 
             new GameObject("Sky").AddComponent<SkyboxMotion>();
 

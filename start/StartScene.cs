@@ -327,12 +327,7 @@ namespace Start
         public void Wait(double seconds, TextWriter output = null)
         {
             double start = Time.unscaledTimeAsDouble;
-            double end = start + seconds - 1e-9;
-            while (Time.unscaledTimeAsDouble < end)
-            {
-                Engine.Step();
-                PrintNew(Screen(), output, start);
-            }
+            Engine.RunFor(seconds, () => PrintNew(Screen(), output, start));
         }
 
         private string lastPrinted;
@@ -399,7 +394,7 @@ namespace Start
                     else output.WriteLine($"! unknown key {argument}");
                     break;
                 case "type":
-                    if (!Type(argument)) output.WriteLine("! no input field on screen");
+                    Type(argument);
                     Settle(30, output);
                     break;
                 case "wait":

@@ -125,8 +125,8 @@ namespace UnityEngine
             }
         }
         public static void Run(int frames) { for (int i = 0; i < frames; i++) Step(); }
-        /// <summary>Runs frames for the given simulated seconds.</summary>
-        public static void RunFor(double seconds) { double end = Time.s_Unscaled + seconds - 1e-9; while (Time.s_Unscaled < end) Step(); }
+        /// <summary>Runs frames for the given simulated seconds, calling afterFrame after each.</summary>
+        public static void RunFor(double seconds, Action afterFrame = null) { double end = Time.s_Unscaled + seconds - 1e-9; while (Time.s_Unscaled < end) { Step(); afterFrame?.Invoke(); } }
         /// <summary>Runs frames until the condition holds (checked before each frame) or maxSeconds of simulated time pass; returns whether it held.</summary>
         public static bool RunUntil(Func<bool> condition, double maxSeconds)
         {
