@@ -17,7 +17,7 @@ namespace EFMatComparison
 
 		protected override GeneralTaskBuilder BaseBuilder()
 		{
-			// Written into this block's own copy of the config, before the parts read it.
+			// Written into this block's own copy of the config.
 			_taskConfig.numberSetLabel = UseNumberSetLabel();
 			_taskConfig.dataset = _taskConfig.dataSource.DatasetWithLabel(_taskConfig.numberSetLabel);
 

@@ -26,16 +26,7 @@ namespace EFMatComparison
 			_datasets = new Dictionary<EFMatComparisonDatasetItem.NumberSetLabel, EFMatComparisonDataset>();
 			foreach (EFMatComparisonDatasetItem.NumberSetLabel label in System.Enum.GetValues(typeof(EFMatComparisonDatasetItem.NumberSetLabel)))
 			{
-				int count;
-				switch (label)
-				{
-					case EFMatComparisonDatasetItem.NumberSetLabel.Assessment:
-						count = config.assessmentPairs;
-						break;
-					default:
-						count = config.practicePairs;
-						break;
-				}
+				int count = label == EFMatComparisonDatasetItem.NumberSetLabel.Assessment ? config.assessmentPairs : config.practicePairs;
 				_datasets.Add(label, new EFMatComparisonDataset().CreateTrials(config.stimType, label, count));
 			}
 		}

@@ -8,7 +8,7 @@ namespace EFMatComparison
 		/// <summary>
 		/// The number of pairs that CreateTrials made.
 		/// </summary>
-		public int Count { get; protected set; }
+		public int Count { get { return Trials.Count; } }
 
 		public List<EFMatComparisonDatasetItem> Trials { get; private set; }
 
@@ -28,7 +28,6 @@ namespace EFMatComparison
 					numberSetLabel = label
 				});
 			}
-			Count = Trials.Count;
 			return this;
 		}
 
