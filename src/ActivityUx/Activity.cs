@@ -231,6 +231,7 @@ namespace ActivityUx
         /// </summary>
         public void End( [CanBeNull] Action<Activity> done)
         {
+            endDone = done;
             EndActivity();
             Dismiss();
             DoEnd();
@@ -243,7 +244,13 @@ namespace ActivityUx
             EndDone();
         }
         
-        protected virtual void EndDone() { }
+        protected virtual void EndDone()
+        {
+            // cleared so the end callback fires once per End
+            var done = endDone;
+            endDone = null;
+            done?.Invoke( this);
+        }
 
         /// <summary>
         /// When true, the group also drops this activity from its list of activities on end.
