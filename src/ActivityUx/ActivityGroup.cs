@@ -220,6 +220,9 @@ namespace ActivityUx
             {
                 activity.End( null);
             }
+
+            activeActivities.Clear();
+            currentActivity = null;
         }
 
         /// <summary>
