@@ -170,6 +170,7 @@ namespace Algorithm.AdaptiveDifficultyAlgorithm
             reversalStats = new StatsAccumulator();
             lastStep = 0;
             isDone = false;
+            endAtMinimumTime = false;
 
             TimeConstraint.Initialize();
 
