@@ -34,7 +34,7 @@ namespace CoreEVT
 
         protected virtual bool FailedPractice()
         {
-            return PracticeMissCount() >= 0;
+            return PracticeMissCount() > 0;
         }
 
         /// <summary>
