@@ -138,8 +138,9 @@ namespace CoreEVT
                 _elements.buttons[i].labelText.rectTransform.anchoredPosition = new Vector2(_elements.buttons[i].labelText.rectTransform.anchoredPosition.x,_elements.buttons[i].labelText.fontSize);
                 _elements.buttons[i].labelText.text = _config.itemConfig.trialConfig.choices[i].label;
                 _elements.buttons[i].imageFace.sprite = _config.itemConfig.trialConfig.choices[i].sprite;
-                _elements.buttons[i].imageFace.rectTransform.sizeDelta = new Vector2(_elements.buttons[i].imageFace.rectTransform.sizeDelta.x,(((SimpleStimulusResponse.PART.StageInfoOptions.ResponseOptions.CoreEVTCustomResponseOptions)_config.responseOptions).ButtonHeight - _elements.buttons[i].labelText.rectTransform.anchoredPosition.y * 1.5f)
-                                                                                                                                  * (float)((SimpleStimulusResponse.PART.StageInfoOptions.ResponseOptions.CoreEVTCustomResponseOptions)_config.responseOptions).IconScaleFactor);
+                if (_config.responseOptions is SimpleStimulusResponse.PART.StageInfoOptions.ResponseOptions.CoreEVTCustomResponseOptions customOpts)
+                    _elements.buttons[i].imageFace.rectTransform.sizeDelta = new Vector2(_elements.buttons[i].imageFace.rectTransform.sizeDelta.x,(customOpts.ButtonHeight - _elements.buttons[i].labelText.rectTransform.anchoredPosition.y * 1.5f)
+                                                                                                                                  * (float)customOpts.IconScaleFactor);
                 // Moves the image down by half its height, for example −56 for a height of 112.
                 _elements.buttons[i].imageFace.rectTransform.anchoredPosition = new Vector2(_elements.buttons[i].imageFace.rectTransform.anchoredPosition.x,
                     -_elements.buttons[i].imageFace.rectTransform.sizeDelta.y / 2);
