@@ -134,7 +134,7 @@ namespace CoreEVT
             // The clip name is the file name with extension, and stimulus "file" entries are
             // matched against it.
             WaveEncoding.LoadFile(FilePath, out int numberOfChannels, out float[] samples);
-            var clip = AudioClip.Create(Path.GetFileName(FilePath), samples.Length,
+            var clip = AudioClip.Create(Path.GetFileName(FilePath), samples.Length / numberOfChannels,
                 numberOfChannels, sampleRate, false);
             clip.SetData(samples, 0);
             return clip;
