@@ -51,6 +51,8 @@ namespace CoreSequence
                 return;
             }
             
+            AbortRequest = default(AbortRequest);
+            
             await RunAllSequences(sequences);
             
             // Evaluate Abort Request
