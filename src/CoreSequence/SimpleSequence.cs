@@ -58,10 +58,15 @@ namespace CoreSequence
                 return;
             }
 
+            WasCancelled = false;
+            EndStepEncountered = false;
+            AbortRequest = default;
+
             // Linking lets either the caller's token or CancelSequence stop the steps. An
             // uncancellable token gets a private source so CancelSequence still works.
             ctSource = ct.CanBeCanceled ?
                 CancellationTokenSource.CreateLinkedTokenSource(new[] { ct }) : new CancellationTokenSource();
+            var runSource = ctSource;
             var linkedToken = ctSource.Token;
 
             try
@@ -69,16 +74,24 @@ namespace CoreSequence
                 await RunSteps(linkedToken);
             } catch (OperationCanceledException)
             {
-                // Do nothing, just need to catch the error
+                // Caught so the run returns normally. A cancel of the caller's token is recorded
+                // here; CancelSequence records its own.
+                if (ct.IsCancellationRequested)
+                {
+                    WasCancelled = true;
+                }
             }
             finally
             {
                 // Cancelling before disposing stops sub-steps still holding the token, such as the
-                // losers of a WhenAnyStep built without cancelStepsOnFinish. The null checks cover
-                // CancelSequence having already cleared the source.
-                ctSource?.Cancel();
-                ctSource?.Dispose();
-                ctSource = null;
+                // losers of a WhenAnyStep built without cancelStepsOnFinish. The source check covers
+                // CancelSequence having already cleared the source, or a later run having replaced it.
+                if (ctSource == runSource)
+                {
+                    ctSource?.Cancel();
+                    ctSource?.Dispose();
+                    ctSource = null;
+                }
             }
         }
 
