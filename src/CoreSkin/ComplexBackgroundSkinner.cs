@@ -79,7 +79,7 @@ namespace CoreSkin
         {
             var currentWidth = sprite.rect.size.x;
             var currentHeight = sprite.rect.size.y;
-            var rect = new Rect(style.xStart * currentWidth, style.yStart * currentHeight, (style.xEnd - style.xStart) * currentWidth, (style.yEnd - style.yStart) * currentHeight);
+            var rect = new Rect(sprite.rect.x + style.xStart * currentWidth, sprite.rect.y + style.yStart * currentHeight, (style.xEnd - style.xStart) * currentWidth, (style.yEnd - style.yStart) * currentHeight);
             return Sprite.Create(sprite.texture, rect, sprite.pivot, sprite.pixelsPerUnit);
         }
 
