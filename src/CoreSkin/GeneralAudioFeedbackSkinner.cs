@@ -14,8 +14,12 @@ namespace CoreSkin
 
             // Clips are looked up under the selector with a prefix. For example, selector "quiz"
             // reads "positive-quiz" and "negative-quiz".
-            player.positiveFeedbackAudio = GetStyle("positive-" + skinnable.Selector).audioclip;
-            player.negativeFeedbackAudio = GetStyle("negative-" + skinnable.Selector).audioclip;
+            var positiveStyle = GetStyle("positive-" + skinnable.Selector);
+            if (positiveStyle != null)
+                player.positiveFeedbackAudio = positiveStyle.audioclip;
+            var negativeStyle = GetStyle("negative-" + skinnable.Selector);
+            if (negativeStyle != null)
+                player.negativeFeedbackAudio = negativeStyle.audioclip;
         }
 
         private FeedbackStyle GetStyle(string key)
