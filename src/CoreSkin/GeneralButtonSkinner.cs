@@ -16,7 +16,7 @@ namespace CoreSkin
 	{
 		public bool Initialized { get; private set; }
 
-		public bool TextShadowExists => !Mathf.Approximately(m_buttonStyle.textShadowOffset.x, 0) &&
+		public bool TextShadowExists => !Mathf.Approximately(m_buttonStyle.textShadowOffset.x, 0) ||
 		                                !Mathf.Approximately(m_buttonStyle.textShadowOffset.y, 0);
 
 		public bool RootTransformExists { get; private set; }
@@ -94,7 +94,7 @@ namespace CoreSkin
 			Initialized = true;
 			// The fill image becomes the target graphic. The built-in transition is off because
 			// state colours are applied by ApplySkinForCurrentState.
-			button.targetGraphic = m_skinnableButton.Fill.TryGetComponent(out Image fillImage) ? fillImage : null;
+			button.targetGraphic = m_skinnableButton.Fill != null && m_skinnableButton.Fill.TryGetComponent(out Image fillImage) ? fillImage : null;
 			button.transition = Selectable.Transition.None;
 
 			// All Validate calls must run before any Build call. Build and Skin methods read the
@@ -456,7 +456,11 @@ namespace CoreSkin
 			m_fillRectTransform.offsetMax = -m_buttonStyle.strokeThickness * Vector2.one;
 			// Reads as !InnerShadowExists || (!showShadowsWhenDisabled && !IsInteractable). The
 			// inner shadow strip is skipped for disabled buttons unless the style opts in.
-			if (!InnerShadowExists || !m_buttonStyle.showShadowsWhenDisabled && !m_skinnableButton.IsInteractable) return;
+			if (!InnerShadowExists || !m_buttonStyle.showShadowsWhenDisabled && !m_skinnableButton.IsInteractable)
+			{
+				if (InnerShadowExists) m_fillImage.rectTransform.offsetMax = Vector2.zero;
+				return;
+			}
 			// The fill is parented under the inner shadow (see BuildImageFillAndInnerShadow).
 			// Lowering only the fill's top edge exposes a strip of the inner shadow. For example,
 			// innerShadowOffset 4 gives offsetMax.y = -4.
