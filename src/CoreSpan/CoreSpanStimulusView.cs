@@ -32,8 +32,8 @@ namespace CoreSpan
 
         protected override void PreparePresent()
         {
-            // Stamped at prepare time, before the container appears at "Stim". GetStimPresentTime
-            // returns this value.
+            // Stamped at prepare time, then stamped again when the container appears at "Stim".
+            // GetStimPresentTime returns this value.
             stimPresentTime = RALNOFEN.Utility.Epoch.Time;
 
             // The presenters are created once and reused. Their inputs are refreshed on each
@@ -77,6 +77,7 @@ namespace CoreSpan
             {
                 presentSequenceDoneHandle = continueHandle;
                 _elements.container.gameObject.SetActive(true);
+                stimPresentTime = RALNOFEN.Utility.Epoch.Time;
                 _subviewsPresenter.Present();
                 _targetSequencePresenter.PresentTargets(PresentTargetsDone);
             }
