@@ -14,6 +14,7 @@ namespace CoreStyle.Animation {
         public AnimationCurve curve;
 
         private bool _isDelaying = false;
+        private float _delayEndTime = 0f;
 
         /// <summary>
         /// A delay of zero or less runs the tween at once. A positive delay uses a coroutine, which
@@ -28,7 +29,7 @@ namespace CoreStyle.Animation {
         }
 
         protected virtual void DoTween() {
-            Transform t = this.transform;
+            Transform t = target != null ? target.transform : this.transform;
 
             // A duration of zero or less sets the values directly instead of creating tweens.
             if(duration > 0f) {
@@ -45,10 +46,11 @@ namespace CoreStyle.Animation {
 
         protected virtual IEnumerator StartAfterDelay() {
             // A call made while a delay is pending is dropped rather than queued.
-            if(_isDelaying) {
+            if(_isDelaying && Time.time < _delayEndTime) {
                 yield break;
             }
             _isDelaying = true;
+            _delayEndTime = Time.time + delay;
             yield return new WaitForSeconds(delay);
             _isDelaying = false;
             DoTween();
