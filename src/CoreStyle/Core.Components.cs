@@ -794,7 +794,7 @@ namespace CoreStyle {
     [Serializable]
     public class KeyedCoreStyleTextValue : KDictionary<string, CoreStyleTextValue> { }
 
-    [CreateAssetMenu(fileName = "TextValueByIndex", menuName = "Style Assets/Component/Text/Text Value", order = 1)]
+    [CreateAssetMenu(fileName = "TextValueByIndex", menuName = "Style Assets/Component/Text/Text Value By Index", order = 1)]
     public class CoreStyleTextValueByIndex : ScriptableObject, ICoreStyle {
         public string Id { get; set; }
         public int index { get; set; }
