@@ -50,6 +50,7 @@ namespace CoreStyle
         Button button;
         TextMeshProUGUI buttonText;
         Image buttonImage;
+        Material instancedMaterial;
 
         public string text = "Click Me!";
         public float gradientStrength;
@@ -65,6 +66,30 @@ namespace CoreStyle
         void Start()
         {
             SetReferences();
+        }
+
+        void OnDestroy()
+        {
+            if (instancedMaterial != null)
+            {
+                if (Application.isPlaying) Destroy(instancedMaterial);
+                else DestroyImmediate(instancedMaterial);
+            }
+        }
+
+        private Material GetInstanceMaterial()
+        {
+            if (instancedMaterial == null || buttonImage.material != instancedMaterial)
+            {
+                if (instancedMaterial != null)
+                {
+                    if (Application.isPlaying) Destroy(instancedMaterial);
+                    else DestroyImmediate(instancedMaterial);
+                }
+                instancedMaterial = new Material(buttonImage.material);
+                buttonImage.material = instancedMaterial;
+            }
+            return instancedMaterial;
         }
 
         /// <summary>
@@ -131,7 +156,7 @@ namespace CoreStyle
                 return;
             }
             // Clamped to 0..1, so 1.4 becomes 1.
-            buttonImage.material.SetFloat("_AdjRange", Mathf.Clamp(strength, 0, 1));
+            GetInstanceMaterial().SetFloat("_AdjRange", Mathf.Clamp(strength, 0, 1));
         }
 
         public void SetGradientAngle(float strength)
@@ -142,7 +167,7 @@ namespace CoreStyle
                 return;
             }
             // Clamped to 0..360, so -30 becomes 0 rather than wrapping to 330.
-            buttonImage.material.SetFloat("_GradientAngle", Mathf.Clamp(strength, 0, 360));
+            GetInstanceMaterial().SetFloat("_GradientAngle", Mathf.Clamp(strength, 0, 360));
         }
 
         public void SetGradientColors(Color color1, Color color2)
@@ -152,8 +177,8 @@ namespace CoreStyle
                 Debug.LogError("GenericButton:: Gradient material not set");
                 return;
             }
-            buttonImage.material.SetColor("_Color1", color1);
-            buttonImage.material.SetColor("_Color2", color2);
+            GetInstanceMaterial().SetColor("_Color1", color1);
+            GetInstanceMaterial().SetColor("_Color2", color2);
         }
 
         /// <summary>
