@@ -63,6 +63,8 @@ namespace CoreStyle
 
             jsonValue = prefabJsonObject["prefabName"];
 			GameObject prefab = GetPrefab(jsonValue.AsString);
+			if (prefab == null)
+				return false;
 
             go = UnityEngine.Object.Instantiate(prefab, parent);
             go.name = CleanTargetName(targetName);
