@@ -149,19 +149,26 @@ namespace CoreStyle
             if (time > 0)
             {
                 time -= Time.deltaTime;
+                if (time <= 0 && keyPressShown)
+                {
+                    keyPressShown = false;
+                    ShowNormal();
+                }
             }
             // Any non-mouse key triggers this button. Each active ShapedButton checks this on its
             // own, so one key press triggers all of them.
-            if (time <= 0 && IsOnlyKeyboardKeyPressed())
+            if (time <= 0 && _button.interactable && IsOnlyKeyboardKeyPressed())
             {
                 time = keyDelay;
                 ShowPressed();
+                keyPressShown = true;
                 _button.onClick.Invoke();
                 isKeyboardEnabled = false;
             }
         }
 
         private bool isKeyboardEnabled = false;
+        private bool keyPressShown = false;
 
         public void ShowHover()
         {
