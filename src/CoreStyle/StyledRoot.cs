@@ -293,10 +293,10 @@ namespace CoreStyle {
         /// Depth-first. An object is emitted only if it is active in the hierarchy and has an
         /// ICoreStyled component. Children of a skipped object are still visited and attach to the
         /// nearest emitted ancestor. Objects under an inactive parent are never active in the
-        /// hierarchy, so they emit nothing.
+        /// hierarchy, so they emit nothing. Everything below an object that holds a prefab is
+        /// marked part of that prefab.
         /// </summary>
-        private void VisitAllStyled(JsonObject toJson, GameObject obj) {
-            bool isPartOfPrefab = false;
+        private void VisitAllStyled(JsonObject toJson, GameObject obj, bool isPartOfPrefab = false) {
             JsonObject components = null;
             // Ignore objects that arent visible or do not have styled components
             if (obj.activeInHierarchy && obj.GetComponents<ICoreStyled>().Length > 0) {
@@ -323,7 +323,7 @@ namespace CoreStyle {
 
             foreach (Transform child in obj.transform) {
                 JsonObject childRoot = components == null ? toJson : components;
-                VisitAllStyled(childRoot, child.gameObject);
+                VisitAllStyled(childRoot, child.gameObject, isPartOfPrefab);
             }
         }
 
