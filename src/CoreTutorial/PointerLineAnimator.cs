@@ -57,7 +57,7 @@ namespace CoreTutorial
                 pointerLine.sizeDelta = new Vector2(initialSize, pointerLine.sizeDelta.y);
                 pointerLine.transform.rotation = Quaternion.Euler(0, 0, GetRotation());
                 arrowHead = (pointerLine.gameObject.transform.GetChild(0)).gameObject.GetComponentInChildren<RectTransform>() as RectTransform;
-                arrowHead.sizeDelta = new Vector2(arrowHeight, arrowWidth);
+                arrowHead.sizeDelta = new Vector2(arrowWidth, arrowHeight);
 
                 SetColor(pointerColor);
 
