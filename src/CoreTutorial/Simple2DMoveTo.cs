@@ -58,7 +58,6 @@ namespace CoreTutorial
         protected virtual void DoTween()
         {
             if (target == null) return;
-            RectTransform selfTarget = transform as RectTransform;
 
             Vector3 worldPos = target.position;
             // The target position is read once when the tween starts; later movement of the target
@@ -67,9 +66,9 @@ namespace CoreTutorial
 
             if (duration > 0)
             {
-                // The tween drives anchoredPosition with the parent-local point; zero or negative
+                // The tween drives localPosition to the parent-local point; zero or negative
                 // duration sets localPosition directly.
-                DG.Tweening.DOTweenModuleUI.DOAnchorPos(selfTarget, toLocalPos, duration).SetEase(ease);
+                transform.DOLocalMove(toLocalPos, duration).SetEase(ease);
             } else {
                 transform.localPosition = toLocalPos;
             }
