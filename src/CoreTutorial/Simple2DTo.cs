@@ -63,9 +63,9 @@ namespace CoreTutorial
             if (duration > 0)
             {
                 // Add position to tween
-                rt2.DOAnchorPos(rt1.anchoredPosition, duration).SetDelay(delay).SetEase(ease);
-                rt2.DOSizeDelta(rt1.sizeDelta, duration).SetDelay(delay).SetEase(ease);
-                rt2.DOLocalRotate(rt1.localEulerAngles, duration).SetDelay(delay).SetEase(ease);
+                rt2.DOAnchorPos(rt1.anchoredPosition, duration).SetEase(ease);
+                rt2.DOSizeDelta(rt1.sizeDelta, duration).SetEase(ease);
+                rt2.DOLocalRotate(rt1.localEulerAngles, duration).SetEase(ease);
             }
             else
             {
