@@ -368,10 +368,19 @@ namespace CoreTutorial
                 // The tween only times the reveal: the item appears after delay plus Duration, as
                 // the slots finish moving.
                 _pct = 100;
+                var focusIndex = _focusIndex;
+                var slotValue = _slotValue;
                 DOTween.To(() => _pct, x => _pct = x, 0, Duration)
                     .SetEase(ease)
                     .SetDelay(delay)
-                    .OnComplete(() => ApplyTheNewImage());
+                    .OnComplete(() =>
+                    {
+                        _focusIndex = focusIndex;
+                        _nextSprite = sprite;
+                        _nextLabel = label;
+                        _slotValue = slotValue;
+                        ApplyTheNewImage();
+                    });
             }
         }
 
