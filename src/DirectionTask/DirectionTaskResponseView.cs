@@ -124,13 +124,13 @@ namespace DirectionTask
         
         /// <summary>
         /// Compares the unit drop vector with the axis unit vectors. Each dot product is the cosine
-        /// of the angle to that axis. With threshold 0.4, a drop at (100, 100) normalizes to
+        /// of the angle to that axis. With threshold 0.4, a drop offset (100, 100) from home normalizes to
         /// (0.707, 0.707): dotUp is 0.707, so in UpDown mode it counts as Up. A zero vector
         /// normalizes to zero, so every dot is 0.
         /// </summary>
         DirectionTaskDataset.Input.StimulusDirection GetSwipeDirection(Vector2 position)
         {
-            Vector2 normalizedPosition = position.normalized;
+            Vector2 normalizedPosition = (position - (Vector2)_elements.DragResponse.Draggable.GetHomeLocation()).normalized;
 
             if (_config.DirectionMode == Input.DirectionMode.UpDown)
             {
