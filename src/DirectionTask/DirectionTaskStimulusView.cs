@@ -57,6 +57,7 @@ namespace DirectionTask
             else if (itemConfig.ImageStimulus != null)
             {
                 Debug.Log("Showing Image Stimulus");
+                _elements.ImageStim.texture = itemConfig.ImageStimulus;
                 _elements.ImageStim.gameObject.SetActive(true);
             }
             else
