@@ -75,12 +75,12 @@ namespace DirectionTask
         }
 
         /// <summary>
-        /// Draws a fresh value on every call, independent of GenerationFrequency and the cached
-        /// direction.
+        /// Returns the direction according to GenerationFrequency, using the cached value where
+        /// the frequency calls for it.
         /// </summary>
         StimulusDirection IStimulusDirection.GetDirection()
         {
-            return this.GetRandomLeftRightValue();
+            return this.Direction;
         }
     }
 }
