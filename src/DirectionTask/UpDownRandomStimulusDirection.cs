@@ -75,12 +75,12 @@ namespace DirectionTask
         }
         
         /// <summary>
-        /// Draws a fresh value on every call, independent of GenerationFrequency and the cached
+        /// Returns the direction according to GenerationFrequency and the cached
         /// direction.
         /// </summary>
         StimulusDirection IStimulusDirection.GetDirection()
         {
-            return this.GetRandomUpDownValue();
+            return this.Direction;
         }
     }
 }
