@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using JALVOTIA;
 using LightJson;
 
@@ -362,7 +363,7 @@ namespace DmccStroop
                 string key = kvp.Key;
                 string durString = kvp.Value["delay"].ToString();
 
-                dict[key] = float.Parse(durString);
+                dict[key] = float.Parse(durString, CultureInfo.InvariantCulture);
             }
 
             return dict;
@@ -382,7 +383,7 @@ namespace DmccStroop
             {
                 string key = kvp.Key;
 
-                dict.Add(key, new ElementTiming { delay = float.Parse(kvp.Value["delay"].ToString()), duration = 0f });
+                dict.Add(key, new ElementTiming { delay = float.Parse(kvp.Value["delay"].ToString(), CultureInfo.InvariantCulture), duration = 0f });
             }
 
             return dict;
