@@ -283,7 +283,7 @@ namespace DmccStroop
                 keyName = keyName.Trim('\"');
                 if (!string.IsNullOrEmpty(keyName))
                 {
-                    _kbKeyDict[kvp.Key] = (KeyCode)Enum.Parse(typeof(KeyCode), keyName);
+                    _kbKeyDict[kvp.Key] = (KeyCode)Enum.Parse(typeof(KeyCode), keyName, true);
                 }
             }
         }
@@ -304,7 +304,7 @@ namespace DmccStroop
                     _responseKeyDict.Add(kvp.Key,
                         new ResponseKey 
                         { 
-                            Key = (KeyCode)Enum.Parse(typeof(KeyCode), keyName),
+                            Key = (KeyCode)Enum.Parse(typeof(KeyCode), keyName, true),
                             Label = keyName
                         });
                 }
