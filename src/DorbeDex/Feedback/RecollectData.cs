@@ -256,8 +256,15 @@ namespace DorbeDex.Feedback {
           if (dataForEachLevelDictionary[entry].values[level].Length == 0) {
             return -1;
           }
-          // Per-level accuracy uses the first value recorded for that level.
-          return dataForEachLevelDictionary[entry].values[level][0];
+          // Per-level accuracy uses the first value recorded for that level. Leading zeros come from
+          // left-padding on reload and are skipped.
+          var levelValues = dataForEachLevelDictionary[entry].values[level];
+          foreach (var levelValue in levelValues) {
+            if (levelValue != 0) {
+              return levelValue;
+            }
+          }
+          return 0;
       }
 
       // All other entries use the first game of the session. For example, MONTH and DATE give the
