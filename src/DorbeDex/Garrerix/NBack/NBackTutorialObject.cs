@@ -202,7 +202,7 @@ namespace DorbeDex.Garrerix.NBack{
 			if(wasTouched) {
 				if(nbackGem) {
 					nbackGem.onCollection -= GemCollidedWithPlayer;
-					GameObject.Destroy(nbackGem);
+					GameObject.Destroy(nbackGem.gameObject);
 				}
 				nbackGem = Instantiate(gemPrefab, transform.position, Quaternion.identity, transform).GetComponent<NBackGem>();
 				nbackGem.GetComponent<Triggerable>().enabled = true;
@@ -229,7 +229,7 @@ namespace DorbeDex.Garrerix.NBack{
 			animator.SetTrigger(RESET_ANIM_KEY);
 			if(nbackGem) {
 				nbackGem.onCollection -= GemCollidedWithPlayer;
-				GameObject.Destroy(nbackGem);
+				GameObject.Destroy(nbackGem.gameObject);
 			}
 			nbackGem = Instantiate(gemPrefab, transform.position, Quaternion.identity, transform).GetComponent<NBackGem>();
 			nbackGem.GetComponent<Triggerable>().enabled = true;
