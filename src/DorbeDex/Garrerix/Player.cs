@@ -674,7 +674,7 @@ namespace DorbeDex.Garrerix
                 // Triggering this constraints update resets the yaw velocity
                 playerRigidbody.constraints = RigidbodyConstraints2D.None;
                 playerRigidbody.constraints = RigidbodyConstraints2D.FreezeRotation;
-                playerRigidbody.constraints = RigidbodyConstraints2D.FreezePositionX;
+                playerRigidbody.constraints = RigidbodyConstraints2D.FreezeRotation | RigidbodyConstraints2D.FreezePositionX;
             }
         }
         #endregion
