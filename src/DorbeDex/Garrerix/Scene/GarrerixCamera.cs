@@ -175,7 +175,7 @@ namespace DorbeDex.Garrerix.Scene {
         /// Eases back over 1.5 × CAMERA_EFFECT_TIME; follow speed resumes when the move ends.
         /// </summary>
         public void FocusOnPlayer() {
-            focusedOnPlayer = true;
+            focusedOnPlayer = false;
             snappedToTarget = false;
             StartCoroutine(
                 MoveToPosition(
@@ -291,7 +291,7 @@ namespace DorbeDex.Garrerix.Scene {
 					elapsedTime += Time.deltaTime;
 					yield return null;
 				}
-				speedX = resumeFollowingSpeed;
+				speedX = 0;
 			}
 			// Focus state changes only when the move ends; until then snappedToTarget stays false,
 			// so FixedUpdate does not track the target.
