@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -209,10 +210,9 @@ namespace DorbeDex.Garrerix.Screenplay {
                             textEffect = Util.StringToEnum<TextEffect>(dialoguePortions[i].Substring(1, equals - 1).ToUpperInvariant(), lineNumber);
 
                             if (textEffect == TextEffect.Pause) {
-                                // The value stops two characters before '/', so the format is
-                                // "<pause=0.5 />".
-                                effectValue = dialoguePortions[i].Substring(equals + 1, endTag - equals - 2);
-                                if (!float.TryParse(effectValue, out float parsedPause)) {
+                                // The value runs up to the '/', as in "<pause=0.5/>".
+                                effectValue = dialoguePortions[i].Substring(equals + 1, endTag - equals - 1).Trim();
+                                if (!float.TryParse(effectValue, NumberStyles.Float, CultureInfo.InvariantCulture, out float parsedPause)) {
                                     Debug.LogError($"Error on line {lineNumber}: the pause value must be a positive number.");
                                 } else {
                                     // Inserted after i, so the loop visits these portions next and
@@ -225,7 +225,7 @@ namespace DorbeDex.Garrerix.Screenplay {
                             }
 
                             if (textEffect == TextEffect.Music || textEffect == TextEffect.SoundEffect) {
-                                // Unlike pause, the value runs up to the '/', as in
+                                // As for pause, the value runs up to the '/', as in
                                 // "<soundeffect=hit/>".
                                 effectValue = dialoguePortions[i].Substring(equals + 1, endTag - equals - 1);
                                 if (textEffect == TextEffect.Music) {
