@@ -173,7 +173,7 @@ namespace DorbeDex.Garrerix
         /// </summary>
         protected Vector3 GetHermiteInternal(int firstPointIndex, float t)
         {
-            Vector3 p0 = mNodes[Mathf.Max(0, firstPointIndex)].point;
+            Vector3 p0 = mNodes[Mathf.Max(0, firstPointIndex - 1)].point;
             Vector3 p1 = mNodes[        firstPointIndex      ].point;
             Vector3 p2 = mNodes[        firstPointIndex + 1  ].point;
             Vector3 p3 = mNodes[Mathf.Min(mNodes.Count - 1, firstPointIndex + 2)].point;
