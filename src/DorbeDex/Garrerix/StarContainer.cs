@@ -103,7 +103,15 @@ namespace DorbeDex.Garrerix
 
         public override int GetHashCode()
         {
-            return stars.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                for (int i = 0; i < MAX_UNLOCK_STARS; ++i)
+                {
+                    hash = hash * 31 + stars[i];
+                }
+                return hash;
+            }
         }
 
         /// <summary>
