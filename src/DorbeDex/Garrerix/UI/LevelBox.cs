@@ -18,6 +18,7 @@ namespace DorbeDex.Garrerix.UI
         [SerializeField] private Color bgColor = Color.white;
         [SerializeField] private Color bgColorWithOkButton = Color.white;
         private bool okButtonPressed;
+        private int displayCount;
         private LevelSoundAsset soundAsset;
 
         public enum DisplayMode {LevelUp, LevelDown, Neutral}
@@ -62,12 +63,14 @@ namespace DorbeDex.Garrerix.UI
                 levelText.text = string.Format("Level {0}", level);
                 break;
             }
-            // Every call starts its own coroutine, and each one hides the banner when its own wait
-            // ends.
+            // Every call starts its own coroutine, and only the one from the latest call hides the
+            // banner when its wait ends.
+            displayCount++;
             StartCoroutine(HideAfterDelay(pause, showOkButton));
         }
         private IEnumerator HideAfterDelay(bool pause, bool showOkButton)
         {
+            int displayId = displayCount;
             // Both waits use unscaled real time, so they do not depend on Time.timeScale.
             if( pause )
             {
@@ -94,7 +97,8 @@ namespace DorbeDex.Garrerix.UI
                 okButton.gameObject.SetActive(false);
                 yield return new WaitForSecondsRealtime(2f);
             }
-            gameObject.SetActive(false);
+            if (displayId == displayCount)
+                gameObject.SetActive(false);
         }
 
         private void PlayMenuClickSound()
