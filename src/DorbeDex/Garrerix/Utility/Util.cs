@@ -173,7 +173,7 @@ namespace DorbeDex.Garrerix.Utility {
             float p = tTimesMinus * (1 + (2 * t)) * p0;
             p += tSquared * (1 + (2 * tMinus)) * p1;
             p += tTimesMinus * t * m0;
-            p += tMinus * tSquared * m1;
+            p -= tMinus * tSquared * m1;
             return p;
         }
 
@@ -189,7 +189,7 @@ namespace DorbeDex.Garrerix.Utility {
             float tTimesMinus = tMinus * tMinus;
             float p = tSquared * (1 + (2 * tMinus));
             p += tTimesMinus * t * m0;
-            p += tMinus * tSquared * m1;
+            p -= tMinus * tSquared * m1;
             return p;
         }
 
