@@ -95,7 +95,8 @@ public class DrawingImageClient : MonoBehaviour
     {
         foreach (var touch in Touch.activeTouches)
         {
-            if (RectTransformUtility.RectangleContainsScreenPoint(rt, touch.screenPosition))
+            if (RectTransformUtility.RectangleContainsScreenPoint(rt, touch.screenPosition)
+                || (activeInputType == ActiveInputType.Touch && touch.finger.index == activeInputId && touch.phase is TouchPhase.Ended or TouchPhase.Canceled))
             {
                 // The finger index tells this touch apart from other touches in later frames.
                 var id = touch.finger.index;
@@ -161,11 +162,10 @@ public class DrawingImageClient : MonoBehaviour
                 var (x, y) = ConvertToPixelLocation(mousePos);
                 if (activeInputType == ActiveInputType.None)
                 {
-                    activeInputType = ActiveInputType.Mouse;
-                    activeInputId = -1;
-
                     if (OnDragBegin == null || OnDragBegin(x, y))
                     {
+                        activeInputType = ActiveInputType.Mouse;
+                        activeInputId = -1;
                         OnRawDragEvent?.Invoke(RawDragEventType.Down, x, y, null);
                         DrawOnImage(mousePos);
                     }
@@ -206,11 +206,10 @@ public class DrawingImageClient : MonoBehaviour
             var (x, y) = ConvertToPixelLocation(penPos);
             if (activeInputType == ActiveInputType.None)
             {
-                activeInputType = ActiveInputType.Pen;
-                activeInputId = -1;
-
                 if (OnDragBegin == null || OnDragBegin(x, y))
                 {
+                    activeInputType = ActiveInputType.Pen;
+                    activeInputId = -1;
                     OnRawDragEvent?.Invoke(RawDragEventType.Down, x, y, penPressure);
                     DrawOnImage(penPos);
                 }
