@@ -42,8 +42,9 @@ public class EFMatInfoView : GeneralTaskView
 
     protected override bool DoDismiss()
     {
-        // DoneAction is cleared first. A timer still pending after dismissal then invokes nothing.
+        // DoneAction is cleared first and any pending timer is cancelled, so nothing is invoked after dismissal.
         DoneAction = null;
+        CancelAutoContinueDelay();
         
         DismissAux();
         ShowContainers(false);
