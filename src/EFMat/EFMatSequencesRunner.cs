@@ -24,6 +24,7 @@ public IEFMatSequencesRunnerDelegate runnerDelegate;
 System.Collections.Generic.List<TKeyframeSequence> _sequences;
 Action _done;
 bool _running;
+int _index;
 
 public void RunSequences(System.Collections.Generic.List<TKeyframeSequence> sequences, Action done) {
     _sequences = sequences;
@@ -33,9 +34,9 @@ public void RunSequences(System.Collections.Generic.List<TKeyframeSequence> sequ
 }
 
 void PlayNext(TKeyframeSequence sequence) {
-    // Null gives IndexOf -1, so a run starts at index 0. A sequence listed twice resumes after its
-    // first occurrence.
-    var index = _sequences.IndexOf(sequence) + 1;
+    // Null starts a run at index 0. Otherwise the run resumes after the position just played, so a
+    // sequence listed twice resumes after the occurrence that finished.
+    var index = sequence == null ? 0 : _index + 1;
     // The delegate is asked before every step, including the first one with null. A refusal ends
     // the whole run.
     var runnerPreventsNext = runnerDelegate != null && !runnerDelegate.CanRunNext(sequence);
@@ -44,6 +45,7 @@ void PlayNext(TKeyframeSequence sequence) {
         return;
     }
     var next = _sequences[index];
+    _index = index;
     runnerDelegate?.WillRunSequence(next);
     next.Play(PlaySequenceDone);
 }
