@@ -19,6 +19,7 @@ public class EFMatTutorialView : GeneralTaskView, IEFMatSequencesRunnerDelegate
 // MARK: - Protected Properties
 
 protected EFMatSequencesRunner _sequencesRunner;
+private bool _playStarted;
 protected EFMatTutorialViewElements _elements => Elements as EFMatTutorialViewElements;
 
 //==========================================================
@@ -27,14 +28,17 @@ protected EFMatTutorialViewElements _elements => Elements as EFMatTutorialViewEl
 
 protected override bool DoPresent() {
     _elements.container.gameObject.SetActive(true);
-    // ViewEventHandler fires two seconds after the container is shown, whether or not Play has
-    // been called.
+    // ViewEventHandler fires two seconds after the container is shown, unless Play has been
+    // called, in which case the sequences report completion.
+    _playStarted = false;
     RunAfterDelay(2f, TmpDone);
     return false;
 }
 
 void TmpDone() {
     Debug.Log("[EFMatTutorialView] TmpDone");
+    if (_playStarted)
+        return;
     ViewEventHandler?.Invoke(this);
 }
 
@@ -48,6 +52,7 @@ protected override bool DoDismiss() {
 
 public virtual void Play() {
     Debug.Log("[EFMatTutorialView] Play\n");
+    _playStarted = true;
     // An unset or empty sequence list completes at once, so callers still get the done event.
     var noSequences = _elements.sequences == null || _elements.sequences.Count <= 0;
     if (noSequences) {
