@@ -633,12 +633,12 @@ namespace EFMatCancellation
                 {
                     if (stimType == EFMatCancellationTaskConfig.StimType.Dogs)
                     {
-                        if (colorRemaining < 0)
+                        if (colorRemaining > 0)
                         {
                             datasetRow.items[i].imageIndex = dogColorBag.PopNext();
                             colorRemaining--;
                         }
-                        else if (foilRemaining < 0)
+                        else if (foilRemaining > 0)
                         {
                             datasetRow.items[i].imageIndex = imageIndexBag[badgerImageIndex];
                             foilRemaining--;
@@ -650,12 +650,12 @@ namespace EFMatCancellation
                     }
                     else if (stimType == EFMatCancellationTaskConfig.StimType.Cats)
                     {
-                        if (colorRemaining < 0)
+                        if (colorRemaining > 0)
                         {
                             datasetRow.items[i].imageIndex = catColorBag.PopNext();
                             colorRemaining--;
                         }
-                        else if (foilRemaining < 0)
+                        else if (foilRemaining > 0)
                         {
                             datasetRow.items[i].imageIndex = imageIndexBag[candyImageIndex];
                             foilRemaining--;
@@ -667,12 +667,12 @@ namespace EFMatCancellation
                     }
                     else if (stimType == EFMatCancellationTaskConfig.StimType.DogsAndCats)
                     {
-                        if (colorRemaining < 0)
+                        if (colorRemaining > 0)
                         {
                             datasetRow.items[i].imageIndex = mixedColorBagOnly.PopNext();
                             colorRemaining--;
                         }
-                        else if (foilRemaining < 0)
+                        else if (foilRemaining > 0)
                         {
                             datasetRow.items[i].imageIndex = hardFoilBagOnly.PopNext();
                             foilRemaining--;
@@ -684,7 +684,7 @@ namespace EFMatCancellation
                     }
                     else if (stimType == EFMatCancellationTaskConfig.StimType.Letters)
                     {
-                        if (colorRemaining < 0) // color 
+                        if (colorRemaining > 0) // color 
                         {
                             datasetRow.items[i].imageIndex = catColorBag.PopNext();
                             // UnityEngine.Random.Range with int arguments excludes the upper
@@ -692,7 +692,7 @@ namespace EFMatCancellation
                             datasetRow.items[i].letterText = testingLetterBag[UnityEngine.Random.Range(0, testingLetterBag.Count)];
                             colorRemaining--;
                         }
-                        else if (foilRemaining < 0) // hard foil
+                        else if (foilRemaining > 0) // hard foil
                         {
                             datasetRow.items[i].imageIndex = imageIndexBag[candyImageIndex];
                             datasetRow.items[i].letterText = testingLetterBag[UnityEngine.Random.Range(0, testingLetterBag.Count)];
