@@ -120,6 +120,7 @@ namespace EFMatCountermanding
         private void BuildTargetAssessmentOnly()
         {
             this.Tasks.Add(new EFMatCountermandingTargetAssessmentOnlyTaskBuilder() { DataSource = this.DataSource, TaskConfig = ShallowCloneConfig(TaskConfg), ViewElements = this.ViewElements, BuilderConfig = null }.BuildTask());
+            this.AssessmentTask = LastTask();
         }
 
         private void BuildNonTargetPracticeOnly()
@@ -139,6 +140,7 @@ namespace EFMatCountermanding
         private void BuildNonTargetAssessmentOnly()
         {
             this.Tasks.Add(new EFMatCountermandingNonTargetAssessmentOnlyTaskBuilder() { DataSource = this.DataSource, TaskConfig = ShallowCloneConfig(TaskConfg), ViewElements = this.ViewElements, BuilderConfig = null }.BuildTask());
+            this.AssessmentTask = LastTask();
         }
 
         private void BuildMixedPracticeOnly()
