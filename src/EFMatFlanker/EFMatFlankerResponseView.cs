@@ -67,8 +67,8 @@ namespace EFMatFlanker
             Vector3 bPos = _elements.cam.ScreenToWorldPoint(new Vector3(bottomRight.x, bottomRight.y, _elements.cam.transform.position.z * -1))
                            + new Vector3(-scaledWidthB + _config.offsetBX, scaledHeightB + _config.offsetBY, 0);
 
-            _elements.responseA.GetComponent<RectTransform>().anchoredPosition = aPos;
-            _elements.responseB.GetComponent<RectTransform>().anchoredPosition = bPos;
+            _elements.responseA.GetComponent<RectTransform>().position = aPos;
+            _elements.responseB.GetComponent<RectTransform>().position = bPos;
         }
 
         public Rect GetScreenCoordinates(RectTransform uiElement)
