@@ -772,7 +772,7 @@ namespace EFMatRuleSwitch
                     MaxRepeatSwitch = config.maxRepeatSwitch,
                     MaxRepeatCongruent = config.maxRepeatCongruent,
                     MaxRepeatIncongruent = config.maxRepeatIncongruent,
-                    MaxRepeatCongruentSwitch = config.maxRepeatIncongruentSwitch,
+                    MaxRepeatCongruentSwitch = config.maxRepeatCongruentSwitch,
                     MaxRepeatIncongruentSwitch = config.maxRepeatIncongruentSwitch
                 },
                 stimType = config.stimType,
