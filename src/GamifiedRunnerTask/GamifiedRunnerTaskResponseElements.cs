@@ -172,6 +172,7 @@ namespace GamifiedRunnerTask
         public virtual void ResetPosition()
         {
             hasEntered = false;
+            timedOut = false;
             transform.position = startPosition;
             var lightning = GetComponentInChildren<LightningRemake>();
             if (lightning)
