@@ -227,7 +227,8 @@ namespace GamifiedRunnerTask
 
         protected override void ShowTrialFeedback(ITaskTrialFeedbackProperties feedback) {
             bool result = ((DirectionTaskFeedbackProperties)feedback).GetResult();
-            particleElements.ShowFeedback(result, false);
+            if (particleElements)
+                particleElements.ShowFeedback(result, false);
             ObstacleSpawner.ShowFeedback(result);
             feedbackAudioSource.PlayOneShot(result ? goodClip : badClip);
             // The response time left beyond the timeout. Any negative result becomes -0.1, so late
