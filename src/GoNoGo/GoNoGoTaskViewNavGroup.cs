@@ -106,8 +106,6 @@ namespace GoNoGo {
             canRespond = false;
             appearTimeEpoch = 0;
 
-            numNavStimHandled++;
-
             // The old coroutine is stopped so its timeout cannot send no-responses into the new
             // stimulus.
             if (activeNavCoroutine != null) {
@@ -122,6 +120,7 @@ namespace GoNoGo {
             }
 
             activeNavStim = sharedNavStimuli[numNavStimHandled];
+            numNavStimHandled++;
             activeNavCoroutine = StartCoroutine(AnimateNavStim(activeNavStim, config.ShowPerStimuliTimerBar));
         }
 
@@ -151,7 +150,7 @@ namespace GoNoGo {
 
             appearTimeEpoch = Epoch.Time;
 
-            // If the window has already closed, the icons stay hidden and input stays disabled.
+            // If the window has already closed, the icons stay hidden.
             if (duration > 0) {
                 canRespond = true;
 
@@ -165,6 +164,15 @@ namespace GoNoGo {
                 }
 
                 yield return new WaitForSeconds(duration);
+            }
+            else {
+                // The window has already closed, so every direction counts as a no-response.
+                canRespond = true;
+                int dirCount = navStim.Directions.Count;
+                for (int j = 0; j < dirCount; j++) {
+                    OnDirectionClicked(-1); // No response
+                }
+                yield break;
             }
 
             // Get out of responding state
