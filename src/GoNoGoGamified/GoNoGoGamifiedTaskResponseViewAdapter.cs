@@ -14,6 +14,7 @@ namespace GoNoGoGamified
         GoNoGoNavResponse navResponse;
 
         ISequenceResponseHandle<int> responseHandle;
+        bool responsePending;
 
         GoNoGoTaskResponseViewConfig _config => Config as GoNoGoTaskResponseViewConfig;
 
@@ -23,6 +24,7 @@ namespace GoNoGoGamified
             // the game layer reports again.
             collectibleResponse = null;
             navResponse = null;
+            responsePending = false;
 
             return base.DoPresent();
         }
@@ -38,9 +40,16 @@ namespace GoNoGoGamified
             navResponse = responses.Item2;
 
             // The value 0 only signals that responses arrived; the data is read through the
-            // getters. It is null-conditional because a response may arrive before any handle was
-            // requested.
-            responseHandle?.Respond(0);
+            // getters. A response may arrive before any handle was requested; it is then held
+            // until one is requested.
+            if (responseHandle == null)
+            {
+                responsePending = true;
+                return;
+            }
+            var handle = responseHandle;
+            responseHandle = null;
+            handle.Respond(0);
         }
 
         public GoNoGoCollectibleResponse GetCollectibleResponse()
@@ -96,6 +105,13 @@ namespace GoNoGoGamified
             // The cast assumes the sequence always asks for an int response; any other T throws
             // InvalidCastException.
             this.responseHandle = (ISequenceResponseHandle<int>)responseHandle;
+            if (responsePending)
+            {
+                responsePending = false;
+                var handle = this.responseHandle;
+                this.responseHandle = null;
+                handle.Respond(0);
+            }
         }
 
         public override void HideElement(string key) { }
