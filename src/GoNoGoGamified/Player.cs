@@ -165,6 +165,8 @@ namespace GoNoGoGamified
         {
             if (curAnimation == null && !isPaused)
             {
+                if (Lane - 1 < leftLaneBound)
+                    return;
                 curAnimation = StartCoroutine(AnimateLaneSwitch(true, (float)gameProperties.LaneSwitchDuration));
             }
         }
@@ -173,6 +175,8 @@ namespace GoNoGoGamified
         {
             if (curAnimation == null && !isPaused)
             {
+                if (Lane + 1 > rightLaneBound)
+                    return;
                 curAnimation = StartCoroutine(AnimateLaneSwitch(false, (float)gameProperties.LaneSwitchDuration));
             }
         }
