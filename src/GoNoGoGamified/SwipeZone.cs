@@ -52,6 +52,10 @@ namespace GoNoGoGamified
                     touchIndicator.transform.position = eventData.position;
                 }
                 var time = (float)(Time.timeSinceLevelLoadAsDouble - lastTime);
+                if (time <= 0f)
+                {
+                    return;
+                }
                 var newVelocity = (eventData.position - lastPosition) / time; // Velocity = pos1 - pos0 / time1 - time0 
                 // Exponential smoothing with weight 1 - e^(-responsiveness * dt). Example:
                 // responsiveness 3.5 and dt 0.1 s give a weight of about 0.30 for the new sample.
