@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -55,9 +56,9 @@ namespace Integrations.SLM
                 // Any suffix other than " Hz" or " kHz" throws, which makes GetFrequencies, and so
                 // Connect, return false. Example: "1.25 kHz" becomes 1250.
                 if (label.EndsWith(" Hz"))
-                    frequency = double.Parse(label.Substring(0, label.Length - 3));
+                    frequency = double.Parse(label.Substring(0, label.Length - 3), CultureInfo.InvariantCulture);
                 else if (label.EndsWith(" kHz"))
-                    frequency = 1000 * double.Parse(label.Substring(0, label.Length - 4));
+                    frequency = 1000 * double.Parse(label.Substring(0, label.Length - 4), CultureInfo.InvariantCulture);
                 else
                     throw new Exception("Unable to pase Frequency Label: " + label);
             }
@@ -463,6 +464,11 @@ namespace Integrations.SLM
                 if (frequencyValues[i].frequency > frequency)
                     break;
             }
+
+            if (i == 0)
+                return 0;
+            if (i == frequencyValues.Count)
+                return i - 1;
 
             // A tie in the ratios goes to the lower band.
             if (frequency / frequencyValues[i - 1].frequency <= frequencyValues[i].frequency / frequency)
