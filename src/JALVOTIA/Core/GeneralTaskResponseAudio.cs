@@ -99,6 +99,11 @@ namespace JALVOTIA.Core{
 
             string saveLoc = Path.Combine(filePath, clipName);
 
+            if (_audioClip == null) {
+                _audioInfo = ConstructBaseResponseOutput<RecordedAudioInfo>(responder, responderOutput);
+                return _audioInfo;
+            }
+
             // The buffer holds every channel's samples, interleaved, so its length is samples
             // times channels.
             float[] samples = new float[_audioClip.samples * _audioClip.channels];
