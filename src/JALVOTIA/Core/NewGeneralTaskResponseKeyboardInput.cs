@@ -82,7 +82,7 @@ namespace JALVOTIA.Core
             keyboardScript.keys = this.keys;
             keyboardScript.keyString = this.keyString;
             keyboardScript.onKeyDownEvents = this.onKeyDownEvents;
-            keyListenerEnabled = true;
+            keyListenerEnabled = false;
             // The listener survives scene loads.
             DontDestroyOnLoad(keyboardListenerObj);
         }
