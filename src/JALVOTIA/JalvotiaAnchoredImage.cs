@@ -33,7 +33,20 @@ namespace JALVOTIA
 
             // Needs a RectTransform. topLeft (40, 12) plus offset (5, -3) places it at (45, 9).
             charInfo = textInfo.characterInfo;
-            ((RectTransform) transform).anchoredPosition = charInfo[num].topLeft + offset;
+            int charIndex = -1;
+            for (int i = 0; i < textInfo.characterCount; i++)
+            {
+                if (charInfo[i].index == num)
+                {
+                    charIndex = i;
+                    break;
+                }
+            }
+            if (charIndex < 0)
+            {
+                return;
+            }
+            ((RectTransform) transform).anchoredPosition = charInfo[charIndex].topLeft + offset;
         }
     }
 }
