@@ -8,7 +8,7 @@ namespace JALVOTIA
 	public class SquaredFlankerCompressedLayout : SquaredCompressedLayout
 	{
 		/// <summary>
-		/// Each element is laid out on its own, and the value returned is the last element's width.
+		/// Each element is laid out on its own, and the value returned is the widest element's width.
 		/// </summary>
 		protected override float ApplyItemSpacing(SquaredCompresedElements[] elements,SquaredCompressedConfig config)
 		{
@@ -16,7 +16,7 @@ namespace JALVOTIA
 			for (int i = 0; i < elements.Length; i++)
 			{
 				var item = elements[i] as SquaredFlankerCompressedElements;
-				maxWidth = LayoutArrows(item.arrows, config);
+				maxWidth = Mathf.Max(maxWidth, LayoutArrows(item.arrows, config));
 				
 			}
 
