@@ -36,7 +36,7 @@ namespace JALVOTIA
 			for (int i = 0; i < elements.Length; i++)
 			{
 				var item = elements[i] as SquaredSimonCompressedElements;
-				maxWidth = LayoutItems(item.items, config);
+				maxWidth = Mathf.Max(maxWidth, LayoutItems(item.items, config));
 				
 			}
 
