@@ -64,6 +64,7 @@ namespace Lameback
         {
             // A backing past the end of isHighlighted is hidden and keeps the default(Color32)
             // colour.
+            this.highlightedPositionIndex = 0;
             for (int i = 0; i < this.imageBackings.Length; i++)
             {
                 Color32 imageBackingColor = default(Color32);
@@ -83,10 +84,10 @@ namespace Lameback
                 // Otherwise, highlight its background and keep track of its index
                 else
                 {
-                    // With several highlights the last one wins. The index is not reset when
-                    // nothing is highlighted, so the previous value stays.
+                    // With several highlights the last one wins. The index is reset to 0
+                    // before the loop, so it stays 0 when nothing is highlighted.
                     this.highlightedPositionIndex = i;
-                    this.images[i].gameObject.SetActive(true);
+                    this.imageBackings[i].gameObject.SetActive(true);
                     imageBackingColor = highlightedImageBackingColor;
                 }
 
@@ -110,6 +111,7 @@ namespace Lameback
             // Otherwise it returns to full height and the arrow is measured.
             if (this.highlightedPositionIndex <= 0)
             {
+                this.arrowGuidelineViewport.gameObject.SetActive(false);
                 panelRect.sizeDelta = new Vector2(panelRect.rect.width, this.panelViewport.rect.height);
             }
             else
