@@ -107,11 +107,17 @@ namespace Listen.Environment
             var affectedTiles = new List<Vector2>();
             var isBlocked = false;
             // Scans a square of side 2 * deadZone and stops at the first claimed tile. With
-            // deadZone 1 and step 0.5 that is a 5x5 grid.
-            for (float i = vertexPos.z - deadZone; i <= vertexPos.z + deadZone && !isBlocked; i += stepSize)
+            // deadZone 1 and step 0.5 that is a 5x5 grid. Tiles are keyed by grid index times the
+            // step, as the ground computes its vertices.
+            var steps = Mathf.FloorToInt(deadZone / stepSize);
+            var vertexZi = Mathf.RoundToInt(vertexPos.z / stepSize);
+            var vertexXi = Mathf.RoundToInt(vertexPos.x / stepSize);
+            for (int zi = vertexZi - steps; zi <= vertexZi + steps && !isBlocked; zi++)
             {
-                for (float j = vertexPos.x - deadZone; j <= vertexPos.x + deadZone && !isBlocked; j += stepSize)
+                var i = zi * stepSize;
+                for (int xi = vertexXi - steps; xi <= vertexXi + steps && !isBlocked; xi++)
                 {
+                    var j = xi * stepSize;
                     var newPos = new Vector2(j, i);
                     if (validEnvironmentPositions.TryGetValue(newPos, out var value) && !value)
                     {
