@@ -101,6 +101,7 @@ namespace Listen.Environment
         private void OnEnable()
         {
             GamifiedRunnerTask.ScoreCalculator.onScoreChange += ChangeColor;
+            meshFilter.mesh = mesh;
         }
 
         private void OnDisable()
@@ -122,6 +123,7 @@ namespace Listen.Environment
             }
             mainCam = Camera.main;
             mesh = new Mesh();
+            mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
             meshFilter.mesh = mesh;
             originalPosition = transform.position;
 
@@ -210,11 +212,12 @@ namespace Listen.Environment
             {
                 var index = 0;
                 // First fill. Rows run along z from 0, and each row spans the full width.
-                for (float j = 0; j <= lengthPerStrip * 2 + 1; j+= StepSize)
+                for (int zi = 0; zi <= (lengthPerStrip * 2 + 1) * (resolution / 2); zi++)
                 {
-                    for (float i = 0; i <= widthPerStrip; i+= StepSize)
+                    var j = zi * StepSize;
+                    for (int xi = 0; xi <= widthPerStrip * (resolution / 2); xi++)
                     {
-                        CreateVertice(i, j, index);
+                        CreateVertice(xi * StepSize, j, index);
                         index += 1;
                     }
                 }
