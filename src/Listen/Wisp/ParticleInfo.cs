@@ -114,9 +114,11 @@ namespace Listen.Wisp
         {
             main                          = GetComponent<ParticleSystem>().main;
             emission                      = GetComponent<ParticleSystem>().emission;
+            colorOverLife = GetComponent<ParticleSystem>().colorOverLifetime;
             ParticleSystem.MinMaxCurve curve = emission.rateOverTime;
             curve.mode                    = ParticleSystemCurveMode.Constant;
-            initialSpeed                  = main.startSpeed.constant;
+            if (initialSpeed == 0f)
+                initialSpeed              = main.startSpeed.constant;
         }
     }
 }
