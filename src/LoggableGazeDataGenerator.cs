@@ -147,7 +147,7 @@ public class LoggableGazeDataGenerator
 		/// </summary>
 		public LoggableGazeDataEye(IGazeDataEye eyeData)
 		{
-			GazeOriginInTrackBoxCoordinates = new float3(eyeData.GazeOriginInUserCoordinates);
+			GazeOriginInTrackBoxCoordinates = new float3(eyeData.GazeOriginInTrackBoxCoordinates);
 			GazeOriginInUserCoordinates = new float3(eyeData.GazeOriginInUserCoordinates);
 			GazePointInUserCoordinates = new float3(eyeData.GazePointInUserCoordinates);
 			GazePointOnDisplayArea = new float2(eyeData.GazePointOnDisplayArea);
