@@ -25,6 +25,12 @@ namespace MNRead
 
             // Clears any earlier choice so each presentation starts with no button selected.
             _selectedButtonNum = -1;
+            sentence_index = 0;
+            if (_baseFontSize >= 0)
+            {
+                MNReadNewStimulusViewElements stimElements = _elements.GetComponentInParent<MNReadNewTaskViewElements>().StimulusViewElements as MNReadNewStimulusViewElements;
+                stimElements.stimText.fontSize = _baseFontSize;
+            }
             _elements.responseAText.text = _config.itemConfig.responseAText;
             _elements.responseBText.text = _config.itemConfig.responseBText;
 
@@ -95,6 +101,7 @@ namespace MNRead
         }
 
         private int sentence_index = 0;
+        private float _baseFontSize = -1;
         private void NextSentence()
 		{
             sentence_index += 1;
@@ -109,6 +116,8 @@ namespace MNRead
 
             // Each new sentence is 10 points smaller, never below 5. 48 gives 38, 28, 18, 8, then
             // 5 from there on.
+            if (sentence_index == 1)
+                _baseFontSize = stimElements.stimText.fontSize;
             stimElements.stimText.fontSize -= 10;
             stimElements.stimText.fontSize = Mathf.Max(stimElements.stimText.fontSize, 5);
             // A sentence with no font of its own keeps the current font.
