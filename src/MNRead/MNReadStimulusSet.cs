@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using RALNOFEN.Kyleks;
 using TaskPattern;
@@ -99,7 +100,7 @@ namespace MNRead
             // sentenceWidth=12.5}. With no match the groups are empty strings and nothing is set.
             string pattern = @"{(.*?)=(.*?), (.*?)=(.*?)}";
             // Each word looks like ['dog', 0.25, 1]: text, position in line, line. The numbers are
-            // parsed with the current culture's number format.
+            // parsed with the invariant culture's number format.
             var fixedPattern = @"\['(.*?)', (.*?), (.*?)\]";
             var toReturn = new MNReadSentence();
             
@@ -117,7 +118,7 @@ namespace MNRead
                             toReturn.font = fontDictionary[match.Groups[i + 1].Value];
                             break;
                     case "sentenceWidth":
-                        toReturn.width = float.Parse(match.Groups[i + 1].Value);
+                        toReturn.width = float.Parse(match.Groups[i + 1].Value, CultureInfo.InvariantCulture);
                         break;
                 }
             }
@@ -126,7 +127,7 @@ namespace MNRead
             var words = new List<MNReadSentence.MNReadWord>();
             foreach (Match m in matches)
             {
-                words.Add(new MNReadSentence.MNReadWord(m.Groups[1].Value,System.Convert.ToSingle(m.Groups[2].Value),int.Parse(m.Groups[3].Value)));
+                words.Add(new MNReadSentence.MNReadWord(m.Groups[1].Value,System.Convert.ToSingle(m.Groups[2].Value, CultureInfo.InvariantCulture),int.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture)));
             }
 
             toReturn.words = words.ToArray();
