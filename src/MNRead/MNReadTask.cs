@@ -70,7 +70,8 @@ namespace MNRead
             return new MNReadStimulusViewConfig()
             {
                 timingConfig = _taskConfig.TimingConfig as MNReadTimingConfig,
-                itemConfig = _itemConfigurator.Stim
+                itemConfig = _itemConfigurator.Stim,
+                stimulusSet = _taskConfig.stimulusSet
             };
         }
         private MNReadResponseViewConfig NextResponseViewConfig()
