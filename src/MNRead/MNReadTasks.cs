@@ -52,6 +52,7 @@ namespace MNRead
 			
 			
 			Tasks.Add(assessmentTaskBuilder.BuildTask());
+			AssessmentTask = LastTask();
 		}
 
 		private void BuildTutorial()
