@@ -147,7 +147,6 @@ namespace MatchToSample {
                     _elements.buttons[i].SetKeyInput(KeyCode.None, false);
                 }
             }
-            ShowButtons(true);
         }
 
         public override void OnSequenceResponseNeeded<T>(string key, ISequenceResponseHandle<T> responseHandle) {
@@ -158,7 +157,6 @@ namespace MatchToSample {
 
         public override void HideElement(string key) {
             if (key == "Resp") ShowButtons(false);
-            ShowButtons(false);
         }
 
         /// <summary>
