@@ -38,20 +38,20 @@ namespace MoreMountains.InfiniteRunnerEngine
             switch (parallaxDirection) {
 	            case PossibleDirections.Left:
 	            case PossibleDirections.Right:
-	                // Left and Right share the x size, and the clone is always placed on the
-	                // positive side, even when scrolling Left.
+	                // Left and Right share the x size, and the clone is placed on the side
+	                // opposite to the movement.
 	                width = GetBounds().size.x;
-	                newPosition = new Vector3 (currentPosition.x + width, currentPosition.y, currentPosition.z);
+	                newPosition = new Vector3 (currentPosition.x + (parallaxDirection == PossibleDirections.Right ? -width : width), currentPosition.y, currentPosition.z);
 	                break;
 	            case PossibleDirections.Up:
 	            case PossibleDirections.Down:
 	                width = GetBounds().size.y;
-	                newPosition = new Vector3 (currentPosition.x, currentPosition.y + width, currentPosition.z);
+	                newPosition = new Vector3 (currentPosition.x, currentPosition.y + (parallaxDirection == PossibleDirections.Up ? -width : width), currentPosition.z);
 	                break;
 	            case PossibleDirections.Forwards:
 	            case PossibleDirections.Backwards:
 	                width = GetBounds().size.z;
-	                newPosition = new Vector3 (currentPosition.x, currentPosition.y, currentPosition.z + width); 
+	                newPosition = new Vector3 (currentPosition.x, currentPosition.y, currentPosition.z + (parallaxDirection == PossibleDirections.Forwards ? -width : width)); 
 	                break;
 	            default: 
 	                throw new ArgumentOutOfRangeException();
@@ -71,7 +71,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 
 			// instantiate
 			initialPosition = currentPosition;
-			// The clone sits one width further along the axis, so the two copies tile edge to
+			// The clone sits one width behind the movement along the axis, so the two copies tile edge to
 			// edge.
 			clone = Instantiate (gameObject,newPosition,transform.rotation) as GameObject;
 			// The clone gets no Parallax of its own, so it neither clones nor moves itself. This
