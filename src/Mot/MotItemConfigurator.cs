@@ -58,7 +58,7 @@ namespace Mot {
 			}
 
 			if (Stim.targets != null) {
-				Stim.targets.Clear();
+				Stim.targets = null;
 			}
 
 			string imagePath = Config.stimulusSet.GetString(0);
