@@ -71,7 +71,7 @@ namespace MuriMulti
 
 					// The icon child is shown only when the config provides a sprite.
 					_elements.ResponseButtons[i].BottomButton.GetComponentInChildren<Image>().transform.GetChild(0).gameObject.SetActive(_config.itemConfig.responseConfigs[i].sprite != null);
-					_elements.ResponseButtons[i].BottomButton.transform.GetChild(0).gameObject.GetComponentInChildren<Image>().sprite = _config.itemConfig.responseConfigs[i].sprite;
+					_elements.ResponseButtons[i].BottomButton.transform.GetChild(0).gameObject.GetComponentInChildren<Image>(true).sprite = _config.itemConfig.responseConfigs[i].sprite;
 
 					_elements.ResponseButtons[i].BottomButton.onClick.AddListener(() =>
 					{
@@ -85,7 +85,7 @@ namespace MuriMulti
 					_elements.ResponseButtons[i].Button.GetComponentInChildren<TextMeshProUGUI>().text = _config.itemConfig.responseConfigs[i].label;
 
 					_elements.ResponseButtons[i].Button.GetComponentInChildren<Image>().transform.GetChild(0).gameObject.SetActive(_config.itemConfig.responseConfigs[i].sprite != null);
-					_elements.ResponseButtons[i].Button.transform.GetChild(0).gameObject.GetComponentInChildren<Image>().sprite = _config.itemConfig.responseConfigs[i].sprite;
+					_elements.ResponseButtons[i].Button.transform.GetChild(0).gameObject.GetComponentInChildren<Image>(true).sprite = _config.itemConfig.responseConfigs[i].sprite;
 
 					_elements.ResponseButtons[i].Button.onClick.AddListener(() =>
 					{
@@ -163,6 +163,7 @@ namespace MuriMulti
 		{
 			_trialFeedbackDone = done;
 			// Hides and disables the buttons, then completes feedback at once with nothing shown.
+			keyboardFeedback = false;
 			EnableButtons(false);
 			ShowButtons(false);
 			PresentTrialFeedbackDone();
