@@ -57,7 +57,7 @@ namespace NewBack2
                 // response step to finish.
                 stimulusSequence
                     .AddStep(new WhenAnyStep(
-                        BasicWaitStep.FromSeconds(_config.timingConfig.stimDisplayTime),
+                        BasicWaitStep.FromSeconds(_config.itemConfig.stimDisplayTime),
                         new WaitUntilFinishedStep(getResponseStep)))
                     .AddHide("Stim")
                     .AddWaitFor(getResponseStep);
