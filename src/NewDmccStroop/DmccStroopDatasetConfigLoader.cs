@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using LightJson;
 using UnityEngine;
 
@@ -288,14 +289,14 @@ namespace NewDmccStroop {
                 name = name.Trim('"');
                 
                 if (!string.IsNullOrEmpty(name))
-                    dict[kvp.Key] = (KeyCode)Enum.Parse(typeof(KeyCode), name);
+                    dict[kvp.Key] = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
             }
             return dict;
         }
         
         /// <summary>
         /// Maps each timing name to its "delay" value only. For example, {"second": {"delay": 2}}
-        /// gives second → 2. float.Parse follows the current culture's number format.
+        /// gives second → 2. float.Parse uses the invariant culture's number format.
         /// </summary>
         private Dictionary<string, float> CreateTimingDictionary(JsonValue jsonObject) {
             JsonObject timingJson = jsonObject["timing"].AsJsonObject;
@@ -303,7 +304,7 @@ namespace NewDmccStroop {
             foreach (var kvp in timingJson) {
                 string key = kvp.Key;
                 string value = kvp.Value["delay"].ToString();
-                dict[key] = float.Parse(value);
+                dict[key] = float.Parse(value, CultureInfo.InvariantCulture);
             }
             return dict;
         }
@@ -320,7 +321,7 @@ namespace NewDmccStroop {
                 
                 // Create ElementTiming object
                 dict.Add(key, new ElementTiming() {
-                    delay = float.Parse(kvp.Value["delay"].ToString()),
+                    delay = float.Parse(kvp.Value["delay"].ToString(), CultureInfo.InvariantCulture),
                     duration = 0,
                 });
             }
