@@ -249,7 +249,7 @@ namespace NewDmccStroop {
                 string name = item.Value.ToString().ToUpper();
                 name = name.Trim('"');
                 if (!string.IsNullOrEmpty(name))
-                    _kbKeyDict[item.Key] = (KeyCode)Enum.Parse(typeof(KeyCode), name);
+                    _kbKeyDict[item.Key] = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
             }
         }
         
@@ -264,7 +264,7 @@ namespace NewDmccStroop {
                 if (!string.IsNullOrEmpty(name))
                     _responseKeyDict.Add(item.Key,
                         new ResponseKey() {
-                            Key = (KeyCode)Enum.Parse(typeof(KeyCode), name),
+                            Key = (KeyCode)Enum.Parse(typeof(KeyCode), name, true),
                             Label = name
                         }
                     );
