@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using TMPro;
 using System.Security.Policy;
 using UnityEngine.Playables;
@@ -58,24 +59,24 @@ public class NewMNReadTrialStimulusConfigSet {
 
 	private static NewMNReadTrialDataConfig ParseSentence(string rawDataLine) {
 		//set up regex to parse sentence metadata line, i.e., {line=0, letterSpacing=0.5...}
-		var regexPatternSentence = @"{(.*?)=(.*?), (.*?)=(.*?)}";
+		var regexPatternSentence = @"(?:{|, )(\w+)=([^,}]*)";
 
 		//set up regex to parse word lines, i.e., ['Here', 20, 0]
 		var regexPatternWord = @"\['(.*?)', (.*?), (.*?)\]";
 
 		var sentenceConfig = new NewMNReadTrialDataConfig();
-		Match sentenceMatch = Regex.Match(rawDataLine, regexPatternSentence);
-		// Groups alternate key, value: a key sits at an odd index and its value at the next index.
-		for (int i = 1; i < sentenceMatch.Groups.Count; i = i + 2) {
-			switch (sentenceMatch.Groups[i].Value) {
+		MatchCollection sentenceMatches = Regex.Matches(rawDataLine, regexPatternSentence);
+		// Each match is one key=value pair: the key in group 1 and its value in group 2.
+		foreach (Match sentenceMatch in sentenceMatches) {
+			switch (sentenceMatch.Groups[1].Value) {
 				case "font":
 					if (fontDictionary == null) break;
-					sentenceConfig.font = fontDictionary[sentenceMatch.Groups[i + 1].Value];
+					sentenceConfig.font = fontDictionary[sentenceMatch.Groups[2].Value];
 					break;
 				case "sentenceWidth":
-					// Both this parse and the word-position conversion follow the current
+					// Both this parse and the word-position conversion follow the invariant
 					// culture's number format.
-					sentenceConfig.width = float.Parse(sentenceMatch.Groups[i + 1].Value);
+					sentenceConfig.width = float.Parse(sentenceMatch.Groups[2].Value, CultureInfo.InvariantCulture);
 					break;
 				default:
 					break;
@@ -89,7 +90,7 @@ public class NewMNReadTrialStimulusConfigSet {
 			wordsList.Add(
 				new NewMNReadWord(
 				match.Groups[1].Value,
-				Convert.ToSingle(match.Groups[2].Value),
+				Convert.ToSingle(match.Groups[2].Value, CultureInfo.InvariantCulture),
 				int.Parse(match.Groups[3].Value)));
 		}
 
