@@ -37,6 +37,8 @@ public class RALNOFENScienceUserIDMenu : SubFrame
     private RALNOFEN.MonoUtility.StatusPanel statusPanel;
 
     private OnlineUserButton selectedUserButton;
+    // Server code for stimulus downloads made for a user other than the logged-in one; null uses the logged-in user's.
+    private string stimuliServerCode;
     public RALNOFEN.MonoUtility.StatusPanel StatusPanel => statusPanel;
 
     private void Awake()
@@ -534,15 +536,22 @@ public class RALNOFENScienceUserIDMenu : SubFrame
             newUser.SetString("ProtocolSet", newName);
         }
 
+        bool pushLogs = true;
         // Set additional user data keys
         foreach (var dic in conditionDict)
         {
-            // Every condition key is copied as it is. A key spelled exactly "PushLogs" is then
-            // overwritten with true below.
+            // PushLogs is matched case-insensitively as in the single-user flow. Every other
+            // condition key is copied as it is.
+            if (dic.Key.Equals("PushLogs", StringComparison.InvariantCultureIgnoreCase))
+            {
+                pushLogs = (bool)dic.Value;
+                continue;
+            }
+
             newUser.SetJsonValue(dic.Key, dic.Value);
         }
 
-        newUser.SetBool("PushLogs", true);
+        newUser.SetBool("PushLogs", pushLogs);
         newUser.SetString("Organization", organization);
         newUser.SetString("Study", study);
         newUser.SetString("ServerCode", serverCode);
@@ -724,6 +733,7 @@ public class RALNOFENScienceUserIDMenu : SubFrame
         {
             statusPanel.Status = "Downloading stimuli...";
             // Null progress: batch downloads report nothing per file.
+            stimuliServerCode = serverCode;
             await DownloadStimuli(protocol, null);
         }
         catch (Exception e)
@@ -733,6 +743,10 @@ public class RALNOFENScienceUserIDMenu : SubFrame
                 Debug.LogException(e);
             }
             return false;
+        }
+        finally
+        {
+            stimuliServerCode = null;
         }
 
         return true;
@@ -968,7 +982,7 @@ public class RALNOFENScienceUserIDMenu : SubFrame
         DownloadManager.Instance.StartDownloads(
             downloadableObjects,
             batteryDownloadableObjects,
-            Study.RALNOFENScience.ServerCode,
+            stimuliServerCode ?? Study.RALNOFENScience.ServerCode,
             config);
 
         // Wait until all the downloads chunks are done.
@@ -984,8 +998,8 @@ public class RALNOFENScienceUserIDMenu : SubFrame
 
     /// <summary>
     /// Loads the logged-in user's ProtocolSet and ProtocolKey at the saved sequence index and
-    /// element number. Every status returns true, failure statuses included after their dialog, so
-    /// the status itself is not passed back to callers.
+    /// element number. Success, Finished and SkippedLockout return true; failure statuses return
+    /// false after their dialog, so the status itself is not passed back to callers.
     /// </summary>
     public bool PrepareProtocol(string userName)
     {
@@ -1012,7 +1026,7 @@ public class RALNOFENScienceUserIDMenu : SubFrame
                     "Protocol Failure",
                     $"Failed to load or locate protocol set \"{Study.RALNOFENScience.ProtocolSet}\".\n\nChange to valid value, like \"DefaultSet\", before proceeding."
                 );
-                return true;
+                return false;
 
             case ProtocolStatus.InvalidProtocol:
                 Debug.LogError("Invalid Protocol");
@@ -1021,7 +1035,7 @@ public class RALNOFENScienceUserIDMenu : SubFrame
                     "Protocol Failure",
                     $"Invalid protocolKey \"{Study.RALNOFENScience.ProtocolKey}\".\n\nChange to a valid value before proceeding."
                 );
-                return true;
+                return false;
 
             // Each exceeded limit moves on to the next session at element 0 and loads again. For
             // example, session 2 at element 7 becomes session 3 at element 0. This repeats until a
@@ -1037,7 +1051,7 @@ public class RALNOFENScienceUserIDMenu : SubFrame
             default:
                 Debug.LogError($"Unexpected ProtocolStatus: {status}");
                 ModalDialog.ShowSimpleModal(ModalDialog.Mode.OKOnly, "Load user error", $"There was an error - unable to Initiate Study.  Error code: {status}");
-                return true;
+                return false;
         }
     }
 
