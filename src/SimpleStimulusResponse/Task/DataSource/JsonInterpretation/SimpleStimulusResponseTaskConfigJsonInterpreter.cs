@@ -137,7 +137,8 @@ namespace SimpleStimulusResponse.Task.DataSource.JsonInterpretation {
             sectionKeys = keys.HasValue ? (JsonArray) keys.Value : null;
             SimpleStimulusResponseInstructionJsonInterpreter interpreter = new SimpleStimulusResponseInstructionJsonInterpreter();
             JsonValue? instructions = sectionInfo?["instructions"];
-            sectionInstructions = interpreter.InterpretInstructions(instructions.HasValue ? (JsonObject) instructions.Value : null);
+            JsonObject instructionsObject = instructions.HasValue ? (JsonObject) instructions.Value : null;
+            sectionInstructions = instructionsObject != null ? interpreter.InterpretInstructions(instructionsObject) : new List<ISimpleStimulusResponseInstruction>();
         }
         /// <summary>
         /// One interpreter instance parses both the practice and the assessment feedback blocks.
