@@ -202,9 +202,11 @@ namespace SimpleStimulusResponse.Task.Stimulus.Item {
                 itemElements.imageBackground.rectTransform.localPosition =
                     new Vector3(options.ImageXOffset + presentation.positionConfig.Position.x,
                         options.ImageYOffset + presentation.positionConfig.Position.y, 0);
-                itemElements.label.rectTransform.localPosition =
-                    new Vector3(options.TextXOffset + presentation.positionConfig.Position.x,
-                        options.TextYOffset + presentation.positionConfig.Position.y, 0);
+                if (itemElements.label != null) {
+                    itemElements.label.rectTransform.localPosition =
+                        new Vector3(options.TextXOffset + presentation.positionConfig.Position.x,
+                            options.TextYOffset + presentation.positionConfig.Position.y, 0);
+                }
 
                 // Measured after the resize, so the fit uses the new rect size.
                 Vector2 sizeOfPresentedImage = GetPresentedImageSize(itemElements);
