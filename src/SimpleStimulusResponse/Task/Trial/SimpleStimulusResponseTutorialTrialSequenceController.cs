@@ -54,8 +54,10 @@ namespace SimpleStimulusResponse.Task.Trial
                 .AddHide("Resp")
                 .AddStep(responseIsDone);
 
-            // This sequence ends without waiting for the stimulus or response signals.
+            // This sequence ends once the stimulus and response signals are done.
             var endSequence = new SimpleSequence("endWhenDone")
+                .AddWaitFor(stimulusExitIsDone)
+                .AddWaitFor(responseIsDone)
                 .AddEnd();
 
             // Aborts with the message "Tutorial ended."
