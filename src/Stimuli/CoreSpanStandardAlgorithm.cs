@@ -41,8 +41,8 @@ namespace Stimuli {
   [IntFieldDisplay(nameof(MaximumDifficulty), "MaximumDifficulty", 15, 2, 15)]
   [IntFieldDisplay(nameof(NumHitsToProgress), "NumHitsToProgress", 2, 2, 10)]
   [IntFieldDisplay(nameof(NumErrorsToRegress), "NumErrorsToRegress", 2, 2, 10)]
-  [IntFieldDisplay(nameof(ProgressionStepSize), "ProgressionStepSize", 1, 2, 10)]
-  [IntFieldDisplay(nameof(RegressionStepSize), "RegressionStepSize", 1, 2, 10)]
+  [IntFieldDisplay(nameof(ProgressionStepSize), "ProgressionStepSize", 1, 1, 10)]
+  [IntFieldDisplay(nameof(RegressionStepSize), "RegressionStepSize", 1, 1, 10)]
   class CoreSpanSimpleStaircaseAlgorithmClass : SimpleStaircaseDifficultyAlgorithm {
 
   }
@@ -60,8 +60,8 @@ namespace Stimuli {
   [IntFieldDisplay(nameof(MaximumDifficulty), "MaximumDifficulty", 10, 2, 10)]
   [IntFieldDisplay(nameof(NumHitsToProgress), "NumHitsToProgress", 2, 2, 10)]
   [IntFieldDisplay(nameof(NumErrorsToRegress), "NumErrorsToRegress", 2, 2, 10)]
-  [IntFieldDisplay(nameof(ProgressionStepSize), "ProgressionStepSize", 1, 2, 10)]
-  [IntFieldDisplay(nameof(RegressionStepSize), "RegressionStepSize", 1, 2, 10)]
+  [IntFieldDisplay(nameof(ProgressionStepSize), "ProgressionStepSize", 1, 1, 10)]
+  [IntFieldDisplay(nameof(RegressionStepSize), "RegressionStepSize", 1, 1, 10)]
   class CoreSpanSimpleStaircaseAlgorithm : SimpleStaircaseDifficultyAlgorithm {
 
   }
