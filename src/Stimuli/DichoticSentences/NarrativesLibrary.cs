@@ -88,7 +88,7 @@ namespace Stimuli.DichoticSentences
             {
                 var rawData = (byte[]) null;
                 rawData = File.ReadAllBytes(FilePath);
-                audioClip = AudioClip.Create(FilePath, rawData.Length, 1, 48000, false);
+                audioClip = AudioClip.Create(FilePath, rawData.Length / 4, 1, 48000, false);
                 var floatData = ConvertByteToFloat(rawData);
                 audioClip.SetData(floatData, 0);
             }
