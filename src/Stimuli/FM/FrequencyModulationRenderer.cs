@@ -107,13 +107,14 @@ namespace Stimuli.FM {
 			double[] phi = new double[2];
 			double[] k = new double[2];
 			for(int i = 0; i < 2; i++) {
+				amp[i] = 1;
 				phi[i] = fmRangeTemp / fmRateTemp;
 				k[i] = 2 * Math.PI * fmRateTemp;
 			}
 			foreach(ComplexCarrierTone tone in ((ICarrierDistribution)new FixedSingleToneCarrierDistribution() { Value = 300 }).GetCarrierTones(false)) {
 				double omega = 2 * Math.PI * tone.frequency;
 				for(int i = 0; i < length; i += 2) {
-					double t = (double)i / (4);
+					double t = (double)i / (Stimulus.SamplingRate * 2f);
 					for(int j = 0; j < 2; j++) {
 						signal[i + j] += (float)(amp[j] * tone.amplitude.RealRotation(omega * t + phi[j] * (1 - Math.Cos(k[j] * t))));
 					}
