@@ -244,8 +244,8 @@ public class MotLivesDifficultyAlgorithm : LivesDifficultyAlgorithm { }
 [IntFieldDisplay("MaximumDifficulty", "MaximumDifficulty", 15, 2, 15, "", false)]
 [IntFieldDisplay("NumHitsToProgress", "NumHitsToProgress", 2, 2, 10, "", false)]
 [IntFieldDisplay("NumErrorsToRegress", "NumErrorsToRegress", 2, 2, 10, "", false)]
-[IntFieldDisplay("ProgressionStepSize", "ProgressionStepSize", 1, 2, 10, "", false)]
-[IntFieldDisplay("RegressionStepSize", "RegressionStepSize", 1, 2, 10, "", false)]
+[IntFieldDisplay("ProgressionStepSize", "ProgressionStepSize", 1, 1, 10, "", false)]
+[IntFieldDisplay("RegressionStepSize", "RegressionStepSize", 1, 1, 10, "", false)]
 public class MotSimpleStaircaseAlgorithmClass : SimpleStaircaseDifficultyAlgorithm { }
 
 /// <summary>
