@@ -305,8 +305,8 @@ namespace Stimuli
     [IntFieldDisplay("MaximumDifficulty", "MaximumDifficulty", 15, 2, 15)]
     [IntFieldDisplay("NumHitsToProgress", "NumHitsToProgress", 2, 2, 10)]
     [IntFieldDisplay("NumErrorsToRegress", "NumErrorsToRegress", 2, 2, 10)]
-    [IntFieldDisplay("ProgressionStepSize", "ProgressionStepSize", 1, 2, 10)]
-    [IntFieldDisplay("RegressionStepSize", "RegressionStepSize", 1, 2, 10)]
+    [IntFieldDisplay("ProgressionStepSize", "ProgressionStepSize", 1, 1, 10)]
+    [IntFieldDisplay("RegressionStepSize", "RegressionStepSize", 1, 1, 10)]
     public class CoreGiltSimpleStaircaseAlgorithmClass : SimpleStaircaseDifficultyAlgorithm
     {
     }
