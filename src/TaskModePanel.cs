@@ -83,6 +83,7 @@ public class TaskModePanel : ModePanel, IBatteryStageEntryPoint
     )
     {
         this.assessmentInfo = assessmentInfo;
+        isAborting = false;
         this.bootstrapper = bootstrapper;
         bootstrapper?.BeginTask(assessmentInfo, scriptContext, this, controllerViewElements);
         ShowQuitPanel();
@@ -96,6 +97,7 @@ public class TaskModePanel : ModePanel, IBatteryStageEntryPoint
     {
         this.bootstrapper = bootstrapper;
         this.stageInfo = stageInfo;
+        isAborting = false;
         bootstrapper?.BeginTask(stageInfo, scriptContext, this, controllerViewElements);
         ShowQuitPanel();
     }
