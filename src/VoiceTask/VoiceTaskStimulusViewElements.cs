@@ -38,6 +38,11 @@ namespace VoiceTask
 
             foreach (var stream in audioStimulus)
             {
+                if (stream == null)
+                {
+                    continue;
+                }
+
                 stream.Reset();
                 
                 AudioStimPlayer.PlayStream(stream);
