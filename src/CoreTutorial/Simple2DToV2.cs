@@ -22,6 +22,7 @@ namespace CoreTutorial
         public AnimationCurve curve; // not implemented
 
         private bool _isDelaying;
+        private float _delayEndTime;
         protected TutorialRoot _root;
     
         [field: SerializeField]
@@ -78,8 +79,9 @@ namespace CoreTutorial
         protected virtual IEnumerator StartAfterDelay()
         {
             // A second StartTween while waiting is dropped, not queued.
-            if (_isDelaying) yield break;
+            if (_isDelaying && Time.time < _delayEndTime) yield break;
             _isDelaying = true;
+            _delayEndTime = Time.time + delay;
             yield return new WaitForSeconds(delay);
             _isDelaying = false;
             DoTween();
