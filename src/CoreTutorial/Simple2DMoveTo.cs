@@ -19,6 +19,7 @@ namespace CoreTutorial
         public float delay = 0.0f;
         public AnimationCurve curve;
         bool _isDelaying = false;
+        float _delayEndTime = 0f;
 
         protected TutorialRoot _root;
 
@@ -76,8 +77,9 @@ namespace CoreTutorial
 
         protected virtual IEnumerator StartAfterDelay()
         {
-            if (_isDelaying) yield break;
+            if (_isDelaying && Time.time < _delayEndTime) yield break;
             _isDelaying = true;
+            _delayEndTime = Time.time + delay;
             yield return new WaitForSeconds(delay);
             _isDelaying = false;
             DoTween();
