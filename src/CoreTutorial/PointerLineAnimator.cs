@@ -36,6 +36,7 @@ namespace CoreTutorial
         [field: SerializeField] public float arrowHeight { get; set; }
         [field: SerializeField] public float arrowWidth { get; set; }
         bool _isDelaying = false;
+        float _delayEndTime = 0f;
 
         RectTransform pointerLine;
         RectTransform arrowHead;
@@ -163,8 +164,9 @@ namespace CoreTutorial
             if (Application.isPlaying)
             {
                 // Calls made while a delay is pending are dropped, so one delay yields one tween.
-                if (_isDelaying) yield break;
+                if (_isDelaying && Time.time < _delayEndTime) yield break;
                 _isDelaying = true;
+                _delayEndTime = Time.time + delay;
                 yield return new WaitForSeconds(delay);
                 _isDelaying = false;
                 DoTween();
