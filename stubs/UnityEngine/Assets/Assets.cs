@@ -180,6 +180,7 @@ namespace UnityEngine
         public Color[] colors { get; set; } = new Color[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Bounds bounds { get; set; }
+        public Rendering.IndexFormat indexFormat { get; set; } = Rendering.IndexFormat.UInt16;
         public int vertexCount => vertices.Length;
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
         public void SetVertices(List<Vector3> v) => vertices = v.ToArray();
@@ -307,4 +308,9 @@ namespace UnityEngine
         public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum IndexFormat { UInt16, UInt32 }
 }
