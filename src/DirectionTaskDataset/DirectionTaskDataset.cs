@@ -20,6 +20,13 @@ namespace DirectionTaskDataset
         public DirectionTaskDataset(DirectionTaskDatasetConfig config)
         {
             this.config = config;
+
+            // A dataset is one trial sequence, so its direction is drawn here for the
+            // TrialSequence frequency.
+            if (config.StimulusDirection is RandomizingStimulusPropertyGroup randomizeProperties)
+            {
+                randomizeProperties.InitiatePhase(GenerationPhase.TrialSequence);
+            }
         }
       
         protected DirectionTaskTrialEvaluator CreateEvaluator(DirectionTaskDatasetItem trial)
