@@ -222,10 +222,10 @@ namespace GoNoGo {
             }
         }
 
-        private void OnDraggableDropped(Vector2 delta) {
-            // Closeness is compared strictly. A drop at or below the threshold leaves the current
-            // icon unanswered.
-            var (direction, closeness) = GoNoGoDirectionUtils.GetClosestDirection(delta, config.NavButtonLayout);
+        private void OnDraggableDropped(Vector2 dropPosition) {
+            // The drag is the drop's displacement from home. Closeness is compared strictly. A
+            // drop at or below the threshold leaves the current icon unanswered.
+            var (direction, closeness) = GoNoGoDirectionUtils.GetClosestDirection(dropPosition - (Vector2)draggable.GetHomeLocation(), config.NavButtonLayout);
             if (closeness > draggableClosenessThreshold) {
                 OnDirectionClicked((int)direction);
             }
