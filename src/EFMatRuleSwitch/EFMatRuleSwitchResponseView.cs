@@ -88,10 +88,9 @@ namespace EFMatRuleSwitch
                 new Vector3(-xB + _config.offsetBX, yB + _config.offsetBY, 0f);
 
             
-            // The world-space pivots are written as anchored positions, and the z value is dropped
-            // by the conversion to Vector2.
-            _elements.responseA.GetComponent<RectTransform>().anchoredPosition = pivotA;
-            _elements.responseB.GetComponent<RectTransform>().anchoredPosition = pivotB;
+            // The pivots are world-space positions.
+            _elements.responseA.GetComponent<RectTransform>().position = pivotA;
+            _elements.responseB.GetComponent<RectTransform>().position = pivotB;
         }
 
         // See https://forum.unity.com/threads/convert-rect-or-recttransform-from-ui-element-to-world-space.427566/
