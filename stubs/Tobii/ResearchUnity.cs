@@ -7,6 +7,7 @@ namespace Tobii.Research.Unity
 {
     public interface IGazeDataEye
     {
+        Vector3 GazeOriginInTrackBoxCoordinates { get; }
         Vector3 GazeOriginInUserCoordinates { get; }
         Vector3 GazePointInUserCoordinates { get; }
         Vector2 GazePointOnDisplayArea { get; }
@@ -76,7 +77,9 @@ namespace Tobii.Research.Unity
         /// <summary>
         /// Eyes 60 mm apart, 600 mm in front of a display 500 mm by 300 mm (user coordinates in
         /// mm, origin at the display's centre); the gaze point on the display area runs from
-        /// (0,0) at the top left to (1,1) at the bottom right.
+        /// (0,0) at the top left to (1,1) at the bottom right. The track box is 400 mm wide,
+        /// 300 mm high and 450 to 750 mm in front of the display; its coordinates run from (0,0,0)
+        /// at its top right front corner, as the user sees it, to (1,1,1) at its bottom left back one.
         /// </summary>
         private sealed class SimulatedGazeData : IGazeData
         {
@@ -98,11 +101,13 @@ namespace Tobii.Research.Unity
             public Eye(Vector3 origin, Vector2 point)
             {
                 GazeOriginInUserCoordinates = origin;
+                GazeOriginInTrackBoxCoordinates = new Vector3((200f - origin.x) / 400f, (150f - origin.y) / 300f, (origin.z - 450f) / 300f);
                 GazePointOnDisplayArea = point;
                 GazePointInUserCoordinates = new Vector3((point.x - 0.5f) * 500f, (0.5f - point.y) * 300f, 0f);
                 GazeRayScreen = new Ray(new Vector3(point.x * Screen.width, (1f - point.y) * Screen.height, 0f), Vector3.forward);
             }
 
+            public Vector3 GazeOriginInTrackBoxCoordinates { get; }
             public Vector3 GazeOriginInUserCoordinates { get; }
             public Vector3 GazePointInUserCoordinates { get; }
             public Vector2 GazePointOnDisplayArea { get; }
