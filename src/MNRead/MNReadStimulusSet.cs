@@ -96,29 +96,27 @@ namespace MNRead
 
         private MNReadSentence ParseSentence(string rawDataLine)
         {
-            // Reads only the first brace group, two key=value pairs such as {font=X,
-            // sentenceWidth=12.5}. With no match the groups are empty strings and nothing is set.
-            string pattern = @"{(.*?)=(.*?), (.*?)=(.*?)}";
+            // Reads each key=value pair of the brace group, such as {font=X, sentenceWidth=12.5}.
+            // With no match nothing is set.
+            string pattern = @"(?:{|, )(\w+)=([^,}]*)";
             // Each word looks like ['dog', 0.25, 1]: text, position in line, line. The numbers are
             // parsed with the invariant culture's number format.
             var fixedPattern = @"\['(.*?)', (.*?), (.*?)\]";
             var toReturn = new MNReadSentence();
             
-            Match match = Text.Match(rawDataLine, pattern);
-
-            // Steps by two. Each odd group is a key and the group after it is its value.
-            for (int i = 1; i < match.Groups.Count; i += 2)
+            // Each match is one key=value pair: the key in group 1 and its value in group 2.
+            foreach (Match match in Text.Matches(rawDataLine, pattern))
             {
-                switch (match.Groups[i].Value)
+                switch (match.Groups[1].Value)
                 {
                     case "font":
                         // When fontDictionary is null the font stays null, and the response view
                         // then keeps its current font.
                         if (fontDictionary != null)
-                            toReturn.font = fontDictionary[match.Groups[i + 1].Value];
+                            toReturn.font = fontDictionary[match.Groups[2].Value];
                             break;
                     case "sentenceWidth":
-                        toReturn.width = float.Parse(match.Groups[i + 1].Value, CultureInfo.InvariantCulture);
+                        toReturn.width = float.Parse(match.Groups[2].Value, CultureInfo.InvariantCulture);
                         break;
                 }
             }
