@@ -337,7 +337,7 @@ namespace DmccStroop
                 // using it get KeyCode.None.
                 if (!string.IsNullOrEmpty(keyName))
                 {
-                    dict[kvp.Key] = (KeyCode)Enum.Parse(typeof(KeyCode), keyName);
+                    dict[kvp.Key] = (KeyCode)Enum.Parse(typeof(KeyCode), keyName, true);
                 }
             }
 
