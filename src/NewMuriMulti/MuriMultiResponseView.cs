@@ -70,7 +70,7 @@ namespace NewMuriMulti
                         .GetChild(0).gameObject.SetActive(_config.itemConfig.responseConfigs[i].sprite != null ? true : false);
             
                     _elements.ResponseButtons[i].BottomButton.transform.GetChild(0).gameObject
-                        .GetComponentInChildren<UnityEngine.UI.Image>().sprite = _config.itemConfig.responseConfigs[i].sprite;
+                        .GetComponentInChildren<UnityEngine.UI.Image>(true).sprite = _config.itemConfig.responseConfigs[i].sprite;
                  
                     _elements.ResponseButtons[i].BottomButton.onClick.AddListener(() => { TappedButton(index);});
                 }
@@ -84,7 +84,7 @@ namespace NewMuriMulti
                         .GetChild(0).gameObject.SetActive(_config.itemConfig.responseConfigs[i].sprite != null ? true : false);
             
                     _elements.ResponseButtons[i].Button.transform.GetChild(0).gameObject
-                        .GetComponentInChildren<UnityEngine.UI.Image>().sprite = _config.itemConfig.responseConfigs[i].sprite;
+                        .GetComponentInChildren<UnityEngine.UI.Image>(true).sprite = _config.itemConfig.responseConfigs[i].sprite;
                  
                     _elements.ResponseButtons[i].Button.onClick.AddListener(() => { TappedButton(index);});
                 }
@@ -161,6 +161,7 @@ namespace NewMuriMulti
         {
             _trialFeedbackDone = done;
             // Hides the buttons so no answer can be entered while feedback is showing.
+            keyboardFeedback = false;
             EnableButtons(false);
             ShowButtons(false);
             // A direct cast, so properties of any other type throw InvalidCastException.
