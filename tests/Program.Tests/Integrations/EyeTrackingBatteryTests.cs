@@ -57,6 +57,8 @@ namespace Program.Tests.Integrations
                 Assert.True(gaze[0]["LeftEye"]["GazeOriginValid"].AsBoolean);
                 double x0 = gaze[0]["LeftEye"]["GazePointOnDisplayArea"]["x"].AsNumber;
                 Assert.InRange(x0, 0, 1);
+                // The track box origin is normalized, not the user coordinates in mm.
+                Assert.InRange(gaze[0]["LeftEye"]["GazeOriginInTrackBoxCoordinates"]["z"].AsNumber, 0, 1);
             }
             finally
             {
