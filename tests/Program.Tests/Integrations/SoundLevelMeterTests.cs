@@ -36,6 +36,8 @@ namespace Program.Tests.Integrations
             // 1100 Hz is nearer the 1 kHz band than the 1.25 kHz one on a log scale.
             Assert.Equal(94.0, await meter.GetToneLevelSPL(1100, 1, CancellationToken.None), 2);
             Assert.Equal(20.0, await meter.GetToneLevelSPL(250, 1, CancellationToken.None), 2);
+            // Above the highest band, the 20 kHz band is read.
+            Assert.Equal(20.0, await meter.GetToneLevelSPL(22000, 1, CancellationToken.None), 2);
         }
 
         [Fact]
