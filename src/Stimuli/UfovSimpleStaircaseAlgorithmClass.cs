@@ -12,8 +12,8 @@ namespace Stimuli
     [IntFieldDisplayAttribute("MaximumDifficulty", "MaximumDifficulty", 15, 2, 15, "")]
     [IntFieldDisplayAttribute("NumHitsToProgress", "NumHitsToProgress", 2, 2, 10, "")]
     [IntFieldDisplayAttribute("NumErrorsToRegress", "NumErrorsToRegress", 2, 2, 10, "")]
-    [IntFieldDisplayAttribute("ProgressionStepSize", "ProgressionStepSize", 1, 2, 10, "")]
-    [IntFieldDisplayAttribute("RegressionStepSize", "RegressionStepSize", 1, 2, 10, "")]
+    [IntFieldDisplayAttribute("ProgressionStepSize", "ProgressionStepSize", 1, 1, 10, "")]
+    [IntFieldDisplayAttribute("RegressionStepSize", "RegressionStepSize", 1, 1, 10, "")]
     [IntFieldDisplayAttribute("MinimumTrialsBeforeTermination", "Min # of Trials Before Termination", 3, 1, int.MaxValue, "")]
     public class UfovSimpleStaircaseAlgorithmClass : SimpleStaircaseDifficultyAlgorithm
     {
