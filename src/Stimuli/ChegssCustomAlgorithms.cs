@@ -63,8 +63,8 @@ namespace Stimuli
     [IntFieldDisplay("MaximumDifficulty", "MaximumDifficulty", defaultValue: 15, minValue: 2, maxValue: 15)]
     [IntFieldDisplay("NumHitsToProgress", "NumHitsToProgress", defaultValue: 2, minValue: 2, maxValue: 10)]
     [IntFieldDisplay("NumErrorsToRegress", "NumErrorsToRegress", defaultValue: 2, minValue: 2, maxValue: 10)]
-    [IntFieldDisplay("ProgressionStepSize", "ProgressionStepSize", defaultValue: 1, minValue: 2, maxValue: 10)]
-    [IntFieldDisplay("RegressionStepSize", "RegressionStepSize", defaultValue: 1, minValue: 2, maxValue: 10)]
+    [IntFieldDisplay("ProgressionStepSize", "ProgressionStepSize", defaultValue: 1, minValue: 1, maxValue: 10)]
+    [IntFieldDisplay("RegressionStepSize", "RegressionStepSize", defaultValue: 1, minValue: 1, maxValue: 10)]
     
     public class ChegssSimpleStaircaseAlgorithmClass : SimpleStaircaseDifficultyAlgorithm
     {
