@@ -93,7 +93,7 @@ namespace MatchToSample
 
             RALNOFEN.Audio.WaveEncoding.LoadFile(FilePath, out sampleRateInt, out loadedClip);
 
-            AudioClip loadedAudioClip = AudioClip.Create(Path.GetFileName(FilePath), loadedClip.Length, sampleRateInt, sampleRate, false);
+            AudioClip loadedAudioClip = AudioClip.Create(Path.GetFileName(FilePath), loadedClip.Length / sampleRateInt, sampleRateInt, sampleRate, false);
             loadedAudioClip.SetData(loadedClip, 0);
             return loadedAudioClip;
         }
