@@ -105,7 +105,7 @@ namespace Chegss
         public static AudioClip LoadWAV(string FilePath)
         {
             WaveEncoding.LoadFile(FilePath, out int channels, out float[] data);
-            AudioClip newClip = AudioClip.Create(Path.GetFileName(FilePath), data.Length, channels, sampleRate, false);
+            AudioClip newClip = AudioClip.Create(Path.GetFileName(FilePath), data.Length / channels, channels, sampleRate, false);
             newClip.SetData(data, 0);
             return newClip;
         }
