@@ -72,6 +72,7 @@ namespace JALVOTIA.Core{
             // Stored before DoBeginTask so overrides can read these fields.
             this.baseStageInfo = baseStageInfo;
             this.scriptContext = scriptContext;
+            _isAborting = false;
 
             DoBeginTask (baseStageInfo, scriptContext);
         }
