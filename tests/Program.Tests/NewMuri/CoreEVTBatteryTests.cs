@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using LightJson;
+using LightJson.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +40,32 @@ namespace Program.Tests.NewMuri
             Assert.Equal(new[] { false, false, true }, trials.Select(x => x["TimedOut"].AsBoolean));
             JsonObject summary = ShippedBattery.Summary("CoreEVT");
             Assert.Equal(new[] { 3, 1, 1, 1 }, new[] { "TotalTrials", "NumCorrect", "NumIncorrect", "NoResponse" }.Select(x => summary[x].AsInteger));
+
+            // The same stage with practice and remedial on and the default response options: a
+            // practice answered right throughout goes on to the assessment, with no remedial block.
+            JsonObject battery = JsonReader.Parse(File.ReadAllText(Path.Combine(scene.DataDirectory, "StandardBatteries", "CoreEVT.json"))).AsJsonObject;
+            JsonObject stage = battery["Stages"][1].AsJsonObject;
+            stage["EnablePractice"] = true;
+            stage["EnableRemedial"] = true;
+            stage["ResponseOption"] = new JsonObject { ["Type"] = "SimpleStimulusResponseDefaultResponseOptions" };
+            string data = Path.Combine(Frames.Reset(), "data");
+            Directory.CreateDirectory(Path.Combine(data, "StandardBatteries"));
+            File.WriteAllText(Path.Combine(data, "StandardBatteries", "CoreEVT.json"), battery.ToString());
+            scene = ShippedBattery.Start("CoreEVT", data: data);
+            KeyCode[] rightKeys = { KeyCode.H, KeyCode.S, KeyCode.H };
+            voices = 0;
+            for (int step = 0; step < 200 && BatteryManager.IsRunning; step++)
+            {
+                scene.Settle(2);
+                GameObject choice = Ui.Find("EVTChoice1");
+                if (ShippedBattery.Continue() || choice == null || !choice.GetComponent<GeneralResponseButton>().IsInteractable) continue;
+                Input.QueueKey(rightKeys[voices++ % 3]);
+            }
+
+            Assert.False(BatteryManager.IsRunning);
+            Assert.True(BatteryManager.LastRunCompleted, string.Join("\n", Engine.Exceptions));
+            Assert.Equal(2, ShippedBattery.Files("CoreEVTTrial").Count);
+            Assert.All(ShippedBattery.Trials("CoreEVTTrial"), x => Assert.True(x["IsCorrect"].AsBoolean));
         }
     }
 }
