@@ -59,6 +59,21 @@ namespace Program.Tests.Direction
             Assert.Equal(1, summary["TotalCorrect"].AsInteger);
             Assert.Equal(2, summary["TotalIncorrect"].AsInteger);
             Assert.Equal(1, summary["TotalTimeouts"].AsInteger);
+
+            // A task quit on the panel ends its battery; the battery run again on that panel, its
+            // trials left to time out, ends completed.
+            for (int run = 0; run < 2; run++)
+            {
+                scene.RunBattery("DirectionTask");
+                for (int step = 0; step < 3000 && BatteryManager.IsRunning; step++)
+                {
+                    Engine.RunFor(0.05);
+                    GameObject next = Ui.Find("ModalDialog/confirmButton") ?? (run == 0 ? Ui.Active("btnQuit") : null) ?? Ui.Active("continueButton");
+                    if (next != null) Input.QueueClick(next);
+                }
+                Assert.False(BatteryManager.IsRunning);
+                Assert.Equal(run == 1, BatteryManager.LastRunCompleted);
+            }
             Directory.Delete(scene.DataDirectory, true);
         }
     }
