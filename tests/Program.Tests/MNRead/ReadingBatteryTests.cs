@@ -44,6 +44,28 @@ namespace Program.Tests.MNRead
         }
 
         [Fact]
+        public void MNReadBeginsEachTrialInTheFullSizeAfterASmallerSentence()
+        {
+            var scene = ShippedBattery.Start("MNRead");
+
+            // Each trial's sentence is passed to a smaller one (B), which is then read.
+            var sizes = new List<float>();
+            for (int step = 0; step < 100 && BatteryManager.IsRunning; step++)
+            {
+                scene.Settle(2);
+                GameObject read = Ui.Find("responseAButton");
+                if (read == null) { ShippedBattery.Continue(); continue; }
+                sizes.Add(Ui.Find("stimText").GetComponent<TMPro.TMP_Text>().fontSize);
+                Ui.Click(Ui.Find("responseBButton"));
+                Input.QueueClick(read);
+            }
+
+            Assert.True(BatteryManager.LastRunCompleted);
+            Assert.Equal(3, sizes.Count);
+            Assert.All(sizes, x => Assert.Equal(sizes[0], x));
+        }
+
+        [Fact]
         public void NewMNReadShrinksEachSentenceUntilTheStopEndsTheStage()
         {
             var scene = ShippedBattery.Start("NewMNRead");
