@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Program.Tests.HalvesB
+namespace Program.Tests.NewMuri
 {
     /// <summary>
     /// The NewLanneVo (arrow side) battery from data/StandardBatteries, run through BatteryManager

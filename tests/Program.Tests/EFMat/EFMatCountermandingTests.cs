@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Program.Tests.Tasks13
+namespace Program.Tests.EFMat
 {
     /// <summary>
     /// The EFMatCountermanding battery from data/StandardBatteries, run through BatteryManager on

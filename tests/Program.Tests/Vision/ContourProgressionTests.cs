@@ -7,7 +7,7 @@ using Vision;
 using Vision.PART;
 using Xunit;
 
-namespace Program.Tests.Misc
+namespace Program.Tests.Vision
 {
     /// <summary>A contour progression session: the node's test is served, passed, and the session's medal and stage are saved.</summary>
     [Collection("Unity frame loop")]

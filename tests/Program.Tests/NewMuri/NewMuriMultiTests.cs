@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Program.Tests.Halves
+namespace Program.Tests.NewMuri
 {
     /// <summary>
     /// The NewMuriMulti battery from data/StandardBatteries, run through BatteryManager on the

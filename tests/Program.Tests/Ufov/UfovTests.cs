@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Program.Tests.Tasks3
+namespace Program.Tests.Ufov
 {
     /// <summary>
     /// The Ufov battery from data/StandardBatteries, run through BatteryManager on the start scene:

@@ -7,7 +7,7 @@ using Start;
 using UnityEngine;
 using Xunit;
 
-namespace Program.Tests.HalvesB
+namespace Program.Tests.NewMuri
 {
     /// <summary>
     /// The NewVelveTor (colour word) battery from data/StandardBatteries, run through

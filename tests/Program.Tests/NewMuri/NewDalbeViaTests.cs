@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Program.Tests.HalvesB
+namespace Program.Tests.NewMuri
 {
     /// <summary>
     /// The NewDalbeVia (arrow flanker) battery from data/StandardBatteries, run through

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Program.Tests.Tasks13
+namespace Program.Tests.Lameback
 {
     /// <summary>
     /// The NBack battery from data/StandardBatteries (the near-transfer n-back, levels 1 and 2),

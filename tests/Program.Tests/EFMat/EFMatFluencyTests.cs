@@ -7,7 +7,7 @@ using Start;
 using UnityEngine;
 using Xunit;
 
-namespace Program.Tests.Tasks13
+namespace Program.Tests.EFMat
 {
     /// <summary>
     /// The EFMatFluency battery from data/StandardBatteries, run through BatteryManager on the

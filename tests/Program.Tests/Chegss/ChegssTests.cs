@@ -6,7 +6,7 @@ using Start;
 using UnityEngine;
 using Xunit;
 
-namespace Program.Tests.Tasks3
+namespace Program.Tests.Chegss
 {
     /// <summary>
     /// The Chegss battery from data/StandardBatteries, run through BatteryManager on the start

@@ -7,7 +7,7 @@ using Start;
 using UnityEngine;
 using Xunit;
 
-namespace Program.Tests.Halves
+namespace Program.Tests.Dmcc
 {
     /// <summary>
     /// The NewDmccStroop battery from data/StandardBatteries, run through BatteryManager on the
