@@ -1,130 +1,106 @@
+using System;
 using System.Collections.Generic;
-using CoreTP;
-using JALVOTIA;
+using RALNOFEN.Tasks.TaskPattern;
 using JALVOTIA.Core;
-using TaskPattern;
+using TaskPattern = RALNOFEN.Tasks.TaskPattern;
+using CoreTP = global::JALVOTIA.Core.TaskPattern;
+using MuriTP = RALNOFEN.MuriCore.TaskPattern;
+using uTT = EFMT.TTLManager.SystemTTL.TTLType;
+using JALVOTIA;
 using UnityEngine;
+using Ralnofen.Debug;
+using RALNOFEN.MuriCore;
 
-namespace NewMuriMulti
+namespace MuriMulti
 {
-    public class MuriMultiTasksProvider: CoreTasksProvider
+    /// <summary>
+    /// Supplies the task list shown for this assessment, in display order.
+    /// </summary>
+    public class MuriMultiTasksProvider : ITasksProvider
     {
-        private MuriMultiTaskConfig _taskConfig => TaskConfig as MuriMultiTaskConfig;
-
-        public MuriMultiDataSource DataSource { get; set; }
-
         /// <summary>
-        /// The data source is created before any block because ConfigureBuilder hands it on, and
-        /// all blocks share it. Assessment always comes last; taskOnly skips every other block,
-        /// assessment included.
+        /// The assigned value is ignored.
         /// </summary>
-        public override void BuildTasks()
+        public CoreTP.ICoreGeneralTaskControllerViewSingleton TaskControllerViewSingleton
         {
-            // Each call starts a fresh list, so calling BuildTasks again does not append to the
-            // earlier blocks.
-            _tasks = new List<ITask>();
-            CreateDataSource();
-            if(_taskConfig.taskOnly)
+            set
             {
-                BuildTaskOnly();
-                return;
+
             }
-            if(_taskConfig.enableTutorial)
+        }
+
+        public List<ITaskIdentity> ProvideTasks(
+            CoreTP.CoreGeneralTaskBuilder builder,
+            CoreTP.ICoreTaskControllerViewElements viewElements,
+            CoreTP.ICoreTaskResultCommunicator resultCommunicator,
+            AssetCollection assetCollection,
+            String experimentLabel,
+            List<String> shelvedTasksNames)
+        {
+            // Sets the shared builder's TROS from a practice builder before the tasks are listed.
+            builder.SetTROS(new MuriMultiPracticeTaskBuilder().UseTROS());
+            // taskId is the external name and need not match the builder. For example, "practice"
+            // runs the Practice 2 builder with its "practice2" dataset, and "remedial" runs
+            // Remedial 2.
+            return new List<ITaskIdentity>
             {
-                BuildTutorial();
-            }
-            if(_taskConfig.enablePractice)
-            {
-                BuildPractice();
-            }
-            if(_taskConfig.enableTutorial2)
-            {
-                BuildTutorial2();
-            }
-            if(_taskConfig.enablePractice2)
-            {
-                BuildPractice2();
-            }
-            BuildAssessment();
+                new MuriTP.ByTrialTaskIdentity
+                {
+                    taskId = "tutorial2",
+                    displayName = "tutorial2",
+                    description = "MuriMultiTask1Task",
+                    taskBuilder = new MuriMultiTutorial2TaskBuilder(),
+                    viewElements = viewElements,
+                    resultCommunicator = resultCommunicator
+                },
+                 new MuriMultiPractice2TaskIdentity
+                 {
+                      taskId = "practice",
+                      displayName = "Practice 2 with TimerBar",
+                      description = "MuriMultiPractice2Task",
+                      taskBuilder = new MuriMultiPractice2TaskBuilder(),
+                      viewElements = viewElements,
+                      resultCommunicator = resultCommunicator
+                 },
+                 new MuriMultiRemedial2TaskIdentity
+                 {
+                      taskId = "remedial",
+                      displayName = "Remedial 2 with TimerBar",
+                      description = "MuriMultiRemedial2Task",
+                      taskBuilder = new MuriMultiRemedial2TaskBuilder(),
+                      viewElements = viewElements,
+                      resultCommunicator = resultCommunicator
+                 },
+                 new MuriMultiTutorialTaskIdentity
+                 {
+                     taskId = "tutorial",
+                     displayName = "Tutorial",
+                     description = "Multi-tasking in deep space and time",
+                     taskBuilder = new MuriMultiTutorialTaskBuilder(),
+                     viewElements = viewElements,
+                     resultCommunicator = resultCommunicator
+                 },
+                
+                 new MuriMultiTaskOnlyTaskIdentity
+                 {
+                     taskId = "task0",
+                     displayName = "Task Only",
+                     description = "MuriMultiTaskOnlyTask",
+                     taskBuilder = new MuriMultiTaskOnlyTaskBuilder(),
+                     viewElements = viewElements,
+                     resultCommunicator = resultCommunicator
+                 },
+            };
+        }
+        public String TaskStateFilePath
+        {
+            // Relative file name for the saved game state.
+            get { return "MuriMultiGameState.json"; }
         }
 
-        private void BuildTaskOnly()
+        public AssetCollection TaskAssetCollection()
         {
-            BuildTask(new MuriMultiTaskOnlyTaskBuilder());
-        }
-
-        private void BuildTutorial()
-        {
-            BuildTask(new MuriMultiTutorialTaskBuilder());
-        }
-
-        private void BuildTutorial2()
-        {
-            BuildTask(new MuriMultiTutorial2TaskBuilder());
-        }
-
-        private void BuildPractice()
-        {
-            BuildTask(new MuriMultiPracticeTaskBuilder());
-        }
-
-        private void BuildPractice2()
-        {
-            BuildTask(new MuriMultiPractice2TaskBuilder());
-        }
-
-        private void BuildRemedial()
-        {
-            BuildTask(new MuriMultiRemedialTaskBuilder());
-        }
-
-        private void BuildRemedial2()
-        {
-            BuildTask(new MuriMultiRemedial2TaskBuilder());
-        }
-
-        private void BuildAssessment()
-        {
-            BuildTask(new MuriMultiAssessmentTaskBuilder());
-        }
-
-        private void BuildTask(CoreTaskBuilder builder)
-        {
-            Tasks.Add(ConfigureBuilder(builder).BuildTask());
-        }
-
-        protected CoreTaskBuilder ConfigureBuilder(CoreTaskBuilder builder)
-        {
-            builder.DataSource = DataSource;
-            // Each block gets its own shallow copy, so fields a builder writes, such as the
-            // assessment's dataset, do not leak into other blocks. Nested objects are still
-            // shared.
-            builder.TaskConfig = ShallowCloneConfig(_taskConfig);
-            builder.ViewElements = ViewElements;
-            builder.BuilderConfig = null;
-            return builder;
-        }
-
-        protected virtual void CreateDataSource()
-        {
-            var dataSource = (new MuriMultiDataSource());
-            // The explicit casts throw if ViewElements or TimingConfig are of another type.
-            dataSource.Configure(new MuriMultiDataSourceConfig
-            {
-                datasetId = _taskConfig.datasetId,
-                datasetSourceAssetSet = ((MuriMultiTaskControllerViewElements)ViewElements).datasetSourceAssetSet,
-                timingConfig = (MuriMultiTimingConfig)_taskConfig.TimingConfig,
-                fixedTrials = _taskConfig.fixedTrials,
-                fixedPracticeTrials = _taskConfig.fixedPracticeTrials,
-                fixedPractice2Trials = _taskConfig.fixedPracticeTrials2,
-                trialJsonFile = _taskConfig.trialJsonFile
-            });
-            DataSource = dataSource;
-        }
-
-        protected virtual CoreTaskConfig ShallowCloneConfig(CoreTaskConfig taskConfg)
-        {
-            return taskConfg.CtpShallowClone();
+            return new MuriMultiAssetCollection();
         }
     }
 }
