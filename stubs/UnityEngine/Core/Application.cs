@@ -71,7 +71,7 @@ namespace UnityEngine
         public static bool Quiet;
         public static bool isDebugBuild => true;
         public static ILogger unityLogger { get; } = new Logger();
-        static void Write(LogType type, object message, Object context = null)
+        internal static void Write(LogType type, object message, Object context = null)
         {
             var s = message?.ToString() ?? "Null";
             Application.RaiseLog(s, "", type);
@@ -102,7 +102,6 @@ namespace UnityEngine
         public static void Break() { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
-        internal static void Write2(LogType type, object message) => Write(type, message);
     }
 
     public interface ILogger
@@ -119,11 +118,11 @@ namespace UnityEngine
     {
         public bool logEnabled { get; set; } = true;
         public LogType filterLogType { get; set; } = LogType.Log;
-        public void Log(object message) { if (logEnabled) Debug.Write2(LogType.Log, message); }
-        public void Log(LogType logType, object message) { if (logEnabled) Debug.Write2(logType, message); }
-        public void LogWarning(string tag, object message) { if (logEnabled) Debug.Write2(LogType.Warning, tag + ": " + message); }
-        public void LogError(string tag, object message) { if (logEnabled) Debug.Write2(LogType.Error, tag + ": " + message); }
-        public void LogException(Exception exception) { if (logEnabled) Debug.Write2(LogType.Exception, exception); }
+        public void Log(object message) { if (logEnabled) Debug.Write(LogType.Log, message); }
+        public void Log(LogType logType, object message) { if (logEnabled) Debug.Write(logType, message); }
+        public void LogWarning(string tag, object message) { if (logEnabled) Debug.Write(LogType.Warning, tag + ": " + message); }
+        public void LogError(string tag, object message) { if (logEnabled) Debug.Write(LogType.Error, tag + ": " + message); }
+        public void LogException(Exception exception) { if (logEnabled) Debug.Write(LogType.Exception, exception); }
     }
 
     /// <summary>PlayerPrefs: kept in memory and saved as JSON to persistentDataPath/PlayerPrefs.json.</summary>
