@@ -5,7 +5,6 @@ using RALNOFEN.Kyleks;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Text = System.Text.RegularExpressions.Regex;
 using TMPro;
 
 namespace MNRead
@@ -105,7 +104,7 @@ namespace MNRead
             var toReturn = new MNReadSentence();
             
             // Each match is one key=value pair: the key in group 1 and its value in group 2.
-            foreach (Match match in Text.Matches(rawDataLine, pattern))
+            foreach (Match match in Regex.Matches(rawDataLine, pattern))
             {
                 switch (match.Groups[1].Value)
                 {
@@ -121,7 +120,7 @@ namespace MNRead
                 }
             }
             
-            MatchCollection matches = Text.Matches(rawDataLine, fixedPattern);
+            MatchCollection matches = Regex.Matches(rawDataLine, fixedPattern);
             var words = new List<MNReadSentence.MNReadWord>();
             foreach (Match m in matches)
             {
