@@ -9,9 +9,7 @@ namespace NewDalbeVia {
     public class DalbeViaTutorialTaskBuilder : DalbeViaAssessmentTaskBuilder {
 
         protected override CoreGeneralTaskBuilder BaseBuilder () {
-            CoreGeneralTaskBuilder builder = base.BaseBuilder ();
-
-            return builder;
+            return base.BaseBuilder ();
         }
 
         protected override GeneralTaskView UseTaskView () {

@@ -12,9 +12,7 @@ namespace NewLanneVo
 
 		protected override CoreGeneralTaskBuilder BaseBuilder ()
 		{
-			CoreGeneralTaskBuilder builder = base.BaseBuilder ();
-
-			return builder;
+			return base.BaseBuilder ();
 		}
 
 		protected override GeneralTaskView UseTaskView ()
