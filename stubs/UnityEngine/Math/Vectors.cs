@@ -102,8 +102,7 @@ namespace UnityEngine
         }
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 vel, float smoothTime)
         {
-            var r = new Vector3(Mathf.SmoothDamp(current.x, target.x, ref vel.x, smoothTime), Mathf.SmoothDamp(current.y, target.y, ref vel.y, smoothTime), Mathf.SmoothDamp(current.z, target.z, ref vel.z, smoothTime));
-            return r;
+            return new Vector3(Mathf.SmoothDamp(current.x, target.x, ref vel.x, smoothTime), Mathf.SmoothDamp(current.y, target.y, ref vel.y, smoothTime), Mathf.SmoothDamp(current.z, target.z, ref vel.z, smoothTime));
         }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
