@@ -167,15 +167,15 @@ namespace Ufov
             var physicalHeightInches = Config.sizingConfig.physicalHeight;
             float displayPixelsWidth = Screen.width;
             float displayPixelsHeight = Screen.height;
-            var viewingDistanceInches = Config.sizingConfig.viewingDistance; // in inches
+            var viewingDistanceCentimeters = Config.sizingConfig.viewingDistance; // in centimetres
             var visualAngleInDegrees = radius; // in degrees
 
 	        double displayDiagonalPixels = Math.Sqrt(displayPixelsWidth * displayPixelsWidth + displayPixelsHeight * displayPixelsHeight);
-	        double displayDiagonalInches = Math.Sqrt(physicalWidthInches * physicalWidthInches + physicalHeightInches * physicalHeightInches) * 2.54;
-	        double pixelsPerCentimeter = displayDiagonalPixels / displayDiagonalInches;
+	        double displayDiagonalCentimeters = Math.Sqrt(physicalWidthInches * physicalWidthInches + physicalHeightInches * physicalHeightInches) * 2.54;
+	        double pixelsPerCentimeter = displayDiagonalPixels / displayDiagonalCentimeters;
 
-	        double viewingDistanceCentimeters = viewingDistanceInches * Math.Tan(Math.PI / 180);
-	        double pixelsPerDegree = pixelsPerCentimeter * viewingDistanceCentimeters;
+	        double oneDegreeInCentimeters = viewingDistanceCentimeters * Math.Tan(Math.PI / 180);
+	        double pixelsPerDegree = pixelsPerCentimeter * oneDegreeInCentimeters;
 
 	        return (float)(visualAngleInDegrees * pixelsPerDegree);
         }
