@@ -13,8 +13,8 @@ namespace Mot{
         /// MotSizer multiplies the diagonal of the physical width and height by 2.54 before
         /// treating it as centimetres.
         /// </summary>
-        public float physicalWidth; // cm
-        public float physicalHeight; // cm
+        public float physicalWidth; // in
+        public float physicalHeight; // in
 
         public int[] circularFieldColor = new int[3] {128,128,128}; 
         public int[] backgroundColor = new int[3]; // list of background colors
