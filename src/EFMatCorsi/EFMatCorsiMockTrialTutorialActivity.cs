@@ -21,7 +21,7 @@ namespace EFMatCorsi
         }
         /// <summary>
         /// Sequences run on without waiting for a tap. isComplex passes through to the view, where
-        /// it decides whether the "simple" sequence runs.
+        /// it decides whether the sequences after the "simple" one run.
         /// </summary>
         protected override void SetViewConfig()
         {

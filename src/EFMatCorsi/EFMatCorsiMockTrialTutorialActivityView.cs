@@ -40,8 +40,9 @@ namespace EFMatCorsi
         }
 
         /// <summary>
-        /// A null sequence may always run, and in complex mode every sequence runs. Otherwise only
-        /// the sequence with id "simple" is held back.
+        /// The runner asks with the sequence that has just played (null before the first). A null
+        /// sequence may always go on, and in complex mode every sequence runs. Otherwise the run
+        /// ends after the sequence with id "simple", so the simple task shows only that demo.
         /// </summary>
         public override bool CanRunNext( TKeyframeSequence sequence )
         {

@@ -6,7 +6,7 @@ namespace EFMatCorsi
    public class EFMatCorsiMockTrialTutorialActivityViewConfig : MockTrialActivityViewConfig 
     {
         /// <summary>
-        /// When false, the tutorial holds back the sequence whose id is "simple".
+        /// When false, the tutorial ends after the sequence whose id is "simple".
         /// </summary>
         public bool isComplex;
     }
