@@ -31,9 +31,9 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes {
             fullText = dialogElement.fullText;
             startRTF = dialogElement.startRTF;
             endRTF = dialogElement.endRTF;
-            // The textEffects list is shared, not copied. Adding effects to a copy, or clearing
-            // it, changes every element sharing that list.
-            textEffects = dialogElement.textEffects;
+            // The copy takes its own textEffects list, so adding effects to the copy or the
+            // original, or clearing either, leaves the other unchanged.
+            textEffects = new List<TextEffect>(dialogElement.textEffects);
             rainbow = dialogElement.rainbow;
             attachedSound = dialogElement.attachedSound;
             soundIsMusic = dialogElement.soundIsMusic;
