@@ -44,6 +44,9 @@ namespace DorbeDex.Garrerix.Screenplay.Data_Classes {
             fullText = "";
             startRTF = "";
             endRTF = "";
+            rainbow = false;
+            attachedSound = null;
+            soundIsMusic = true;
             advanceSpeed = ScreenplayReader.defaultTextScrollSpeed;
         }
 
