@@ -78,39 +78,19 @@ namespace Stimuli.DichoticSentences
         }
 
         /// <summary>
-        /// Returns null when the file does not exist. Otherwise it builds a mono 48 kHz clip from
-        /// raw 32-bit float bytes.
+        /// Returns null when the file does not exist. Otherwise it builds a 48 kHz clip, with the
+        /// file's channel count, from the samples of the wave file. The file's own rate is not used.
         /// </summary>
         public AudioClip LoadAudio(string FilePath)
         {
             var audioClip = (AudioClip) null;
             if (File.Exists(FilePath))
             {
-                var rawData = (byte[]) null;
-                rawData = File.ReadAllBytes(FilePath);
-                audioClip = AudioClip.Create(FilePath, rawData.Length / 4, 1, 48000, false);
-                var floatData = ConvertByteToFloat(rawData);
-                audioClip.SetData(floatData, 0);
+                RALNOFEN.Audio.WaveEncoding.LoadFile(FilePath, out int channels, out float[] samples);
+                audioClip = AudioClip.Create(FilePath, samples.Length / channels, channels, 48000, false);
+                audioClip.SetData(samples, 0);
             }
             return audioClip;
-        }
-        
-        /// <summary>
-        /// Swaps byte order in place on little-endian hosts, changing the input array. Only whole
-        /// 4-byte groups are read, so 9 bytes give 2 samples. Each value is divided by
-        /// Int32.MaxValue.
-        /// </summary>
-        private static float[] ConvertByteToFloat(byte[] array)
-        {
-            var floatArr = new float[array.Length / 4];
-            for (var i = 0; i < floatArr.Length; i++)
-            {
-                if (BitConverter.IsLittleEndian)
-                    Array.Reverse(array, i * 4, 4);
-                floatArr[i] = BitConverter.ToSingle(array, i * 4) / (float)Int32.MaxValue;
-            }
-
-            return floatArr;
         }
 
         private AudioClip GetPreparedData()
