@@ -35,9 +35,9 @@ namespace ACT.Utility
         /// </summary>
         public override int Channels => vorbisReader?.Channels ?? 1;
 
-        public override int TotalSamples => (int)(vorbisReader?.TotalSamples ?? 0L);
+        public override int TotalSamples => Channels * ChannelSamples;
 
-        public override int ChannelSamples => TotalSamples / Channels;
+        public override int ChannelSamples => (int)(vorbisReader?.TotalSamples ?? 0L);
 
         public override float SamplingRate => vorbisReader?.SampleRate ?? 44100f;
 
@@ -69,7 +69,7 @@ namespace ACT.Utility
                 var bufferExtra = bufferSize % channels;
                 if (bufferExtra != 0)
                     bufferSize += channels - bufferExtra;
-                var totalBufferSize = (int)vorbisReader.TotalSamples;
+                var totalBufferSize = TotalSamples;
                 // Caps the allocation at the clip length, so short clips do not get a half-second
                 // buffer.
                 var allocBufferSize = bufferSize < totalBufferSize ? bufferSize : totalBufferSize;
@@ -139,7 +139,7 @@ namespace ACT.Utility
         /// </summary>
         public override int Read(float[] data, int offset, int count)
         {
-            if (vorbisReader == null || position >= ChannelSamples)
+            if (vorbisReader == null || position >= TotalSamples)
                 return 0;
 
             int readTotal = 0;
@@ -207,7 +207,7 @@ namespace ACT.Utility
             if (vorbisReader == null)
                 return;
 
-            int delta = newPosition - position;
+            int delta = newPosition * Channels - position;
             // A forward seek that stays inside the decoded buffer only moves the cursor. Any other
             // seek drops the buffer and seeks the decoder.
             if (delta >= 0 && delta < bufferAvailable)
@@ -218,7 +218,7 @@ namespace ACT.Utility
                 return;
             }
 
-            position        = newPosition;
+            position        = newPosition * Channels;
             bufferAvailable = 0;
             bufferPosition  = 0;
             vorbisReader.SeekTo(newPosition, SeekOrigin.Begin);
