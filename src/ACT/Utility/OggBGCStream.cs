@@ -130,7 +130,7 @@ namespace ACT.Utility
 
         public bool HasMoreSamples()
         {
-            return position < ChannelSamples;
+            return position < TotalSamples;
         }
 
         /// <summary>
